@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.Reflection;
 
 using EldaLio.Framework;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using EldaLio.Framework.Templates;
 using EldaLio.Templates.Utils.NetUtils ;
 using EldaLio.Framework.Generic;

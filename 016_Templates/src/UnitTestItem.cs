@@ -3,7 +3,7 @@ using EldaLio.Framework.Collections;
 using EldaLio.Framework.Generic;
 using EldaLio.Framework.Templates;
 using EldaLio.Framework.Types;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using EldaLio.Templates.Utils;
 using EldaLio.Templates.Utils.DocGenerator;
 using EldaLio.Templates.Utils.Kit;

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Text;
 using EldaLio.Framework.DBRepository;
 using EldaLio.Framework;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using iAnywhere.Data.AsaClient;
 using EldaLio.Framework.Generic;
 using EldaLio.Framework.DBProvider;

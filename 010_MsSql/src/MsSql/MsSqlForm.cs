@@ -7,7 +7,7 @@ using System.Diagnostics;
 using SQLDMO;
 using EldaLio.Framework.Config;
 using EldaLio.Framework.Services;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using EldaLio.DBProviders;
 using EldaLio.Framework.DBRepository;
 using EldaLio.Framework.Database;

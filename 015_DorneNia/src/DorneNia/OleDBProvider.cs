@@ -6,7 +6,7 @@ using EldaLio.Framework.Database;
 using EldaLio.Framework.DBProvider;
 using EldaLio.Framework.DBRepository;
 using EldaLio.Framework.Generic;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using Column = EldaLio.Framework.DBRepository.Column;
 using DbType = EldaLio.Framework.DBProvider.DbType;
 using IDbConnection = System.Data.IDbConnection;
@@ -64,7 +64,7 @@ namespace EldaLio.DBProviders
         /// </summary>
         /// <param name="pDatabase">The Database to which to import the tables. This also </param>
         /// <returns></returns>
-        public override DataStore ImportDataStore(Database pDatabase, DataStore pOriginalDataStore)
+        public override DataStore ImportDataStore(EldaLio.Framework.Database.Database pDatabase, DataStore pOriginalDataStore)
         {
             if (pDatabase == null)
                 throw new ArgumentNullException("pDatabase");
@@ -343,7 +343,7 @@ namespace EldaLio.DBProviders
                 if (!(vRow["PRIMARY_KEY"].ToString().ToLower() == "true"))
                 {
                     vIndexName = vRow["INDEX_NAME"].ToString();
-                    if (!Utils.IsGuid(vIndexName))
+                    if (!EldaLio.Framework.Utils.IsGuid(vIndexName))
                     {
                         string vTableName = vRow["TABLE_NAME"].ToString();
                         if (vTableName != vOldvalue)

@@ -1,7 +1,7 @@
 using EldaLio.Framework.DBRepository;
 using EldaLio.Framework.Generic;
 using EldaLio.Framework.Templates;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using EldaLio.Web.Controls;
 
 namespace EldaLio.Templates.AspNet

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Web;
 using System.Xml.Serialization;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 
 namespace EldaLio.Templates.AspNet.Themes
 {

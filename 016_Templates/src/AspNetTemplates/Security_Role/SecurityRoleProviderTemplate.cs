@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using EldaLio.Templates.AspNet;
 using EldaLio.Framework;
 using EldaLio.Framework.Generic;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using EldaLio.Framework.Serialization;
 using EldaLio.Framework.Templates;
 using System.Web.Security;

@@ -3,7 +3,7 @@ using System.Web.UI.WebControls;
 using EldaLio.Framework.DBRepository;
 using EldaLio.Framework.Generic;
 using EldaLio.Framework.Templates;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 
 namespace EldaLio.Templates.AspNet
 {

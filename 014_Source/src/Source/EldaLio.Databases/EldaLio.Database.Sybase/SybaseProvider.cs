@@ -7,7 +7,7 @@ using EldaLio.Framework;
 using EldaLio.Framework.DBProvider;
 using EldaLio.Framework.DBRepository;
 using EldaLio.Framework.Generic;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using Sybase.Data.AseClient;
 
 namespace EldaLio.DBProviders

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using EldaLio.Framework.Prj;
 using EldaLio.Framework.Services;
 using EldaLio.Framework.Templates;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 
 namespace EldaLio.Templates.AspNet
 {

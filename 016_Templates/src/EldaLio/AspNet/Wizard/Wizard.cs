@@ -6,7 +6,7 @@ using EldaLio.Framework.Prj;
 using EldaLio.Framework.Services;
 using EldaLio.Framework.Symbols;
 using EldaLio.Framework.Templates;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using EldaLio.Framework.DBRepository;
 
 namespace EldaLio.Templates.AspNet {

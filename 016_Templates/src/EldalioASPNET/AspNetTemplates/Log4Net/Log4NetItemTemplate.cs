@@ -5,7 +5,7 @@ using EldaLio.Framework.Generic;
 using EldaLio.Framework.Prj;
 using EldaLio.Framework.Serialization;
 using EldaLio.Framework.Templates;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 
 namespace EldaLio.Templates.AspNet {
 	[Serializable]

@@ -5,7 +5,7 @@ using EldaLio.Framework;
 using EldaLio.Framework.Generic;
 using EldaLio.Framework.Templates;
 using EldaLio.Framework.Prj;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using EldaLio.Templates.AspNet;
 using System.Web.UI.WebControls;
 

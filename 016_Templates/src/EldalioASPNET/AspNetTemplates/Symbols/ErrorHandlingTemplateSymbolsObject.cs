@@ -8,7 +8,7 @@ using System.ComponentModel;
 
 using EldaLio.Framework;
 using EldaLio.Framework.Xml;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using EldaLio.Framework.Generic;
 using EldaLio.Framework.Templates;
 

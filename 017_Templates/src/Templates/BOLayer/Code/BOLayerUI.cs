@@ -11,7 +11,7 @@ using EldaLio.Framework.Services;
 using EldaLio.Framework.Templates;
 using EldaLio.Framework.Prj;
 using EldaLio.Framework.DBRepository;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using ActiproSoftware.UIStudio.Dock;
 using System.Diagnostics;
 namespace EldaLio.Templates.BOLayer

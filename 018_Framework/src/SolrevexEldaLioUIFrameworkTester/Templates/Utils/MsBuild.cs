@@ -9,7 +9,7 @@ using System.Xml.Serialization;
 
 using EldaLio.Framework.Generic;
 using EldaLio.Framework.Prj;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using EldaLio.Framework.Compiler;
 using EldaLio.Framework.Templates;
 

@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using EldaLio.Framework.DBRepository;
 using System.Xml.Serialization;
 using System.Xml.Schema;

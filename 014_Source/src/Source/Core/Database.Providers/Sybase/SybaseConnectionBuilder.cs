@@ -8,7 +8,7 @@ using EldaLio.Framework.Config;
 using EldaLio.Framework.DBProvider;
 using EldaLio.Framework.DBRepository;
 using EldaLio.Framework.GenericProperties;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using Sybase.Data.AseClient;
 
 namespace EldaLio.Database.Sybase

@@ -12,7 +12,7 @@ using EldaLio.Framework.Generic;
 using EldaLio.Framework.Services;
 using EldaLio.Framework.Prj;
 using EldaLio.Framework.Templates;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 
 using DbProject = EldaLio.Framework.Prj.DbProject;
 using EldaLio.Templates.AspNet.Themes;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using EldaLio.Framework;
 using EldaLio.Framework.Prj;
 using EldaLio.Framework.Templates;
-using EldaLio.Framework.Utils ;
+using static EldaLio.Framework.Utils ;
 using System.Diagnostics;
 using System.IO;
 using System.Text.RegularExpressions;

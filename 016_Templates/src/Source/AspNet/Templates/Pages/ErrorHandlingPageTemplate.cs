@@ -5,7 +5,7 @@ using EldaLio.Framework.Templates;
 using EldaLio.Framework.Generic;
 using System.Web.UI.WebControls;
 
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using EldaLio.Templates.Utils;
 
 

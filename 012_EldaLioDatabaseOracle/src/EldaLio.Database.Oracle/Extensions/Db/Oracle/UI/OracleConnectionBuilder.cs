@@ -9,7 +9,7 @@ using EldaLio.Framework.Config;
 using EldaLio.Framework.Database;
 using EldaLio.Framework.DBRepository;
 using EldaLio.Framework.Services;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using Microsoft.Win32;
 using System.IO;
 using EldaLio.Framework;

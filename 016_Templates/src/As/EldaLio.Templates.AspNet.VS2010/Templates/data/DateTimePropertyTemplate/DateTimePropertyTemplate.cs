@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using EldaLio.Framework.Templates;
 using EldaLio.Framework.Generic;
 using EldaLio.Framework.DBRepository;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using System.Web.UI.WebControls;
 using EldaLio.Web.Controls;
 using System.Web.UI;

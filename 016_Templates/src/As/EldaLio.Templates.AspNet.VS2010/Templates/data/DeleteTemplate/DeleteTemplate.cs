@@ -1,7 +1,7 @@
 using System;
 using EldaLio.Framework.Templates;
 using EldaLio.Framework.DBRepository;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using System.Web.UI.WebControls;
 using EldaLio.Framework.Generic;
 using EldaLio.Framework.Prj;

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using EldaLio.Framework.Generic;
 using EldaLio.Framework.Templates;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using System.Collections.Generic;
 using System.Collections;
 using System.Reflection;

@@ -4,7 +4,7 @@ using EldaLio.Framework.Templates;
 using EldaLio.Framework;
 using EldaLio.Framework.Xml;
 using System.Windows.Forms;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 
 namespace EldaLio.Templates.AspNet
 {

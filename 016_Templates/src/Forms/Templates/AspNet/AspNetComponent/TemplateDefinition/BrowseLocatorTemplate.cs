@@ -1,7 +1,7 @@
 using System;
 
 using EldaLio.Framework;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using EldaLio.Framework.Generic;
 using EldaLio.Framework.Templates;
 using EldaLio.Framework.DBRepository;

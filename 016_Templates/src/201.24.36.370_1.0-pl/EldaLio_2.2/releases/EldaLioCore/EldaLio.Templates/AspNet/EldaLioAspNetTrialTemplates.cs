@@ -15,7 +15,7 @@ using EldaLio.Framework.Database;
 using EldaLio.Framework.Database.Schema;
 using EldaLio.Framework.CodeDom;
 using EldaLio.Framework.Prj;
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using EldaLio.Framework.Config;
 using EldaLio.Templates.Common;
 using EldaLio.Templates.Utils;

@@ -6,7 +6,7 @@ using System.ComponentModel ;
 using System.Reflection ;
 using System.Text.RegularExpressions;
 
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using EldaLio.Framework.Generic ;
 using EldaLio.Framework.Templates ;
 using EldaLio.Framework.Prj ;

@@ -4,7 +4,7 @@ using System.Collections ;
 using System.Collections.Generic ;
 using System.Reflection ;
 
-using EldaLio.Framework.Utils;
+using static EldaLio.Framework.Utils;
 using EldaLio.Framework.Generic ;
 using EldaLio.Framework.Prj ;
 using EldaLio.Framework.Templates ;
