@@ -966,7 +966,7 @@ namespace netron.GraphLib
 			//If mouse over items the show convincing graphics for items
 			pt_Hover_Item = HoverListItem(pt_Hover_Item);
 		}
-		public void OnMouseUp(MouseEventArgs e)
+		public override void OnMouseUp(MouseEventArgs e)
 		{
 			if(b_ScrollV_Drag == true)
 			{
