@@ -63,8 +63,8 @@ namespace EldaLio.Database.Postgres
 
             try
             {
-                string cmdText = "SELECT DISTINCT {0}  FROM {1}";
-                cmdText = string.Format(cmdText, col.Name, col.Table.Name);
+                string cmdText = "SELECT DISTINCT {0}  FROM {1} LIMIT " + rowCount;
+                cmdText = string.Format(cmdText, col.FullDbName, col.Table.FullDbName);
 
                 this.Connection.Open();
                 NpgsqlCommand ado = new NpgsqlCommand(cmdText, _connection);
@@ -146,7 +146,7 @@ namespace EldaLio.Database.Postgres
             var reportProgress = Utils.ProgressBarService;
             try
             {
-                DataTable dt = _connection.GetSchema("Tables");
+                DataTable dt = ExecuteQuery("SELECT table_catalog, table_schema, table_name, table_type FROM information_schema.tables", false).Tables[0];
                 reportProgress.StartProcess("Synchronize Tables: ", dt.Rows.Count);
 
                 foreach (DataRow dr in dt.Rows)
@@ -217,7 +217,7 @@ namespace EldaLio.Database.Postgres
             DataTable dt = _connection.GetSchema("Columns", restrictions);
             DataView dv = new DataView(dt);
             dv.Sort = "ORDINAL_POSITION";
-            foreach (DataRow dr in dv.Table.Rows)
+            foreach (DataRow dr in dv.ToTable().Rows)
             {
                 if (dr["table_schema"].ToString().ToUpper() != pSchema.ToUpper())
                     continue;
@@ -339,13 +339,13 @@ namespace EldaLio.Database.Postgres
                     string indDef = irows.GetString(2);
                     string[] indexfields = Getfields(indDef);
 
-                    Key key1 = new Key(indexName, false, KeyType.Secondary, true);
+                    Key key1 = new Key(indexName, indDef.StartsWith("CREATE UNIQUE"), KeyType.Secondary, true);
                     if (!tbl.Keys.Exists(indexName))
                     {
                         for (int i = 0; i <= indexfields.Length - 1; i++)
                         {
-                            Column col = tbl.Columns.GetColumnByDbName(indexfields[i], true);
-                            key1.Columns.Add(col);
+                            Column col = tbl.Columns.GetColumnByDbName(indexfields[i].Split(' ')[0], true);
+                            key1.Columns.Add(col).Direction = indexfields[i].EndsWith(" DESC") ? Direction.Descending : Direction.Ascending;
                             key1.Columns[key1.Columns.Count - 1].OrderNro = i + 1;
                         }
                         if (key1.Columns.Count > 0)
@@ -353,6 +353,7 @@ namespace EldaLio.Database.Postgres
                     }
                 }
             }
+            irows.Close();
             reportProgress.StopProcess();
         }
 
@@ -412,6 +413,7 @@ namespace EldaLio.Database.Postgres
                 newKey.Columns.Add(col);
                 newKey.Columns[newKey.Columns.Count - 1].OrderNro = rows.GetInt32(3);
             }
+            rows.Close();
             if (newKey != null) pTable.Keys.Add(newKey);
         }
 
@@ -428,7 +430,7 @@ namespace EldaLio.Database.Postgres
 
             // supports composite foreign keys
             string query = "SELECT a.table_catalog, a.table_schema, a.table_name, a.constraint_name, "
-            + "a.constraint_type,b.table_name, b.column_name, pgc.confupdtype, confdeltype, "
+            + "a.constraint_type,b.table_name, b.column_name, pgc.confupdtype::text, confdeltype::text, "
             + "b.ordinal_position "
             + "FROM information_schema.table_constraints a "
             + "INNER JOIN pg_constraint pgc ON a.constraint_name = pgc.conname "
@@ -441,10 +443,12 @@ namespace EldaLio.Database.Postgres
             NpgsqlCommand ado = new NpgsqlCommand(query, _connection);
             ado.Parameters.AddWithValue("@tableName", (object)pTable.DbName ?? DBNull.Value);
             ado.Parameters.AddWithValue("@schemaName", pSchema);
-            NpgsqlDataReader rows;
+            DataTableReader rows;
             try
             {
-                rows = ado.ExecuteReader();
+                DataTable constraints = new DataTable();
+                new NpgsqlDataAdapter(ado).Fill(constraints);
+                rows = constraints.CreateDataReader();
             }
             catch (NpgsqlException ex)
             {
@@ -499,7 +503,7 @@ namespace EldaLio.Database.Postgres
                             break;
                         }
                     }
-                    BaseTable masterTable = pTable.DataStore.Tables[fkRows.GetString(0)];
+                    BaseTable masterTable = pTable.DataStore.Tables.FindByDbName(fkRows.GetString(0));
                     Column parent = pTable.Columns.GetColumnByDbName(rows.GetString(6), true);
                     Column child = masterTable.Columns.GetColumnByDbName(fkRows.GetString(1), true);
                     newRelation.AddAssociation(child, parent);
@@ -514,25 +518,22 @@ namespace EldaLio.Database.Postgres
                     if (del == "c")
                         newRelation.OnDelete = IntegrityAction.Cascade;
                     if (del == "r")
-                        newRelation.OnDelete = IntegrityAction.NoAction;
-                    if (del == "a")
+                        newRelation.OnDelete = IntegrityAction.Restrict;
+                    if (del == "n")
                         newRelation.OnDelete = IntegrityAction.SetNull;
                     if (upd == "c")
                         newRelation.OnUpdate = IntegrityAction.Cascade;
                     if (upd == "r")
-                        newRelation.OnUpdate = IntegrityAction.NoAction;
-                    if (upd == "a")
+                        newRelation.OnUpdate = IntegrityAction.Restrict;
+                    if (upd == "n")
                         newRelation.OnUpdate = IntegrityAction.SetNull;
                 }
                 catch
                 {
                     break;
                 }
-                finally
-                {
-                    rows.Close();
-                }
             }
+            rows.Close();
             if (newRelation.Associations.Count > 0)
                 pTable.DataStore.Relations.Add(newRelation);
         }
