@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using FirebirdSql.Data.Firebird;
+using FirebirdSql.Data.FirebirdClient;
 using EldaLio.Framework;
 using EldaLio.Framework.Database;
 using EldaLio.Framework.DBRepository;
@@ -57,8 +57,8 @@ namespace EldaLio.Database.FireBird
             }
             try
             {
-                string strSQL = @"SELECT DISTINCT {0}  FROM {1}";
-                strSQL = string.Format(strSQL, col.Name, col.Table.Name);
+                string strSQL = @"SELECT FIRST {2} DISTINCT {0}  FROM {1}";
+                strSQL = string.Format(strSQL, col.DbName, col.Table.FullDbName, rowCount);
 
                 Connection.Open();
                 FbCommand cmd = new FbCommand(strSQL, _connection);
@@ -178,12 +178,12 @@ namespace EldaLio.Database.FireBird
             DataView thisView = new DataView(schemaColumns);
             thisView.Sort = "ORDINAL_POSITION";
 
-		    foreach(DataRow colrow in thisView.Table.Rows)
+		    foreach(DataRow colrow in thisView.ToTable().Rows)
 		    {
                 string coldbName = colrow["COLUMN_NAME"].ToString();
                 string colName = EldaLio.Framework.Generic.Entity.TransformName (coldbName);
                 string isArray = colrow["IS_ARRAY"].ToString();
-                if(isArray=="1")
+                if(isArray=="True")
                 {
                     EldaLio.Framework.Utils.MsgService.ShowWarning
                     		("Arrays DataTypes are not suported. Column : ["+
@@ -288,8 +288,8 @@ namespace EldaLio.Database.FireBird
 
             DataTable schemaIndexes = _connection.GetSchema("Indexes");
 
-            DataView thisView = new DataView(schemaIndexes);
-            thisView.Sort = "TABLE_NAME,INDEX_NAME";
+            DataView thisView = new DataView(_connection.GetSchema("IndexColumns"));
+            thisView.Sort = "TABLE_NAME,INDEX_NAME,ORDINAL_POSITION";
 
             IProgressBarService ppf = Utils.ProgressBarService;
             ppf.StartProcess("Synchronize Indexes: ", thisView.Table.Rows.Count);
@@ -299,18 +299,18 @@ namespace EldaLio.Database.FireBird
             {
                 Key currKeyObj = null;
                 Table table = null;
-                foreach (DataRow indxrow in thisView.Table.Rows)
+                foreach (DataRow indxrow in thisView.ToTable().Rows)
                 {
                     string indxName = indxrow["INDEX_NAME"].ToString();
                     if(indxName.StartsWith("RDB$PRIMARY"))
                         continue;
                     string tableName = indxrow["TABLE_NAME"].ToString();
                     if(tableName.StartsWith("RDB$")) continue;
-                    if(pDataStore.Tables[tableName]==null)continue;
+                    if(pDataStore.Tables.FindByDbName(tableName)==null)continue;
 
                     if(tableName!=currTable)
                     {
-                        Table tbl = (Table)pDataStore.Tables[tableName];
+                        Table tbl = (Table)pDataStore.Tables.FindByDbName(tableName);
                         if(tbl.Keys[indxName]!=null)
                             continue;
                         if(currKeyObj!=null)
@@ -323,8 +323,9 @@ namespace EldaLio.Database.FireBird
                     }
 					string columnName = indxrow["COLUMN_NAME"].ToString();
                     string sKeyOrder = indxrow["ORDINAL_POSITION"].ToString();
-                    string sDescending = "0"; 
-                    string sUnique = indxrow["IS_UNIQUE"].ToString();
+                    DataRow indexRow = schemaIndexes.Select("INDEX_NAME = '" + indxName + "'")[0];
+                    string sDescending = indexRow["INDEX_TYPE"].ToString() == "1" ? "1" : "0"; 
+                    string sUnique = indexRow["IS_UNIQUE"].ToString();
 
                     if (indxName != currKey)
                     {
@@ -342,7 +343,7 @@ namespace EldaLio.Database.FireBird
                         currKey = indxName;
                     }
 
-                    table = (Table)pDataStore.Tables[currTable];
+                    table = (Table)pDataStore.Tables.FindByDbName(currTable);
                     if (table==null)
                     {
                         throw new Exception("Table ["+currTable+" could not be found");
@@ -394,7 +395,7 @@ namespace EldaLio.Database.FireBird
             thisView.Sort =  "ORDINAL_POSITION";
 			string currKey = "";
 			Key key = null;
-            foreach(DataRow indxrow in thisView.Table.Rows)
+            foreach(DataRow indxrow in thisView.ToTable().Rows)
             {
 				if(currKey=="")
 				{
@@ -433,22 +434,23 @@ namespace EldaLio.Database.FireBird
             DataTable schemaFks;
             schemaFks = _connection.GetSchema("ForeignKeys");
 
-            DataView thisView = new DataView(schemaFks);
-            thisView.Sort =  "PK_NAME,FK_NAME";
+            DataView thisView = new DataView(_connection.GetSchema("ForeignKeyColumns"));
+            thisView.Sort =  "CONSTRAINT_NAME,ORDINAL_POSITION";
 
 			string currProPk = string.Empty;
 			string currProFk = string.Empty;
 			Relation currRelation = null;
             int keyCounter = 0;
-            foreach(DataRow relrow in thisView.Table.Rows)
+            foreach(DataRow relrow in thisView.ToTable().Rows)
             {
                 string pkTable = 
-                    EldaLio.Framework.Generic.Entity.TransformName (relrow["PK_TABLE_NAME"].ToString());
+                    EldaLio.Framework.Generic.Entity.TransformName (relrow["REFERENCED_TABLE_NAME"].ToString());
                 string fkTable = 
-                    EldaLio.Framework.Generic.Entity.TransformName (relrow["FK_TABLE_NAME"].ToString());
+                    EldaLio.Framework.Generic.Entity.TransformName (relrow["TABLE_NAME"].ToString());
 
-                string deleteRule = relrow["DELETE_RULE"].ToString();
-                string updateRule = relrow["UPDATE_RULE"].ToString();
+                DataRow fkRow = schemaFks.Select("CONSTRAINT_NAME = '" + relrow["CONSTRAINT_NAME"] + "'")[0];
+                string deleteRule = fkRow["DELETE_RULE"].ToString();
+                string updateRule = fkRow["UPDATE_RULE"].ToString();
 
                 BaseTable pkTableObj = 
                     (BaseTable)pDataStore.Tables[pkTable];
@@ -464,10 +466,10 @@ namespace EldaLio.Database.FireBird
                     throw new Exception("Table :"+fkTable+" not found");
                 }
 
-                string pkName = EldaLio.Framework.Generic.Entity.TransformName (relrow["PK_NAME"].ToString());
-                string fkName = EldaLio.Framework.Generic.Entity.TransformName (relrow["FK_NAME"].ToString());
-                string fkColumnName = EldaLio.Framework.Generic.Entity.TransformName (relrow["FK_COLUMN_NAME"].ToString());
-                string pkColumnName = EldaLio.Framework.Generic.Entity.TransformName (relrow["PK_COLUMN_NAME"].ToString());
+                string pkName = pkTable;
+                string fkName = EldaLio.Framework.Generic.Entity.TransformName (relrow["CONSTRAINT_NAME"].ToString());
+                string fkColumnName = relrow["COLUMN_NAME"].ToString();
+                string pkColumnName = relrow["REFERENCED_COLUMN_NAME"].ToString();
 
                 Column fkColumn = fkTableObj.Columns.GetColumnByDbName(fkColumnName,true);
                 if(fkColumn == null)

@@ -99,7 +99,7 @@ namespace EldaLio.Database.MySql
 
             try
             {
-                string sqlCommand = "SELECT DISTINCT " + pColumn.Name + " FROM " + pColumn.Table.Name + " LIMIT " + pRowCount.ToString();
+                string sqlCommand = "SELECT DISTINCT " + pColumn.DbName + " FROM " + pColumn.Table.FullDbName + " LIMIT " + pRowCount.ToString();
                 
                 Connection.Open();
 
@@ -154,7 +154,8 @@ namespace EldaLio.Database.MySql
             
             try
             {
-                oTableSchema = this._connection.GetSchema("Tables");
+                // Mono's ODBC has no GetSchema: from 5.x on, tables and indexes come from INFORMATION_SCHEMA in ODBC's columns
+                oTableSchema = pTargetDataStore.Database.DbVersion == "4.x" ? this._connection.GetSchema("Tables") : ExecuteQuery("SELECT TABLE_SCHEMA, TABLE_SCHEMA, TABLE_NAME, IF(TABLE_TYPE = 'BASE TABLE', 'TABLE', TABLE_TYPE) AS TABLE_TYPE FROM INFORMATION_SCHEMA.TABLES WHERE TABLE_SCHEMA = '" + pSchemaName + "'", false).Tables[0];
 
                 oPBService.StartProcess("Synchronize Tables: ", oTableSchema.Rows.Count);
 
@@ -246,6 +247,7 @@ namespace EldaLio.Database.MySql
             {
                 oViewNames.Add(reader["TABLE_NAME"].ToString());
             }
+            reader.Close();
 
             return oViewNames;
 
@@ -332,7 +334,17 @@ namespace EldaLio.Database.MySql
 
                 oColumn.DbType.LocalValue = oDR["DATA_TYPE"].ToString();
                 
-                oColumn.GwType.LocalValue = this.GetGwType(oColumn.DbType.Value);
+                try
+                {
+                    oColumn.GwType.LocalValue = this.GetGwType(oColumn.DbType.Value);
+                }
+                catch (GwMappingException gex)
+                {
+                    bool? answer = EldaLio.Framework.Utils.MsgService.AskCancelableQuestion(gex.Message + " Map to undefined ? ", "Colum mapping not found");
+                    if (answer == null) break;
+                    if (answer.Value == false) continue;
+                    oColumn.GwType.LocalValue = GwType.Unsupported;
+                }
 
 
                 if (oColumn.GwType.LocalValue == GwType.Unsupported)
@@ -380,6 +392,8 @@ namespace EldaLio.Database.MySql
                     oColumn.AutoNumberType.LocalValue = AutoNumberType.IdentityPrimaryKey;
                 }
 
+                oColumn.Label.LocalValue = pTable.DataStore.Database.MakeColumnPromptLabel(oColumn.DbName);
+                oColumn.GridHeader.LocalValue = pTable.DataStore.Database.MakeColumnHeader(oColumn.DbName);
                 pTable.Columns.Add(oColumn);
                 #endregion
             }
@@ -406,7 +420,7 @@ namespace EldaLio.Database.MySql
 
             foreach (DataRow row in oDbTable.Rows)
             {
-                if (row[2].ToString().ToUpper() == pTable.Name.ToUpper())
+                if (row[2].ToString().ToUpper() == pTable.DbName.ToUpper())
                 {
                     string colname = row[3].ToString();
 
@@ -420,13 +434,13 @@ namespace EldaLio.Database.MySql
                     else
                         oColumn.DataLength.LocalValue = null;
 
-                    if (row[7].ToString() != "")
-                        oColumn.Precision.LocalValue = int.Parse(row[7].ToString());
+                    if (row[6].ToString() != "")
+                        oColumn.Precision.LocalValue = int.Parse(row[6].ToString());
                     else
                         oColumn.Precision.LocalValue = 0;
 
-                    if (row[10].ToString() != "")
-                        oColumn.Scale.LocalValue = int.Parse(row[10].ToString());
+                    if (row[8].ToString() != "")
+                        oColumn.Scale.LocalValue = int.Parse(row[8].ToString());
                     else
                         oColumn.Scale.LocalValue = 0;
 
@@ -473,7 +487,7 @@ namespace EldaLio.Database.MySql
             if (pTable.Columns.Count == 0)
                 return;
             string[] restrictions = { pSchemaName, null, pTable.DbName };
-            DataTable oDbTable = this._connection.GetSchema("Indexes", restrictions);
+            DataTable oDbTable = pTable.DataStore.Database.DbVersion == "4.x" ? this._connection.GetSchema("Indexes", restrictions) : ExecuteQuery("SELECT TABLE_SCHEMA, TABLE_SCHEMA, TABLE_NAME, NON_UNIQUE, INDEX_SCHEMA, INDEX_NAME, 3, SEQ_IN_INDEX, COLUMN_NAME, COLLATION FROM INFORMATION_SCHEMA.STATISTICS WHERE TABLE_SCHEMA = '" + pSchemaName + "' AND TABLE_NAME = '" + pTable.DbName + "' ORDER BY NON_UNIQUE, INDEX_NAME, SEQ_IN_INDEX", false).Tables[0];
 
              string currIndex = "";
             Key currKey = null;
@@ -654,7 +668,7 @@ namespace EldaLio.Database.MySql
                     //Set the relation
                     relation = new Relation();
                     relation.Name = EldaLio.Framework.Generic.Entity.TransformName(relationName);
-                    relation.Cardinality = RelationCardinality.ManyToOne;
+                    relation.Cardinality = RelationCardinality.OneToMany;
 
 
 
@@ -674,7 +688,7 @@ namespace EldaLio.Database.MySql
 
 
                         string oParentColumnName = oParentKeys[index].Trim();
-                        Column oParentColumn = pTable.DataStore.Tables[mrParentTableValue].Columns.GetColumnByDbName(oParentColumnName, true);
+                        Column oParentColumn = pTable.DataStore.Tables.FindByDbName(mrParentTableValue).Columns.GetColumnByDbName(oParentColumnName, true);
                         if (oParentColumn == null)
                         {
                             throw new Exception("parentColumn ["+oParentColumnName+"] not found");
@@ -735,7 +749,7 @@ namespace EldaLio.Database.MySql
 
                   
                     //If column name in table is not equal to the primary Key column name
-                    if (!oColumnName.Equals(EldaLio.Framework.Generic.Entity.TransformName(oPrimaryKeys[count].Trim())))
+                    if (!oColumnName.Equals(oPrimaryKeys[count].Trim()))
                     {
                         equal = false;
                         break;
