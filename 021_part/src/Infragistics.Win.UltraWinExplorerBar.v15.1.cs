@@ -26,6 +26,7 @@ namespace Infragistics.Win.UltraWinExplorerBar.Serialization
 				return base.BindToType( assemblyName, typeName );
 
 			Type returnValue = null;
+			string originalAssemblyName = assemblyName;
 
 			try
 			{
@@ -42,7 +43,7 @@ namespace Infragistics.Win.UltraWinExplorerBar.Serialization
 
 			// If not found let the base class resolve the type
 			if ( returnValue == null )
-				return base.BindToType( assemblyName, typeName ); //Fallback to the base class
+				return base.BindToType( originalAssemblyName, typeName ); //Fallback to the base class
 
 			return returnValue;
 		}

@@ -887,7 +887,7 @@ namespace Infragistics.Win.UltraWinDock
 		{
 			if (criteriaCheck == null)
 			{
-				throw new ArgumentNullException(SR.GetString("LE_V2_Exception_48"));
+				throw new ArgumentNullException("criteriaCheck", SR.GetString("LE_V2_Exception_48"));
 			}
 
 			this.UpdatePanesCollection( );

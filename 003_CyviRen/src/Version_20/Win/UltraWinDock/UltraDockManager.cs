@@ -1201,7 +1201,7 @@ namespace Infragistics.Win.UltraWinDock
 		/// <param name="filename">The name of the file.</param>
 		public void SaveAsBinary(string filename)
 		{
-			FileStream stream = new FileStream(filename, FileMode.OpenOrCreate, FileAccess.Write);
+			FileStream stream = new FileStream(filename, FileMode.Create, FileAccess.Write);
 			
 			try
 			{
@@ -1222,7 +1222,7 @@ namespace Infragistics.Win.UltraWinDock
 		private void Save(Stream stream, bool xml)
 		{
 			if (stream == null )
-				throw new ArgumentNullException(SR.GetString("LE_V2_Exception_44"));
+				throw new ArgumentNullException("stream", SR.GetString("LE_V2_Exception_44"));
 
 			IFormatter	formatter = this.GetFormatter(xml);
 
