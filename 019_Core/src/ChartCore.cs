@@ -68,7 +68,7 @@ namespace Infragistics.UltraChart.Core
 		// streamlined fields
 		//
 		private bool dirty = true;
-		private Infragistics.UltraChart.Core.Primitives.SceneGraph sceneGraph;
+		private SceneGraph sceneGraph;
 		private int componentWidth;
 		private int componentHeight;
 		private bool defaultNotRequired = false;
@@ -163,7 +163,7 @@ namespace Infragistics.UltraChart.Core
 			Environment["CORE_VERSION_TYPE"] = type;
 
 
-			sceneGraph = new Infragistics.UltraChart.Core.Primitives.SceneGraph();
+			sceneGraph = new SceneGraph();
 			colorModel = new RandomColorModel();
 
 			//initialize layers

@@ -36,6 +36,11 @@ namespace Infragistics.UltraChart.Core.Primitives
             }
         }
 
+		public void ResetClip()
+		{
+			resetClip=true;
+		}
+
 		public Rectangle GetClipBounds()
 		{
 			return clipBounds;

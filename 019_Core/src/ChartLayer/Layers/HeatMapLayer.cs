@@ -7,7 +7,6 @@ namespace Infragistics.UltraChart.Core.Layers
 	using Infragistics.UltraChart.Shared.Styles;
 	using Infragistics.UltraChart.Core.Primitives;
 	using Infragistics.UltraChart.Core.Util;
-	using Infragistics.UltraChart.Core.Render;
 
 	public class HeatMapLayer : ChartLayer
 	{
@@ -24,6 +23,51 @@ namespace Infragistics.UltraChart.Core.Layers
 		public HeatMapLayer(IChartComponent component, ChartCore core) : base (component, core)
 		{
 			
+		}
+
+		// ========================================================================
+		/// <summary>
+		/// Paints a cell between each pair of neighbouring rows and columns, its corners coloured
+		/// by their values, and writes the chart texts at the data points.
+		/// </summary>
+		public override void FillSceneGraph(SceneGraph scene)
+		{
+			base.FillSceneGraph(scene);
+			HeatMapChartAppearance heatMapApp = (HeatMapChartAppearance)this.GetAppearance();
+			int rows = data.GetRowCount();
+			int cols = data.GetColumnCount();
+
+			IAdvanceAxis X = (IAdvanceAxis)Grid["X"];
+			IAdvanceAxis Y = (IAdvanceAxis)Grid["Y"];
+			X.MapMinimum = outerBounds.Left;
+			X.MapMaximum = outerBounds.Right;
+			Y.MapMinimum = outerBounds.Bottom;
+			Y.MapMaximum = outerBounds.Top;
+			X.Minimum = 0;
+			X.Maximum = rows - 1;
+			Y.Minimum = 0;
+			Y.Maximum = cols - 1;
+
+			Color low = colorModel.getFillColor(0, 0, 0.0);
+			Color high = colorModel.getFillColor(rows - 1, cols - 1, data.GetDataMax());
+			for (int i = 0; i < rows - 1; i++) {
+				for (int j = 1; j < cols; j++) {
+					int left = (int)X.Map(i), right = (int)X.Map(i + 1);
+					int top = (int)Y.Map(j), bottom = (int)Y.Map(j - 1);
+					Rectangle cell = new Rectangle(left, top, right - left, bottom - top);
+					object[] vals = getAllFourPointValues(i, j);
+					PaintCell(scene, cell, GetAltitudeColor(low, high, (double)vals[0]), GetAltitudeColor(low, high, (double)vals[1]),
+						GetAltitudeColor(low, high, (double)vals[2]), GetAltitudeColor(low, high, (double)vals[3]), heatMapApp.RenderQuality, i, j, X, Y);
+
+					DrawText(scene, cell, TextPosition.TOP_LEFT, vals, i, j, heatMapApp);
+					if (i == rows - 2)
+						DrawText(scene, cell, TextPosition.TOP_RIGHT, vals, i + 1, j, heatMapApp);
+					if (j == 1)
+						DrawText(scene, cell, TextPosition.BOTTOM_LEFT, vals, i, j - 1, heatMapApp);
+					if (i == rows - 2 && j == 1)
+						DrawText(scene, cell, TextPosition.BOTTOM_RIGHT, vals, i + 1, j - 1, heatMapApp);
+				}
+			}
 		}
 
 		// ========================================================================

@@ -11,6 +11,7 @@ namespace Infragistics.UltraChart.Core.Layers
 	using Infragistics.UltraChart.Resources;
 	using Infragistics.UltraChart.Resources.Appearance;
 	using Infragistics.UltraChart.Shared.Styles;
+	using SR = Infragistics.UltraChart.Core.SR;
 
 	public class IconLegendLayer : LegendLayer
 	{
@@ -115,7 +116,7 @@ namespace Infragistics.UltraChart.Core.Layers
 			SizeF dimensionsForString = Platform.GetStringSizePixels("Test String", la.Font);
 			SizeF dimensionsForLeast = Platform.GetStringSizePixels("T", la.Font);
 			int legendLabelHeight = (int)dimensionsForString.Height;
-			int averageStringWidth = Platform.GetStringArrayAverageSizePixels(scatter.GetSeriesLabels(), la.Font,80);
+			int averageStringWidth = Platform.GetStringArrayAverageSizePixels((string[])scatter.GetSeriesLabels(), la.Font,80);
 
 			// the earlier method, using the default enumeration, calculated a height that overwhelmed
 			// the space available for drawing (where icon was drawn bigger than label)

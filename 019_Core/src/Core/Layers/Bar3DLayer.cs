@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Collections;
 using Infragistics.UltraChart.Core.Primitives;
-using Infragistics.UltraChart.Core.Events;
 using Infragistics.UltraChart.Data;
 using Infragistics.UltraChart.Resources;
 using Infragistics.UltraChart.Resources.Appearance;

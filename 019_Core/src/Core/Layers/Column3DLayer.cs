@@ -3,7 +3,6 @@ using System.Data;
 using System.Collections;
 using System.Drawing;
 using Infragistics.UltraChart.Core.Primitives;
-using Infragistics.UltraChart.Core.Events;
 using Infragistics.UltraChart.Data;
 using Infragistics.UltraChart.Resources;
 using Infragistics.UltraChart.Resources.Appearance;

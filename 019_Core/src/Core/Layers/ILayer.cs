@@ -76,5 +76,6 @@ namespace Infragistics.UltraChart.Core.Layers
         GroupBySeries
         ,ContinuousData
         ,DateData
+        ,SetDataAssociated
     }
 }

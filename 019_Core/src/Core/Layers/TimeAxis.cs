@@ -6,7 +6,6 @@ namespace Infragistics.UltraChart.Core.Layers
 	using System.Drawing;
 
 	using Infragistics.UltraChart.Resources;
-	using Infragistics.UltraChart.Resources.Styles;
 	using Infragistics.UltraChart.Resources.Appearance;
 	using Infragistics.UltraChart.Shared.Styles;
 	using Infragistics.UltraChart.Core.Primitives;

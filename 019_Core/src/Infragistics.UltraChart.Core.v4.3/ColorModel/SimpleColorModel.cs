@@ -4,7 +4,6 @@ using Infragistics.UltraChart.Data;
 using Infragistics.UltraChart.Shared.Styles;
 using Infragistics.UltraChart.Resources.Appearance;
 using Infragistics.UltraChart.Resources;
-using Infragistics.UltraChart.Core.ColorModel.Serialization;
 
 namespace Infragistics.UltraChart.Core.ColorModel
 {

@@ -6,9 +6,7 @@ using Infragistics.UltraChart.Core.ColorModel;
 using Infragistics.UltraChart.Data;
 using Infragistics.UltraChart.Resources;
 using Infragistics.UltraChart.Shared.Styles;
-using Infragistics.UltraChart.Shared.Util;
 using Infragistics.UltraChart.Resources.Appearance;
-using Infragistics.UltraChart.Core.DataStructures;
 
 namespace Infragistics.UltraChart.Core.Layers
 {

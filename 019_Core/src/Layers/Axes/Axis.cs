@@ -227,6 +227,13 @@ namespace Infragistics.UltraChart.Core.Layers
 		private bool shutoffRangeAssignment = false;
 
 
+		public Axis(Infragistics.UltraChart.Resources.IChartComponent component, ChartCore core, AxisNumber axisNumber) : base(component, core)
+		{
+			this.axisNumber = axisNumber;
+			this.m_MajorLabelStyle = new LabelStyle();
+			this.m_GroupLabelStyle = new LabelStyle();
+		}
+
 		// =====================================================================
 		//  Abstract Interface for Subclasses
 		// =====================================================================

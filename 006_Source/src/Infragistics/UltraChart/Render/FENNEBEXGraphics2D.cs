@@ -18,7 +18,6 @@ using System.Drawing.Drawing2D;
 
 
 
-using Infragistics.UltraChart.Core.Grid;
 
 
 

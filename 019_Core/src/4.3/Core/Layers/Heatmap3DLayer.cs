@@ -5,10 +5,8 @@ using Infragistics.UltraChart.Resources;
 using Infragistics.UltraChart.Resources.Appearance;
 using Infragistics.UltraChart.Core.Primitives;
 using Infragistics.UltraChart.Core;
-using Infragistics.UltraChart.Core.Calculations;
 using Infragistics.UltraChart.Core.Util;
 using Infragistics.UltraChart.Data;
-using Infragistics.UltraChart.Shared.Data;
 using Infragistics.UltraChart.Shared.Styles;
 
 namespace Infragistics.UltraChart.Core.Layers {

@@ -15,7 +15,6 @@ using Infragistics.UltraChart.Resources;
 using Infragistics.UltraChart.Resources.Appearance;
 
 using Infragistics.UltraChart.Shared.Styles;
-using Infragistics.UltraChart.Shared.Styles.Gradient;
 
 
 #endregion Using directives
@@ -498,7 +497,7 @@ namespace Infragistics.UltraChart.Core.Layers
 				ChartCore.Environment[DefaultConstants.ENV_PERCENT_VALUE] = rowsToShowPercentValue[(object)"other"];
 				ChartCore.Environment[DefaultConstants.ENV_DATA_VALUE] = rowsToShowDataValues[(object)"other"];
 
-				ChartLayerBase cl = this.ChartCore.GetChartLayer();
+				ChartLayer cl = this.ChartCore.GetChartLayer();
 				PieChartAppearance pa = cl.GetAppearance() as PieChartAppearance;
 				if(pa != null)
 					this.ChartCore.Environment["ITEM_LABEL"] = pa.OthersCategoryText;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Drawing;
-using Infragistics.UltraChart.Core.Graphics;
 using Infragistics.UltraChart.Resources;
 using Infragistics.UltraChart.Resources.Appearance;
 using Infragistics.UltraChart.Core.Primitives;
@@ -92,6 +91,65 @@ namespace Infragistics.UltraChart.Core.Layers
 		#endregion validation methods
 
 		#region Scene Graph creation methods
+
+		/// <summary>
+		/// Draws a circle per row at its X and Y values, its area in proportion to the radius (Z)
+		/// column and its colour from the colour cue column when one is set; the largest circles
+		/// are drawn first so that smaller ones stay in sight.
+		/// </summary>
+		public override void FillSceneGraph(SceneGraph scene)
+		{
+			base.FillSceneGraph(scene);
+			BubbleChartAppearance bca = this.GetBubbleAppearance();
+			IChartDataFilter filter = (IChartDataFilter)data;
+			int cx = filter.GetFilteredColumnNumber(bca.ColumnX);
+			int cy = filter.GetFilteredColumnNumber(bca.ColumnY);
+			int cz = filter.GetFilteredColumnNumber(bca.ColumnZ);
+			int cue = bca.ColorCueColumn > -1 ? this.GetRealColorCueColumn() : cz;
+			int rowCount = data.GetRowCount();
+
+			IAdvanceAxis X = (IAdvanceAxis)Grid["X"];
+			IAdvanceAxis Y = (IAdvanceAxis)Grid["Y"];
+			X.MapMinimum = outerBounds.Left;
+			X.MapMaximum = outerBounds.Right;
+			Y.MapMinimum = outerBounds.Bottom;
+			Y.MapMaximum = outerBounds.Top;
+			X.Minimum = data.GetDataMinColumn(cx);
+			X.Maximum = data.GetDataMaxColumn(cx);
+			Y.Minimum = data.GetDataMinColumn(cy);
+			Y.Maximum = data.GetDataMaxColumn(cy);
+
+			double zMax = Math.Max(Math.Abs(data.GetDataMaxColumn(cz)), Math.Abs(data.GetDataMinColumn(cz)));
+			double maxRadius = Math.Min(outerBounds.Width, outerBounds.Height) / 10.0;
+			ChartSortType direction = ChartSortType.Descending;
+
+			this.labelQueue = this.GetSortedChartTextQueue(bca.ChartText);
+			ChartTextAppearance nextChartText = this.GetNextChartText(this.labelQueue);
+			this.InitSortedBubbles(rowCount, direction);
+
+			for (int row = 0; row < rowCount; row++)
+			{
+				double x = data.GetValue(row, cx);
+				double y = data.GetValue(row, cy);
+				double z = data.GetValue(row, cz);
+				int radius = Math.Max(1, (int)(zMax > 0 ? maxRadius * Math.Sqrt(Math.Abs(z) / zMax) : maxRadius));
+				Point center = new Point((int)X.Map(x), (int)Y.Map(y));
+
+				Ellipse bubble = new Ellipse(center, radius);
+				bubble.fillColor = colorModel.getFillColor(row, cue, data.GetValue(row, cue));
+				bubble.drawColor = colorModel.getOutlineColor(row, cue, data.GetValue(row, cue));
+				bubble.Row = row;
+				bubble.Column = cz;
+				bubble.Value = new object[] { x, y, z };
+				bubble.Caps = PCaps.All;
+				bubble.Chart = this.ChartCore.ChartType;
+				bubble.Layer = this;
+				bubble.Path = this.Path;
+
+				this.AddToSceneGraph(scene, bubble, radius, center, ref nextChartText, direction);
+			}
+			this.ProcessDeferredPrimitives(scene);
+		}
 
 
 		private void InitSortedBubbles(int rowCount, ChartSortType direction)

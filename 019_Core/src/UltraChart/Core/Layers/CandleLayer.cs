@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using Infragistics.UltraChart.Core.Graphics;
 using Infragistics.UltraChart.Core.Primitives;
 using Infragistics.UltraChart.Resources;
 using Infragistics.UltraChart.Resources.Appearance;

@@ -157,7 +157,7 @@ namespace Infragistics.UltraChart.Core.Layers
 					axis_Y.Maximum = data.GetDataMaxColumn ( iDefaultYCC );
 					axis_Y.Minimum = data.GetDataMinColumn ( iDefaultYCC );
 
-					margin = percentMargin * axis_Y.TotalRange / 100;
+					margin = percentMargin * (double)axis_Y.TotalRange / 100;
 
 					axis_Y.Maximum = data.GetDataMaxColumn ( iDefaultYCC ) + margin;
 					axis_Y.Minimum = data.GetDataMinColumn ( iDefaultYCC ) - margin;
@@ -180,7 +180,7 @@ namespace Infragistics.UltraChart.Core.Layers
 					axix_X.Maximum = data.GetDataMaxColumn ( iDefaultXCC );
 					axix_X.Minimum = data.GetDataMinColumn ( iDefaultXCC );
 
-					margin2 = percentMargin * axix_X.TotalRange / 100;
+					margin2 = percentMargin * (double)axix_X.TotalRange / 100;
 
 					axix_X.Maximum = data.GetDataMaxColumn ( iDefaultXCC ) + margin2;
 					axix_X.Minimum = data.GetDataMinColumn ( iDefaultXCC ) - margin2;
@@ -195,10 +195,10 @@ namespace Infragistics.UltraChart.Core.Layers
 					break;
 			}
 			
-			if ( Math.Abs ( axix_X.TotalRange ) < 1e-323 )
+			if ( Math.Abs ( (double)axix_X.TotalRange ) < 1e-323 )
 				axix_X.Maximum = (double)axix_X.Minimum + 1;
 			
-			if ( Math.Abs ( axis_Y.TotalRange ) < 1e-323 )
+			if ( Math.Abs ( (double)axis_Y.TotalRange ) < 1e-323 )
 				axis_Y.Maximum = (double)axis_Y.Minimum + 1;
 
 			int rowCount = data.GetRowCount();

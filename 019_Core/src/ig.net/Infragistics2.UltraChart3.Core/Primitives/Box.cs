@@ -32,6 +32,11 @@ using Infragistics.UltraChart.Shared.Styles;
             this.rect = rect;
         }
 
+        public Box(Point location, int width, int height)
+        {
+            this.rect = new Rectangle(location.X, location.Y, width, height);
+        }
+
         /// <summary>
         /// Creates a 2d box from a specified bounds rectangle.
         /// </summary>

@@ -27,6 +27,10 @@ namespace Infragistics.UltraChart.Core.Primitives
 			point = p;
 		}
 
+		public DataPoint(int x, int y) : this(new Point(x, y)) {}
+
+		public DataPoint() {}
+
       /// <summary>
       /// Gets or sets the polyline that this point belongs to.
       /// </summary>

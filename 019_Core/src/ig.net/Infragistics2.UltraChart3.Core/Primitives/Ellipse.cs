@@ -28,6 +28,11 @@ using Infragistics.UltraChart.Shared.Styles;
 			this.p1 = p1;
 			this.p2 = p2;
 		}
+
+		/// <summary>
+		/// A circle around a center point.
+		/// </summary>
+		public Ellipse(Point center, int radius) : this(new Point(center.X - radius, center.Y - radius), new Point(2 * radius, 2 * radius)) {}
 		/// <summary>
 		/// Constructor.
 		/// </summary>

@@ -20,6 +20,11 @@ namespace Infragistics.UltraChart.Core.Primitives
 			this.textString = text;
 			this.labelStyle = style;
 		}
+
+		// text drawn at a point, aligned by its style
+		public Text(Point location, string text, LabelStyle style) : this(new Rectangle(location, Size.Empty), text, style) {}
+		public Text(Point location, string text) : this(location, text, new LabelStyle()) {}
+		public Text(Rectangle bounds, string text) : this(bounds, text, new LabelStyle()) {}
 			// accessors and mutators
 		public void SetTextString(string text) { textString = text; }
 		public string GetTextString() { return textString; }

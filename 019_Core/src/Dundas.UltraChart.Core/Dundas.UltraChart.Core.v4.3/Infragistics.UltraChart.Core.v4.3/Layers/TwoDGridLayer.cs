@@ -95,7 +95,7 @@ namespace Infragistics.UltraChart.Core.Layers
 					case ChartType.AreaChart:
 					case ChartType.LineChart:
 					case ChartType.SplineChart:
-					case ChartType.StepAreaChart:
+					case ChartType.SplineAreaChart:
 						x_axis = new SetLabelAxis(this.component, this.Core, AxisNumber.X_Axis,SetLabelAxisType.ContinuousData);
 						x2_axis = new SetLabelAxis(this.component, this.Core, AxisNumber.X2_Axis,SetLabelAxisType.ContinuousData);
 						y_axis = new NumericAxis(this.component, this.Core,   AxisNumber.Y_Axis,LinearAxisType.NumericData);

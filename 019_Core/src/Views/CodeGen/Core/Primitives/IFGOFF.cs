@@ -1,6 +1,5 @@
 using System;
 using Infragistics.UltraChart.Core.Util;
-using Infragistics.UltraChart.Core.Poster.Shared;
 using System.Drawing;
 namespace Infragistics.UltraChart.Core.Primitives
 {

@@ -1,7 +1,6 @@
 using System;
 using Infragistics.UltraChart.Shared.Styles;
 using Infragistics.UltraChart.Core.Util;
-using Infragistics.UltraChart.Core.Poster.Shared;
 
 namespace Infragistics.UltraChart.Core.Primitives 
 {

@@ -1,6 +1,5 @@
 using System.Drawing;
 using Infragistics.UltraChart.Core.Util;
-using Infragistics.UltraChart.Core.Poster.Shared;
 using Infragistics.UltraChart.Shared.Styles;
 
 namespace Infragistics.UltraChart.Core.Primitives 

@@ -1,7 +1,6 @@
 using Infragistics.UltraChart.Core.Util;
 using System.Collections;
 using Infragistics.UltraChart.Shared.Styles;
-using Infragistics.UltraChart.Core.Poster.Shared;
 
 namespace Infragistics.UltraChart.Core.Primitives 
 {

@@ -43,6 +43,10 @@ namespace Infragistics.UltraChart.Core.Primitives
 		/// <param name="centerPoint">center of the symbol</param>
 		/// <param name="icon">symbol icon to use</param>
 		/// <param name="iconSize">size of the symbol</param>
+		public Symbol(SymbolIcon icon, SymbolIconSize iconSize) : this(Point.Empty, icon, iconSize)
+		{
+		}
+
 		public Symbol(Point centerPoint, SymbolIcon icon, SymbolIconSize iconSize)
 		{
 			point = centerPoint;

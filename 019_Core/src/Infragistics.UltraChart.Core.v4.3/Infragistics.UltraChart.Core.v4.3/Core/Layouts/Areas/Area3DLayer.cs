@@ -8,7 +8,6 @@ using Infragistics.UltraChart.Shared;
 using Infragistics.UltraChart.Shared.Styles;
 using Infragistics.UltraChart.Resources.Appearance;
 using Infragistics.UltraChart.Core.Primitives;
-using Infragistics.UltraChart.Core.Renderer;
 
 #endregion // Using directives
 						

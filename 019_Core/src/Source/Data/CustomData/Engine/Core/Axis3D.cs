@@ -622,6 +622,11 @@ namespace Infragistics.UltraChart.Core.Layers
 
 		protected AxisNumber axisNumber = AxisNumber.X_Axis;
 
+		public Axis3D(Infragistics.UltraChart.Resources.IChartComponent component, ChartCore core, AxisNumber axisNumber) : base(component, core)
+		{
+			this.axisNumber = axisNumber;
+		}
+
 		public int span_1 = 0;
 		public int span_2 = 0;
 		public int axisSpan = 0;

@@ -9,6 +9,7 @@ namespace Infragistics.UltraChart.Core.Layers
 	using Infragistics.UltraChart.Resources;
 	using Infragistics.UltraChart.Resources.Appearance;
 	using Infragistics.UltraChart.Shared.Styles;
+	using SR = Infragistics.UltraChart.Core.SR;
 
 	/// <summary>
 	/// BarLayer creates the Scene Graph of Bar Elements to associate  with   

@@ -13,7 +13,6 @@ namespace Infragistics.UltraChart.Core.Layers
 	using Infragistics.UltraChart.Resources.Appearance;
 	using Infragistics.UltraChart.Shared.Events;
 	using Infragistics.UltraChart.Shared.Styles;
-	using Infragistics.UltraChart.Resources.CoreResources;
 
 	#endregion Infragistics Namespaces
 	public class AdornmentLayer: Layer
@@ -25,6 +24,11 @@ namespace Infragistics.UltraChart.Core.Layers
 		public Primitive highlightPrimitive;
 		public String tooltiptext = "";
 		#endregion members
+
+		public AdornmentLayer(IChartComponent component, ChartCore core) : base(component, core)
+		{
+			adornmentSceneGraph = new SceneGraph();
+		}
 
 		public SceneGraph GetAdornmentSceneGraph()
 		{

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.ComponentModel;
+using System.ComponentModel.Design.Serialization;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Drawing.Printing;
@@ -394,8 +395,8 @@ namespace Infragistics.Win.UltraWinChart
 			this.propsToRemove.Clear();
 			if( RepeatMouseDown != null )
 				RepeatMouseDown.Dispose();
-			renderCS.Dispose();
-			renderCSForAdornments.Dispose();
+			if (renderCS != null) renderCS.Dispose();
+			if (renderCSForAdornments != null) renderCSForAdornments.Dispose();
 
 			// Dispose of charcore
 			if (chartCore != null)

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Data;
 
 using Infragistics.UltraChart.Core;
-using Infragistics.UltraChart.Core.Events;
 using Infragistics.UltraChart.Core.Primitives;
 using Infragistics.UltraChart.Core.Util;
 using Infragistics.UltraChart.Resources;
