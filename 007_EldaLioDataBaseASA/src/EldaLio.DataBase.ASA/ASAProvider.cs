@@ -57,7 +57,7 @@ namespace EldaLio.DBProviders
                     if (pColumn == null || pColumn.Table == null || pRowCount < 1) return null;
                     try
                     {
-                        string vSql = "SELECT DISTINCT {0} FROM {1} WHERE ROWNUM <= " + pRowCount ;
+                        string vSql = "SELECT DISTINCT TOP " + pRowCount + " {0} FROM {1}";
                         vSql = string.Format(vSql, pColumn.FullDbName, ((Table)pColumn.Table).FullDbName);
 
                         
@@ -88,6 +88,9 @@ namespace EldaLio.DBProviders
                 {
                     string vQuery = "SELECT Table_name,Table_type,table_id,creator,sysuserperm.user_name " +
                                     "FROM systable INNER JOIN sysuserperm ";
+
+                    if (!HasDbOwner)
+                        DbOwner = pSchemaName;
 
                     if (HasDbOwner)
                         vQuery += "WHERE (creator =" + GetDbOwnerFilter() + " or creator in (select group_id from sysgroup where group_member =" + GetDbOwnerFilter() + "))";
@@ -239,7 +242,7 @@ namespace EldaLio.DBProviders
                     if (HasDbOwner)
                         vSql += " WHERE (sys.sysindex.creator =" + GetDbOwnerFilter() + " or sys.sysindex.creator in (select group_id from sysgroup where group_member =" + GetDbOwnerFilter() + "))";
 
-                    vSql += " ORDER BY sys.sysindex.table_id,sys.sysindex.index_id,sys.sysixcol.\"order\"";
+                    vSql += " ORDER BY sys.sysindex.table_id,sys.sysindex.index_id,sys.sysixcol.sequence";
 
                     AsaCommand vCmd = new AsaCommand(vSql, _connection);
                     Connection.Open();
@@ -420,7 +423,7 @@ namespace EldaLio.DBProviders
             {
             while (vReader.Read())
             {
-                BaseTable pTable2 = pTable.DataStore.Tables[vReader.GetString(3)];
+                BaseTable pTable2 = pTable.DataStore.Tables.FindByDbName(vReader.GetString(3));
                 Column vThisColumn = pTable.Columns.GetColumnByDbName(vReader.GetString(5), true);
                 Column vOther_Column = pTable2.Columns.GetColumnByDbName(vReader.GetString(4), true);
                 string vDeleteRule = "";

@@ -58,8 +58,8 @@ namespace EldaLio.Database.DB2
 		
 			try 
 			{
-				string cmdText = "SELECT DISTINCT {0}  FROM {1}";
-				cmdText = String.Format(cmdText, col.Name, col.Table.Name);
+				string cmdText = "SELECT DISTINCT {0}  FROM {1} FETCH FIRST " + rowCount + " ROWS ONLY";
+				cmdText = String.Format(cmdText, col.FullDbName, col.Table.FullDbName);
 
 				
 				Connection.Open(); 
@@ -210,7 +210,7 @@ namespace EldaLio.Database.DB2
 			var view = new DataView(schema);
 			view.Sort = "ORDINAL_POSITION";
 
-			foreach (DataRow row in view.Table.Rows) 
+			foreach (DataRowView row in view) 
 			{
 				string gwColName = Entity.TransformName(row["COLUMN_NAME"].ToString());
 				
@@ -221,8 +221,7 @@ namespace EldaLio.Database.DB2
 				col.Description = row["REMARKS"].ToString();
 				if (row["DECIMAL_DIGITS"].ToString() != "")
 				{
-					if (col.Precision.LocalValue == 0) 
-							col.Precision.LocalValue = 18;
+					col.Precision.LocalValue = (int)row["COLUMN_SIZE"];
 				}
 				else 
 					col.Precision.LocalValue = 0;
@@ -271,7 +270,7 @@ namespace EldaLio.Database.DB2
 				if (row["NUM_PREC_RADIX"].ToString() == "")
 					col.DataLength.LocalValue = (int)row["COLUMN_SIZE"];
 				else
-					col.Scale.LocalValue = (int)((short)row["NUM_PREC_RADIX"]);
+					col.Scale.LocalValue = row["DECIMAL_DIGITS"] as short?;
 				col.Label.LocalValue = pTable.DataStore.Database.MakeColumnPromptLabel(col.DbName);
 				col.GridHeader.LocalValue = pTable.DataStore.Database.MakeColumnHeader(col.DbName);
 				pTable.Columns.Add(col);
@@ -302,7 +301,7 @@ namespace EldaLio.Database.DB2
 				Key index = null;
 				Table table = null;
 
-				foreach (DataRow row in view.Table.Rows) 
+				foreach (DataRowView row in view) 
 				{
 					var	indexName	= row["INDEX_NAME"].ToString();
 
@@ -310,7 +309,7 @@ namespace EldaLio.Database.DB2
 					if (indexName == "")
 						continue;
 
-					var	tableName	= row["TABLE_NAME"].ToString();
+					var	tableName	= Entity.TransformName(row["TABLE_NAME"].ToString());
 					
 					// Is the table name in my data store? 
 					if (pDataStore.Tables[tableName] != null)  
@@ -404,7 +403,7 @@ namespace EldaLio.Database.DB2
 			var indexName = "";
 			Key index = null;
 
-			foreach (DataRow row in view.Table.Rows) 
+			foreach (DataRowView row in view) 
 			{
 				if (indexName == "") 
 				{
@@ -453,7 +452,7 @@ namespace EldaLio.Database.DB2
 			Relation relation = null;
 			int cardinality = 0;
 
-			foreach (DataRow row in view.Table.Rows) 
+			foreach (DataRowView row in view) 
 			{
 				var PKTableName = Entity.TransformName(row["PKTABLE_NAME"].ToString());
 				var FKTableName = Entity.TransformName(row["FKTABLE_NAME"].ToString());
@@ -470,8 +469,8 @@ namespace EldaLio.Database.DB2
 
 				var PKDbName = Entity.TransformName(row["PK_NAME"].ToString());
 				var FKDbName = Entity.TransformName(row["FK_NAME"].ToString());
-				var FKcDbName = Entity.TransformName(row["FKCOLUMN_NAME"].ToString());
-				var PKcDbName = Entity.TransformName(row["PKCOLUMN_NAME"].ToString());
+				var FKcDbName = row["FKCOLUMN_NAME"].ToString();
+				var PKcDbName = row["PKCOLUMN_NAME"].ToString();
 
 				var fkc = tableFK.Columns.GetColumnByDbName(FKcDbName, true); 	
 				if(fkc == null)
@@ -512,9 +511,9 @@ namespace EldaLio.Database.DB2
 				case "0":
 					return IntegrityAction.Cascade;
 				case "1":
-					return IntegrityAction.NoAction;
+					return IntegrityAction.Restrict;
 				case "3":
-					return IntegrityAction.SetNull;
+					return IntegrityAction.NoAction;
 				case "2":
 					return IntegrityAction.SetNull;
 			}

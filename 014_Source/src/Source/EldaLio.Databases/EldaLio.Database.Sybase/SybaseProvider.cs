@@ -62,7 +62,7 @@ namespace EldaLio.DBProviders
 
             try
             {
-                string sqlQuery = "SELECT DISTINCT {0} FROM {1} WHERE ROWNUM <= " + pRowCount.ToString();
+                string sqlQuery = "SELECT DISTINCT TOP " + pRowCount.ToString() + " {0} FROM {1}";
                 sqlQuery = string.Format(sqlQuery, pColumn.FullDbName, pColumn.Table.FullDbName);
 
                 Connection.Open();
@@ -137,7 +137,7 @@ namespace EldaLio.DBProviders
             }
             catch (AseException aseEx)
             {
-                MsgService.ShowError(aseEx, "ASAProvider(AddTables)", "Add Tables Error");
+                MsgService.ShowError(aseEx, "SybaseProvider(AddTables)", "Add Tables Error");
             }
             finally
             {
@@ -152,7 +152,7 @@ namespace EldaLio.DBProviders
             if (pTable == null)
                 throw new ArgumentNullException("pTable");
 
-            string sqlQuery = "exec sp_columns '" + pTable.ToString().Replace("'", "''") + "'";
+            string sqlQuery = "exec sp_columns '" + pTable.DbName.Replace("'", "''") + "'";
             AseDataReader columnsDataReader;
             AseCommand cmd = new AseCommand(sqlQuery, _connection);
             Connection.Open();
@@ -287,6 +287,7 @@ namespace EldaLio.DBProviders
 
                 }
             }
+            indexesDataReader.Close();
             CloseConnection();
         }
 
@@ -318,7 +319,7 @@ namespace EldaLio.DBProviders
 
                 constraintName = Entity.TransformName(constraintName);
                 tempKey = new Key(constraintName, true, KeyType.Primary, true);
-                tempKey.DbName = constraintName;
+                tempKey.DbName = dr["name"].ToString();
 
                 int posLeft = defintion.IndexOf('(');
 
@@ -360,7 +361,6 @@ namespace EldaLio.DBProviders
 
             string sqlQuery = "exec sp_helpconstraint '" + (pTable.DbName ?? "").Replace("'", "''") + "'";
 
-            Connection.Open();
             DataSet constraintsDS = ExecuteQuery(sqlQuery, true);
 
             if (constraintsDS.Tables.Count <= 0 || constraintsDS.Tables[0].Rows.Count <= 0)
@@ -374,7 +374,7 @@ namespace EldaLio.DBProviders
                 {
                     if (defintion.ToUpper().Contains("UNIQUE") && pTable.PrimaryKey==null)
                     {
-                        pTable.Keys[dr["name"].ToString()].IsPrimary = true;
+                        pTable.Keys[Entity.TransformName(dr["name"].ToString())].IsPrimary = true;
                     }
                     continue;
                 }
@@ -400,7 +400,7 @@ namespace EldaLio.DBProviders
                 Relation tempRel = new Relation();
                 string relName = dr["name"].ToString();
 
-                if (pTable.DataStore.Relations[relName] == null)
+                if (pTable.DataStore.Relations[Entity.TransformName(relName)] == null)
                 {
                     tempRel.Name = Entity.TransformName(relName);
 
