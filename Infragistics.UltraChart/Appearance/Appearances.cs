@@ -278,7 +278,7 @@ namespace Infragistics.UltraChart.Resources.Appearance
 	/// <summary>Rotation (degrees) and scale (percent) of the 3D view.</summary>
 	public class View3DAppearance : ChartAppearance
 	{
-		private float _XRotation = 30f;
+		private float _XRotation = 150f;
 		private float _YRotation = 30f;
 		private float _ZRotation = 0f;
 		private float _Scale = 60f;

@@ -16,6 +16,15 @@ namespace Infragistics.UltraChart.Render
 
 	public sealed partial class FENNEBEXGraphics2D
 	{
+		private static readonly System.Text.RegularExpressions.Regex richTag = new System.Text.RegularExpressions.Regex(
+			@"<\s*/?\s*(b|i|u|em|strong|sub|sup|strike|font)\b[^>]*>", System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+
+		/// <summary>Text with formatting tags is painted by the format parser.</summary>
+		private static bool IsRichText(string text)
+		{
+			return text != null && richTag.IsMatch(text);
+		}
+
 		/// <summary>
 		/// Draws a symbol into a bitmap of its size (the mask colour elsewhere): an outline or a filled
 		/// square, circle, diamond or triangle.

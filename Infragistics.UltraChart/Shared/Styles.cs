@@ -115,7 +115,7 @@ namespace Infragistics.UltraChart.Shared.Styles
 
 	public enum NumericAxisType { Linear, Logarithmic }
 
-	public enum AxisRangeType { Automatic, Dynamic, Custom }
+	public enum AxisRangeType { Automatic, Dynamic = Automatic, Custom }
 
 	public enum AxisTickStyle { Smart, DataInterval, Percentage, PercentInterval = Percentage, PixelsPerTick }
 

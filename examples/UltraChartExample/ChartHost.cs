@@ -91,7 +91,14 @@ namespace UltraChartExample
 		public ChartType ChartType { get { return Core.ChartType; } }
 		public bool IsDesignMode() { return false; }
 		public string[] UserLayerIndex { get { return userLayerIndex; } set { userLayerIndex = value; } }
-		public void DataValidity(bool validity, ChartDataInvalidEventArgs invalidArgs) {}
+		/// <summary>The message the core reported for data it could not chart (the control raises InvalidDataReceived).</summary>
+		public ChartDataInvalidEventArgs InvalidData;
+
+		public void DataValidity(bool validity, ChartDataInvalidEventArgs invalidArgs)
+		{
+			if (!validity)
+				InvalidData = invalidArgs;
+		}
 
 		public void Invalidate(CacheLevel cacheLevel)
 		{

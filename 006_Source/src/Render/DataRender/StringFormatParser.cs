@@ -172,6 +172,7 @@ namespace Infragistics.UltraChart.Render
 			float lineWidth = 0;
 		
 			ArrayList breakPoints = new ArrayList();
+			breakPoints.Add( 0 );
 			// pre- ceck for breaks, and calculate cells sizes
 			for( d = null, i = 0; i < draws.Count; i++ )
 			{
@@ -325,8 +326,6 @@ namespace Infragistics.UltraChart.Render
 					break;
 			}
 
-			g.DrawRectangle( Pens.Blue, layoutSaveX, layoutSaveY, totalWidth, 400 );
-			g.DrawRectangle( Pens.Red, layoutSaveX, layoutSaveY + minY, totalWidth, totalHeight );
 			for( int b = 0; b < breakPoints.Count; b++)
 			{
 				startDrawAt = (int)breakPoints[b];
@@ -354,8 +353,6 @@ namespace Infragistics.UltraChart.Render
                     {
                         g.DrawString( d.S, d.F, d.B, drawBaseX, drawBaseY );
                         SizeF sf = g.MeasureString( d.S, d.F );
-                        
-                        g.DrawRectangle( Pens.Magenta, drawBaseX, drawBaseY, (int)sf.Width, (int)sf.Height );
                     
                         drawBaseX += ( (int)sf.Width );
                         

@@ -338,7 +338,9 @@ namespace Infragistics.UltraChart.Render {
 
 		public void Draw ( Text t )
 		{
-			if ( t.bounds.Width > 0 && t.bounds.Height > 0 )
+			if ( IsRichText ( t.GetTextString ( ) ) )
+				formatParser.PaintText ( graphics, t.GetTextString ( ), t.labelStyle != null ? t.labelStyle : new LabelStyle ( ), t.bounds );
+			else if ( t.bounds.Width > 0 && t.bounds.Height > 0 )
 				DrawWithBounds ( t );
 			else
 				DrawWithoutBounds ( t );

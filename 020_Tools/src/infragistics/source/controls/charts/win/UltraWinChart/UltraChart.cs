@@ -369,6 +369,7 @@ namespace Infragistics.Win.UltraWinChart
 			this.chartTypeAppearance[11] = new LineChartAppearance(this);
 
 			this.drillDownAppearance = new DrillDownAppearance(this);
+			this.drillDownAppearance.DrilledDown += (sender, e) => OnDrilledDown(e);
 			xtheta = this.view3dAppearance.XRotation;
 			ytheta = this.view3dAppearance.YRotation;
 			scale = this.view3dAppearance.Scale;
