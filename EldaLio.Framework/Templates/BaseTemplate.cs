@@ -5,6 +5,7 @@ using System.IO;
 using System.Windows.Forms;
 using EldaLio.Framework.Generic;
 using EldaLio.Framework.Prj;
+using EldaLio.Framework.Services;
 using Microsoft.Build.Framework;
 
 namespace EldaLio.Framework.Templates

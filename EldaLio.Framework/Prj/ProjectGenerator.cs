@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using EldaLio.Framework.Services;
+using EldaLio.Framework.Templates;
+
+namespace EldaLio.Framework.Prj
+{
+	/// <summary>
+	/// Runs the lifecycle of the templates of a project (or of some items) and writes their files.
+	/// </summary>
+	public static class ProjectGenerator
+	{
+		/// <summary>
+		/// InitializeAutoCalculatedSymbols, Validate, PreGenerate, Generate and PostGenerate of every template
+		/// (those that need the others' files last), then every file written under the generation directory.
+		/// </summary>
+		public static BuildReport Generate(BaseProject pProject, List<BaseItem> pItems, bool pWriteFiles)
+		{
+			if (pProject == null)
+			{
+				throw new ArgumentNullException("pProject");
+			}
+			if (pWriteFiles && string.IsNullOrEmpty(pProject.GenerationDirectory))
+			{
+				throw new Exception("The project " + pProject.Name + " has no generation directory.");
+			}
+			BuildReport report = new BuildReport();
+			List<BaseTemplate> templates = new List<BaseTemplate>();
+			if (pItems == null)
+			{
+				templates.AddRange(pProject.GetAllTemplates(true));
+				pItems = new List<BaseItem>(pProject.Items);
+			}
+			else
+			{
+				foreach (BaseItem item in pItems)
+				{
+					templates.AddRange(item.Templates);
+				}
+			}
+			if (pWriteFiles)
+			{
+				Directory.CreateDirectory(pProject.GenerationDirectory);
+			}
+
+			foreach (BaseItem item in pItems)
+			{
+				item.IsGenerating = true;
+			}
+			try
+			{
+				foreach (BaseTemplate template in templates)
+				{
+					template.InitializeAutoCalculatedSymbols();
+				}
+				foreach (BaseTemplate template in templates)
+				{
+					report.Validation.Merge(template.RunValidation());
+					template.ResetGeneration();
+				}
+				TemplateCollection ordered = new TemplateCollection();
+				ordered.AddRange(templates);
+				List<BaseTemplate> sequence = ordered.GetOrdered();
+				foreach (BaseTemplate template in sequence)
+				{
+					template.PreGenerate();
+				}
+				foreach (BaseTemplate template in sequence)
+				{
+					template.Generate();
+				}
+				foreach (BaseTemplate template in sequence)
+				{
+					template.PostGenerate();
+				}
+				if (pWriteFiles)
+				{
+					foreach (BaseTemplate template in sequence)
+					{
+						foreach (Templates.File file in template.FilesToGenerate)
+						{
+							report.WrittenFiles.Add(file.Write(pProject.GenerationDirectory, !template.SkipRestoreUserCBFiles));
+						}
+					}
+				}
+				foreach (BaseTemplate template in templates)
+				{
+					template.IsDirty = false;
+				}
+				foreach (BaseItem item in pItems)
+				{
+					item.NeedsRegeneration = GenerationUpdateStatus.UpToDate;
+				}
+				if (pItems.Count == pProject.Items.Count)
+				{
+					pProject.NeedsRegenerationStatus = GenerationUpdateStatus.UpToDate;
+				}
+			}
+			finally
+			{
+				foreach (BaseItem item in pItems)
+				{
+					item.IsGenerating = false;
+				}
+			}
+			return report;
+		}
+	}
+}
