@@ -75,6 +75,12 @@ namespace EldaLio.Framework.DBRepository
 	/// <summary>A list of entities that can also be found by name.</summary>
 	public class EntityCollection<T> : List<T> where T : Entity
 	{
+		/// <summary>The entity with that ID, or null.</summary>
+		public T this[Guid pID]
+		{
+			get { return Find(delegate(T pItem) { return pItem.ID == pID; }); }
+		}
+
 		public T this[string pName]
 		{
 			get { return this[pName, false]; }

@@ -113,3 +113,21 @@ namespace EldaLio.Framework.Templates
 		}
 	}
 }
+
+namespace EldaLio.Framework.Templates
+{
+	using EldaLio.Framework.DBRepository;
+
+	/// <summary>
+	/// The template of a business-object layer: maps tables of a data store to classes.
+	/// </summary>
+	public interface IBOLayer
+	{
+		DataStore DataStore { get; set; }
+
+		/// <summary>
+		/// Adds an item that maps the table; null when the table is mapped already.
+		/// </summary>
+		BaseTemplate AddTable(BaseTable pTable);
+	}
+}

@@ -21,6 +21,11 @@ namespace EldaLio.Framework.Services
 		{
 			return new ImportDBSchemaAction(pDataStore);
 		}
+
+		public IActionItem CreateColumn(BaseTable pTable, Column pColumn)
+		{
+			return new ActionItem("Create Column", "Adds the column " + pColumn.Name + " to " + pTable.Name, pTable.Name, delegate { pTable.Columns.Add(pColumn); }, pTable);
+		}
 	}
 
 	/// <summary>

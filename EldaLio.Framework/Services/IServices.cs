@@ -51,5 +51,8 @@ namespace EldaLio.Framework.Services
 	{
 		/// <summary>An action that reads the schema of the store's database into the store.</summary>
 		IActionItem ImportDBSchema(DataStore pDataStore);
+
+		/// <summary>An action that adds the column to the table.</summary>
+		IActionItem CreateColumn(BaseTable pTable, Column pColumn);
 	}
 }

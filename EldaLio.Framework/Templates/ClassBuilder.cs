@@ -18,7 +18,7 @@ namespace EldaLio.Framework.Templates
 	/// The documentation comment of a generated member.
 	/// </summary>
 	[Serializable]
-	public class Help
+	public class MemberHelp
 	{
 		public string Summary { get; set; }
 		public string Remarks { get; set; }
@@ -112,7 +112,7 @@ namespace EldaLio.Framework.Templates
 	public class ClassObject
 	{
 		private string _name;
-		private Help _help = new Help();
+		private MemberHelp _help = new MemberHelp();
 		private List<string> _parameters = new List<string>();
 		private List<ClassAttribute> _attributes = new List<ClassAttribute>();
 
@@ -138,7 +138,7 @@ namespace EldaLio.Framework.Templates
 		public bool IsStatic { get; set; }
 		public bool IsConstant { get; set; }
 		public string DefaultValue { get; set; }
-		public Help Help { get { return _help; } }
+		public MemberHelp Help { get { return _help; } }
 		public List<string> Parameters { get { return _parameters; } }
 		public List<ClassAttribute> Attributes { get { return _attributes; } }
 
@@ -232,7 +232,7 @@ namespace EldaLio.Framework.Templates
 	{
 		private string _name;
 		private string _methodKey;
-		private Help _help = new Help();
+		private MemberHelp _help = new MemberHelp();
 		private CodeBlock _methodSource;
 		private List<Parameter> _parameters = new List<Parameter>();
 		private List<ClassAttribute> _attributes = new List<ClassAttribute>();
@@ -259,7 +259,7 @@ namespace EldaLio.Framework.Templates
 		public bool IsImplemented { get; set; }
 		public string HelpReturn { get; set; }
 		public Guid ID { get; set; }
-		public Help Help { get { return _help; } }
+		public MemberHelp Help { get { return _help; } }
 		public CodeBlock MethodSource { get { return _methodSource; } }
 		public List<Parameter> Parameters { get { return _parameters; } }
 		public List<ClassAttribute> Attributes { get { return _attributes; } }
@@ -361,7 +361,7 @@ namespace EldaLio.Framework.Templates
 	{
 		private string _id;
 		private string _name;
-		private Help _help = new Help();
+		private MemberHelp _help = new MemberHelp();
 		private List<ClassAttribute> _attributes = new List<ClassAttribute>();
 		private CodeBlock _setterCodeWhenChanged = new CodeBlock("SetterWhenChanged", "Setter code when the value changed");
 
@@ -402,7 +402,7 @@ namespace EldaLio.Framework.Templates
 		public string SetterCode { get; set; }
 		public string InitialValue { get; set; }
 		public object RelatedEntity { get; set; }
-		public Help Help { get { return _help; } }
+		public MemberHelp Help { get { return _help; } }
 		public List<ClassAttribute> Attributes { get { return _attributes; } }
 		public CodeBlock SetterCodeWhenChanged { get { return _setterCodeWhenChanged; } }
 
@@ -529,7 +529,7 @@ namespace EldaLio.Framework.Templates
 	public class ClassBuilder
 	{
 		private CodeBlock _codeBlock;
-		private Help _help = new Help();
+		private MemberHelp _help = new MemberHelp();
 		private List<ClassAttribute> _attributes = new List<ClassAttribute>();
 		private NameSpaceCollection _nameSpaces = new NameSpaceCollection();
 		private List<string> _interfaces = new List<string>();
@@ -556,7 +556,7 @@ namespace EldaLio.Framework.Templates
 		public bool IsAbstract { get; set; }
 		public bool IsPartialClass { get; set; }
 		public bool IsSingleton { get; set; }
-		public Help Help { get { return _help; } }
+		public MemberHelp Help { get { return _help; } }
 		public List<ClassAttribute> Attributes { get { return _attributes; } }
 		public NameSpaceCollection NameSpaces { get { return _nameSpaces; } }
 		public List<string> Interfaces { get { return _interfaces; } }

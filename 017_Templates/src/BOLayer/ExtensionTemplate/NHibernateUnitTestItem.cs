@@ -2,7 +2,7 @@ using EldaLio.Framework;
 using EldaLio.Framework.DBRepository;
 using EldaLio.Framework.Generic;
 using EldaLio.Framework.Templates;
-using EldaLio.Templates.Utils.ThirdPartyUtils;
+using static EldaLio.Templates.Utils.ThirdPartyUtils;
 
 namespace EldaLio.Templates.BOLayer
 {

@@ -11,6 +11,7 @@ using EldaLio.Framework.ExceptionHandling;
 
 namespace EldaLio.Templates.BOLayer
 {
+    using Utils = EldaLio.Framework.Utils;
     /// <summary>
     /// Generates the NHibernate XML mapping file for a table template.
     /// </summary>

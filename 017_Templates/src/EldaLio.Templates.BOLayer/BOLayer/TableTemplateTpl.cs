@@ -471,7 +471,7 @@ namespace EldaLio.Templates.BOLayer
 
                     if (xRelItem.NotFoundBehaviourIsAutoCalculated)
                     {
-                        if (BoLayerTpl.Options.NHibernateVersion == BOLayerTplSymbols.NHibernateVersionEnum.V1_0
+                        if (BoLayerTpl.Options.NHibernateVersion == BOLayerTplSymbols.NHibernateVersionEnum.OneDotTwo
                             && xTableRel.TableColumns.Count > 1
                             && xTableRel.TableColumns.ContainsNullableColumn)
                         {
@@ -2006,7 +2006,7 @@ namespace EldaLio.Templates.BOLayer
             string xField = FrameworkUtils.GetFieldName(pColumn.Name);
             if (!string.IsNullOrEmpty(pPropertyModifier))
             {
-                if (!pColumn.GwType.Value.IsNullable)
+                if (!pColumn.GwType.Value.IsNullable())
                 {
                     if (pColumn.IsNullable.Value)
                     {

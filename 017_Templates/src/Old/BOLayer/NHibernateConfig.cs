@@ -437,7 +437,7 @@ namespace EldaLio.Templates.BOLayer
 				pDB.Provider.ConnectionString + sOptionalParams,
 				"NHibernate.JetDriver.JetDialect,NHibernate.JetDriver");
 			
-			string sDriverDLL = Templates.Utils.NHibernateUtils.DefaultBinPath() + 
+			string sDriverDLL = EldaLio.Templates.Utils.NHibernateUtils.DefaultBinPath() + 
 				@"NHibernate.JetDriver.dll";
 			
 			if ( !System.IO.File.Exists(sDriverDLL) )
@@ -546,7 +546,7 @@ namespace EldaLio.Templates.BOLayer
 			cb.Help.Summary = "The SessionFactory is responsible for the NHibernate Configuration.";
 			cb.NameSpace = this.Options.ParentTemplate.Options.NameSpace;
 			cb.NameSpaces.Add( new NameSpace("NHibernate.Cfg"));
-			cb.NameSpaces.Add( new NameSpace("NHibernate", "NHibernate", Templates.Utils.NHibernateUtils.DefaultBinPath() ) );
+			cb.NameSpaces.Add( new NameSpace("NHibernate", "NHibernate", EldaLio.Templates.Utils.NHibernateUtils.DefaultBinPath() ) );
 			cb.NameSpaces.Add( new NameSpace("System") );
 			cb.NameSpaces.Add( new NameSpace("System.Reflection"));
 			cb.NameSpaces.Add( new NameSpace("System.IO"));

@@ -28,7 +28,7 @@ namespace EldaLio.Templates.BOLayer
 		{
 			this._symbols = new SymbolCollection();
 			// if the Configuration File doesn't exist create it
-			if (!File.Exists(this.GetFileName()))
+			if (!System.IO.File.Exists(this.GetFileName()))
 			{
 				Initialize();
 				Save();

@@ -9,6 +9,7 @@ using EldaLio.Framework.Templates.CSharp;
 
 namespace EldaLio.Templates.BOLayer
 {
+    using Utils = EldaLio.Framework.Utils;
     #region NHibernate
     /// <summary>
     /// Generators for NHibernate mapping files

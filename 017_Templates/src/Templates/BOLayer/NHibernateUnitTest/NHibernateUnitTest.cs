@@ -7,7 +7,7 @@ using EldaLio.Framework.Xml;
 using EldaLio.Framework.Templates;
 using EldaLio.Framework.Prj;
 using EldaLio.Templates.Utils;
-using EldaLio.Templates.Utils.ThirdPartyUtils;
+using static EldaLio.Templates.Utils.ThirdPartyUtils;
 
 namespace EldaLio.Templates.BOLayer
 {
@@ -68,7 +68,7 @@ namespace EldaLio.Templates.BOLayer
 
             String nunitGuiPath = NUnit.GetDefaultPath() + @"\nunit-gui.exe";
 
-            if (!File.Exists(nunitGuiPath))
+            if (!System.IO.File.Exists(nunitGuiPath))
             {
                 EldaLio.Framework.Utils.MsgService.ShowError(String.Format("The NUnit GUI could not be found (Calculated Value: {0}) . Make sure that NUnit is correctly configured and installed under Program Files.", nunitGuiPath), "File not found");
                 return;
@@ -89,7 +89,7 @@ namespace EldaLio.Templates.BOLayer
                 return;
             } 
 
-            if (!File.Exists(assembly))
+            if (!System.IO.File.Exists(assembly))
             {
                 EldaLio.Framework.Utils.MsgService.ShowError(String.Format("The TargetAssembly {0} could not be found. ", assembly), "DLL not found");					
                 return;

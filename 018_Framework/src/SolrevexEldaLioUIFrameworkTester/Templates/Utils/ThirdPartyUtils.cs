@@ -13,7 +13,7 @@ namespace EldaLio.Templates.Utils
 
             private static void Initialize()
             {
-                _path = EldaLio.Framework.Utils.ThirdPartyConfig.Current.NUnitPath;
+                _path = global::ThirdPartyConfig.Current.NUnitPath;
                 if (String.IsNullOrEmpty(_path))
                 {
                     throw new Exception("Configuration is missing NUnitPath (currently null");

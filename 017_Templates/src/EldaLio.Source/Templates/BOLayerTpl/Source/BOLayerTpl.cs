@@ -311,7 +311,7 @@ namespace EldaLio.Templates.BOLayer
         vr.AddError(this, "NUnit Path is not valid. Please Configure a correct value for the NHibernate Templates/ NUnit Path Location.");
       }
 
-      if (Options.ValidateXML.Value && !File.Exists(Options.XSDPath))
+      if (Options.ValidateXML.Value && !System.IO.File.Exists(Options.XSDPath))
       {
         vr.AddError(this, "XSDPath is not valid. Please Configure a correct value for the Schema or turn OFF the Schema Validation");
       }

@@ -12,6 +12,7 @@ using EldaLio.Framework.DBRepository;
 
 namespace EldaLio.Templates.BOLayer
 {
+    using Utils = EldaLio.Framework.Utils;
     public class NHibernateDataSet
     {
         #region Members

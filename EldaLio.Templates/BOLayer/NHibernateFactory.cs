@@ -1,0 +1,225 @@
+using System;
+using System.Collections.Generic;
+using EldaLio.Framework;
+using EldaLio.Framework.DBRepository;
+using EldaLio.Framework.Templates;
+using FrameworkUtils = EldaLio.Framework.Utils;
+
+namespace EldaLio.Templates.BOLayer
+{
+	/// <summary>
+	/// Generates the factory of a table's class: Fetch by the primary key, FetchBy&lt;Key&gt; by each other unique key,
+	/// GetAll (with criterion, order, paging), Save and Delete, each an NHibernate action in a transaction.
+	/// </summary>
+	public class NHibernateFactory
+	{
+		private readonly TableTemplateTpl _tpl;
+		private ClassBuilder _classBuilder;
+
+		public NHibernateFactory(TableTemplateTpl pTemplate)
+		{
+			if (pTemplate == null)
+			{
+				throw new ArgumentNullException("pTemplate");
+			}
+			_tpl = pTemplate;
+		}
+
+		private string ClassName { get { return _tpl.ClassName; } }
+
+		public void Generate()
+		{
+			File file = _tpl.AddFile("Factory", _tpl.FactoryClassName, "NHibernate Factory for Table:" + _tpl.Table.Name, "cs", true);
+			file.FileDir += _tpl.BoLayerTpl.Options.FactorySubDir;
+			_classBuilder = new ClassBuilder(_tpl.CodeBlock.AddFile(file));
+			_classBuilder.Name = _tpl.FactoryClassName;
+			_classBuilder.NameSpace = _tpl.NameSpace;
+			_classBuilder.Help.Summary = "Reads and writes " + ClassName + " objects through NHibernate.";
+			_classBuilder.NameSpaces.Add(new NameSpace("System", "System"));
+			_classBuilder.NameSpaces.Add(new NameSpace("System.ComponentModel", "System"));
+			_classBuilder.NameSpaces.Add(new NameSpace("NHibernate", "NHibernate", EldaLio.Templates.Utils.NHibernateUtils.DefaultBinPath()));
+			_classBuilder.NameSpaces.Add(new NameSpace("NHibernate.Expression"));
+			_classBuilder.Attributes.Add(new ClassAttribute("DataObject"));
+
+			GenConstructors();
+			GenSessionHelpers();
+			if (_tpl.Table.PrimaryKey != null)
+			{
+				GenFetch();
+				foreach (Key key in _tpl.Table.Keys)
+				{
+					if (key.IsUnique && !key.IsPrimary && key.Columns.Count > 0)
+					{
+						GenFetchBy(key);
+					}
+				}
+			}
+			GenGetAll();
+			if (_tpl.IsMutable)
+			{
+				GenWrite("Save", "SaveOrUpdate", "Inserts or updates the object.");
+				GenWrite("Delete", "Delete", "Deletes the object.");
+			}
+			_classBuilder.Generate();
+		}
+
+		private void GenConstructors()
+		{
+			ClassObject collection = new ClassObject("collection", _tpl.CollectionClassName);
+			_classBuilder.Objects.Add(collection);
+			_classBuilder.Methods.Add(new Constructor());
+			Constructor withCollection = new Constructor();
+			withCollection.MethodKey = "ConstructorWithCollection";
+			Parameter parameter = new Parameter("Collection", _tpl.CollectionClassName);
+			withCollection.Parameters.Add(parameter);
+			withCollection.MethodSource.Add("{0} = {1};", collection.Name, parameter.Name);
+			_classBuilder.Methods.Add(withCollection);
+		}
+
+		/// <summary>
+		/// The session and transaction helpers the actions call (through the generated SessionFactory).
+		/// </summary>
+		private void GenSessionHelpers()
+		{
+			ClassProperty session = new ClassProperty("Session", "Session", "ISession", true, false);
+			session.Accessibility = Accessibility.Protected;
+			session.HasPrivateField = false;
+			session.GetterCode = "return SessionFactory.GetSession();";
+			_classBuilder.Properties.Add(session);
+			AddHelper("BeginTransaction", "NewSession", "if (pNewSession) SessionFactory.OpenSession();", "SessionFactory.BeginTransaction();");
+			AddHelper("Commit", "KeepSession", "SessionFactory.CommitTransaction();");
+			AddHelper("RollBack", null, "SessionFactory.RollBackTransaction();");
+			AddHelper("CloseSession", "Force", "if (pForce) SessionFactory.CloseSession();");
+		}
+
+		private void AddHelper(string pName, string pBoolParameter, params string[] pLines)
+		{
+			Method method = new Method(Accessibility.Protected, pName, "void");
+			if (pBoolParameter != null)
+			{
+				method.Parameters.Add(new Parameter(pBoolParameter, "bool"));
+			}
+			foreach (string line in pLines)
+			{
+				method.MethodSource.Add(line);
+			}
+			_classBuilder.Methods.Add(method);
+		}
+
+		private NHibernateAction NewAction(string pActionName, bool pReturnsObject)
+		{
+			NHibernateAction action = new NHibernateAction(ClassName, pActionName);
+			if (pReturnsObject)
+			{
+				action.BOReturn = true;
+			}
+			return action;
+		}
+
+		private void GenFetch()
+		{
+			Method method = new Method(Accessibility.Public, "Fetch", ClassName);
+			method.IsVirtual = true;
+			method.Help.Summary = "Reads the " + ClassName + " of the primary key (null when there is none).";
+			method.Parameters.AddRange(NHibernate.GetKeyAsParameter(_tpl.Table.PrimaryKey));
+			NHibernateAction action = NewAction("Fetch", true);
+			if (_tpl.Table.PrimaryKey.IsComposite)
+			{
+				action.AtAction.Add("{0} _key = new {0}();", ClassName);
+				foreach (KeyColumn keyColumn in _tpl.Table.PrimaryKey.Columns.GetSorted())
+				{
+					action.AtAction.Add("_key.{0} = {1};", FrameworkUtils.GetPropertyName(keyColumn.Column.Name), NHibernate.GetParameterName(keyColumn.Column));
+				}
+				action.AtAction.Add("_bo = ({0})Session.Get(typeof({0}), _key);", ClassName);
+			}
+			else
+			{
+				action.AtAction.Add("_bo = ({0})Session.Get(typeof({0}), {1});", ClassName, NHibernate.GetParameterName(_tpl.Table.PrimaryKey.GetColumns()[0]));
+			}
+			method.MethodSource.Add(action.CodeBlock);
+			_classBuilder.Methods.Add(method);
+		}
+
+		private void GenFetchBy(Key pKey)
+		{
+			Method method = new Method(Accessibility.Public, "FetchBy" + pKey.Name, ClassName);
+			method.IsVirtual = true;
+			method.Help.Summary = "Reads the " + ClassName + " of the unique key " + pKey.Name + " (null when there is none).";
+			method.Parameters.AddRange(NHibernate.GetKeyAsParameter(pKey));
+			NHibernateAction action = NewAction("FetchBy" + pKey.Name, true);
+			action.AtAction.Add("ICriteria _criteria = Session.CreateCriteria(typeof({0}));", ClassName);
+			foreach (Column column in pKey.GetColumns())
+			{
+				action.AtAction.Add("_criteria.Add(Expression.Eq({0}, {1}));", FrameworkUtils.Quote(_tpl.GetPropertyName(column)), NHibernate.GetParameterName(column));
+			}
+			action.AtAction.Add("_bo = ({0})_criteria.UniqueResult();", ClassName);
+			method.MethodSource.Add(action.CodeBlock);
+			_classBuilder.Methods.Add(method);
+		}
+
+		private void GenGetAll()
+		{
+			Method all = new Method(Accessibility.Public, "GetAll", _tpl.CollectionClassName);
+			all.IsVirtual = true;
+			all.Help.Summary = "Reads all " + ClassName + " objects.";
+			all.MethodSource.Add("return GetAll(null, null, null, 0, 0);");
+			_classBuilder.Methods.Add(all);
+
+			Method method = new Method(Accessibility.Public, "GetAll", _tpl.CollectionClassName);
+			method.MethodKey = "GetAllPaged";
+			method.IsVirtual = true;
+			method.Help.Summary = "Reads the " + ClassName + " objects that meet the criterion, in the order given, from pFirstResult on (at most pMaxResults when above 0).";
+			method.Parameters.Add(new Parameter("Criterion", "ICriterion"));
+			method.Parameters.Add(new Parameter("Order", "Order"));
+			method.Parameters.Add(new Parameter("FetchMode", "FetchMode?"));
+			method.Parameters.Add(new Parameter("FirstResult", "int"));
+			method.Parameters.Add(new Parameter("MaxResults", "int"));
+			method.MethodSource.Add("{0} _list = new {0}(this);", _tpl.CollectionClassName);
+			NHibernateAction action = NewAction("GetAll", false);
+			action.AtAction.Add("ICriteria _criteria = Session.CreateCriteria(typeof({0}));", ClassName);
+			action.AtAction.Add("if (pCriterion != null) _criteria.Add(pCriterion);");
+			action.AtAction.Add("if (pOrder != null) _criteria.AddOrder(pOrder);");
+			action.AtAction.Add("if (pFirstResult > 0) _criteria.SetFirstResult(pFirstResult);");
+			action.AtAction.Add("if (pMaxResults > 0) _criteria.SetMaxResults(pMaxResults);");
+			action.AtAction.Add("foreach ({0} _item in _criteria.List()) _list.Add(_item);", ClassName);
+			method.MethodSource.Add(action.CodeBlock);
+			method.MethodSource.Add("return _list;");
+			_classBuilder.Methods.Add(method);
+		}
+
+		private void GenWrite(string pName, string pSessionMethod, string pSummary)
+		{
+			Method method = new Method(Accessibility.Public, pName, "void");
+			method.IsVirtual = true;
+			method.Help.Summary = pSummary;
+			Parameter parameter = new Parameter(_tpl);
+			parameter.IsRequired = true;
+			method.Parameters.Add(parameter);
+			NHibernateAction action = NewAction(pName, false);
+			action.AtAction.Add("Session.{0}({1});", pSessionMethod, parameter.Name);
+			method.MethodSource.Add(action.CodeBlock);
+			_classBuilder.Methods.Add(method);
+		}
+	}
+
+	/// <summary>
+	/// Makes a generated class raise PropertyChanged: the event and OnPropertyChanged.
+	/// </summary>
+	public class IPropertyChanged
+	{
+		public IPropertyChanged(ClassBuilder pClassBuilder)
+		{
+			if (pClassBuilder == null)
+			{
+				throw new ArgumentNullException("pClassBuilder");
+			}
+			pClassBuilder.NameSpaces.Add(new NameSpace("System.ComponentModel", "System"));
+			pClassBuilder.AtEnd.Add("public event PropertyChangedEventHandler PropertyChanged;");
+			Method raise = new Method(Accessibility.Protected, "OnPropertyChanged", "void");
+			raise.IsVirtual = true;
+			raise.Parameters.Add(new Parameter("PropertyName", "string"));
+			raise.MethodSource.Add("if (PropertyChanged != null) PropertyChanged(this, new PropertyChangedEventArgs(pPropertyName));");
+			pClassBuilder.Methods.Add(raise);
+		}
+	}
+}
