@@ -79,6 +79,7 @@ namespace AppDomainUtils
    private static DirectoryInfo GetGACDirectory()
    {
       string gacDirectory = Environment.GetEnvironmentVariable("windir");
+      if (gacDirectory == null) return new DirectoryInfo(Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(typeof(object).Assembly.Location)), "gac"));
 
       DirectoryInfo windowsDirectoryInfo = new DirectoryInfo(gacDirectory);
       DirectoryInfo[] assemblyDirectory = windowsDirectoryInfo.GetDirectories("assembly", SearchOption.TopDirectoryOnly);

@@ -96,7 +96,7 @@ namespace EldaLio.Templates.BOLayer
 			string directory = Application.ExecutablePath.EndsWith("aspnet_wp.exe") ? "c:\\temp\\" : System.IO.Path.GetDirectoryName(Application.ExecutablePath);
 			directory = System.IO.Path.Combine(directory, "Configuration");
 
-			string filename = directory + String.Format("\\{0}.xml", this.Name); 
+			string filename = System.IO.Path.Combine(directory, String.Format("{0}.xml", this.Name)); 
 			if (!Directory.Exists(directory))
 			{
 				Directory.CreateDirectory(directory);

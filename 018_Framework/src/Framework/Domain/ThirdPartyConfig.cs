@@ -109,7 +109,7 @@ public class ThirdPartyConfig : ISymbolConfiguration, ISymbolObject, INotifyProp
 		}
 		dir = Path.Combine(dir, "Configuration");
 		
-		string fileName = dir + string.Format("\\{0}.xml", Name);
+		string fileName = Path.Combine(dir, string.Format("{0}.xml", Name));
 		
 		if(!Directory.Exists(dir))
 		{

@@ -29,8 +29,8 @@ namespace EldaLio.Templates.Utils
         public static string DefaultPath()
         {
             string lPath = ThirdPartyConfig.Current.NHibernatePath;
-            if (lPath.EndsWith(@"\") == false)
-                lPath += @"\";
+            if (lPath.EndsWith(Path.DirectorySeparatorChar.ToString()) == false)
+                lPath += Path.DirectorySeparatorChar;
             if (Directory.Exists(lPath) == false)
             {
                 lPath = null;
@@ -39,7 +39,7 @@ namespace EldaLio.Templates.Utils
         }
         public static string DefaultBinPath()
         {
-            return DefaultPath() + @"bin\";
+            return DefaultPath() + "bin" + Path.DirectorySeparatorChar;
         }
 
         public static string NUnitDefaultPath()

@@ -177,7 +177,7 @@ namespace EldaLio.Templates.BOLayer
         if (Options.ValidateXML.Value)
         {
           ////ref File: nhibernate-mapping.xsd
-          Options.XSDPath = string.Format(@"{0}\src\NHibernate\nhibernate-mapping-{1}.xsd", NHibernateUtils.DefaultPath(), GetXmlVersion());
+          Options.XSDPath = Utils.NormalizePath(string.Format(@"{0}\src\NHibernate\nhibernate-mapping-{1}.xsd", NHibernateUtils.DefaultPath(), GetXmlVersion()));
         }
       }
     }
