@@ -27,7 +27,7 @@ namespace IBM.Data.DB2
 		{
 			try
 			{
-				_connection = new NpgsqlConnection(PostgresHandOn.ToNpgsql(pConnectionString));
+				_connection = new NpgsqlConnection(PostgresHandOn.ToNpgsql(pConnectionString, "Database"));
 			}
 			catch (ArgumentException vExc)
 			{
@@ -38,7 +38,7 @@ namespace IBM.Data.DB2
 		public string ConnectionString
 		{
 			get { return _connection.ConnectionString; }
-			set { _connection.ConnectionString = PostgresHandOn.ToNpgsql(value); }
+			set { _connection.ConnectionString = PostgresHandOn.ToNpgsql(value, "Database"); }
 		}
 
 		public int ConnectionTimeout { get { return _connection.ConnectionTimeout; } }

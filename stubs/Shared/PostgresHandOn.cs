@@ -13,9 +13,10 @@ namespace StandIns
 	{
 		/// <summary>
 		/// The Npgsql connection string for a vendor's one: Data Source / Server / Host ("host" or "host:port"),
-		/// Port, Database / DBN, UID / User ID and PWD / Password; any other keyword must be one of Npgsql's.
+		/// Port, Database / DBN (given to Npgsql as pDatabaseKeyword), UID / User ID and PWD / Password; any other
+		/// keyword must be one of Npgsql's.
 		/// </summary>
-		public static string ToNpgsql(string pConnectionString)
+		public static string ToNpgsql(string pConnectionString, string pDatabaseKeyword)
 		{
 			DbConnectionStringBuilder vVendor = new DbConnectionStringBuilder();
 			vVendor.ConnectionString = pConnectionString ?? "";
@@ -35,7 +36,7 @@ namespace StandIns
 						break;
 					case "database":
 					case "dbn":
-						vResult.Database = vValue;
+						vResult[pDatabaseKeyword] = vValue;
 						break;
 					case "uid":
 					case "user id":

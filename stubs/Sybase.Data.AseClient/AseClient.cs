@@ -1,7 +1,7 @@
 // Stand-in for Sybase.Data.AseClient, the ADO.NET client of Sybase Adaptive Server Enterprise (ASE), which has neither
 // a package nor a server here. It hands every call on to the local PostgreSQL through Npgsql (connection string:
-// Data Source, Port, Database, UID, PWD, and Npgsql's own keywords such as Search Path). The database's objects are
-// those of the schemas on PostgreSQL's search path. What the Sybase provider (014) reads is computed from PostgreSQL's
+// Data Source, Port, Database, UID, PWD). The server is the PostgreSQL database named after the user, an ASE database
+// one of its schemas (the search path). What the Sybase provider (014) reads is computed from PostgreSQL's
 // catalog: the sysobjects table, and the procedures sp_columns, sp_helpindex and sp_helpconstraint ("exec sp_x 'table'");
 // TOP n is given as LIMIT n. Only the classes and members that the provider and its connection dialog call.
 using System;
@@ -15,6 +15,9 @@ namespace Sybase.Data.AseClient
 {
 	public class AseConnection : IDbConnection
 	{
+		// The Npgsql keyword that the ASE database is given as.
+		private const string SEARCH_PATH = "Search Path";
+
 		private const string TYPES = "int2=smallint,int4=int,int8=bigint,float4=real,float8=float,bpchar=char,bool=bit," +
 			"timestamp=datetime,timestamptz=datetime,bytea=image";
 
@@ -63,7 +66,7 @@ namespace Sybase.Data.AseClient
 		{
 			try
 			{
-				_connection = new NpgsqlConnection(PostgresHandOn.ToNpgsql(pConnectionString));
+				_connection = new NpgsqlConnection(PostgresHandOn.ToNpgsql(pConnectionString, SEARCH_PATH));
 			}
 			catch (ArgumentException vExc)
 			{
@@ -74,7 +77,7 @@ namespace Sybase.Data.AseClient
 		public string ConnectionString
 		{
 			get { return _connection.ConnectionString; }
-			set { _connection.ConnectionString = PostgresHandOn.ToNpgsql(value); }
+			set { _connection.ConnectionString = PostgresHandOn.ToNpgsql(value, SEARCH_PATH); }
 		}
 
 		public int ConnectionTimeout { get { return _connection.ConnectionTimeout; } }

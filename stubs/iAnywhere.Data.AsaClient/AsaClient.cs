@@ -60,7 +60,7 @@ namespace iAnywhere.Data.AsaClient
 		{
 			try
 			{
-				_connection = new NpgsqlConnection(PostgresHandOn.ToNpgsql(pConnectionString));
+				_connection = new NpgsqlConnection(PostgresHandOn.ToNpgsql(pConnectionString, "Database"));
 			}
 			catch (ArgumentException vExc)
 			{
@@ -71,7 +71,7 @@ namespace iAnywhere.Data.AsaClient
 		public string ConnectionString
 		{
 			get { return _connection.ConnectionString; }
-			set { _connection.ConnectionString = PostgresHandOn.ToNpgsql(value); }
+			set { _connection.ConnectionString = PostgresHandOn.ToNpgsql(value, "Database"); }
 		}
 
 		public int ConnectionTimeout { get { return _connection.ConnectionTimeout; } }

@@ -102,7 +102,7 @@ namespace EldaLio.DBProviders.Tests
 		[Fact]
 		public void SybaseProviderImportsThroughTheAseClientStandIn()
 		{
-			SybaseProvider vProvider = new SybaseProvider { ConnectionString = _settings.GetValue("Database.Sybase.ConnectionString", null) + ";Search Path=gw_ase" };
+			SybaseProvider vProvider = new SybaseProvider { ConnectionString = _settings.GetValue("Database.Sybase.ConnectionString", null) };
 
 			DataStore vStore = Import(vProvider, "gw_ase");
 
