@@ -83,6 +83,9 @@ namespace EldaLio.Templates.Tests
 		[Fact]
 		public void BuildWritesClassesMappingsAndProjectFiles()
 		{
+			_project.CreateExtensionTemplate(TemplateFactory.Current.FindInfo(typeof(NHibernateUnitTest)));
+			((TableTemplateTpl)_project.Items["tutor"].ItemTemplate).Options.GenDataSet = true;
+
 			BuildReport report = _workBench.Build(_project, true);
 
 			Assert.True(report.Validation.IsValid, report.Validation.ToString());
@@ -97,6 +100,8 @@ namespace EldaLio.Templates.Tests
 			Assert.Contains("<column name=\"`tutor_id`\" />", mapping);
 			Assert.Contains("class LessonCollection : BindingList<Lesson>", Read("Collections/LessonCollection.cs"));
 			Assert.Contains("public virtual Tutor Fetch(System.Int32 pId)", Read("Factories/TutorFactory.cs"));
+			Assert.Contains("public void FillFrom(TutorCollection pCollection)", Read("Factories/TutorDataSet.cs"));
+			Assert.Contains("public void GetAllTest()", Read("Tests/LessonTest.cs"));
 			Assert.Contains("NHibernate.Dialect.PostgreSQLDialect", Read("hibernate.config"));
 			Assert.Contains("class SessionFactory", Read("SessionFactory.cs"));
 			Assert.Contains("class EldaLioAttribute", Read("NHibernateUtils.cs"));
@@ -118,6 +123,22 @@ namespace EldaLio.Templates.Tests
 			_workBench.Build(_project, true);
 
 			Assert.Contains("public int MyOwnMember;", System.IO.File.ReadAllText(path));
+		}
+
+		[Fact]
+		public void SavedProjectLoadsBackWithItsRepositoryAndOptions()
+		{
+			((TableTemplateTpl)_project.Items["lesson"].ItemTemplate).Options.GenDataSet = true;
+			string file = Path.Combine(_directory, "Shop.gwapp");
+			_workBench.ProjectService.SaveProject(_project, file);
+
+			DbProject loaded = (DbProject)new ProjectService().LoadProject(file);
+
+			Assert.Equal(_project.Items.Count, loaded.Items.Count);
+			TableTemplateTpl lesson = (TableTemplateTpl)loaded.Items["lesson"].ItemTemplate;
+			Assert.True(lesson.Options.GenDataSet.Value);
+			Assert.Equal("tutor", lesson.Table.ParentRelations[0].RelatedTable.DbName);
+			Assert.Equal("Shop", ((BOLayerTpl)loaded.ProjectTemplate).Options.NameSpace);
 		}
 
 		public void Dispose()
