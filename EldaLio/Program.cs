@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using EldaLio.Framework.Config;
 using EldaLio.Framework.Services;
+using EldaLio.Framework.Templates;
 
 namespace EldaLio
 {
@@ -21,6 +22,12 @@ namespace EldaLio
 			ServiceManager.Services.AddService<IActionService>(new ActionService());
 			ServiceManager.Services.AddService<IActionItemService>(new ActionItemService());
 			SettingsManager.Current = new SettingsManager(SettingsManager.DefaultFileName);
+			IWorkBenchService vWorkBench = new WorkBenchService(new ProjectService());
+			ServiceManager.Services.AddService<IWorkBenchService>(vWorkBench);
+			ServiceManager.Services.AddService<IProjectService>(vWorkBench.ProjectService);
+			ServiceManager.Services.AddService<ITplIntegrationService>(new TplIntegrationService());
+			TemplateFactory.Current.RegisterAssembly(typeof(EldaLio.Templates.BOLayer.BOLayerTpl).Assembly);
+			new WorkBench(vMainForm, vWorkBench).NewProject("EldaLio.Templates.BOLayer.BOLayerTpl");
 			Application.Run(vMainForm);
 		}
 	}
