@@ -46,12 +46,14 @@ namespace EldaLio.DBProviders.Tests
 		[Fact]
 		public void ImportDataStoreReadsTablesViewColumnsKeysAndRelations()
 		{
-			CreateSchema("gw_import",
+			string vDdl =
 				"CREATE TABLE customer (id serial PRIMARY KEY, name varchar(40) NOT NULL, email varchar(80), balance numeric(10,2));" +
 				"CREATE UNIQUE INDEX ux_customer_email ON customer (email);" +
 				"CREATE TABLE orders (order_id serial PRIMARY KEY, customer_id int NOT NULL REFERENCES customer(id) ON DELETE CASCADE, placed date);" +
 				"CREATE INDEX ix_orders_placed ON orders (customer_id, placed DESC);" +
-				"CREATE VIEW customer_orders AS SELECT c.name, o.placed FROM customer c JOIN orders o ON o.customer_id = c.id;");
+				"CREATE VIEW customer_orders AS SELECT c.name, o.placed FROM customer c JOIN orders o ON o.customer_id = c.id;";
+			CreateSchema("gw_import", vDdl);
+			CreateSchema("gw_import_twin", vDdl); // same constraint names in another schema must not be read
 			PostgresProvider vProvider = new PostgresProvider { ConnectionString = _connectionString };
 
 			DataStore vStore = Import(vProvider, "gw_import");

@@ -433,8 +433,8 @@ namespace EldaLio.Database.Postgres
             + "a.constraint_type,b.table_name, b.column_name, pgc.confupdtype::text, confdeltype::text, "
             + "b.ordinal_position "
             + "FROM information_schema.table_constraints a "
-            + "INNER JOIN pg_constraint pgc ON a.constraint_name = pgc.conname "
-            + "INNER JOIN information_schema.key_column_usage b ON a.constraint_name = b.constraint_name "
+            + "INNER JOIN pg_constraint pgc ON a.constraint_name = pgc.conname AND pgc.connamespace = a.constraint_schema::regnamespace "
+            + "INNER JOIN information_schema.key_column_usage b ON a.constraint_name = b.constraint_name AND a.constraint_schema = b.constraint_schema "
             + "WHERE a.constraint_type = 'FOREIGN KEY' AND a.table_name = @tableName "
             + "and a.constraint_schema=@schemaName "
             + " order by a.table_catalog, a.table_schema, a.table_name,"
@@ -471,13 +471,14 @@ namespace EldaLio.Database.Postgres
                     int ordinal = rows.GetInt32(9);
                     string fkQuery = "select c.table_name , c.column_name, " +
                         "( select b.ordinal_position from information_schema.key_column_usage b where " +
-                        "c.constraint_name = b.constraint_name AND "
+                        "c.constraint_name = b.constraint_name AND c.constraint_schema = b.constraint_schema AND "
                         +"c.column_name = b.column_name )" 
                         + " as ordinal_position from information_schema.constraint_column_usage c WHERE " 
-                        +"CONSTRAINT_NAME = @constraintName";
+                        +"CONSTRAINT_NAME = @constraintName AND c.constraint_schema = @schemaName";
 
                     NpgsqlCommand fkCommand = new NpgsqlCommand(fkQuery, _connection);
                     fkCommand.Parameters.AddWithValue("@constraintName", currentRel);
+                    fkCommand.Parameters.AddWithValue("@schemaName", pSchema);
     
                     NpgsqlDataReader fkRows;
                     try
