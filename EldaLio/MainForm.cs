@@ -7,7 +7,7 @@ namespace EldaLio
 	/// <summary>
 	/// The workbench's main window. Its status bar shows the progress of the framework's long processes.
 	/// </summary>
-	internal class MainForm : Form, IProgressBarService
+	internal partial class MainForm : Form, IProgressBarService
 	{
 		private readonly StatusStrip _statusStrip = new StatusStrip();
 		private readonly ToolStripStatusLabel _lblProcess = new ToolStripStatusLabel();
@@ -23,6 +23,7 @@ namespace EldaLio
 			_statusStrip.Items.Add(_lblProcess);
 			_statusStrip.Items.Add(_progressBar);
 			Controls.Add(_statusStrip);
+			AddConnectionMenu();
 		}
 
 		#region IProgressBarService

@@ -43,7 +43,7 @@ namespace EldaLio.DBProviders
 
         public OleDbProvider()
         {
-            Mappings = new List<ProviderMapping>();
+            Mappings = GetStandardOleDbMappings();
         }
 
         public override string Name
@@ -165,6 +165,7 @@ namespace EldaLio.DBProviders
                     vTable.DataStore = pTargetDataStore;
                     vTable.DbName = vRow["TABLE_NAME"].ToString();
                     vTable.Name = Entity.TransformName(vRow["TABLE_NAME"].ToString());
+                    vTable.Alias = vTable.GenerateAlias();
                     vTable.Schema = pSchemaName;
                     ProgressBarService.Step("Table: " + vTable.DbName);
                     //---------------------------------------
@@ -548,7 +549,7 @@ namespace EldaLio.DBProviders
                     // Finally add the relation attribute to the relation.
                     if (vRelation != null)
                     {
-                        vRelation.AddAssociation(vForeignColumn, vPrimaryColumn);
+                        vRelation.AddAssociation(vPrimaryColumn, vForeignColumn);
                     }
                 }
                 catch (Exception e)

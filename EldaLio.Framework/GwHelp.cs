@@ -1,0 +1,23 @@
+using System;
+using System.IO;
+using System.Windows.Forms;
+
+namespace EldaLio.Framework
+{
+	/// <summary>
+	/// The workbench's help: a designer asks for a topic by its keyword, which opens the help file (EldaLio.chm,
+	/// beside the program) at that keyword through the system's help viewer.
+	/// </summary>
+	public static class GwHelp
+	{
+		public static string HelpFile
+		{
+			get { return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "EldaLio.chm"); }
+		}
+
+		public static void ShowHelp(Control pParent, string pKeyword)
+		{
+			Help.ShowHelp(pParent, HelpFile, HelpNavigator.KeywordIndex, pKeyword);
+		}
+	}
+}
