@@ -43,15 +43,6 @@ namespace EldaLio.Framework.Compiler
 	}
 
 	/// <summary>
-	/// Compiles a project's generated project file.
-	/// </summary>
-	public interface IProjectBuilder
-	{
-		bool Compile();
-		List<BuildEventArgs> BuildResult { get; }
-	}
-
-	/// <summary>
 	/// Builds the &lt;project&gt;.csproj in the generation directory with the MSBuild engine of the framework.
 	/// </summary>
 	public class ProjectBuilder : IProjectBuilder, ILogger
@@ -69,6 +60,12 @@ namespace EldaLio.Framework.Compiler
 		}
 
 		public List<BuildEventArgs> BuildResult { get { return _buildResult; } }
+
+		public string TargetDir { get { return Utils.NormalizePath(_project.GenerationDirectory); } }
+
+		public void Dispose()
+		{
+		}
 
 		public bool Compile()
 		{
@@ -100,5 +97,22 @@ namespace EldaLio.Framework.Compiler
 		{
 		}
 		#endregion
+	}
+}
+
+namespace EldaLio.Framework.Prj
+{
+	/// <summary>
+	/// Compiles the generated files of a project.
+	/// </summary>
+	public interface IProjectBuilder : IDisposable
+	{
+		bool Compile();
+		List<BuildEventArgs> BuildResult { get; }
+
+		/// <summary>
+		/// The directory the result goes to.
+		/// </summary>
+		string TargetDir { get; }
 	}
 }

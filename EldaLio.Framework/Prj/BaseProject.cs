@@ -22,7 +22,7 @@ namespace EldaLio.Framework.Prj
 	/// A generator project: the project template, the items (each with its item template), the extension
 	/// templates, the global options of the item templates and the assemblies the generated project references.
 	/// </summary>
-	public class BaseProject : Entity, INotifyPropertyChanged
+	public partial class BaseProject : Project, INotifyPropertyChanged
 	{
 		private string _generationDirectory;
 		private string _fileName;

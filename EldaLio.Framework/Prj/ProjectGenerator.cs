@@ -59,6 +59,13 @@ namespace EldaLio.Framework.Prj
 					report.Validation.Merge(template.RunValidation());
 					template.ResetGeneration();
 				}
+				foreach (BaseTemplate template in templates)
+				{
+					if (template is ControlTemplate)
+					{
+						((ControlTemplate)template).CreateControls();
+					}
+				}
 				TemplateCollection ordered = new TemplateCollection();
 				ordered.AddRange(templates);
 				List<BaseTemplate> sequence = ordered.GetOrdered();
@@ -80,8 +87,12 @@ namespace EldaLio.Framework.Prj
 					{
 						foreach (Templates.File file in template.FilesToGenerate)
 						{
-							report.WrittenFiles.Add(file.Write(pProject.GenerationDirectory, !template.SkipRestoreUserCBFiles));
+							report.WrittenFiles.Add(file.Write(pProject.GenerationDirectory, !template.SkipRestoreUserCBFiles.Contains(file.ID)));
 						}
+					}
+					if (pProject.ProjectTemplate is UIProjectTemplate)
+					{
+						((UIProjectTemplate)pProject.ProjectTemplate).OnGenerationCompleted();
 					}
 				}
 				foreach (BaseTemplate template in templates)

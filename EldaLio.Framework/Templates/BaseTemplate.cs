@@ -58,7 +58,7 @@ namespace EldaLio.Framework.Templates
 	/// InitializeAutoCalculatedSymbols, Validate, PreGenerate, Generate, PostGenerate.
 	/// </summary>
 	[Serializable]
-	public abstract class BaseTemplate
+	public abstract partial class BaseTemplate : ITemplate
 	{
 		private SymbolCollection _symbols = new SymbolCollection();
 		[NonSerialized]
@@ -81,6 +81,8 @@ namespace EldaLio.Framework.Templates
 		private ValidationResult _validationResult;
 		private bool _isDirty = true;
 		private bool _isDeleted;
+		[NonSerialized]
+		private List<string> _skipRestoreUserCBFiles = new List<string>();
 
 		#region Constructors
 		/// <summary>
@@ -221,11 +223,11 @@ namespace EldaLio.Framework.Templates
 		public bool IsDeleted { get { return _isDeleted; } set { _isDeleted = value; } }
 
 		/// <summary>
-		/// True when the files written before are overwritten without keeping their user blocks.
+		/// The IDs of the files that are overwritten without keeping the user blocks written before.
 		/// </summary>
-		public bool SkipRestoreUserCBFiles { get; set; }
+		public List<string> SkipRestoreUserCBFiles { get { return _skipRestoreUserCBFiles; } }
 
-		public bool IsIncludedInGeneration
+		public virtual bool IsIncludedInGeneration
 		{
 			get { return _item == null || !_item.IsExcludedFromGeneration; }
 		}
@@ -385,7 +387,23 @@ namespace EldaLio.Framework.Templates
 		/// </summary>
 		public List<CodeBlock> GetAllUserCodeBlocks()
 		{
-			return CodeBlock.GetUserCodeBlocks();
+			return GetAllUserCodeBlocks(false);
+		}
+
+		/// <summary>
+		/// The user blocks of all files of the template (and of the templates below it when pRecursive).
+		/// </summary>
+		public List<CodeBlock> GetAllUserCodeBlocks(bool pRecursive)
+		{
+			List<CodeBlock> result = new List<CodeBlock>(CodeBlock.GetUserCodeBlocks());
+			if (pRecursive)
+			{
+				foreach (BaseTemplate child in _templates)
+				{
+					result.AddRange(child.GetAllUserCodeBlocks(true));
+				}
+			}
+			return result;
 		}
 		#endregion
 
@@ -498,7 +516,7 @@ namespace EldaLio.Framework.Templates
 		/// <summary>
 		/// Attaches the item template to the items included that do not have it yet.
 		/// </summary>
-		public void VerifyItems()
+		public virtual void VerifyItems()
 		{
 			if (ItemExtensionType == null)
 			{
@@ -550,6 +568,17 @@ namespace EldaLio.Framework.Templates
 	[Serializable]
 	public class TemplateCollection : List<BaseTemplate>
 	{
+		/// <summary>
+		/// Adds the template unless it is there already.
+		/// </summary>
+		public new void Add(BaseTemplate pTemplate)
+		{
+			if (!Contains(pTemplate))
+			{
+				base.Add(pTemplate);
+			}
+		}
+
 		public BaseTemplate FindByType(Type pType)
 		{
 			return Find(delegate(BaseTemplate t) { return pType.IsInstanceOfType(t); });

@@ -503,6 +503,61 @@ namespace EldaLio.Framework.Templates
 		}
 	}
 
+	/// <summary>
+	/// An event of a generated class, with its field.
+	/// </summary>
+	public class Event
+	{
+		public Event(string pName, string pNetType)
+		{
+			Name = pName;
+			NetType = pNetType;
+		}
+
+		public string Name { get; private set; }
+		public string NetType { get; private set; }
+
+		internal void Render(CodeBlock pBlock)
+		{
+			string field = Utils.GetFieldName(Name);
+			pBlock.Add("public event {0} {1}", NetType, Name);
+			pBlock.OpenBracket();
+			pBlock.Add("add { {0} += value; }", field);
+			pBlock.Add("remove { {0} -= value; }", field);
+			pBlock.CloseBracket();
+		}
+	}
+
+	/// <summary>
+	/// A method of the class attached to an event of one of its objects (ObjectName.EventName += new EventHandlerClass(MethodName)).
+	/// </summary>
+	public class ClassEventHandler
+	{
+		public ClassEventHandler(string pEventName, string pMethodName, string pObjectName, string pEventHandlerClass)
+		{
+			EventName = pEventName;
+			MethodName = pMethodName;
+			ObjectName = pObjectName;
+			EventHandlerClass = pEventHandlerClass;
+		}
+
+		public string EventName { get; private set; }
+		public string MethodName { get; private set; }
+		public string ObjectName { get; private set; }
+		public string EventHandlerClass { get; private set; }
+	}
+
+	public class MethodCollection : List<Method>
+	{
+		/// <summary>
+		/// The method of that key (its name unless set).
+		/// </summary>
+		public Method this[string pMethodKey]
+		{
+			get { return Find(delegate(Method m) { return m.MethodKey == pMethodKey; }); }
+		}
+	}
+
 	public class ClassPropertyCollection : List<ClassProperty>
 	{
 		/// <summary>
@@ -535,7 +590,9 @@ namespace EldaLio.Framework.Templates
 		private List<string> _interfaces = new List<string>();
 		private List<ClassObject> _objects = new List<ClassObject>();
 		private ClassPropertyCollection _properties = new ClassPropertyCollection();
-		private List<Method> _methods = new List<Method>();
+		private MethodCollection _methods = new MethodCollection();
+		private List<Event> _events = new List<Event>();
+		private List<ClassEventHandler> _eventHandlers = new List<ClassEventHandler>();
 		private CodeBlock _atEnd = new CodeBlock("AtEnd", "End of the class");
 
 		public ClassBuilder(CodeBlock pCodeBlock)
@@ -562,7 +619,13 @@ namespace EldaLio.Framework.Templates
 		public List<string> Interfaces { get { return _interfaces; } }
 		public List<ClassObject> Objects { get { return _objects; } }
 		public ClassPropertyCollection Properties { get { return _properties; } }
-		public List<Method> Methods { get { return _methods; } }
+		public MethodCollection Methods { get { return _methods; } }
+		public List<Event> Events { get { return _events; } }
+
+		/// <summary>
+		/// The handlers the class attaches to events of its objects (the page wires them).
+		/// </summary>
+		public List<ClassEventHandler> EventHandlers { get { return _eventHandlers; } }
 		public CodeBlock AtEnd { get { return _atEnd; } }
 
 		/// <summary>
@@ -665,6 +728,10 @@ namespace EldaLio.Framework.Templates
 			{
 				property.RenderField(cb);
 			}
+			foreach (Event classEvent in _events)
+			{
+				cb.Add("private {0} {1};", classEvent.NetType, Utils.GetFieldName(classEvent.Name));
+			}
 			cb.Add("#endregion");
 			cb.LineBreak();
 
@@ -680,6 +747,11 @@ namespace EldaLio.Framework.Templates
 					method.Render(cb, this);
 					cb.LineBreak();
 				}
+			}
+			foreach (Event classEvent in _events)
+			{
+				classEvent.Render(cb);
+				cb.LineBreak();
 			}
 			foreach (ClassProperty property in _properties)
 			{

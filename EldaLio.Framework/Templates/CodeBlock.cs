@@ -41,7 +41,7 @@ namespace EldaLio.Framework.Templates
 		private File _file;
 		private int _indent;
 		private List<object> _parts = new List<object>();
-		private List<CodeBlock> _codeBlocks = new List<CodeBlock>();
+		private CodeBlockCollection _codeBlocks = new CodeBlockCollection();
 
 		#region Constructors
 		public CodeBlock(string pName) : this(pName, pName)
@@ -68,6 +68,14 @@ namespace EldaLio.Framework.Templates
 				_relatedEntity = pRelatedEntity;
 				_template = pRelatedEntity as BaseTemplate;
 			}
+		}
+
+		/// <summary>
+		/// The block of a control's markup (related to the control's ID).
+		/// </summary>
+		public CodeBlock(IControlInfo pControl) : this(pControl.Name, "Control " + pControl.Name)
+		{
+			_relatedID = pControl.ID;
 		}
 
 		public CodeBlock(string pName, string pDescription, int pPriority, int pIndent, bool pIsUserCodeBlock) : this(pName, pDescription)
@@ -122,7 +130,7 @@ namespace EldaLio.Framework.Templates
 		/// <summary>
 		/// The direct sub-blocks, in order.
 		/// </summary>
-		public List<CodeBlock> CodeBlocks { get { return _codeBlocks; } }
+		public CodeBlockCollection CodeBlocks { get { return _codeBlocks; } }
 
 		/// <summary>
 		/// The first sub-block (at any depth) of that name.
@@ -157,13 +165,27 @@ namespace EldaLio.Framework.Templates
 		/// </summary>
 		public string Source
 		{
-			get
+			get { return GetText(true); }
+			set
 			{
-				File file = File;
-				RenderContext context = new RenderContext(file != null ? file.FileExtension : "cs", null);
-				Render(context, 0, GetLocation());
-				return context.Text.ToString();
+				Clean();
+				if (!string.IsNullOrEmpty(value))
+				{
+					AddLine(value.TrimEnd('\r', '\n'), false);
+				}
 			}
+		}
+
+		/// <summary>
+		/// The text of the block, with or without the markers of its user blocks.
+		/// </summary>
+		public string GetText(bool pWithUserMarkers)
+		{
+			File file = File;
+			RenderContext context = new RenderContext(file != null ? file.FileExtension : "cs", null);
+			context.WithUserMarkers = pWithUserMarkers;
+			Render(context, 0, GetLocation());
+			return context.Text.ToString();
 		}
 		#endregion
 
@@ -191,6 +213,22 @@ namespace EldaLio.Framework.Templates
 				throw new ArgumentNullException("pCodeBlock");
 			}
 			InsertChild(pCodeBlock);
+		}
+
+		/// <summary>
+		/// Adds the block; pReplace first takes away a sub-block of the same name.
+		/// </summary>
+		public void Add(CodeBlock pCodeBlock, bool pReplace)
+		{
+			if (pReplace && pCodeBlock != null)
+			{
+				CodeBlock existing = _codeBlocks[pCodeBlock.Name];
+				if (existing != null)
+				{
+					Remove(existing);
+				}
+			}
+			Add(pCodeBlock);
 		}
 
 		public void AddIfNotNull(CodeBlock pCodeBlock)
@@ -340,7 +378,7 @@ namespace EldaLio.Framework.Templates
 			}
 		}
 
-		private void Remove(CodeBlock pBlock)
+		internal void Remove(CodeBlock pBlock)
 		{
 			_parts.RemoveAll(delegate(object p) { return p is ChildPart && ((ChildPart)p).Block == pBlock; });
 			_codeBlocks.Remove(pBlock);
@@ -352,7 +390,7 @@ namespace EldaLio.Framework.Templates
 		/// <summary>
 		/// The user blocks of this block and its sub-blocks.
 		/// </summary>
-		public List<CodeBlock> GetUserCodeBlocks()
+		public CodeBlock[] GetUserCodeBlocks()
 		{
 			List<CodeBlock> result = new List<CodeBlock>();
 			foreach (CodeBlock child in _codeBlocks)
@@ -363,7 +401,7 @@ namespace EldaLio.Framework.Templates
 				}
 				result.AddRange(child.GetUserCodeBlocks());
 			}
-			return result;
+			return result.ToArray();
 		}
 
 		/// <summary>
@@ -431,6 +469,7 @@ namespace EldaLio.Framework.Templates
 			public string CommentStart;
 			public string CommentEnd;
 			public bool IsXml;
+			public bool WithUserMarkers = true;
 			public Dictionary<string, string> UserCode;
 			public Dictionary<string, int> Locations = new Dictionary<string, int>();
 
@@ -441,6 +480,12 @@ namespace EldaLio.Framework.Templates
 				{
 					CommentStart = "// ";
 					CommentEnd = string.Empty;
+				}
+				else if (extension == "aspx" || extension == "ascx" || extension == "master" || extension == "asax")
+				{
+					CommentStart = "<%-- ";
+					CommentEnd = " --%>";
+					IsXml = true;
 				}
 				else if (extension == "css")
 				{
@@ -518,7 +563,7 @@ namespace EldaLio.Framework.Templates
 				}
 
 				int indent = pIndent + child.Indent;
-				if (block._isUserCodeBlock && !pContext.InsideTag)
+				if (block._isUserCodeBlock && pContext.WithUserMarkers && !pContext.InsideTag)
 				{
 					pContext.AppendLine(indent, pContext.CommentStart + UserBegin + location + "] " + block._description + pContext.CommentEnd);
 					string userCode;
@@ -580,6 +625,17 @@ namespace EldaLio.Framework.Templates
 		public override string ToString()
 		{
 			return _name;
+		}
+	}
+
+	/// <summary>
+	/// The sub-blocks of a block, by position or by name.
+	/// </summary>
+	public class CodeBlockCollection : List<CodeBlock>
+	{
+		public CodeBlock this[string pName]
+		{
+			get { return Find(delegate(CodeBlock b) { return b.Name == pName; }); }
 		}
 	}
 }

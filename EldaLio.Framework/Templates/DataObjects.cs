@@ -8,15 +8,12 @@ namespace EldaLio.Framework.Templates
 	/// <summary>
 	/// A property of a generated class offered as a data source field.
 	/// </summary>
-	public interface IDataProperty
+	public interface IDataProperty : IDataEntity
 	{
-		Guid ID { get; }
-		string Name { get; }
 		string NetType { get; }
 		string AssemblyName { get; }
 		bool CanBeRead { get; }
 		bool CanBeWrite { get; }
-		BaseTemplate Template { get; }
 	}
 
 	/// <summary>
@@ -123,7 +120,7 @@ namespace EldaLio.Framework.Templates
 	/// <summary>
 	/// A generated class (with its properties) offered as a data source.
 	/// </summary>
-	public class DataObject : BaseDataObject
+	public class DataObject : BaseDataObject, IDataEntity
 	{
 		private readonly DataPropertyList _dataProperties = new DataPropertyList();
 
@@ -135,6 +132,7 @@ namespace EldaLio.Framework.Templates
 		}
 
 		public Guid DataStoreTableId { get; private set; }
+		public Guid ID { get { return DataStoreTableId; } }
 		public string Name { get; private set; }
 		public string NameSpace { get; private set; }
 		public DataPropertyList DataProperties { get { return _dataProperties; } }

@@ -1,0 +1,232 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
+namespace EldaLio.Framework.Templates
+{
+	/// <summary>
+	/// Something a template of a page can be bound to: a data object or one of its properties.
+	/// </summary>
+	public interface IDataEntity
+	{
+		Guid ID { get; }
+		string Name { get; }
+		BaseTemplate Template { get; }
+	}
+
+	/// <summary>
+	/// Binds the templates of a UI item to a data object and to the properties reached from it: each template
+	/// is bound to a path of names (the root object's name, then property names).
+	/// </summary>
+	public class DataSource
+	{
+		private readonly Guid _id = Guid.NewGuid();
+		private string _name;
+		private readonly DataObject _rootObject;
+		private readonly bool _rootAsCollection;
+		private readonly UIItem _item;
+		private readonly Dictionary<string, BaseTemplate> _templates = new Dictionary<string, BaseTemplate>();
+		private bool _notifyChanges = true;
+
+		public DataSource(DataObject pRootObject, bool pRootAsCollection, UIItem pItem)
+			: this(pRootObject == null ? null : pRootObject.Name + "DataSource", pRootObject, pRootAsCollection, pItem)
+		{
+		}
+
+		public DataSource(string pName, DataObject pRootObject, bool pRootAsCollection, UIItem pItem)
+		{
+			if (pRootObject == null)
+			{
+				throw new ArgumentNullException("pRootObject");
+			}
+			if (pItem == null)
+			{
+				throw new ArgumentNullException("pItem");
+			}
+			_name = pName;
+			_rootObject = pRootObject;
+			_rootAsCollection = pRootAsCollection;
+			_item = pItem;
+			pItem.DataSources.Add(this);
+		}
+
+		public Guid ID { get { return _id; } }
+		public string Name { get { return _name; } set { _name = value; } }
+		public DataObject RootObject { get { return _rootObject; } }
+		public bool RootAsCollection { get { return _rootAsCollection; } }
+		public UIItem Item { get { return _item; } }
+
+		/// <summary>
+		/// True while changes of the bindings tell the templates (DataSourceChanged).
+		/// </summary>
+		public bool NotifyChanges { get { return _notifyChanges; } set { _notifyChanges = value; } }
+
+		/// <summary>
+		/// The template bound to the root object.
+		/// </summary>
+		public BaseTemplate Template
+		{
+			get
+			{
+				BaseTemplate template;
+				_templates.TryGetValue(_rootObject.Name, out template);
+				return template;
+			}
+		}
+
+		/// <summary>
+		/// The templates bound to the properties.
+		/// </summary>
+		public List<BaseTemplate> ReferencedTemplates
+		{
+			get
+			{
+				List<BaseTemplate> result = new List<BaseTemplate>();
+				foreach (KeyValuePair<string, BaseTemplate> binding in _templates)
+				{
+					if (binding.Key != _rootObject.Name)
+					{
+						result.Add(binding.Value);
+					}
+				}
+				return result;
+			}
+		}
+
+		/// <summary>
+		/// Binds the template to the path (root object name, then property names).
+		/// </summary>
+		public void SetTemplate(string[] pPath, BaseTemplate pTemplate)
+		{
+			if (pPath == null || pPath.Length == 0)
+			{
+				throw new ArgumentNullException("pPath");
+			}
+			if (pPath[0] != _rootObject.Name)
+			{
+				throw new ArgumentException("The path " + string.Join(".", pPath) + " does not start at " + _rootObject.Name);
+			}
+			string key = string.Join(".", pPath);
+			if (pTemplate == null)
+			{
+				_templates.Remove(key);
+				return;
+			}
+			foreach (KeyValuePair<string, BaseTemplate> binding in new List<KeyValuePair<string, BaseTemplate>>(_templates))
+			{
+				if (binding.Value == pTemplate)
+				{
+					_templates.Remove(binding.Key);
+				}
+			}
+			_templates[key] = pTemplate;
+			if (_notifyChanges)
+			{
+				NotifyDataSourceChanged(pTemplate);
+			}
+		}
+
+		private static void NotifyDataSourceChanged(BaseTemplate pTemplate)
+		{
+			System.Reflection.MethodInfo changed = pTemplate.GetType().GetMethod("DataSourceChanged", Type.EmptyTypes);
+			if (changed != null)
+			{
+				changed.Invoke(pTemplate, null);
+			}
+		}
+
+		/// <summary>
+		/// The path the template is bound to (names joined by '.'), or null.
+		/// </summary>
+		public string FindTemplatePath(BaseTemplate pTemplate)
+		{
+			foreach (KeyValuePair<string, BaseTemplate> binding in _templates)
+			{
+				if (binding.Value == pTemplate)
+				{
+					return binding.Key;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// The data object or property the template is bound to.
+		/// </summary>
+		public IDataEntity GetDataEntity(BaseTemplate pTemplate)
+		{
+			string path = FindTemplatePath(pTemplate);
+			if (path == null)
+			{
+				return null;
+			}
+			string[] names = path.Split('.');
+			IDataEntity entity = _rootObject;
+			DataObject current = _rootObject;
+			for (int i = 1; i < names.Length; i++)
+			{
+				if (current == null)
+				{
+					return null;
+				}
+				IDataProperty property = current.DataProperties[names[i]];
+				if (property == null)
+				{
+					return null;
+				}
+				entity = property;
+				DataPropertyObjectReference reference = property as DataPropertyObjectReference;
+				current = reference == null ? null : reference.Reference;
+			}
+			return entity;
+		}
+
+		/// <summary>
+		/// The reference property through which the template's property is reached (null for a property of the root object).
+		/// </summary>
+		public DataPropertyObjectReference GetParentDPRef(BaseTemplate pTemplate)
+		{
+			string path = FindTemplatePath(pTemplate);
+			if (path == null)
+			{
+				return null;
+			}
+			string[] names = path.Split('.');
+			if (names.Length < 3)
+			{
+				return null;
+			}
+			DataObject current = _rootObject;
+			DataPropertyObjectReference reference = null;
+			for (int i = 1; i < names.Length - 1 && current != null; i++)
+			{
+				reference = current.DataProperties[names[i]] as DataPropertyObjectReference;
+				current = reference == null ? null : reference.Reference;
+			}
+			return reference;
+		}
+
+		public override string ToString()
+		{
+			return _name;
+		}
+	}
+
+	/// <summary>
+	/// The data sources of an item.
+	/// </summary>
+	public class DataSourceList : Collection<DataSource>
+	{
+		public bool ContainsName(string pName)
+		{
+			foreach (DataSource dataSource in this)
+			{
+				if (dataSource.Name == pName)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+	}
+}

@@ -1,0 +1,211 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+namespace EldaLio.Framework.Templates
+{
+	/// <summary>
+	/// What a property template shows or does for an action of its data source template.
+	/// </summary>
+	public enum PropertyAction
+	{
+		ShowReadonly,
+		EditAble,
+		Header,
+		Footer,
+		Filter,
+		BoundField,
+		ConnectControl,
+		DesignData,
+		InitializeControls,
+		EmptyTemplate,
+		Before,
+		After,
+		Details,
+		Edit,
+		Form,
+		List,
+		Search,
+		Sort,
+		Change,
+		Insert,
+		View
+	}
+
+	/// <summary>
+	/// The actions a generated page offers on its business objects.
+	/// </summary>
+	public enum GwAction
+	{
+		Browse,
+		Change,
+		Delete,
+		DeleteConfirm,
+		Details,
+		Edit,
+		Insert,
+		SearchItem,
+		SearchParameters,
+		Select,
+		Update,
+		View
+	}
+
+	/// <summary>
+	/// The places of a data control field (and of the controls a property template puts in them).
+	/// </summary>
+	public enum DotNetFieldTemplate
+	{
+		ItemTemplate,
+		EditItemTemplate,
+		HeaderTemplate,
+		FooterTemplate,
+		FilterItemTemplate,
+		Filters,
+		TemplateField,
+		BoundField_Form,
+		BoundField_ItemTemplate,
+		Button,
+		IAnchorControl,
+		ImageType,
+		AutoPostBack,
+		Param,
+		Position,
+		Edit,
+		View
+	}
+
+	public static class DotNetFieldTemplateUtil
+	{
+		private static Dictionary<string, DotNetFieldTemplate> _lookupByString;
+
+		/// <summary>
+		/// The places by their name.
+		/// </summary>
+		public static Dictionary<string, DotNetFieldTemplate> LookupByString
+		{
+			get
+			{
+				if (_lookupByString == null)
+				{
+					Dictionary<string, DotNetFieldTemplate> lookup = new Dictionary<string, DotNetFieldTemplate>();
+					foreach (DotNetFieldTemplate value in Enum.GetValues(typeof(DotNetFieldTemplate)))
+					{
+						lookup[value.ToString()] = value;
+					}
+					_lookupByString = lookup;
+				}
+				return _lookupByString;
+			}
+		}
+	}
+
+	/// <summary>
+	/// How many keys a data source template needs.
+	/// </summary>
+	public enum KeyRequirement
+	{
+		MustHave,
+		Required,
+		UptoOneRequired
+	}
+
+	/// <summary>
+	/// How many business objects an action needs selected.
+	/// </summary>
+	public enum Amount
+	{
+		None,
+		One,
+		Multiple
+	}
+
+	/// <summary>
+	/// How a container lays out its children.
+	/// </summary>
+	public enum ContainerStyle
+	{
+		NotSpecified,
+		Block,
+		Line,
+		PascalCase
+	}
+
+	/// <summary>
+	/// The parts of the markup of a control: the tags themselves and the places around them where designer
+	/// HTML goes.
+	/// </summary>
+	public enum TagPosition
+	{
+		BeforeOpen,
+		OpenTag,
+		InsideElementOpen,
+		InsideOpen,
+		AfterOpen,
+		BeforeClose,
+		CloseTag,
+		AfterClose
+	}
+
+	public enum GenerationFlags
+	{
+		None
+	}
+
+	/// <summary>
+	/// A template that can be run from the work bench (a page opened in the browser).
+	/// </summary>
+	public interface IRunnable
+	{
+		void Run();
+	}
+
+	/// <summary>
+	/// A project template that offers a wizard to fill its project.
+	/// </summary>
+	public interface IWizard
+	{
+		UserControl GetWizardUI();
+		bool WizardShouldRun { get; }
+	}
+
+	/// <summary>
+	/// Makes a whole application from a database in one step.
+	/// </summary>
+	public interface IQuickStart
+	{
+		UserControl GetDesigner();
+	}
+
+	/// <summary>
+	/// The template of an item.
+	/// </summary>
+	public interface IItemTemplate
+	{
+	}
+
+	/// <summary>
+	/// The template of an item whose page holds controls.
+	/// </summary>
+	public interface IItemControlTemplate
+	{
+		IControlInfo TopControl { get; }
+		IControlInfo DefaultParentControl { get; }
+		ClassBuilder ClassBuilder { get; }
+	}
+
+	/// <summary>
+	/// A template that puts controls on the page of its item.
+	/// </summary>
+	public interface IControlTemplate
+	{
+	}
+
+	/// <summary>
+	/// A template with a place among its siblings.
+	/// </summary>
+	public interface IOrderedTemplate
+	{
+		int Order { get; set; }
+	}
+}
