@@ -21,3 +21,6 @@ namespace EldaLio.Framework
 		}
 	}
 }
+
+// The namespace that the Sybase connection builder (014) imports; nothing it uses is in it.
+namespace EldaLio.Framework.GenericProperties { internal class NamespaceMarker { } }

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using EldaLio.Database.MsSql;
 using EldaLio.Database.Oracle;
+using EldaLio.Database.Sybase;
 using EldaLio.DBProviders;
 using EldaLio.Framework.DBRepository;
 
@@ -16,16 +17,22 @@ namespace EldaLio
 	{
 		private DataStore _msSqlStore;
 		private DataStore _oracleStore;
+		private DataStore _sybaseStore;
 
-		private void AddConnectionMenu()
+		/// <summary>Adds the Database menu to the main menu (made here when the window has none).</summary>
+		protected override void OnLoad(EventArgs e)
 		{
 			ToolStripMenuItem vMenu = new ToolStripMenuItem("&Database");
 			vMenu.DropDownItems.Add("&SQL Server connection...", null, OpenMsSqlConnection);
 			vMenu.DropDownItems.Add("&Oracle connection...", null, OpenOracleConnection);
-			MenuStrip vMenuStrip = new MenuStrip();
-			vMenuStrip.Items.Add(vMenu);
-			Controls.Add(vMenuStrip);
-			MainMenuStrip = vMenuStrip;
+			vMenu.DropDownItems.Add("Sybase &ASE connection...", null, OpenSybaseConnection);
+			if (MainMenuStrip == null)
+			{
+				MainMenuStrip = new MenuStrip();
+				Controls.Add(MainMenuStrip);
+			}
+			MainMenuStrip.Items.Add(vMenu);
+			base.OnLoad(e);
 		}
 
 		private void OpenMsSqlConnection(object sender, EventArgs e)
@@ -46,6 +53,16 @@ namespace EldaLio
 				_oracleStore.Database = new OracleDatabase(new OracleProvider());
 			}
 			ShowConnectionBuilder(_oracleStore, new OracleConnectionBuilder(_oracleStore, (OracleProvider)_oracleStore.Database.Provider));
+		}
+
+		private void OpenSybaseConnection(object sender, EventArgs e)
+		{
+			if (_sybaseStore == null)
+			{
+				_sybaseStore = NewDataStore("Sybase ASE");
+				_sybaseStore.Database = new EldaLio.Framework.Database.Database(new SybaseProvider());
+			}
+			ShowConnectionBuilder(_sybaseStore, new SybaseConnectionBuilder(_sybaseStore, (SybaseProvider)_sybaseStore.Database.Provider));
 		}
 
 		private DataStore NewDataStore(string pName)

@@ -23,7 +23,6 @@ namespace EldaLio
 			_statusStrip.Items.Add(_lblProcess);
 			_statusStrip.Items.Add(_progressBar);
 			Controls.Add(_statusStrip);
-			AddConnectionMenu();
 		}
 
 		#region IProgressBarService

@@ -1,21 +1,25 @@
 using System;
 using System.Collections.Generic;
+using System.Data.Common;
 using System.Data.OleDb;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using EldaLio.Database.MsSql;
 using EldaLio.Database.Oracle;
+using EldaLio.Database.Sybase;
 using EldaLio.Framework.Config;
 using EldaLio.Framework.DBRepository;
 using EldaLio.Framework.Services;
+using Npgsql;
 using Xunit;
 
 namespace EldaLio.DBProviders.Tests
 {
 	/// <summary>
 	/// The connection builders as the workbench opens them: the connection string they build, the connect error they
-	/// report (no SQL Server or Oracle client here), and the settings they keep in the store and the user's settings.
+	/// report (no SQL Server or Oracle client here) or the import they queue (Sybase, through its stand-in client on the
+	/// local PostgreSQL), and the settings they keep in the store and the user's settings.
 	/// </summary>
 	public class ConnectionBuilderTests : IDisposable
 	{
@@ -166,6 +170,53 @@ namespace EldaLio.DBProviders.Tests
 		}
 
 		[Fact]
+		public void SybaseConnectsThroughTheStandInQueuesTheImportAndSavesTheSettings()
+		{
+			string vSettings = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "postgres.settings.xml");
+			using (NpgsqlConnection vConnection = new NpgsqlConnection(new SettingsManager(vSettings).GetValue("Database.Postgres.ConnectionString", null)))
+			{
+				vConnection.Open();
+				new NpgsqlCommand("DROP SCHEMA IF EXISTS gw_conn_ase CASCADE; CREATE SCHEMA gw_conn_ase; SET search_path TO gw_conn_ase; " +
+					"CREATE TABLE customer (id int PRIMARY KEY, name varchar(40)); " +
+					"CREATE TABLE orders (id int PRIMARY KEY, customer_id int REFERENCES customer(id));", vConnection).ExecuteNonQuery();
+			}
+			DbConnectionStringBuilder vAse = new DbConnectionStringBuilder();
+			vAse.ConnectionString = new SettingsManager(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "standin.settings.xml")).GetValue("Database.Sybase.ConnectionString", null);
+			ServiceManager.Services.AddService<IProcessService>(new SilentServices());
+			ServiceManager.Services.AddService<IProgressBarService>(new SilentServices());
+			ServiceManager.Services.AddService<IActionService>(new ActionService());
+			ServiceManager.Services.AddService<IActionItemService>(new ActionItemService());
+			DataStore vStore = new DataStore();
+			SybaseProvider vProvider = new SybaseProvider();
+			vStore.Database = new EldaLio.Framework.Database.Database(vProvider);
+			SybaseConnectionBuilder vBuilder = Open(new SybaseConnectionBuilder(vStore, vProvider));
+			Field<TextBox>(vBuilder, "tbServerName").Text = (string)vAse["Data Source"];
+			Field<TextBox>(vBuilder, "tbPort").Text = (string)vAse["Port"];
+			Field<TextBox>(vBuilder, "tbUsername").Text = (string)vAse["UID"];
+			Field<TextBox>(vBuilder, "tbPassword").Text = (string)vAse["PWD"];
+			Field<TextBox>(vBuilder, "tbDatabase").Text = "gw_conn_ase";
+			Field<TextBox>(vBuilder, "tbDatabasefile").Text = "shop.db";
+
+			Click(vBuilder, "btnTest");
+			Assert.Contains("they are both present", Assert.Single(_errors));
+			Assert.Null(vProvider.ConnectionString);
+
+			_errors.Clear();
+			Field<TextBox>(vBuilder, "tbDatabasefile").Text = "";
+			Click(vBuilder, "btnTest");
+			Assert.Empty(_errors);
+			Assert.Equal(string.Format("Data Source={0};Port={1};Database=gw_conn_ase;UID={2};PWD={3}", vAse["Data Source"], vAse["Port"], vAse["UID"], vAse["PWD"]),
+				vProvider.ConnectionString);
+			Assert.Equal(new[] { "customer", "orders" }, vStore.Tables.ConvertAll(t => t.DbName).ToArray());
+			Assert.Single(vStore.Relations);
+			System.Collections.Hashtable vOptions = vStore.DBExtendedOptions.ExtendedProperties.Table;
+			Assert.Equal(new object[] { "gw_conn_ase", "gw_conn_ase", vAse["Port"], false }, new[] { vOptions["Database"], vOptions["Schema"], vOptions["Port"], vOptions["NoOverwrite"] });
+			SettingsManager vSaved = new SettingsManager(_settingsFile);
+			Assert.Equal(string.Join("|", vAse["UID"], "gw_conn_ase", vAse["Data Source"], vAse["Port"]), string.Join("|", vSaved["Database.Sybase.Username"],
+				vSaved["Database.Sybase.Database"], vSaved["Database.Sybase.Server"], vSaved["Database.Sybase.Port"]));
+		}
+
+		[Fact]
 		public void ProvidersMapTheirTypesAndOleDbReadsUserAndCatalog()
 		{
 			OleDbProvider vOleDb = new OleDbProvider();
@@ -175,6 +226,17 @@ namespace EldaLio.DBProviders.Tests
 			Assert.Equal(GwType.String, vOleDb.GetGwType(vOleDb.GetDbTypeName((int)OleDbType.VarWChar)));
 			Assert.Equal(GwType.Guid, new MsSqlProvider().GetGwType("uniqueidentifier"));
 			Assert.Equal(GwType.Numeric, new OracleProvider().GetGwType("NUMBER"));
+		}
+
+		private class SilentServices : IProcessService, IProgressBarService
+		{
+			public void ShowWaitCursor() { }
+			public void HideWaitCursor() { }
+			public void StartProcess(string pName, int pSteps) { }
+			public void Step() { }
+			public void Step(string pText) { }
+			public void Increment(int pSteps, string pText) { }
+			public void StopProcess() { }
 		}
 
 		/// <summary>Keeps the errors shown; a question fails the test.</summary>
