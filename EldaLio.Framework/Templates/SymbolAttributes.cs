@@ -66,6 +66,11 @@ namespace EldaLio.Framework.Templates
 	{
 		public EnumSymbolAttribute(string pName, string pGroupId) : base(pName, pGroupId) { }
 
+		public EnumSymbolAttribute(string pName, string pGroupId, Type pEnumType) : base(pName, pGroupId)
+		{
+			EnumType = pEnumType;
+		}
+
 		public Type EnumType { get; set; }
 	}
 

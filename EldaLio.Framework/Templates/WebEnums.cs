@@ -209,3 +209,89 @@ namespace EldaLio.Framework.Templates
 		int Order { get; set; }
 	}
 }
+
+namespace EldaLio.Framework.Templates
+{
+	/// <summary>
+	/// A template bound to a data source of its item.
+	/// </summary>
+	public interface IDataSourceTemplate
+	{
+		DataSource DataSource { get; }
+	}
+
+	/// <summary>
+	/// A data source template that shows a collection of business objects.
+	/// </summary>
+	public interface IDataSourceTemplateCollection : IDataSourceTemplate
+	{
+	}
+
+	/// <summary>
+	/// A data source template that holds a business object of the page.
+	/// </summary>
+	public interface IDataSourceBO
+	{
+	}
+
+	/// <summary>
+	/// A template that shows one property of a data source.
+	/// </summary>
+	public interface IBasePropertyTemplate
+	{
+	}
+
+	/// <summary>
+	/// A property template bound to a property of the business object.
+	/// </summary>
+	public interface IBoundPropertyTemplate : IBasePropertyTemplate
+	{
+	}
+
+	/// <summary>
+	/// A property template that can be shown in a browse (grid).
+	/// </summary>
+	public interface IBrowsePropertyTemplate
+	{
+	}
+
+	/// <summary>
+	/// A property template that holds property templates of a referenced object.
+	/// </summary>
+	public interface INestedPropertyTemplate
+	{
+	}
+
+	public interface ISortablePropertyTemplate
+	{
+	}
+
+	/// <summary>
+	/// A property a browse can search by.
+	/// </summary>
+	public interface ISearchableProperty
+	{
+	}
+
+	/// <summary>
+	/// An action (insert, change, delete...) of a data source template.
+	/// </summary>
+	public interface IActionTemplate
+	{
+	}
+
+	/// <summary>
+	/// A template that holds actions.
+	/// </summary>
+	public interface IActionContainerTemplate
+	{
+	}
+
+	/// <summary>
+	/// A template that holds property templates (a grid, a form).
+	/// </summary>
+	public interface IPropertyTemplateContainer
+	{
+		IControlInfo PrimaryControl { get; }
+	}
+}

@@ -10,6 +10,7 @@ using System.Collections.ObjectModel;
 
 namespace EldaLio.Templates.AspNet
 {
+	using Utils = EldaLio.Framework.Utils;
 	/// <summary>
 	/// Class which overloads a BaseVersion Provider Template Class.
 	/// </summary>

@@ -12,6 +12,7 @@ using System.Xml.Serialization;
 
 namespace EldaLio.Templates.AspNet
 {
+    using Utils = EldaLio.Framework.Utils;
     [Template("Browse",
         "Browse Template",
         "Browse",

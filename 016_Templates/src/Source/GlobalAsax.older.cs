@@ -8,6 +8,7 @@ using EldaLio.Framework.Templates;
 
 namespace EldaLio.Templates.AspNet
 {
+    using Utils = EldaLio.Framework.Utils;
     [Serializable]
     [Template("Global.asax", 
         "Global Application Events", 

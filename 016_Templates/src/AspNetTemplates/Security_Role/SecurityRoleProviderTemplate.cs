@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using EldaLio.Templates.AspNet;
 using EldaLio.Framework;
 using EldaLio.Framework.Generic;
+using EldaLio.Framework.Prj;
 using static EldaLio.Framework.Utils;
 using EldaLio.Framework.Serialization;
 using EldaLio.Framework.Templates;
@@ -11,6 +12,7 @@ using System.Web.Security;
 using EldaLio.Framework.Templates.DBObjectTemplate;
 
 namespace EldaLio.Templates.AspNet {
+    using Utils = EldaLio.Framework.Utils;
     [Template("SecurityBaseRoleProvider", "Generate the code for implementing a basic Security Role Provider",
         "RoleProvider", GroupName = "Security", GroupIconResource="EldaLio.Templates.AspNet.Images.Security.ico",
         SymbolObjectType = typeof(SecurityRoleProviderTemplateSymbols), SingleInstance = true)]

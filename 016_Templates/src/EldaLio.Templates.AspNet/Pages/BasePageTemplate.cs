@@ -16,6 +16,7 @@ using File = EldaLio.Framework.Templates.File;
 
 namespace EldaLio.Templates.AspNet
 {
+	using Utils = EldaLio.Framework.Utils;
 	public abstract class BasePageTemplate : BaseItemTemplate, IItemControlTemplate
 	{
 		private ControlInfoCollection  _customControls ;

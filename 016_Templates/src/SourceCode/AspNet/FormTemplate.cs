@@ -23,6 +23,7 @@ using EldaLio.Web.Util;
 
 namespace EldaLio.Templates.AspNet
 {
+	using Utils = EldaLio.Framework.Utils;
 	/// <summary>
 	/// The Form Template is a specialized Template that will generate the usual 
 	/// FormView / DetailsView Combo Template back end. DetailsView and FormView 

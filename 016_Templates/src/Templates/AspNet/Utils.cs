@@ -4,7 +4,7 @@ using System.Web.UI.WebControls;
 
 namespace EldaLio.Templates.AspNet
 {
-    internal class Utils
+    internal class ServerControlUtils
     {
         public static void SetServerControlProperty(WebControl pWebControl, string pProperty, string pValue)
         {

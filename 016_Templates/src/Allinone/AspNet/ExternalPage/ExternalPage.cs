@@ -6,6 +6,7 @@ using EldaLio.Framework;
 
 namespace EldaLio.Templates.AspNet
 {
+    using Utils = EldaLio.Framework.Utils;
     [Template("ExternalPage", "Links with External Page", "ExternalPage", SymbolObjectType = typeof(ExternalPageSymbols),
         GroupIconResource = "EldaLio.Templates.AspNet.Images.Folder.ico", 
         SingleInstance = false, GroupName = "External", ParentTemplate = typeof(WebApplication))]

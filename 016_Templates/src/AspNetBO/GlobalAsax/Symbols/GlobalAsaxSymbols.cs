@@ -7,6 +7,7 @@ namespace EldaLio.Templates.AspNet
 	using EldaLio.Framework;
 	using EldaLio.Framework.Generic;
 	using EldaLio.Framework.Templates;
+	using Generic = EldaLio.Framework.Generic;
 
 	[SymbolDataObjectAttribute]
 	[Group("GlobalAsax", ID="fe86b924-0bec-43ff-9b75-fe313a6bdff8")]

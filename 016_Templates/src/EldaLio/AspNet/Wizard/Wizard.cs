@@ -10,6 +10,7 @@ using static EldaLio.Framework.Utils;
 using EldaLio.Framework.DBRepository;
 
 namespace EldaLio.Templates.AspNet {
+	using Utils = EldaLio.Framework.Utils;
 	public class Wizard {
 
 		public Wizard(UIProject pProject) {

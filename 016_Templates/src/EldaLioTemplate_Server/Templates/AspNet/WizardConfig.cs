@@ -1,5 +1,5 @@
 using System;
-using EldaLio.Framework.Utils.Reflection;
+using static EldaLio.Framework.Utils;
 using System.Collections.Generic;
 using EldaLio.Framework.Templates;
 

@@ -8,6 +8,7 @@ using EldaLio.Framework.Templates;
 using EldaLio.Framework.Templates.Renderers;
 
 namespace EldaLio.Templates.AspNet {
+	using Utils = EldaLio.Framework.Utils;
 	/// <summary>
 	/// Generate the code for implementing a basic Errorhandling Provider Class
 	/// </summary>

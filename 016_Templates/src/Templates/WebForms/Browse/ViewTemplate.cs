@@ -8,6 +8,7 @@ using EldaLio.Framework.Validations;
 
 namespace EldaLio.Templates.AspNet
 {
+	using Utils = EldaLio.Framework.Utils;
 	[Template("View",
          "View Template", 
          "View", 

@@ -13,6 +13,7 @@ using Parameter = EldaLio.Framework.Templates.Parameter;
 
 namespace EldaLio.Templates.AspNet
 {
+    using Utils = EldaLio.Framework.Utils;
     /// <summary>
     /// Abstract class that allows to generate code for Active Record Factory based DataSources.<br/>
     /// Provides for standard data actions such as Updating, Deleting, Inserting.<br/>

@@ -16,6 +16,7 @@ using EldaLio.Framework.DBRepository.Validations;
 
 namespace EldaLio.Templates.AspNet
 {
+  using Utils = EldaLio.Framework.Utils;
   //----------------------------------------------------------------
   [Template("Bound Property Template",
              "Bound Property Template",

@@ -7,6 +7,7 @@ using EldaLio.Framework.Generic;
 using EldaLio.Framework.Templates;
 
 namespace EldaLio.Templates.AspNet {
+	using Utils = EldaLio.Framework.Utils;
 	// Entities
 	// Properties
 	// Actions :Edit (EIP)

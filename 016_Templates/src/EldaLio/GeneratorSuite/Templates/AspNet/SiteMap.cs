@@ -13,6 +13,7 @@ using EldaLio.Templates.AspNet.Designer;
 
 namespace EldaLio.Templates.AspNet
 {
+    using Utils = EldaLio.Framework.Utils;
     [Serializable()]
     [Template(
         "SiteMap"

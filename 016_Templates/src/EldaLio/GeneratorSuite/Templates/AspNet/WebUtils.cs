@@ -10,6 +10,7 @@ using EldaLio.Templates.AspNet.Properties;
 
 namespace EldaLio.Templates.AspNet
 {
+    using Utils = EldaLio.Framework.Utils;
     [Serializable()]
     [Template(
         "WebUtils"

@@ -1,5 +1,6 @@
 namespace EldaLio.Templates.AspNet
 {
+    using Utils = EldaLio.Framework.Utils;
     using System;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;

@@ -11,6 +11,7 @@ using EldaLio.Templates.Utils;
 
 namespace EldaLio.Templates.AspNet
 {
+    using Utils = EldaLio.Framework.Utils;
     [Template("ErrorHandler Page", "ASPX for Error Handling", "ErrorHandler"
         , SingleInstance = true
         , SymbolObjectType =typeof(ErrorHandlingPageTemplateSymbols)

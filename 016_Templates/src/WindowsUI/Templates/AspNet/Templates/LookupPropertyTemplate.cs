@@ -14,6 +14,7 @@ using System.Web.UI.WebControls;
 
 namespace EldaLio.Templates.AspNet
 {
+    using Utils = EldaLio.Framework.Utils;
     [TemplateAttribute("LookupProperty", "Lookup Property Template", "LookupColumn", SingleInstance = false,
                        ParentTemplate = typeof (DataSourceTemplate), DataEntityType = DataEntityType.ForeignKeyColumn,
                        SymbolObjectType = typeof(LookupPropertyTemplateSymbols))]

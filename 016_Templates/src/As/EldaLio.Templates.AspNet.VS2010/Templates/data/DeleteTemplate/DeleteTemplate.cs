@@ -8,6 +8,7 @@ using EldaLio.Framework.Prj;
 
 namespace EldaLio.Templates.AspNet
 {
+    using Utils = EldaLio.Framework.Utils;
     [Template("Delete", "Delete Template", "Delete", SingleInstance = true,
         SymbolObjectType = typeof(DeleteTemplateSymbols),
         ParentTemplate = typeof(IActionContainerTemplate),
@@ -74,7 +75,7 @@ namespace EldaLio.Templates.AspNet
         {
             ControlInfo ci = base.GetActionControl();
             WebControl control = (WebControl)ci.InnerControl;
-            Utils.SetServerControlProperty(control, "OnClientClick", GetDeleteJavascript());
+            ServerControlUtils.SetServerControlProperty(control, "OnClientClick", GetDeleteJavascript());
             return ci;
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using EldaLio.Framework.Templates;
 using static EldaLio.Framework.Utils;
 using EldaLio.Framework.Generic;

@@ -8,6 +8,7 @@ using static EldaLio.Framework.Utils;
 
 namespace EldaLio.Templates.AspNet
 {
+    using Utils = EldaLio.Framework.Utils;
     public class Filters 
     {
 	  private BaseTemplate _ownerTemplate;

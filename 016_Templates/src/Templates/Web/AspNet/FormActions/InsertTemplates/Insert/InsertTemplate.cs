@@ -8,6 +8,7 @@ using EldaLio.Framework.Prj ;
 
 namespace EldaLio.Templates.AspNet
 {
+	using Utils = EldaLio.Framework.Utils;
 	[Template("Insert", "Insert Template" , "Insert" , SingleInstance = true, SymbolObjectType=typeof(InsertTemplateSymbols), ParentTemplate = typeof(IActionContainerTemplate)
 	,DataEntityType=DataEntityType.DataSourceTemplate|DataEntityType.FormTemplate)]
 	public class InsertTemplate : FormActionTemplate
