@@ -83,14 +83,17 @@ namespace EldaLio.Framework.DBRepository
 
 		public T this[string pName]
 		{
-			get { return this[pName, false]; }
+			get { return this[pName, true]; }
 		}
 
-		public T this[string pName, bool pIgnoreCase]
+		/// <summary>
+		/// The entity of that name; without pCaseSensitive a property name found from the code finds its column.
+		/// </summary>
+		public T this[string pName, bool pCaseSensitive]
 		{
 			get
 			{
-				StringComparison vComparison = pIgnoreCase ? StringComparison.OrdinalIgnoreCase : StringComparison.Ordinal;
+				StringComparison vComparison = pCaseSensitive ? StringComparison.Ordinal : StringComparison.OrdinalIgnoreCase;
 				return Find(delegate(T pItem) { return string.Equals(pItem.Name, pName, vComparison); });
 			}
 		}

@@ -56,6 +56,59 @@ namespace EldaLio.Framework.Prj
 			DbProjectTemplate template = ProjectTemplate as DbProjectTemplate;
 			return template == null ? new DataObjectList() : template.GetDataObjects();
 		}
+
+		/// <summary>
+		/// The properties that the relation of the reference joins, column by column: the property of the object that
+		/// holds the reference (key) and the property of the referenced object (value).
+		/// </summary>
+		public List<KeyValuePair<IDataProperty, IDataProperty>> GetRelatedProperties(DataPropertyObjectReference pReference)
+		{
+			if (pReference == null)
+			{
+				throw new ArgumentNullException("pReference");
+			}
+			List<KeyValuePair<IDataProperty, IDataProperty>> result = new List<KeyValuePair<IDataProperty, IDataProperty>>();
+			Relation relation = null;
+			foreach (DataStore dataStore in DbRepository.DataStores)
+			{
+				relation = relation ?? dataStore.Relations[pReference.ID];
+			}
+			if (relation == null)
+			{
+				return result;
+			}
+			foreach (RelationAssociation association in relation.Associations)
+			{
+				////a collection is held by the parent (primary) side, a single reference by the child (foreign) side
+				Column own = pReference.IsCollection ? association.PrimaryColumn : association.ForeignColumn;
+				Column related = pReference.IsCollection ? association.ForeignColumn : association.PrimaryColumn;
+				IDataProperty target = FindProperty(pReference.DataObject, own);
+				IDataProperty source = FindProperty(pReference.ReferencedObject, related);
+				if (target != null && source != null)
+				{
+					result.Add(new KeyValuePair<IDataProperty, IDataProperty>(target, source));
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
+		/// The properties of the holding object (pTarget) or of the referenced object that the reference's relation joins.
+		/// </summary>
+		public List<IDataProperty> GetRelatedProperties(DataPropertyObjectReference pReference, bool pTarget)
+		{
+			List<IDataProperty> result = new List<IDataProperty>();
+			foreach (KeyValuePair<IDataProperty, IDataProperty> pair in GetRelatedProperties(pReference))
+			{
+				result.Add(pTarget ? pair.Key : pair.Value);
+			}
+			return result;
+		}
+
+		private static IDataProperty FindProperty(DataObject pDataObject, Column pColumn)
+		{
+			return pDataObject == null ? null : pDataObject.DataProperties.Find(delegate(IDataProperty p) { return p.Column == pColumn; });
+		}
 	}
 
 	/// <summary>

@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Security.Cryptography;
+using System.Text;
 using EldaLio.Framework.DBRepository;
 
 namespace EldaLio.Framework.Templates
@@ -10,84 +12,175 @@ namespace EldaLio.Framework.Templates
 	/// </summary>
 	public interface IDataProperty : IDataEntity
 	{
-		string NetType { get; }
+		/// <summary>
+		/// The name of the property in the generated class.
+		/// </summary>
+		string PropertyName { get; }
+
+		/// <summary>
+		/// The .NET type of the property (null when it is a generated class).
+		/// </summary>
+		Type PropertyType { get; }
+		string PropertyTypeName { get; }
 		string AssemblyName { get; }
 		bool CanBeRead { get; }
 		bool CanBeWrite { get; }
+
+		/// <summary>
+		/// True when the property maps no column of the table.
+		/// </summary>
+		bool IsVirtual { get; }
+
+		/// <summary>
+		/// The column the property maps (null for a virtual property).
+		/// </summary>
+		Column Column { get; }
+
+		/// <summary>
+		/// The data object the property belongs to.
+		/// </summary>
+		DataObject DataObject { get; }
+	}
+
+	/// <summary>
+	/// What a data object sets on the properties added to it.
+	/// </summary>
+	internal interface IOwnedDataProperty
+	{
+		DataObject DataObject { set; }
 	}
 
 	/// <summary>
 	/// A property found in the code (not mapped to a column).
 	/// </summary>
-	public class VirtualProperty : IDataProperty
+	public class VirtualProperty : IDataProperty, IOwnedDataProperty
 	{
+		private Guid _id;
+		private readonly string _name;
+		private readonly string _netType;
+		private readonly string _assemblyName;
+		private readonly bool _canBeRead;
+		private readonly bool _canBeWrite;
+		private readonly BaseTemplate _template;
+		private DataObject _dataObject;
+
 		public VirtualProperty(BaseTemplate pTemplate, string pName, string pNetType, string pAssemblyName, bool pCanBeRead, bool pCanBeWrite)
 		{
-			Template = pTemplate;
-			Name = pName;
-			NetType = pNetType;
-			AssemblyName = pAssemblyName;
-			CanBeRead = pCanBeRead;
-			CanBeWrite = pCanBeWrite;
-			ID = Guid.NewGuid();
+			_template = pTemplate;
+			_name = pName;
+			_netType = pNetType;
+			_assemblyName = pAssemblyName;
+			_canBeRead = pCanBeRead;
+			_canBeWrite = pCanBeWrite;
+			_id = GetNameID(pTemplate, pName);
 		}
 
-		public Guid ID { get; set; }
-		public string Name { get; private set; }
-		public string NetType { get; private set; }
-		public string AssemblyName { get; private set; }
-		public bool CanBeRead { get; private set; }
-		public bool CanBeWrite { get; private set; }
-		public BaseTemplate Template { get; private set; }
+		/// <summary>
+		/// The same ID for the same property of the same item each time the code is read (templates keep it in their symbols).
+		/// </summary>
+		private static Guid GetNameID(BaseTemplate pTemplate, string pName)
+		{
+			string key = (pTemplate == null || pTemplate.Item == null ? string.Empty : pTemplate.Item.ID.ToString()) + "/" + pName;
+			using (MD5 md5 = MD5.Create())
+			{
+				return new Guid(md5.ComputeHash(Encoding.UTF8.GetBytes(key)));
+			}
+		}
+
+		public Guid ID { get { return _id; } set { _id = value; } }
+		public string Name { get { return _name; } }
+		public string PropertyName { get { return _name; } }
+		public string PropertyTypeName { get { return _netType; } }
+		public string AssemblyName { get { return _assemblyName; } }
+		public bool CanBeRead { get { return _canBeRead; } }
+		public bool CanBeWrite { get { return _canBeWrite; } }
+		public BaseTemplate Template { get { return _template; } }
+		public bool IsVirtual { get { return true; } }
+		public Column Column { get { return null; } }
+		public DataObject DataObject { get { return _dataObject; } }
+
+		DataObject IOwnedDataProperty.DataObject { set { _dataObject = value; } }
+
+		public Type PropertyType
+		{
+			get
+			{
+				try
+				{
+					return TypeUtils.GetType(_netType);
+				}
+				catch (Exception)
+				{
+					////a class of the generated project, or a generic of one
+					return null;
+				}
+			}
+		}
 
 		public override string ToString()
 		{
-			return Name;
+			return _name;
 		}
 	}
 
 	/// <summary>
-	/// A property that refers to another data object (or to a collection of them).
+	/// A property that refers to another data object (or to a collection of them) through a relation.
 	/// </summary>
 	public class DataPropertyObjectReference : VirtualProperty
 	{
-		public DataPropertyObjectReference(BaseTemplate pTemplate, string pName, DataObject pReference, bool pIsCollection, string pNetType, string pAssemblyName, bool pCanBeRead, bool pCanBeWrite)
+		private readonly DataObject _referencedObject;
+		private readonly bool _isCollection;
+
+		public DataPropertyObjectReference(BaseTemplate pTemplate, string pName, DataObject pReferencedObject, bool pIsCollection, string pNetType, string pAssemblyName, bool pCanBeRead, bool pCanBeWrite)
 			: base(pTemplate, pName, pNetType, pAssemblyName, pCanBeRead, pCanBeWrite)
 		{
-			Reference = pReference;
-			IsCollection = pIsCollection;
+			_referencedObject = pReferencedObject;
+			_isCollection = pIsCollection;
 		}
 
-		public DataObject Reference { get; private set; }
-		public bool IsCollection { get; private set; }
+		public DataObject ReferencedObject { get { return _referencedObject; } }
+		public bool IsCollection { get { return _isCollection; } }
 	}
 
 	/// <summary>
 	/// A property mapped to a column.
 	/// </summary>
-	public class DataProperty : IDataProperty
+	public class DataProperty : IDataProperty, IOwnedDataProperty
 	{
+		private readonly BaseTemplate _template;
+		private readonly string _name;
+		private readonly Column _column;
+		private readonly bool _canBeRead;
+		private readonly bool _canBeWrite;
+		private DataObject _dataObject;
+
 		public DataProperty(BaseTemplate pTemplate, string pName, Column pColumn, bool pCanBeRead, bool pCanBeWrite)
 		{
-			Template = pTemplate;
-			Name = pName;
-			Column = pColumn;
-			CanBeRead = pCanBeRead;
-			CanBeWrite = pCanBeWrite;
+			_template = pTemplate;
+			_name = pName;
+			_column = pColumn;
+			_canBeRead = pCanBeRead;
+			_canBeWrite = pCanBeWrite;
 		}
 
-		public Guid ID { get { return Column.ID; } }
-		public string Name { get; private set; }
-		public Column Column { get; private set; }
-		public string NetType { get { return Column.DotNetType.FullName; } }
+		public Guid ID { get { return _column.ID; } }
+		public string Name { get { return _name; } }
+		public string PropertyName { get { return _name; } }
+		public Column Column { get { return _column; } }
+		public Type PropertyType { get { return _column.DotNetType; } }
+		public string PropertyTypeName { get { return _column.DotNetType.FullName; } }
 		public string AssemblyName { get { return null; } }
-		public bool CanBeRead { get; private set; }
-		public bool CanBeWrite { get; private set; }
-		public BaseTemplate Template { get; private set; }
+		public bool CanBeRead { get { return _canBeRead; } }
+		public bool CanBeWrite { get { return _canBeWrite; } }
+		public BaseTemplate Template { get { return _template; } }
+		public bool IsVirtual { get { return false; } }
+		public DataObject DataObject { get { return _dataObject; } }
+
+		DataObject IOwnedDataProperty.DataObject { set { _dataObject = value; } }
 
 		public override string ToString()
 		{
-			return Name;
+			return _name;
 		}
 	}
 
@@ -102,6 +195,47 @@ namespace EldaLio.Framework.Templates
 		{
 			get { return Find(delegate(IDataProperty p) { return p.Name == pName; }); }
 		}
+
+		/// <summary>
+		/// The properties of the kinds asked for: references to one object, simple properties (only those whose column
+		/// is unique when pOnlyUnique), references to collections.
+		/// </summary>
+		public DataPropertyList GetAll(bool pObjectReferences, bool pOnlyUnique, bool pSimpleProperties, bool pCollections)
+		{
+			DataPropertyList result = new DataPropertyList();
+			foreach (IDataProperty property in this)
+			{
+				DataPropertyObjectReference reference = property as DataPropertyObjectReference;
+				if (reference != null)
+				{
+					if (reference.IsCollection ? pCollections : pObjectReferences)
+					{
+						result.Add(property);
+					}
+				}
+				else if (pSimpleProperties && (!pOnlyUnique || IsUnique(property.Column)))
+				{
+					result.Add(property);
+				}
+			}
+			return result;
+		}
+
+		private static bool IsUnique(Column pColumn)
+		{
+			if (pColumn == null)
+			{
+				return false;
+			}
+			foreach (Key key in pColumn.Table.Keys)
+			{
+				if ((key.IsPrimary || key.IsUnique) && key.Columns.Count == 1 && key.Columns[0].Column == pColumn)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
 	}
 
 	/// <summary>
@@ -109,12 +243,14 @@ namespace EldaLio.Framework.Templates
 	/// </summary>
 	public abstract class BaseDataObject
 	{
+		private readonly BaseTemplate _template;
+
 		protected BaseDataObject(BaseTemplate pTemplate)
 		{
-			Template = pTemplate;
+			_template = pTemplate;
 		}
 
-		public BaseTemplate Template { get; private set; }
+		public BaseTemplate Template { get { return _template; } }
 	}
 
 	/// <summary>
@@ -123,38 +259,71 @@ namespace EldaLio.Framework.Templates
 	public class DataObject : BaseDataObject, IDataEntity
 	{
 		private readonly DataPropertyList _dataProperties = new DataPropertyList();
+		private readonly Guid _dataStoreTableId;
+		private readonly string _name;
+		private readonly string _nameSpace;
 
 		public DataObject(BaseTemplate pTemplate, Guid pDataStoreTableId, string pName, string pNameSpace) : base(pTemplate)
 		{
-			DataStoreTableId = pDataStoreTableId;
-			Name = pName;
-			NameSpace = pNameSpace;
+			_dataStoreTableId = pDataStoreTableId;
+			_name = pName;
+			_nameSpace = pNameSpace;
 		}
 
-		public Guid DataStoreTableId { get; private set; }
-		public Guid ID { get { return DataStoreTableId; } }
-		public string Name { get; private set; }
-		public string NameSpace { get; private set; }
+		/// <summary>
+		/// The data object stands for its table.
+		/// </summary>
+		public Guid ID { get { return _dataStoreTableId; } }
+		public Guid DataStoreTableId { get { return _dataStoreTableId; } }
+		public string Name { get { return _name; } }
+		public string NameSpace { get { return _nameSpace; } }
 		public DataPropertyList DataProperties { get { return _dataProperties; } }
 
 		public string ObjectTypeName
 		{
-			get { return string.IsNullOrEmpty(NameSpace) ? Name : NameSpace + "." + Name; }
+			get { return string.IsNullOrEmpty(_nameSpace) ? _name : _nameSpace + "." + _name; }
+		}
+
+		public string FullName
+		{
+			get { return ObjectTypeName; }
+		}
+
+		/// <summary>
+		/// The properties that are no references to other data objects.
+		/// </summary>
+		public DataPropertyList SimpleProperties
+		{
+			get { return _dataProperties.GetAll(false, false, true, false); }
+		}
+
+		/// <summary>
+		/// The references to other data objects (and collections of them).
+		/// </summary>
+		public DataPropertyList ObjectProperties
+		{
+			get { return _dataProperties.GetAll(true, false, false, true); }
 		}
 
 		public void AddProperty(IDataProperty pProperty)
 		{
+			((IOwnedDataProperty)pProperty).DataObject = this;
 			_dataProperties.Add(pProperty);
 		}
 
 		public override string ToString()
 		{
-			return Name;
+			return _name;
 		}
 	}
 
 	public class DataObjectList : List<DataObject>
 	{
+		public DataObject this[Guid pID]
+		{
+			get { return Find(delegate(DataObject d) { return d.ID == pID; }); }
+		}
+
 		/// <summary>
 		/// The data objects by name.
 		/// </summary>

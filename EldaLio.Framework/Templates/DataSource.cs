@@ -176,7 +176,7 @@ namespace EldaLio.Framework.Templates
 				}
 				entity = property;
 				DataPropertyObjectReference reference = property as DataPropertyObjectReference;
-				current = reference == null ? null : reference.Reference;
+				current = reference == null ? null : reference.ReferencedObject;
 			}
 			return entity;
 		}
@@ -201,7 +201,7 @@ namespace EldaLio.Framework.Templates
 			for (int i = 1; i < names.Length - 1 && current != null; i++)
 			{
 				reference = current.DataProperties[names[i]] as DataPropertyObjectReference;
-				current = reference == null ? null : reference.Reference;
+				current = reference == null ? null : reference.ReferencedObject;
 			}
 			return reference;
 		}
