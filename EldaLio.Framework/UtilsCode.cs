@@ -24,7 +24,7 @@ namespace EldaLio.Framework
 			get { return ServiceManager.Services.GetService<ICodeService>(); }
 		}
 
-		public static string Quote(string pValue)
+		public static string Quote(this string pValue)
 		{
 			return "\"" + pValue + "\"";
 		}
@@ -139,6 +139,82 @@ namespace EldaLio.Framework
 			catch (Exception)
 			{
 				return false;
+			}
+		}
+
+		/// <summary>
+		/// Creates the directory if it is missing (pCreate); false when it is not there afterwards.
+		/// </summary>
+		public static bool CheckDirectory(string pDirectory, bool pCreate)
+		{
+			if (pCreate)
+			{
+				return CheckDirectory(pDirectory);
+			}
+			return Directory.Exists(NormalizePath(pDirectory));
+		}
+
+		/// <summary>
+		/// The directory path ending with a separator.
+		/// </summary>
+		public static string DirectoryCheck(string pDirectory)
+		{
+			string path = NormalizePath(pDirectory);
+			return path.EndsWith(Path.DirectorySeparatorChar.ToString()) ? path : path + Path.DirectorySeparatorChar;
+		}
+
+		/// <summary>
+		/// Copies a file unless the target is the same file (same size and time).
+		/// </summary>
+		public static void SmartCopy(string pSource, string pTarget)
+		{
+			string source = NormalizePath(pSource);
+			string target = NormalizePath(pTarget);
+			if (System.IO.File.Exists(target) && IsSameFile(source, target))
+			{
+				return;
+			}
+			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(target)));
+			System.IO.File.Copy(source, target, true);
+		}
+
+		/// <summary>
+		/// True when both files have the same size and last write time.
+		/// </summary>
+		public static bool IsSameFile(string pFile1, string pFile2)
+		{
+			FileInfo file1 = new FileInfo(NormalizePath(pFile1));
+			FileInfo file2 = new FileInfo(NormalizePath(pFile2));
+			return file1.Exists && file2.Exists && file1.Length == file2.Length && file1.LastWriteTimeUtc == file2.LastWriteTimeUtc;
+		}
+
+		/// <summary>
+		/// Copies a directory (pRecursive: with its sub-directories; pOverwrite: over the files there); a missing
+		/// source copies nothing.
+		/// </summary>
+		public static void CopyDirectory(string pSource, string pTarget, bool pRecursive, bool pOverwrite)
+		{
+			string source = NormalizePath(pSource);
+			string target = NormalizePath(pTarget);
+			if (!Directory.Exists(source))
+			{
+				return;
+			}
+			Directory.CreateDirectory(target);
+			foreach (string file in Directory.GetFiles(source))
+			{
+				string targetFile = Path.Combine(target, Path.GetFileName(file));
+				if (pOverwrite || !System.IO.File.Exists(targetFile))
+				{
+					System.IO.File.Copy(file, targetFile, true);
+				}
+			}
+			if (pRecursive)
+			{
+				foreach (string directory in Directory.GetDirectories(source))
+				{
+					CopyDirectory(directory, Path.Combine(target, Path.GetFileName(directory)), true, pOverwrite);
+				}
 			}
 		}
 

@@ -186,6 +186,14 @@ namespace EldaLio.Framework.Templates
 		}
 
 		/// <summary>
+		/// A parameter that the method checks for null (pIsRequired).
+		/// </summary>
+		public Parameter(string pName, string pNetType, bool pIsRequired) : this(pName, pNetType)
+		{
+			IsRequired = pIsRequired;
+		}
+
+		/// <summary>
 		/// A parameter for an entity (a column, a template...): named after it; a template also gives its type.
 		/// </summary>
 		public Parameter(object pEntity)

@@ -32,6 +32,7 @@ namespace EldaLio.Framework.Templates
 		List<IControlInfo> AllChildControls { get; }
 		void SetPropertyValue(string pPropertyName, object pValue);
 		void RequestDelete();
+		void Delete();
 		void GenEvents();
 		CodeBlock Convert();
 	}
@@ -301,6 +302,14 @@ namespace EldaLio.Framework.Templates
 			return page.ClassBuilder;
 		}
 		#endregion
+
+		/// <summary>
+		/// Takes the control off the page (RequestDelete).
+		/// </summary>
+		public void Delete()
+		{
+			RequestDelete();
+		}
 
 		public void RequestDelete()
 		{

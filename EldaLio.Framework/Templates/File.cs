@@ -40,6 +40,7 @@ namespace EldaLio.Framework.Templates
 		}
 
 		public string ID { get { return _id; } }
+		public string FileID { get { return _id; } }
 		public string FileName { get { return _fileName; } set { _fileName = value; } }
 		public string Description { get { return _description; } set { _description = value; } }
 		public string FileExtension { get { return _fileExtension; } set { _fileExtension = value; } }
