@@ -26,6 +26,7 @@ namespace EldaLio
 			ServiceManager.Services.AddService<IWorkBenchService>(vWorkBench);
 			ServiceManager.Services.AddService<IProjectService>(vWorkBench.ProjectService);
 			ServiceManager.Services.AddService<ITplIntegrationService>(new TplIntegrationService());
+			ServiceManager.Services.AddService<ICodeService>(new CodeService());
 			TemplateFactory.Current.RegisterAssembly(typeof(EldaLio.Templates.BOLayer.BOLayerTpl).Assembly);
 			new WorkBench(vMainForm, vWorkBench).NewProject("EldaLio.Templates.BOLayer.BOLayerTpl");
 			Application.Run(vMainForm);

@@ -59,6 +59,9 @@ namespace EldaLio.Templates.Tests
 			appConfig.ClientDriverFullName = typeof(NpgsqlConnection).Assembly.FullName;
 		}
 
+		internal DbProject Project { get { return _project; } }
+		internal IWorkBenchService WorkBench { get { return _workBench; } }
+
 		private static DataStore ImportSchema(string pDdl)
 		{
 			string connection = new SettingsManager(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "postgres.settings.xml")).GetValue("Database.Postgres.ConnectionString", null);

@@ -2263,7 +2263,7 @@ namespace EldaLio.Templates.BOLayer
             
             if (pChildRel.IsOneToOne.Value == false)
             {
-                xChilds.Attributes.Add(GetCollectionOfAttribute(xRelatedBORef, xRelation));
+                xChilds.Attributes.Add(GetCollectionOfAttribute(NameSpace + "." + xRelatedBORef, xRelation));
             }
 
             _cBuilder.Properties.Add(xChilds);

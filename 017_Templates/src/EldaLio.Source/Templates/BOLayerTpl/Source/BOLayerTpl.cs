@@ -737,7 +737,7 @@ namespace EldaLio.Templates.BOLayer
 
       ////First Determine what type of object must be created
       ////1. GetCollectionOf
-      ActiproSoftware.SyntaxEditor.Addons.DotNet.Ast.AttributeArgument arg = EldaLioSourceHelpers.HasAttribute(((ActiproSoftware.SyntaxEditor.Addons.DotNet.Ast.TypeMemberDeclaration)pProperty).AttributeSections, "EldaLioAttribute", "CollectionOf");
+      ActiproSoftware.SyntaxEditor.Addons.DotNet.Ast.AttributeArgument arg = EldaLioSourceHelpers.HasAttribute(((ActiproSoftware.SyntaxEditor.Addons.DotNet.Ast.TypeMemberDeclaration)pProperty).AttributeSections, "EldaLioAttribute", "CollectionOfType");
       if (arg != null)
       {
         string cTypeName = ((ActiproSoftware.SyntaxEditor.Addons.DotNet.Ast.TypeOfExpression)arg.Expression).TypeReference.Name;
