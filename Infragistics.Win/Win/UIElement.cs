@@ -138,6 +138,65 @@ namespace Infragistics.Win
 			}
 		}
 
+		private static int cachingCount;
+		private static Graphics cachedGraphics;
+		private static Bitmap cachedGraphicsBitmap;
+
+		/// <summary>Starts a stretch (a drag step) in which the measuring Graphics is kept and reused.</summary>
+		public static void BeginGraphicsCaching()
+		{
+			cachingCount++;
+		}
+
+		/// <summary>Ends a BeginGraphicsCaching; the last one releases the kept Graphics.</summary>
+		public static void EndGraphicsCaching()
+		{
+			if ( cachingCount > 0 && --cachingCount == 0 && cachedGraphics != null )
+			{
+				cachedGraphics.Dispose();
+				cachedGraphicsBitmap.Dispose();
+				cachedGraphics = null;
+			}
+		}
+
+		/// <summary>
+		/// Returns a Graphics to measure text for a control with (the kept one while caching); give it back with
+		/// ReleaseCachedGraphics.
+		/// </summary>
+		public static Graphics GetCachedGraphics( Control control )
+		{
+			if ( cachingCount > 0 && cachedGraphics != null )
+				return cachedGraphics;
+
+			Bitmap bitmap = new Bitmap( 1, 1 );
+			Graphics graphics = Graphics.FromImage( bitmap );
+
+			if ( cachingCount > 0 )
+			{
+				cachedGraphicsBitmap = bitmap;
+				cachedGraphics = graphics;
+			}
+			else
+				measuringBitmaps[ graphics ] = bitmap;
+
+			return graphics;
+		}
+
+		public static void ReleaseCachedGraphics( Graphics graphics )
+		{
+			if ( graphics == null || graphics == cachedGraphics )
+				return;
+
+			Bitmap bitmap = (Bitmap)measuringBitmaps[ graphics ];
+			measuringBitmaps.Remove( graphics );
+			graphics.Dispose();
+
+			if ( bitmap != null )
+				bitmap.Dispose();
+		}
+
+		private static System.Collections.Hashtable measuringBitmaps = new System.Collections.Hashtable();
+
 		/// <summary>
 		/// Fills a rectangle with a linear gradient.
 		/// </summary>
@@ -190,6 +249,31 @@ namespace Infragistics.Win
 		}
 
 		private static System.Collections.Hashtable stoppedControls = new System.Collections.Hashtable();
+
+		/// <summary>
+		/// Returns the handle of the visible control under a screen point (the innermost child of the topmost open form
+		/// that holds it), or IntPtr.Zero.
+		/// </summary>
+		public static IntPtr WindowFromPointApi( Point screenPoint )
+		{
+			Form[] forms = new Form[ Application.OpenForms.Count ];
+			( (System.Collections.ICollection)Application.OpenForms ).CopyTo( forms, 0 );
+
+			for ( int i = forms.Length - 1; i >= 0; i-- )
+			{
+				Control control = forms[i];
+
+				if ( !control.Visible || !control.Bounds.Contains( screenPoint ) )
+					continue;
+
+				for ( Control child = control; child != null; child = child.GetChildAtPoint( child.PointToClient( screenPoint ), GetChildAtPointSkip.Invisible ) )
+					control = child;
+
+				return control.Handle;
+			}
+
+			return IntPtr.Zero;
+		}
 	}
 
 	/// <summary>

@@ -70,7 +70,7 @@ namespace Infragistics.Win.UltraWinToolbars.Design
 					}
 				}
 
-				if (this.ManagerBeingDesigned != null)
+				if (this.ManagerBeingDesigned != null && this.internalToolbarsManager != null)
 					this.internalToolbarsManager.Style = this.ManagerBeingDesigned.Style;
 
 				return this.internalToolbarsManager;

@@ -20,7 +20,7 @@ namespace Infragistics.Win.UltraWinToolbars
     /// A centralized toolbar utility that when added to a form displays a customizable toolbar area on the form and allows an
     /// end-user to add, remove and position a set of user-defined tools.
     /// </summary>
-    public partial class UltraToolbarsManager : Infragistics.Win.UltraWinToolbars.UltraComponentControlManagerBase, Infragistics.Shared.IUltraLicensedComponent, System.ComponentModel.ISupportInitialize, IToolsCollectionOwner, System.ComponentModel.IExtenderProvider, System.Windows.Forms.IMessageFilter, Infragistics.Win.UltraWinToolbars.IImageListProvider, Infragistics.Win.UltraWinToolbars.IPopupItemProvider
+    public partial class UltraToolbarsManager : Infragistics.Win.UltraComponentControlManagerBase, Infragistics.Shared.IUltraLicensedComponent, System.ComponentModel.ISupportInitialize, IToolsCollectionOwner, System.ComponentModel.IExtenderProvider, System.Windows.Forms.IMessageFilter, Infragistics.Win.IImageListProvider, Infragistics.Win.UltraWinToolbars.IPopupItemProvider
     {
         #region Scratch
 
@@ -359,7 +359,7 @@ namespace Infragistics.Win.UltraWinToolbars
                     else
                         this.toolBeingDragged.CustomizedIsFirstInGroup = DefaultableBoolean.False;
 
-                    int initialIndex = originalToolsCollection.IndexOf( this.toolBeingDragged );
+                    int initialIndex = null == originalToolsCollection ? -1 : originalToolsCollection.IndexOf( this.toolBeingDragged );
                     if ( null != originalToolsCollection && initialIndex + 1 < originalToolsCollection.Count )
                     {
                         if ( this.DesignMode )

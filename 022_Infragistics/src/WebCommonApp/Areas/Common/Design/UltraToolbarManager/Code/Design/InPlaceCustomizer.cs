@@ -77,7 +77,7 @@ namespace Infragistics.Win.UltraWinToolbars.Design
                 {
                     // If any exception occurs while OnComponentChanging/OnComponentChanged, 
                     // cancel the transaction and reset the variable to null.
-                    this.dragTransaction.Cancel();
+                    if (this.dragTransaction != null) this.dragTransaction.Cancel();
                     this.dragTransaction = null;
 
                     // rethrow the exception so that the calling function would catch the 
@@ -334,7 +334,7 @@ namespace Infragistics.Win.UltraWinToolbars.Design
 		private void RemoveAndStoreMenuCommand(CommandID commandId, ref MenuCommand command)
 		{
 			if (command != null)
-				Debugger.Break();
+				return;
 
 			// Get the command
 			IMenuCommandService menuCommandService = this.GetService(typeof(IMenuCommandService)) as IMenuCommandService;
@@ -578,7 +578,7 @@ namespace Infragistics.Win.UltraWinToolbars.Design
 			if (null == this.ManagerBeingDesigned)
 				return;
 
-			if (e.EventType == KeyHookEventTypes.KeyDown)
+			if (e.EventType == KeyEventType.KeyDown)
 			{
 				switch (e.KeyData)
 				{
