@@ -87,6 +87,7 @@ namespace Infragistics.Win.UltraWinToolbars
 		{
 			Button button = new Button();
 			button.Text = SR.GetString( key );
+			button.Name = key;
 			button.Bounds = new Rectangle( x, y, 120, 24 );
 			button.Click += click;
 			parent.Controls.Add( button );
@@ -102,6 +103,11 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.ClientSize = new Size( 460, 360 );
 			this.Font = new Font( "Tahoma", 8.25F );
 
+			this.lstToolbars.Name = "lstToolbars";
+			this.lstCategories.Name = "lstCategories";
+			this.lstCommands.Name = "lstCommands";
+			this.cboTarget.Name = "cboTarget";
+			this.tabs.Name = "tabs";
 			this.tabs.Bounds = new Rectangle( 6, 6, 448, 314 );
 			this.Controls.Add( this.tabs );
 

@@ -446,12 +446,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 		protected override void InvalidateControls()
 		{
-			if ( this.dockAreas == null )
-			{
-				return;
-			}
-
-			if ( this.IsUpdating )
+			if ( this.dockAreas == null || this.IsUpdating )
 				return;
 
 			foreach ( Control control in this.GetDropTargets() )
@@ -600,7 +595,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			foreach ( UltraToolbarsDockArea area in this.dockAreas )
 			{
-				Rectangle rect = area.RectangleToScreen( area.ClientRectangle );
+				Rectangle rect = area.Parent.RectangleToScreen( area.Bounds );
 				int hotspot = area.RowThickness / 2;
 
 				switch ( area.DockedPosition )
@@ -639,12 +634,14 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			if ( position == DockedPosition.Floating && !wasFloating && this.dockWithinContainer != null )
 			{
-				Point location = Control.MousePosition;
+				// a dragged toolbar's window is then moved on by the pointer's way since the drag started
+				Point location = toolbar.FloatingLocation;
 
 				if ( toolbar == this.toolbarBeingDragged )
+				{
+					location = this.toolbarCapturePoint;
 					location.Offset( -this.toolbarDragOffset.X, -this.toolbarDragOffset.Y );
-				else
-					location = toolbar.FloatingLocation;
+				}
 
 				toolbar.FloatingLocation = location;
 				this.GetFloatingWindow( toolbar ).Location = location;

@@ -4,6 +4,8 @@ using System.ComponentModel.Design;
 using System.Windows.Forms;
 using Infragistics.Shared;
 
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo( "Infragistics.Win.Tests" )]
+
 namespace Infragistics.Win
 {
 	/// <summary>
@@ -179,10 +181,14 @@ namespace Infragistics.Win
 		}
 
 		/// <summary>
-		/// Tells the forms designer, when there is one, that the component changed so that it is saved again.
+		/// Tells the forms designer, when there is one and the component has not turned that off, that the component
+		/// changed so that it is saved again.
 		/// </summary>
 		protected void NotifyDesignEnvironmentOfChange()
 		{
+			if ( this is IUltraComponent && !( (IUltraComponent)this ).DesignerChangeNotificationsEnabled )
+				return;
+
 			IComponentChangeService changeService = this.GetService( typeof(IComponentChangeService) ) as IComponentChangeService;
 
 			if ( changeService != null )

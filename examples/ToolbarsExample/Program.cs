@@ -67,12 +67,15 @@ namespace ToolbarsExample
 			manager.ToolClick += delegate( object sender, ToolClickEventArgs e )
 			{
 				document.AppendText( "Clicked " + e.Tool.Key + Environment.NewLine );
+				Console.WriteLine( "Clicked " + e.Tool.Key );
 
 				if ( e.Tool.Key == "Customize" )
 					manager.ShowCustomizeDialog();
 				else if ( e.Tool.Key == "Exit" )
 					form.Close();
 			};
+
+			manager.ToolbarModified += delegate( object sender, ToolbarModifiedEventArgs e ) { Console.WriteLine( "Toolbar " + e.Toolbar.Key + ": " + e.ChangeType + ", " + e.Toolbar.DockedPosition ); };
 
 			// with "menu" the File menu is dropped down, with "customize" the customize dialog is opened
 			if ( args.Length > 0 )

@@ -86,7 +86,10 @@ namespace Infragistics.Win.UltraWinToolbars.Design
 
 		public override string ToString()
 		{
-			return this.category ?? SR.GetString( "CustomizeAllCommandsLiteral" );
+			if ( this.category == null )
+				return SR.GetString( "CustomizeAllCommandsLiteral" );
+
+			return this.category.Length == 0 ? SR.GetString( "CustomizeEmptyCategoryLiteral" ) : this.category;
 		}
 	}
 
