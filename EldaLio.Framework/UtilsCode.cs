@@ -60,7 +60,7 @@ namespace EldaLio.Framework
 		/// <summary>
 		/// The name of the field behind a property, as the ClassBuilderConfig sets it.
 		/// </summary>
-		public static string GetFieldName(string pName)
+		public static string GetFieldName(this string pName)
 		{
 			ClassBuilderConfig config = ClassBuilderConfig.Current;
 			string id = ValidNetID(pName);
@@ -94,6 +94,53 @@ namespace EldaLio.Framework
 				return pExpression + " == null";
 			}
 			return string.Format("{0}.Equals(default({1}))", pExpression, pType.FullName);
+		}
+
+		/// <summary>
+		/// The C# expression that turns the string expression into a value of the type.
+		/// </summary>
+		public static string GetParseExpression(Type pType, string pExpression)
+		{
+			Type type = Nullable.GetUnderlyingType(pType) ?? pType;
+			if (type == typeof(string))
+			{
+				return pExpression;
+			}
+			if (type == typeof(Guid))
+			{
+				return string.Format("new System.Guid({0})", pExpression);
+			}
+			if (type == typeof(byte[]))
+			{
+				return string.Format("System.Convert.FromBase64String({0})", pExpression);
+			}
+			if (type.IsEnum)
+			{
+				return string.Format("({0})System.Enum.Parse(typeof({0}), {1})", TypeUtils.GetTypeName(type), pExpression);
+			}
+			return string.Format("{0}.Parse({1})", TypeUtils.GetTypeName(type), pExpression);
+		}
+
+		/// <summary>
+		/// The text that stands for "no value" of the type in a list of values (empty for a type that can be null).
+		/// </summary>
+		public static string GetNullValue(Type pType)
+		{
+			if (!pType.IsValueType || Nullable.GetUnderlyingType(pType) != null)
+			{
+				return string.Empty;
+			}
+			return Convert.ToString(Activator.CreateInstance(pType), System.Globalization.CultureInfo.InvariantCulture);
+		}
+
+		public static string GetNullValue(Column pColumn)
+		{
+			return pColumn.IsNullable.Value ? string.Empty : GetNullValue(pColumn.DotNetType);
+		}
+
+		public static string GetNullValue(IDataProperty pDataProperty)
+		{
+			return pDataProperty.Column != null ? GetNullValue(pDataProperty.Column) : GetNullValue(pDataProperty.PropertyType);
 		}
 
 		/// <summary>
@@ -281,6 +328,31 @@ namespace EldaLio.Framework
 				throw new Exception("Type not found: " + pTypeName);
 			}
 			return type;
+		}
+
+		/// <summary>
+		/// True for the numeric types (and their nullable forms).
+		/// </summary>
+		public static bool IsNumber(Type pType)
+		{
+			Type type = Nullable.GetUnderlyingType(pType) ?? pType;
+			switch (Type.GetTypeCode(type))
+			{
+				case TypeCode.Byte:
+				case TypeCode.SByte:
+				case TypeCode.Int16:
+				case TypeCode.UInt16:
+				case TypeCode.Int32:
+				case TypeCode.UInt32:
+				case TypeCode.Int64:
+				case TypeCode.UInt64:
+				case TypeCode.Single:
+				case TypeCode.Double:
+				case TypeCode.Decimal:
+					return !type.IsEnum;
+				default:
+					return false;
+			}
 		}
 
 		public static string GetTypeName(Type pType)

@@ -21,14 +21,17 @@ namespace EldaLio
 			ServiceManager.Services.AddService<IProcessService>(new WaitCursorProcessService());
 			ServiceManager.Services.AddService<IActionService>(new ActionService());
 			ServiceManager.Services.AddService<IActionItemService>(new ActionItemService());
+			ServiceManager.Services.AddService<EldaLio.Framework.Generic.Events.IEventService>(new EldaLio.Framework.Generic.Events.EventFilterService());
 			SettingsManager.Current = new SettingsManager(SettingsManager.DefaultFileName);
 			IWorkBenchService vWorkBench = new WorkBenchService(new ProjectService());
 			ServiceManager.Services.AddService<IWorkBenchService>(vWorkBench);
 			ServiceManager.Services.AddService<IProjectService>(vWorkBench.ProjectService);
-			ServiceManager.Services.AddService<ITplIntegrationService>(new TplIntegrationService());
+			TplIntegrationService vIntegration = new TplIntegrationService();
+			ServiceManager.Services.AddService<ITplIntegrationService>(vIntegration);
 			ServiceManager.Services.AddService<ICodeService>(new CodeService());
 			TemplateFactory.Current.RegisterAssembly(typeof(EldaLio.Templates.BOLayer.BOLayerTpl).Assembly);
-			new WorkBench(vMainForm, vWorkBench).NewProject("EldaLio.Templates.BOLayer.BOLayerTpl");
+			vIntegration.WorkBench = new WorkBench(vMainForm, vWorkBench);
+			vIntegration.WorkBench.NewProject("EldaLio.Templates.BOLayer.BOLayerTpl");
 			Application.Run(vMainForm);
 		}
 	}

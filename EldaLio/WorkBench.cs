@@ -22,6 +22,18 @@ namespace EldaLio
 		public WorkBench(Form pMainForm, IWorkBenchService pWorkBench)
 		{
 			_workBench = pWorkBench;
+			WorkBenchService service = pWorkBench as WorkBenchService;
+			if (service != null)
+			{
+				service.DesignerRequested += delegate(object sender, EventArgs e)
+				{
+					BaseTemplate template = sender as BaseTemplate;
+					if (template != null)
+					{
+						ShowDesigner(template);
+					}
+				};
+			}
 			_documents.Dock = DockStyle.Fill;
 			_documents.SelectedIndexChanged += delegate
 			{
@@ -66,6 +78,40 @@ namespace EldaLio
 			window.Controls.Add(designer);
 			_documents.TabPages.Add(window);
 			window.Activate();
+		}
+
+		/// <summary>
+		/// True while a document shows a designer of the type.
+		/// </summary>
+		public bool IsDesignerOpened(Type pDesignerType)
+		{
+			foreach (TabPage page in _documents.TabPages)
+			{
+				foreach (Control control in page.Controls)
+				{
+					if (pDesignerType.IsInstanceOfType(control))
+					{
+						return true;
+					}
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Closes the document that shows the designer.
+		/// </summary>
+		public void CloseDesigner(UserControl pDesigner)
+		{
+			foreach (TabPage page in _documents.TabPages)
+			{
+				if (page.Controls.Contains(pDesigner))
+				{
+					_documents.TabPages.Remove(page);
+					page.Dispose();
+					return;
+				}
+			}
 		}
 
 		private BaseProject CurrentProject
@@ -122,6 +168,22 @@ namespace EldaLio
 	/// </summary>
 	internal class TplIntegrationService : ITplIntegrationService
 	{
+		/// <summary>The documents of the main window.</summary>
+		public WorkBench WorkBench { get; set; }
+
+		public bool IsDocControlOpened(Type pDesignerType)
+		{
+			return WorkBench != null && WorkBench.IsDesignerOpened(pDesignerType);
+		}
+
+		public void CloseDesinger(UserControl pDesigner)
+		{
+			if (WorkBench != null)
+			{
+				WorkBench.CloseDesigner(pDesigner);
+			}
+		}
+
 		public Collection<BaseTable> ShowSelectTableDialog(DataStore pDataStore, Collection<BaseTable> pSelectedTables)
 		{
 			Collection<BaseTable> result = new Collection<BaseTable>();

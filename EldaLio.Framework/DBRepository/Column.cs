@@ -90,6 +90,23 @@ namespace EldaLio.Framework.DBRepository
 			base.Add(pColumn);
 		}
 
+		/// <summary>
+		/// The columns marked as describing the row; when none is and pGuess, the first text column out of the primary key.
+		/// </summary>
+		public List<Column> GetDescriptionColumns(bool pGuess)
+		{
+			List<Column> result = FindAll(delegate(Column c) { return c.IsDescription.Value; });
+			if (result.Count == 0 && pGuess)
+			{
+				Column text = Find(delegate(Column c) { return c.GwType.Value == GwType.String && !c.IsPrimaryKey; });
+				if (text != null)
+				{
+					result.Add(text);
+				}
+			}
+			return result;
+		}
+
 		public Column GetColumnByDbName(string pDbName)
 		{
 			return GetColumnByDbName(pDbName, false);

@@ -54,17 +54,39 @@ namespace EldaLio.Framework.DBRepository
 		/// <summary>
 		/// The tables of all data stores.
 		/// </summary>
-		public List<Table> Tables
+		public EntityCollection<Table> Tables
 		{
 			get
 			{
-				List<Table> result = new List<Table>();
+				EntityCollection<Table> result = new EntityCollection<Table>();
 				foreach (DataStore dataStore in _dataStores)
 				{
 					result.AddRange(dataStore.Tables);
 				}
 				return result;
 			}
+		}
+
+		/// <summary>
+		/// The table, or the column of a table, with the ID (null when there is none).
+		/// </summary>
+		public IEntity FindEntity(Guid pID)
+		{
+			foreach (Table table in Tables)
+			{
+				if (table.ID == pID)
+				{
+					return table;
+				}
+				foreach (Column column in table.Columns)
+				{
+					if (column.ID == pID)
+					{
+						return column;
+					}
+				}
+			}
+			return null;
 		}
 
 		public string FileLocation

@@ -1,3 +1,5 @@
+using System;
+
 namespace EldaLio.Framework.DBRepository
 {
 	/// <summary>The generator's own kinds of values, to which the types of every database are mapped.</summary>
@@ -66,5 +68,33 @@ namespace EldaLio.Framework.DBRepository
 	{
 		Ascending,
 		Descending
+	}
+
+	/// <summary>How the values of a column are aligned where they are shown; NotSet leaves it to the generator.</summary>
+	public enum Justification
+	{
+		NotSet,
+		Left,
+		Right,
+		Center
+	}
+
+	public static class GwTypeExtensions
+	{
+		/// <summary>The .NET type of the values of the kind.</summary>
+		public static Type ToDotNetType(this GwType pGwType)
+		{
+			switch (pGwType)
+			{
+				case GwType.Numeric: return typeof(decimal);
+				case GwType.String: return typeof(string);
+				case GwType.TimeSpan: return typeof(TimeSpan);
+				case GwType.DateTime: return typeof(DateTime);
+				case GwType.Boolean: return typeof(bool);
+				case GwType.Guid: return typeof(Guid);
+				case GwType.Binary: return typeof(byte[]);
+				default: return typeof(object);
+			}
+		}
 	}
 }

@@ -54,13 +54,14 @@ namespace EldaLio.Framework.DBRepository
 		}
 
 		/// <summary>The database names of the key's columns, in order.</summary>
-		public IEnumerable<string> ColumnNames
+		public string[] ColumnNames
 		{
-			get
-			{
-				foreach (KeyColumn vKeyColumn in _columns)
-					yield return vKeyColumn.Column == null ? null : vKeyColumn.Column.DbName;
-			}
+			get { return _columns.ConvertAll(delegate(KeyColumn vKeyColumn) { return vKeyColumn.Column == null ? null : vKeyColumn.Column.DbName; }).ToArray(); }
+		}
+
+		public bool Contains(Column pColumn)
+		{
+			return _columns.Exists(delegate(KeyColumn vKeyColumn) { return vKeyColumn.Column == pColumn; });
 		}
 	}
 
@@ -86,6 +87,12 @@ namespace EldaLio.Framework.DBRepository
 		{
 			get { return _column; }
 			set { _column = value; }
+		}
+
+		/// <summary>The name of the key's column.</summary>
+		public string ColumnName
+		{
+			get { return _column == null ? null : _column.Name; }
 		}
 
 		public Direction Direction
@@ -125,5 +132,9 @@ namespace EldaLio.Framework.DBRepository
 	/// <summary>The keys of a table, by name.</summary>
 	public class Keys : EntityCollection<Key>
 	{
+		public bool HasPrimaryKey
+		{
+			get { return Exists(delegate(Key vKey) { return vKey.IsPrimary; }); }
+		}
 	}
 }

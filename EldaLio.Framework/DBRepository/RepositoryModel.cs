@@ -87,11 +87,41 @@ namespace EldaLio.Framework.DBRepository
 	public partial class Column
 	{
 		private readonly EntityProperty<string> _initialValue = new EntityProperty<string>();
+		private readonly EntityProperty<Justification> _justification = new EntityProperty<Justification>();
+		private readonly EntityProperty<bool> _isDescription = new EntityProperty<bool>();
+		private readonly EntityProperty<bool> _isVisible = new EntityProperty<bool>(delegate { return true; });
+		private readonly EntityProperty<string> _formatString = new EntityProperty<string>();
 		private ValidationCollection _validations;
 		private readonly PropertyCollection _customProperties = new PropertyCollection();
 		private ColumnType _columnType = ColumnType.NotSpecified;
 
 		public EntityProperty<string> InitialValue { get { return _initialValue; } }
+
+		public EntityProperty<Justification> Justification { get { return _justification; } }
+
+		/// <summary>True for a column that describes its row to the user (shown in lists of the rows).</summary>
+		public EntityProperty<bool> IsDescription { get { return _isDescription; } }
+
+		/// <summary>True for a column shown on the pages (false keeps it off them).</summary>
+		public EntityProperty<bool> IsVisible { get { return _isVisible; } }
+
+		/// <summary>The .NET format of the column's values on the pages (d, C2...).</summary>
+		public EntityProperty<string> FormatString { get { return _formatString; } }
+
+		/// <summary>True when a unique key of the table has this column alone.</summary>
+		public bool IsUnique
+		{
+			get
+			{
+				return Table != null && Table.Keys.Exists(delegate(Key k) { return k.IsUnique && k.Columns.Count == 1 && k.Columns[0].Column == this; });
+			}
+		}
+
+		/// <summary>True when the database can order by the column (not a binary one).</summary>
+		public bool IsSortable
+		{
+			get { return GwType.Value != DBRepository.GwType.Binary && GwType.Value != DBRepository.GwType.Unsupported; }
+		}
 
 		public ValidationCollection Validations
 		{
@@ -661,7 +691,43 @@ namespace EldaLio.Framework.DBRepository
 	public class CustomView : BaseTable
 	{
 		private readonly List<BaseTable> _usedTables = new List<BaseTable>();
+		private readonly CustomViewDataSource _dataSource = new CustomViewDataSource();
 
 		public List<BaseTable> UsedTables { get { return _usedTables; } }
+
+		/// <summary>The columns of the view's query and the properties they give.</summary>
+		public CustomViewDataSource DataSource { get { return _dataSource; } }
+	}
+
+	/// <summary>
+	/// A column of a custom view's query and the name of the property it gives.
+	/// </summary>
+	public class DSColumn
+	{
+		public DSColumn(Column pColumn, string pPropertyName)
+		{
+			Column = pColumn;
+			PropertyName = pPropertyName;
+		}
+
+		public Column Column { get; private set; }
+		public string PropertyName { get; set; }
+	}
+
+	public class CustomViewDataSource : List<DSColumn>
+	{
+		/// <summary>
+		/// The query column of the view column (one named after the column when the query names none).
+		/// </summary>
+		public DSColumn GetDSColumn(Column pColumn)
+		{
+			DSColumn result = Find(delegate(DSColumn c) { return c.Column == pColumn; });
+			if (result == null)
+			{
+				result = new DSColumn(pColumn, Utils.GetPropertyName(pColumn.Name));
+				Add(result);
+			}
+			return result;
+		}
 	}
 }

@@ -21,6 +21,14 @@ namespace EldaLio.Framework.DBRepository.Validations
 		public Column Column { get { return _column; } set { _column = value; } }
 		public bool Enabled { get { return _enabled; } set { _enabled = value; } }
 
+		/// <summary>
+		/// The name of the validation with its column's (Column_Name).
+		/// </summary>
+		public string FullName
+		{
+			get { return _column == null ? Name : _column.Name + "_" + Name; }
+		}
+
 		public string ErrorMsg
 		{
 			get { return _errorMsg ?? string.Format("The value of {0} is not valid ({1}).", _column == null ? Name : _column.Name, Name); }
@@ -173,6 +181,19 @@ namespace EldaLio.Framework.DBRepository.Validations
 		public Validation GetByType(Type pType, bool pExactType)
 		{
 			return Find(delegate(Validation v) { return pExactType ? v.GetType() == pType : pType.IsInstanceOfType(v); });
+		}
+
+		/// <summary>
+		/// The validations of that type (or of a type derived from it).
+		/// </summary>
+		public List<Validation> Find(Type pType)
+		{
+			return FindAll(delegate(Validation v) { return pType.IsInstanceOfType(v); });
+		}
+
+		public bool ContainsOfType(Type pType)
+		{
+			return GetByType(pType, false) != null;
 		}
 	}
 }

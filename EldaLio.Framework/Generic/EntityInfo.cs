@@ -17,6 +17,14 @@ namespace EldaLio.Framework.Generic
 	}
 
 	/// <summary>
+	/// Something with a name.
+	/// </summary>
+	public interface IEntityName
+	{
+		string Name { get; }
+	}
+
+	/// <summary>
 	/// An entity known by its ID and name.
 	/// </summary>
 	public interface IEntity
@@ -32,6 +40,11 @@ namespace EldaLio.Framework.Generic
 	public class HelpInfo
 	{
 		public string Description { get; set; }
+
+		/// <summary>
+		/// The short help shown over the entity's control.
+		/// </summary>
+		public string ToolTip { get; set; }
 	}
 
 	/// <summary>
@@ -59,9 +72,10 @@ namespace EldaLio.Framework.Generic
 			}
 		}
 
-		public void ForceValidation(bool pRecursive, bool pFullValidation)
+		public ValidationResult ForceValidation(bool pRecursive, bool pFullValidation)
 		{
 			_result = _entity.ValidateEntity();
+			return _result;
 		}
 	}
 
@@ -145,6 +159,24 @@ namespace EldaLio.Framework.Generic
 	/// </summary>
 	public class EntityBindingListView<T> : BindingList<T>
 	{
+		/// <summary>
+		/// The entity with the ID (null when there is none).
+		/// </summary>
+		public T this[Guid pID]
+		{
+			get
+			{
+				foreach (T item in this)
+				{
+					IEntity entity = item as IEntity;
+					if (entity != null && entity.ID == pID)
+					{
+						return item;
+					}
+				}
+				return default(T);
+			}
+		}
 	}
 
 	/// <summary>

@@ -36,10 +36,26 @@ namespace EldaLio.Framework.Prj
 		}
 
 		/// <summary>
+		/// The templates of the project made by the template of pInfo.
+		/// </summary>
+		public List<BaseTemplate> GetTemplates(TplInfo pInfo)
+		{
+			return GetAllTemplates(true).FindAll(delegate(BaseTemplate t) { return t.GetType() == pInfo.TemplateType; });
+		}
+
+		/// <summary>
 		/// The item the project starts with: the first one included in the generation that can be run.
 		/// </summary>
 		public BaseItem MainItem()
 		{
+			foreach (BaseItem item in Items)
+			{
+				UIItem uiItem = item as UIItem;
+				if (uiItem != null && uiItem.IsMain && !item.IsExcludedFromGeneration)
+				{
+					return item;
+				}
+			}
 			foreach (BaseItem item in Items)
 			{
 				if (!item.IsExcludedFromGeneration && item.ItemTemplate is IRunnable)

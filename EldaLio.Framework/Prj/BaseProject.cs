@@ -318,6 +318,7 @@ namespace EldaLio.Framework.Prj
 		private bool _isExcludedFromCompilation;
 		private bool _isGenerating;
 		private bool _isDeleted;
+		private string _category;
 		private GenerationUpdateStatus _needsRegeneration = GenerationUpdateStatus.Yes;
 
 		public BaseProject Project
@@ -386,6 +387,39 @@ namespace EldaLio.Framework.Prj
 		}
 
 		/// <summary>
+		/// The group the designers show the item in (by default its item template's).
+		/// </summary>
+		public string Category
+		{
+			get { return _category ?? (_itemTemplate == null ? null : _itemTemplate.Category); }
+			set { _category = value; }
+		}
+
+		/// <summary>
+		/// The item template and the templates below it.
+		/// </summary>
+		public TemplateCollection AllTemplates
+		{
+			get { return Templates; }
+		}
+
+		/// <summary>
+		/// Takes the item (and its templates) out of its project.
+		/// </summary>
+		public void Delete()
+		{
+			_isDeleted = true;
+			if (_itemTemplate != null)
+			{
+				_itemTemplate.Delete();
+			}
+			if (_project != null)
+			{
+				_project.Items.Remove(this);
+			}
+		}
+
+		/// <summary>
 		/// Generates the files of this item (with the work bench's lifecycle).
 		/// </summary>
 		public void Generate()
@@ -423,6 +457,36 @@ namespace EldaLio.Framework.Prj
 		public event EventHandler ItemsChanged;
 
 		public BaseProject Project { get { return _project; } }
+
+		public BaseItem this[Guid pID]
+		{
+			get
+			{
+				foreach (BaseItem item in this)
+				{
+					if (item.ID == pID)
+					{
+						return item;
+					}
+				}
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// The first item made by the template.
+		/// </summary>
+		public BaseItem GetByType(TplInfo pInfo)
+		{
+			foreach (BaseItem item in this)
+			{
+				if (item.ItemTemplate != null && item.ItemTemplate.GetType() == pInfo.TemplateType)
+				{
+					return item;
+				}
+			}
+			return null;
+		}
 
 		public BaseItem this[string pName]
 		{
@@ -491,6 +555,9 @@ namespace EldaLio.Framework.Prj
 		private string _name;
 		private string _localPath;
 		private bool _copyLocal;
+		private bool _isGenerated;
+		private string _fullyQualifiedName;
+		private System.Reflection.Assembly _assembly;
 
 		public ProjectReference(string pName, string pLocalPath, bool pCopyLocal)
 		{
@@ -499,18 +566,112 @@ namespace EldaLio.Framework.Prj
 			_copyLocal = pCopyLocal;
 		}
 
+		/// <summary>
+		/// A reference to the assembly file.
+		/// </summary>
+		public ProjectReference(string pPath) : this(System.IO.Path.GetFileNameWithoutExtension(pPath), pPath, false)
+		{
+		}
+
 		public string Name { get { return _name; } }
 		public string LocalPath { get { return _localPath; } }
 		public bool CopyLocal { get { return _copyLocal; } set { _copyLocal = value; } }
 
-		public bool IsInGac
+		/// <summary>
+		/// The file of the assembly (LocalPath).
+		/// </summary>
+		public string Path
+		{
+			get { return _localPath; }
+			set
+			{
+				_localPath = value;
+				_fullyQualifiedName = null;
+				_assembly = null;
+			}
+		}
+
+		/// <summary>
+		/// True for a reference a template added (not the user).
+		/// </summary>
+		public bool IsGenerated
+		{
+			get { return _isGenerated; }
+			set { _isGenerated = value; }
+		}
+
+		public bool IsGAC
 		{
 			get { return _localPath.StartsWith("GAC"); }
 		}
 
 		public bool IsValid
 		{
-			get { return IsInGac || System.IO.File.Exists(_localPath); }
+			get { return IsGAC || System.IO.File.Exists(_localPath); }
+		}
+
+		/// <summary>
+		/// The full name of the assembly (its name when the file can't be read).
+		/// </summary>
+		public string FullyQualifiedName
+		{
+			get
+			{
+				if (_fullyQualifiedName == null)
+				{
+					try
+					{
+						_fullyQualifiedName = IsGAC ? GetAssembly().FullName : System.Reflection.AssemblyName.GetAssemblyName(_localPath).FullName;
+					}
+					catch (Exception)
+					{
+						return _name;
+					}
+				}
+				return _fullyQualifiedName;
+			}
+		}
+
+		public bool IsLoaded
+		{
+			get { return _assembly != null; }
+		}
+
+		/// <summary>
+		/// Loads the assembly (from the GAC by its name, else from its file).
+		/// </summary>
+		public System.Reflection.Assembly GetAssembly()
+		{
+			if (_assembly == null)
+			{
+#pragma warning disable 618
+				_assembly = IsGAC ? System.Reflection.Assembly.LoadWithPartialName(_name) : System.Reflection.Assembly.LoadFrom(_localPath);
+#pragma warning restore 618
+			}
+			return _assembly;
+		}
+
+		/// <summary>
+		/// The assemblies the assembly references: those beside its file, and those of the GAC when pIncludeGac.
+		/// </summary>
+		public AppDomainUtils.AssemblyInfoCollection GetReferencedAssemblies(bool pIncludeGac)
+		{
+			AppDomainUtils.AssemblyInfoCollection result = new AppDomainUtils.AssemblyInfoCollection();
+			if (!IsValid)
+			{
+				return result;
+			}
+			string directory = IsGAC ? null : System.IO.Path.GetDirectoryName(System.IO.Path.GetFullPath(_localPath));
+			foreach (System.Reflection.AssemblyName name in GetAssembly().GetReferencedAssemblies())
+			{
+				string path = directory == null ? null : System.IO.Path.Combine(directory, name.Name + ".dll");
+				bool inGac = path == null || !System.IO.File.Exists(path);
+				if (pIncludeGac || !inGac)
+				{
+					result.Add(new AppDomainUtils.AssemblyInfo(name.FullName, name.Name, inGac ? "GAC" : path, name.Version, inGac));
+				}
+			}
+			return result;
 		}
 
 		public override string ToString()
@@ -546,6 +707,21 @@ namespace EldaLio.Framework.Prj
 				reference = new ProjectReference(name, pPath, pCopyLocal);
 				Add(reference);
 			}
+			return reference;
+		}
+
+		public bool ContainsAssembly(string pFullyQualifiedName)
+		{
+			return Exists(delegate(ProjectReference r) { return r.FullyQualifiedName == pFullyQualifiedName; });
+		}
+
+		/// <summary>
+		/// Adds an assembly of the GAC by its name without version (System.Web.Extensions).
+		/// </summary>
+		public ProjectReference AddPartial(string pAssemblyName, bool pIsGenerated, bool pCopyLocal)
+		{
+			ProjectReference reference = AddAssembly(pAssemblyName, null, pCopyLocal);
+			reference.IsGenerated = pIsGenerated;
 			return reference;
 		}
 

@@ -12,6 +12,11 @@ namespace EldaLio.Framework.Prj
 	{
 		private DbRepository _dbRepository;
 
+		public new Templates.DbProjectTemplate ProjectTemplate
+		{
+			get { return (Templates.DbProjectTemplate)base.ProjectTemplate; }
+		}
+
 		public DbRepository DbRepository
 		{
 			get { return _dbRepository; }

@@ -60,6 +60,21 @@ namespace EldaLio.Framework.Templates
 		private readonly ControlInfoCollection _controls = new ControlInfoCollection(null);
 		private readonly DataSourceList _dataSources = new DataSourceList();
 		private readonly Dictionary<TagPosition, Dictionary<Guid, string>> _html = new Dictionary<TagPosition, Dictionary<Guid, string>>();
+		private bool _isMain;
+
+		public new UIProject Project
+		{
+			get { return (UIProject)base.Project; }
+		}
+
+		/// <summary>
+		/// True for the page the site starts with.
+		/// </summary>
+		public bool IsMain
+		{
+			get { return _isMain; }
+			set { _isMain = value; }
+		}
 
 		/// <summary>
 		/// All controls of the item's page.
@@ -320,6 +335,54 @@ namespace EldaLio.Framework.Templates
 			ControlInfo control = CreateControl(pType, pControlNameSuggestion, pControlKey, pPositionKey);
 			control.Excluded = pExcluded;
 			return control;
+		}
+
+		/// <summary>
+		/// Binds the property of the control to the expression (written as Property='&lt;%# expression %&gt;').
+		/// </summary>
+		protected static void SetDataBinding(string pPropertyName, System.Web.UI.IDataBindingsAccessor pControl, string pExpression)
+		{
+			ClearDataBinding(pPropertyName, pControl);
+			pControl.DataBindings.Add(new System.Web.UI.DataBinding(pPropertyName, typeof(string), pExpression));
+		}
+
+		protected static void ClearDataBinding(string pPropertyName, System.Web.UI.IDataBindingsAccessor pControl)
+		{
+			System.Web.UI.DataBinding binding = pControl.DataBindings[pPropertyName];
+			if (binding != null)
+			{
+				pControl.DataBindings.Remove(binding);
+			}
+		}
+
+		/// <summary>
+		/// The handler of an event of the control in the page's class (Control_Event(object sender, EventArgs eventArgs)),
+		/// wired by the On{Event} attribute of the control's tag: that also reaches a control nested in a template of
+		/// another control, which the page's code can't name.
+		/// </summary>
+		protected Method CreateMethod(IControlInfo pControl, string pEventName, string pEventArgsName, string pEventHandlerName)
+		{
+			return CreateMethod(pControl, pEventName, pEventArgsName, pEventHandlerName, false);
+		}
+
+		protected Method CreateMethod(IControlInfo pControl, string pEventName, string pEventArgsName, string pEventHandlerName, bool pIsNested)
+		{
+			if (pControl == null)
+			{
+				throw new ArgumentNullException("pControl");
+			}
+			string name = pControl.Name + "_" + pEventName;
+			Method method = cBuilder.Methods[name];
+			if (method == null)
+			{
+				method = new Method(Accessibility.Protected, name, "void");
+				method.Help.Summary = "Handles the " + pEventName + " event (" + pEventHandlerName + ") of " + pControl.Name + (pIsNested ? " in each of its containers." : ".");
+				method.Parameters.Add(new Parameter("sender", "object"));
+				method.Parameters.Add(new Parameter("eventArgs", pEventArgsName));
+				cBuilder.Methods.Add(method);
+			}
+			pControl.InnerControl.SetAttribute("On" + pEventName, method.Name);
+			return method;
 		}
 
 		protected virtual ControlInfo CreateControlInternal(Type pControlType, string pControlNameSuggestion, string pControlKey)

@@ -7,6 +7,17 @@ namespace EldaLio.Framework.Services
 	/// <summary>Runs each action item at once, in the order they are handed in.</summary>
 	public class ActionService : IActionService
 	{
+		private ActionUIMode _uiMode = ActionUIMode.SDI;
+
+		/// <summary>
+		/// NoUserInterface while a script (the QuickStart) drives the actions: the actions then ask nothing.
+		/// </summary>
+		public ActionUIMode UIMode
+		{
+			get { return _uiMode; }
+			set { _uiMode = value; }
+		}
+
 		public void AddActionItem(IActionItem pItem)
 		{
 			if (pItem != null)
@@ -58,6 +69,10 @@ namespace EldaLio.Framework.Services
 			_dataStore.Relations.Clear();
 			_dataStore.Relations.AddRange(vImported.Relations);
 			_dataStore.InvokeConnectionStateChangeEvent();
+			if (Utils.EventService != null)
+			{
+				Utils.EventService.RaiseEvent(new Generic.Events.EntityEvents.EntityRefreshEvent(_dataStore));
+			}
 		}
 	}
 }

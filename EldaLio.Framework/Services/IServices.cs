@@ -40,10 +40,19 @@ namespace EldaLio.Framework.Services
 		void Execute();
 	}
 
+	/// <summary>How the action service shows the actions it runs.</summary>
+	public enum ActionUIMode
+	{
+		SDI,
+		NoUserInterface
+	}
+
 	/// <summary>Runs the action items handed to it.</summary>
 	public interface IActionService
 	{
 		void AddActionItem(IActionItem pItem);
+
+		ActionUIMode UIMode { get; set; }
 	}
 
 	/// <summary>Makes the action items of the framework.</summary>

@@ -22,6 +22,20 @@ namespace EldaLio.Framework.Services
 		BaseProject CreateNewProject(TplInfo[] pChainInfo);
 		void SaveProject(BaseProject pProject, string pFileName);
 		BaseProject LoadProject(string pFileName);
+
+		/// <summary>Raised before a project is closed.</summary>
+		event ProjectEventHandler ProjectBeforeClosed;
+
+		/// <summary>Closes the project (raising ProjectBeforeClosed first).</summary>
+		void CloseProject(BaseProject pProject);
+	}
+
+	/// <summary>
+	/// Makes the entities of a repository without asking the user (a data store of a repository...).
+	/// </summary>
+	public interface IEntityManager
+	{
+		object CreateEntitySilent(Type pEntityType, object pParent);
 	}
 
 	/// <summary>
@@ -41,6 +55,14 @@ namespace EldaLio.Framework.Services
 		void NavigateToCodeBlock(CodeBlock pCodeBlock);
 		void SaveDbRepository(DbRepository pRepository);
 		DbRepository OpenDbRepository();
+
+		IEntityManager EntityManager { get; }
+
+		/// <summary>Saves the project to its file (asking for one when it has none).</summary>
+		void SaveProject(BaseProject pProject);
+
+		/// <summary>Asks the host to show the designer of the entity (a template, a data store...).</summary>
+		void ShowDesigner(object pEntity);
 	}
 
 	/// <summary>
@@ -66,6 +88,12 @@ namespace EldaLio.Framework.Services
 		/// Lets the user choose tables of the data store (those given are checked).
 		/// </summary>
 		Collection<BaseTable> ShowSelectTableDialog(DataStore pDataStore, Collection<BaseTable> pSelectedTables);
+
+		/// <summary>True while a designer of the type is shown.</summary>
+		bool IsDocControlOpened(Type pDesignerType);
+
+		/// <summary>Closes the document that shows the designer.</summary>
+		void CloseDesinger(UserControl pDesigner);
 	}
 
 	public enum VerbosityLevel

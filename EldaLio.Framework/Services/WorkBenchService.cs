@@ -23,7 +23,26 @@ namespace EldaLio.Framework.Services
 			_projectService = pProjectService;
 		}
 
+		private readonly IEntityManager _entityManager = new EntityManager();
+
 		public event EventHandler<CodeBlockEventArgs> CodeBlockNavigated;
+
+		/// <summary>Raised by ShowDesigner: the host shows the designer of the entity (the sender).</summary>
+		public event EventHandler DesignerRequested;
+
+		public IEntityManager EntityManager { get { return _entityManager; } }
+
+		public void ShowDesigner(object pEntity)
+		{
+			if (pEntity == null)
+			{
+				throw new ArgumentNullException("pEntity");
+			}
+			if (DesignerRequested != null)
+			{
+				DesignerRequested(pEntity, EventArgs.Empty);
+			}
+		}
 
 		public IProjectService ProjectService { get { return _projectService; } }
 
@@ -83,6 +102,24 @@ namespace EldaLio.Framework.Services
 			_projectService.SaveDbRepository(pRepository, fileName);
 		}
 
+		public void SaveProject(BaseProject pProject)
+		{
+			string fileName = pProject.FileName;
+			if (string.IsNullOrEmpty(fileName))
+			{
+				using (SaveFileDialog dialog = new SaveFileDialog())
+				{
+					dialog.Filter = "EldaLio project (*.gwapp)|*.gwapp";
+					if (dialog.ShowDialog() != DialogResult.OK)
+					{
+						return;
+					}
+					fileName = dialog.FileName;
+				}
+			}
+			_projectService.SaveProject(pProject, fileName);
+		}
+
 		public DbRepository OpenDbRepository()
 		{
 			using (OpenFileDialog dialog = new OpenFileDialog())
@@ -90,6 +127,29 @@ namespace EldaLio.Framework.Services
 				dialog.Filter = "Database repository (*.gwdb)|*.gwdb";
 				return dialog.ShowDialog() == DialogResult.OK ? _projectService.LoadDbRepository(dialog.FileName) : null;
 			}
+		}
+	}
+
+	/// <summary>
+	/// Makes entities with their parent: a data store of a repository.
+	/// </summary>
+	public class EntityManager : IEntityManager
+	{
+		public object CreateEntitySilent(Type pEntityType, object pParent)
+		{
+			if (pEntityType == null)
+			{
+				throw new ArgumentNullException("pEntityType");
+			}
+			object entity = Activator.CreateInstance(pEntityType);
+			DbRepository repository = pParent as DbRepository;
+			DataStore dataStore = entity as DataStore;
+			if (repository != null && dataStore != null)
+			{
+				dataStore.Name = "DataStore" + (repository.DataStores.Count + 1);
+				repository.DataStores.Add(dataStore);
+			}
+			return entity;
 		}
 	}
 
@@ -115,6 +175,17 @@ namespace EldaLio.Framework.Services
 
 		public IEnumerable<DbRepository> DbRepositories { get { return _dbRepositories; } }
 		public IEnumerable<BaseProject> Projects { get { return _projects; } }
+
+		public event ProjectEventHandler ProjectBeforeClosed;
+
+		public void CloseProject(BaseProject pProject)
+		{
+			if (ProjectBeforeClosed != null)
+			{
+				ProjectBeforeClosed(this, new ProjectEventArgs(pProject));
+			}
+			_projects.Remove(pProject);
+		}
 
 		public DbRepository CreateNewDbRepository()
 		{
@@ -206,6 +277,7 @@ namespace EldaLio.Framework.Services
 				{
 					writer.WriteStartElement("Item");
 					writer.WriteAttributeString("Name", item.Name);
+					writer.WriteAttributeString("ID", item.ID.ToString());
 					writer.WriteAttributeString("ExcludedFromGeneration", item.IsExcludedFromGeneration.ToString());
 					writer.WriteAttributeString("ExcludedFromCompilation", item.IsExcludedFromCompilation.ToString());
 					WriteTemplate(writer, "ItemTemplate", item.ItemTemplate);
@@ -220,6 +292,11 @@ namespace EldaLio.Framework.Services
 		{
 			pWriter.WriteStartElement(pElement);
 			pWriter.WriteAttributeString("Type", pTemplate.GetType().FullName);
+			pWriter.WriteAttributeString("ID", pTemplate.ID.ToString());
+			if (pTemplate.HasOwnName && (pTemplate.Item == null || pTemplate.Item.ItemTemplate != pTemplate))
+			{
+				pWriter.WriteAttributeString("Name", pTemplate.Name);
+			}
 			_symbolSerializer.Serialize(pWriter, pTemplate.Symbols);
 			foreach (BaseTemplate child in pTemplate.Templates)
 			{
@@ -279,6 +356,10 @@ namespace EldaLio.Framework.Services
 				{
 					BaseItem item = project.NewItem();
 					item.Name = element.GetAttribute("Name");
+					if (element.HasAttribute("ID"))
+					{
+						item.ID = new Guid(element.GetAttribute("ID"));
+					}
 					item.IsExcludedFromGeneration = bool.Parse(element.GetAttribute("ExcludedFromGeneration"));
 					item.IsExcludedFromCompilation = bool.Parse(element.GetAttribute("ExcludedFromCompilation"));
 					item.Project = project;
@@ -317,6 +398,14 @@ namespace EldaLio.Framework.Services
 				throw new Exception("Template not found: " + pElement.GetAttribute("Type"));
 			}
 			BaseTemplate template = TemplateFactory.Current.Instantiate(info, pOwner);
+			if (pElement.HasAttribute("ID"))
+			{
+				template.ID = new Guid(pElement.GetAttribute("ID"));
+			}
+			if (pElement.HasAttribute("Name"))
+			{
+				template.Name = pElement.GetAttribute("Name");
+			}
 			template.Symbols = ReadSymbols(pElement);
 			return template;
 		}

@@ -27,6 +27,45 @@ namespace EldaLio.Framework.Templates
 		}
 
 		/// <summary>
+		/// True when a child template is made by the template of pInfo.
+		/// </summary>
+		public bool Contains(TplInfo pInfo)
+		{
+			return _templates.Exists(delegate(BaseTemplate t) { return t.GetType() == pInfo.TemplateType; });
+		}
+
+		/// <summary>
+		/// True when the template is this one or one below it.
+		/// </summary>
+		public bool HasChildOrEquals(BaseTemplate pTemplate)
+		{
+			for (BaseTemplate template = pTemplate; template != null; template = template._parentTemplate)
+			{
+				if (template == this)
+				{
+					return true;
+				}
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// The template this one belongs to: its parent, else its item's template.
+		/// </summary>
+		public BaseTemplate Owner
+		{
+			get { return _parentTemplate ?? (_item != null && _item.ItemTemplate != this ? _item.ItemTemplate : null); }
+		}
+
+		/// <summary>
+		/// The child templates in the order they were added (a copy: templates may be deleted while it is walked).
+		/// </summary>
+		public TemplateListUnOrdered TemplatesUnOrdered
+		{
+			get { return new TemplateListUnOrdered(_templates); }
+		}
+
+		/// <summary>
 		/// The assembly files the generated project needs beside its references.
 		/// </summary>
 		public virtual List<FileInfo> GetRequiredAssemblies()
@@ -81,6 +120,24 @@ namespace EldaLio.Framework.Templates
 		/// </summary>
 		protected virtual void PreDuplicateInitialize(BaseTemplate pNewTemplate, DuplicationContext pDuplicationContext)
 		{
+		}
+	}
+
+	/// <summary>
+	/// A list of templates in the order they were added.
+	/// </summary>
+	public class TemplateListUnOrdered : List<BaseTemplate>
+	{
+		public TemplateListUnOrdered(IEnumerable<BaseTemplate> pTemplates) : base(pTemplates)
+		{
+		}
+
+		/// <summary>
+		/// True when a template of the type (or derived from it) is in the list.
+		/// </summary>
+		public bool FindByType(Type pType)
+		{
+			return Exists(delegate(BaseTemplate t) { return pType.IsInstanceOfType(t); });
 		}
 	}
 

@@ -58,7 +58,7 @@ namespace EldaLio.Framework.Templates
 	/// InitializeAutoCalculatedSymbols, Validate, PreGenerate, Generate, PostGenerate.
 	/// </summary>
 	[Serializable]
-	public abstract partial class BaseTemplate : ITemplate
+	public abstract partial class BaseTemplate : Entity, ITemplate
 	{
 		private SymbolCollection _symbols = new SymbolCollection();
 		[NonSerialized]
@@ -184,7 +184,10 @@ namespace EldaLio.Framework.Templates
 			get { return _symbolsObject; }
 		}
 
-		public virtual string Name
+		/// <summary>
+		/// The item's name for an item template, else the name given to the template, else its display name.
+		/// </summary>
+		public override string Name
 		{
 			get
 			{
@@ -192,8 +195,18 @@ namespace EldaLio.Framework.Templates
 				{
 					return _item.Name;
 				}
+				if (!string.IsNullOrEmpty(base.Name))
+				{
+					return base.Name;
+				}
 				return TplInfo != null ? TplInfo.DisplayName : GetType().Name;
 			}
+			set { base.Name = value; }
+		}
+
+		internal bool HasOwnName
+		{
+			get { return !string.IsNullOrEmpty(base.Name); }
 		}
 
 		public virtual string NameSpace
@@ -235,7 +248,7 @@ namespace EldaLio.Framework.Templates
 		/// <summary>
 		/// The result of the last validation (validates when there is none).
 		/// </summary>
-		public bool IsValid
+		public override bool IsValid
 		{
 			get
 			{
@@ -322,6 +335,14 @@ namespace EldaLio.Framework.Templates
 				}
 			}
 			return result;
+		}
+
+		/// <summary>
+		/// The validation of the template as an entity (EntityValidator.ForceValidation runs it again).
+		/// </summary>
+		protected internal override ValidationResult ValidateEntity()
+		{
+			return RunValidation();
 		}
 
 		internal ValidationResult RunValidation()
@@ -459,7 +480,17 @@ namespace EldaLio.Framework.Templates
 	/// The template of a project item.
 	/// </summary>
 	[Serializable]
-	public abstract class BaseItemTemplate : BaseTemplate
+	/// <summary>
+	/// A template that writes files of its own.
+	/// </summary>
+	public abstract class FileTemplate : BaseTemplate
+	{
+		protected FileTemplate() { }
+
+		protected FileTemplate(BaseItem pItem) : base(pItem) { }
+	}
+
+	public abstract class BaseItemTemplate : FileTemplate
 	{
 		protected BaseItemTemplate() { }
 
@@ -488,6 +519,17 @@ namespace EldaLio.Framework.Templates
 		protected ExtensionTemplate(BaseProject pProject) : base(pProject) { }
 
 		public virtual Type ItemExtensionType { get { return null; } }
+
+		/// <summary>
+		/// Shows the designer of an item of the project (an item the extension made).
+		/// </summary>
+		protected void GoToProjectItem(BaseItem pItem)
+		{
+			if (pItem != null && pItem.ItemTemplate != null && Utils.WorkBenchService != null)
+			{
+				Utils.WorkBenchService.ShowDesigner(pItem.ItemTemplate);
+			}
+		}
 
 		public virtual bool IncludeItem(BaseItem pItem)
 		{
@@ -554,6 +596,14 @@ namespace EldaLio.Framework.Templates
 		public virtual Type GlobalExtensionType { get { return null; } }
 
 		/// <summary>
+		/// The template of the item the extension is attached to.
+		/// </summary>
+		public BaseTemplate ItemTemplate
+		{
+			get { return Item == null ? null : Item.ItemTemplate; }
+		}
+
+		/// <summary>
 		/// The extension of the project this template belongs to.
 		/// </summary>
 		public BaseTemplate GlobalExtension
@@ -582,6 +632,19 @@ namespace EldaLio.Framework.Templates
 		public BaseTemplate FindByType(Type pType)
 		{
 			return Find(delegate(BaseTemplate t) { return pType.IsInstanceOfType(t); });
+		}
+
+		/// <summary>
+		/// The template with the name (null when there is none).
+		/// </summary>
+		public BaseTemplate this[string pName]
+		{
+			get { return Find(delegate(BaseTemplate t) { return t.Name == pName; }); }
+		}
+
+		public BaseTemplate FindByTplType(TplInfo pInfo)
+		{
+			return FindByTplType(pInfo.Name);
 		}
 
 		public BaseTemplate FindByTplType(string pTemplateFullName)

@@ -107,6 +107,31 @@ namespace EldaLio.Framework.Templates
 	}
 
 	/// <summary>
+	/// The fields of a class (or locals of a method) by name.
+	/// </summary>
+	public class ClassObjectCollection : List<ClassObject>
+	{
+		public ClassObject this[string pName]
+		{
+			get { return Find(delegate(ClassObject o) { return o.Name == pName; }); }
+		}
+
+		/// <summary>
+		/// Adds the object unless one of its name is there: the one kept is returned.
+		/// </summary>
+		public ClassObject TryAdd(ClassObject pObject)
+		{
+			ClassObject existing = this[pObject.Name];
+			if (existing != null)
+			{
+				return existing;
+			}
+			Add(pObject);
+			return pObject;
+		}
+	}
+
+	/// <summary>
 	/// A field of a generated class, or a local variable of a method.
 	/// </summary>
 	public class ClassObject
@@ -119,6 +144,8 @@ namespace EldaLio.Framework.Templates
 		public ClassObject(string pName) : this(pName, pName) { }
 
 		public ClassObject(string pName, string pNetType) : this(pName, pNetType, false, Accessibility.Private) { }
+
+		public ClassObject(string pName, string pNetType, bool pCreateInstance) : this(pName, pNetType, pCreateInstance, Accessibility.Private) { }
 
 		public ClassObject(string pName, string pNetType, bool pCreateInstance, Accessibility pAccessibility)
 		{
@@ -220,11 +247,16 @@ namespace EldaLio.Framework.Templates
 		/// <summary>
 		/// The EventArgs parameter of an event handler.
 		/// </summary>
-		public static Parameter GetStdEventArg()
+		/// <summary>
+		/// The parameters of a standard event handler: (object sender, EventArgs e).
+		/// </summary>
+		public static List<Parameter> GetStdEventArg()
 		{
+			Parameter sender = new Parameter("sender", "object");
+			sender.Name = "sender";
 			Parameter parameter = new Parameter("e", "EventArgs");
 			parameter.Name = "e";
-			return parameter;
+			return new List<Parameter>(new Parameter[] { sender, parameter });
 		}
 
 		public override string ToString()
@@ -244,9 +276,19 @@ namespace EldaLio.Framework.Templates
 		private CodeBlock _methodSource;
 		private List<Parameter> _parameters = new List<Parameter>();
 		private List<ClassAttribute> _attributes = new List<ClassAttribute>();
-		private List<ClassObject> _objects = new List<ClassObject>();
+		private ClassObjectCollection _objects = new ClassObjectCollection();
 
 		public Method(string pName, string pNetType) : this(Accessibility.Public, pName, pNetType) { }
+
+		/// <summary>
+		/// A method of the template in the page's class: named after the template (Template_Name), void, protected.
+		/// </summary>
+		public Method(BaseTemplate pTemplate, string pName) : this(Accessibility.Protected, pTemplate.Name + "_" + pName, "void") { }
+
+		public Method(Accessibility pAccessibility, string pName, string pNetType, List<Parameter> pParameters) : this(pAccessibility, pName, pNetType)
+		{
+			_parameters.AddRange(pParameters);
+		}
 
 		public Method(Accessibility pAccessibility, string pName, string pNetType)
 		{
@@ -266,12 +308,17 @@ namespace EldaLio.Framework.Templates
 		public bool IsAbstract { get; set; }
 		public bool IsImplemented { get; set; }
 		public string HelpReturn { get; set; }
-		public Guid ID { get; set; }
+		public string ID { get; set; }
+
+		/// <summary>
+		/// An implementation of an abstract method: throws NotImplementedException while no template fills it.
+		/// </summary>
+		public bool ThrowWhenEmpty { get; set; }
 		public MemberHelp Help { get { return _help; } }
 		public CodeBlock MethodSource { get { return _methodSource; } }
 		public List<Parameter> Parameters { get { return _parameters; } }
 		public List<ClassAttribute> Attributes { get { return _attributes; } }
-		public List<ClassObject> Objects { get { return _objects; } }
+		public ClassObjectCollection Objects { get { return _objects; } }
 
 		/// <summary>
 		/// Tells overloads apart (the name by default).
@@ -341,6 +388,10 @@ namespace EldaLio.Framework.Templates
 			foreach (ClassObject local in _objects)
 			{
 				pBlock.Add(local.Generate(true));
+			}
+			if (ThrowWhenEmpty && _methodSource.IsEmpty)
+			{
+				pBlock.Add("throw new NotImplementedException();");
 			}
 			pBlock.Add(_methodSource);
 			pBlock.CloseBracket();
@@ -596,7 +647,7 @@ namespace EldaLio.Framework.Templates
 		private List<ClassAttribute> _attributes = new List<ClassAttribute>();
 		private NameSpaceCollection _nameSpaces = new NameSpaceCollection();
 		private List<string> _interfaces = new List<string>();
-		private List<ClassObject> _objects = new List<ClassObject>();
+		private ClassObjectCollection _objects = new ClassObjectCollection();
 		private ClassPropertyCollection _properties = new ClassPropertyCollection();
 		private MethodCollection _methods = new MethodCollection();
 		private List<Event> _events = new List<Event>();
@@ -616,6 +667,56 @@ namespace EldaLio.Framework.Templates
 		public string Name { get; set; }
 		public string NameSpace { get; set; }
 		public string BaseClass { get; set; }
+
+		/// <summary>
+		/// Derives the class from the abstract type and adds an override of each of its abstract properties and
+		/// methods (a second overload of a name is found as Name2, a third as Name3...).
+		/// </summary>
+		public void ImplementAbstract(Type pBaseType)
+		{
+			if (pBaseType == null)
+			{
+				throw new ArgumentNullException("pBaseType");
+			}
+			BaseClass = TypeUtils.GetTypeName(pBaseType);
+			System.Reflection.BindingFlags flags = System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+			foreach (System.Reflection.PropertyInfo property in pBaseType.GetProperties(flags))
+			{
+				System.Reflection.MethodInfo getter = property.GetGetMethod(true);
+				System.Reflection.MethodInfo setter = property.GetSetMethod(true);
+				if (!(getter != null && getter.IsAbstract || setter != null && setter.IsAbstract) || _properties[property.Name] != null)
+				{
+					continue;
+				}
+				ClassProperty implementation = new ClassProperty(property.Name, property.Name, TypeUtils.GetTypeName(property.PropertyType), getter != null, setter != null);
+				implementation.IsOverride = true;
+				implementation.Accessibility = (getter ?? setter).IsPublic ? Accessibility.Public : Accessibility.Protected;
+				_properties.Add(implementation);
+			}
+			foreach (System.Reflection.MethodInfo method in pBaseType.GetMethods(flags))
+			{
+				if (!method.IsAbstract || method.IsSpecialName)
+				{
+					continue;
+				}
+				Method implementation = new Method(method.IsPublic ? Accessibility.Public : Accessibility.Protected, method.Name,
+					method.ReturnType == typeof(void) ? "void" : TypeUtils.GetTypeName(method.ReturnType));
+				implementation.IsOverride = true;
+				implementation.ThrowWhenEmpty = true;
+				foreach (System.Reflection.ParameterInfo parameter in method.GetParameters())
+				{
+					Type type = parameter.ParameterType.IsByRef ? parameter.ParameterType.GetElementType() : parameter.ParameterType;
+					string prefix = parameter.ParameterType.IsByRef ? (parameter.IsOut ? "out " : "ref ") : string.Empty;
+					implementation.Parameters.Add(new Parameter(parameter.Name, prefix + TypeUtils.GetTypeName(type)));
+				}
+				int overload = 1;
+				while (_methods[implementation.MethodKey] != null)
+				{
+					implementation.MethodKey = method.Name + (++overload);
+				}
+				_methods.Add(implementation);
+			}
+		}
 		public bool IsSealed { get; set; }
 		public bool IsStatic { get; set; }
 		public bool IsAbstract { get; set; }
@@ -625,7 +726,7 @@ namespace EldaLio.Framework.Templates
 		public List<ClassAttribute> Attributes { get { return _attributes; } }
 		public NameSpaceCollection NameSpaces { get { return _nameSpaces; } }
 		public List<string> Interfaces { get { return _interfaces; } }
-		public List<ClassObject> Objects { get { return _objects; } }
+		public ClassObjectCollection Objects { get { return _objects; } }
 		public ClassPropertyCollection Properties { get { return _properties; } }
 		public MethodCollection Methods { get { return _methods; } }
 		public List<Event> Events { get { return _events; } }

@@ -264,6 +264,19 @@ namespace EldaLio.Framework.Templates
 			AddLine(string.Empty, false);
 		}
 
+		public void LineBreak(int pLines)
+		{
+			for (int i = 0; i < pLines; i++)
+			{
+				LineBreak();
+			}
+		}
+
+		public void LineBreak(FileTemplateLineBreak pLineBreak)
+		{
+			LineBreak((int)pLineBreak);
+		}
+
 		public void OpenNameSpace(string pNameSpace)
 		{
 			Add("namespace {0}", pNameSpace);
@@ -625,6 +638,67 @@ namespace EldaLio.Framework.Templates
 		public override string ToString()
 		{
 			return _name;
+		}
+	}
+
+	public enum FileTemplateLineBreak
+	{
+		Single = 1,
+		Double = 2
+	}
+
+	/// <summary>
+	/// Blocks of C# statements that templates fill: try/catch, foreach.
+	/// </summary>
+	public static class CodeBlockHelper
+	{
+		/// <summary>
+		/// try { InsideTry } catch (Exception ex) { InsideGenericCatch } finally { InsideFinally }: the catch when
+		/// pGenericCatch, the finally when pFinally, the exception variable ex when pExceptionVariable.
+		/// </summary>
+		public static CodeBlock TryCatch(bool pGenericCatch, bool pFinally, bool pExceptionVariable)
+		{
+			CodeBlock block = new CodeBlock("TryCatch", "try / catch");
+			block.Add("try");
+			block.OpenBracket();
+			block.AddItem("InsideTry", "Inside the try");
+			block.CloseBracket();
+			if (pGenericCatch)
+			{
+				block.Add(pExceptionVariable ? "catch (Exception ex)" : "catch (Exception)");
+				block.OpenBracket();
+				block.AddItem("InsideGenericCatch", "Inside the catch");
+				block.CloseBracket();
+			}
+			if (pFinally)
+			{
+				block.Add("finally");
+				block.OpenBracket();
+				block.AddItem("InsideFinally", "Inside the finally");
+				block.CloseBracket();
+			}
+			return block;
+		}
+
+		/// <summary>
+		/// foreach (pItemType pItemName in pCollection) { ForEachItem }.
+		/// </summary>
+		public static CodeBlock ForEach(string pCollection, string pItemType, string pItemName)
+		{
+			CodeBlock block = new CodeBlock("ForEach", "foreach over " + pCollection);
+			block.Add("foreach ({0} {1} in {2})", pItemType, pItemName, pCollection);
+			block.OpenBracket();
+			block.AddItem("ForEachItem", "Inside the foreach");
+			block.CloseBracket();
+			return block;
+		}
+
+		/// <summary>
+		/// foreach over the collection with an item named after its type.
+		/// </summary>
+		public static CodeBlock ForEach(string pCollection, string pItemType)
+		{
+			return ForEach(pCollection, pItemType, Utils.GetFieldName(pItemType.Substring(pItemType.LastIndexOf('.') + 1)));
 		}
 	}
 

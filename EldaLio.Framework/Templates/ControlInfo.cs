@@ -5,6 +5,7 @@ using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Reflection;
 using System.Text;
+using System.Runtime.CompilerServices;
 using System.Web.UI;
 using EldaLio.Framework.Prj;
 
@@ -15,10 +16,10 @@ namespace EldaLio.Framework.Templates
 	/// creates and sets up through its real properties, its place among its siblings, and its conversion to
 	/// ASPX markup.
 	/// </summary>
-	public interface IControlInfo
+	public interface IControlInfo : Generic.IEntityName
 	{
 		Guid ID { get; }
-		string Name { get; set; }
+		new string Name { get; set; }
 		string ControlKey { get; }
 		string TypeName { get; }
 		string PositionKey { get; set; }
@@ -112,6 +113,14 @@ namespace EldaLio.Framework.Templates
 		public string AssemblyName { get { return _assemblyName; } }
 		public BaseTemplate OwnerTemplate { get { return _ownerTemplate; } }
 		public int Order { get { return _order; } set { _order = value; } }
+
+		/// <summary>
+		/// The designer's HTML between this control and the next one (after its close tag).
+		/// </summary>
+		public string HtmlBetween
+		{
+			get { return UIItem == null ? string.Empty : UIItem.GetHtmlAfterClose(this) ?? string.Empty; }
+		}
 		public bool Excluded { get { return _excluded; } set { _excluded = value; } }
 		public string PositionKey { get { return _positionKey; } set { _positionKey = value; } }
 		public Guid ParentControlID { get { return _parentControlID; } set { _parentControlID = value; } }
@@ -335,7 +344,7 @@ namespace EldaLio.Framework.Templates
 			CodeBlock openTag = block.AddItem(TagPosition.OpenTag.ToString(), "Open tag of " + Name);
 			CodeBlock start = openTag.AddItem(1, "Start", "Tag and attributes");
 			MarkupWriter writer = new MarkupWriter();
-			start.Add("<{0} ID={1} runat=\"server\"{2}", tag, Utils.Quote(Name), writer.GetAttributes(InnerControl));
+			start.Add("<{0} ID={1} runat=\"server\"{2}{3}", tag, Utils.Quote(Name), writer.GetAttributes(InnerControl), ControlExtensions.GetAttributes(InnerControl));
 			CodeBlock inside = new CodeBlock(TagPosition.InsideElementOpen.ToString(), "Inside the open tag of " + Name, 2, 0, true);
 			openTag.Add(inside);
 			inside.Source = item.GetHtmlInsideElementOpen(this);
@@ -369,6 +378,80 @@ namespace EldaLio.Framework.Templates
 		public override string ToString()
 		{
 			return Name;
+		}
+	}
+
+	/// <summary>
+	/// Attributes of the markup of a control beyond its properties (event handlers: OnRowCommand="..."): kept in the
+	/// attributes of a control that has them, else beside the control.
+	/// </summary>
+	public static class ControlExtensions
+	{
+		private static readonly ConditionalWeakTable<Control, Dictionary<string, string>> _attributes = new ConditionalWeakTable<Control, Dictionary<string, string>>();
+
+		/// <summary>
+		/// Sets the attribute of the control's tag; a null value takes it away.
+		/// </summary>
+		public static void SetAttribute(this Control pControl, string pName, string pValue)
+		{
+			IAttributeAccessor accessor = pControl as IAttributeAccessor;
+			if (accessor != null)
+			{
+				accessor.SetAttribute(pName, pValue);
+				return;
+			}
+			Dictionary<string, string> attributes = _attributes.GetOrCreateValue(pControl);
+			if (pValue == null)
+			{
+				attributes.Remove(pName);
+			}
+			else
+			{
+				attributes[pName] = pValue;
+			}
+		}
+
+		/// <summary>
+		/// The attributes set on the control (with a leading space each).
+		/// </summary>
+		public static string GetAttributes(Control pControl)
+		{
+			StringBuilder result = new StringBuilder();
+			System.Web.UI.WebControls.WebControl webControl = pControl as System.Web.UI.WebControls.WebControl;
+			System.Web.UI.HtmlControls.HtmlControl htmlControl = pControl as System.Web.UI.HtmlControls.HtmlControl;
+			System.Web.UI.AttributeCollection collection = webControl != null ? webControl.Attributes : htmlControl != null ? htmlControl.Attributes : null;
+			Dictionary<string, string> attributes;
+			if (collection != null)
+			{
+				foreach (string name in collection.Keys)
+				{
+					AppendAttribute(result, name, collection[name]);
+				}
+			}
+			else if (_attributes.TryGetValue(pControl, out attributes))
+			{
+				foreach (KeyValuePair<string, string> attribute in attributes)
+				{
+					AppendAttribute(result, attribute.Key, attribute.Value);
+				}
+			}
+			IDataBindingsAccessor bindings = pControl as IDataBindingsAccessor;
+			if (bindings != null && bindings.HasDataBindings)
+			{
+				foreach (DataBinding binding in bindings.DataBindings)
+				{
+					result.AppendFormat(" {0}='<%# {1} %>'", binding.PropertyName, binding.Expression);
+				}
+			}
+			return result.ToString();
+		}
+
+		private static void AppendAttribute(StringBuilder pResult, string pName, string pValue)
+		{
+			if (pValue != null)
+			{
+				pResult.AppendFormat(" {0}={1}", pName, Utils.Quote(System.Web.HttpUtility.HtmlAttributeEncode(pValue)));
+			}
 		}
 	}
 
@@ -571,6 +654,22 @@ namespace EldaLio.Framework.Templates
 	public class ControlInfoCollection : Collection<IControlInfo>
 	{
 		private readonly Prj.ITemplate _owner;
+
+		/// <summary>
+		/// Puts the new control in the place of the old one.
+		/// </summary>
+		public void Replace(IControlInfo pOldControl, IControlInfo pNewControl)
+		{
+			int index = IndexOf(pOldControl);
+			if (index < 0)
+			{
+				Add(pNewControl);
+			}
+			else
+			{
+				this[index] = pNewControl;
+			}
+		}
 
 		public ControlInfoCollection(Prj.ITemplate pOwner)
 		{

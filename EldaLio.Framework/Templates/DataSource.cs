@@ -57,6 +57,50 @@ namespace EldaLio.Framework.Templates
 		public UIItem Item { get { return _item; } }
 
 		/// <summary>
+		/// The table of the root object, in the repository of the BO project.
+		/// </summary>
+		public DBRepository.Table Table
+		{
+			get
+			{
+				Prj.DbProject dbProject = _item.Project == null ? null : _item.Project.DbProject;
+				if (dbProject == null || dbProject.DbRepository == null)
+				{
+					return null;
+				}
+				return dbProject.DbRepository.FindEntity(_rootObject.DataStoreTableId) as DBRepository.Table;
+			}
+		}
+
+		/// <summary>
+		/// True when a template is bound to the root object.
+		/// </summary>
+		public bool IsValid
+		{
+			get { return Template != null; }
+		}
+
+		/// <summary>
+		/// The reference property of the root object that points to the root object of the other data source (null when none does).
+		/// </summary>
+		public DataPropertyObjectReference GetRelatedProperty(DataSource pRelatedDataSource)
+		{
+			if (pRelatedDataSource == null)
+			{
+				throw new ArgumentNullException("pRelatedDataSource");
+			}
+			foreach (IDataProperty property in _rootObject.ObjectProperties)
+			{
+				DataPropertyObjectReference reference = property as DataPropertyObjectReference;
+				if (reference != null && reference.ReferencedObject == pRelatedDataSource.RootObject)
+				{
+					return reference;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
 		/// True while changes of the bindings tell the templates (DataSourceChanged).
 		/// </summary>
 		public bool NotifyChanges { get { return _notifyChanges; } set { _notifyChanges = value; } }
@@ -96,8 +140,9 @@ namespace EldaLio.Framework.Templates
 		/// <summary>
 		/// Binds the template to the path (root object name, then property names).
 		/// </summary>
-		public void SetTemplate(string[] pPath, BaseTemplate pTemplate)
+		public void SetTemplate(string[] pPath, Prj.ITemplate pDataSourceTemplate)
 		{
+			BaseTemplate pTemplate = (BaseTemplate)pDataSourceTemplate;
 			if (pPath == null || pPath.Length == 0)
 			{
 				throw new ArgumentNullException("pPath");
@@ -206,10 +251,53 @@ namespace EldaLio.Framework.Templates
 			return reference;
 		}
 
+		/// <summary>
+		/// The joins a query of the root object needs to reach the properties of referenced objects that templates
+		/// are bound to: one per reference path (root, reference, ...), outer joins, shortest paths first.
+		/// </summary>
+		public List<JoinInfo> GetJoins()
+		{
+			List<string> paths = new List<string>();
+			foreach (string key in _templates.Keys)
+			{
+				string[] names = key.Split('.');
+				for (int length = 2; length < names.Length; length++)
+				{
+					string path = string.Join(".", names, 0, length);
+					if (!paths.Contains(path))
+					{
+						paths.Add(path);
+					}
+				}
+			}
+			paths.Sort(delegate(string x, string y) { return x.Split('.').Length.CompareTo(y.Split('.').Length); });
+			List<JoinInfo> joins = new List<JoinInfo>();
+			foreach (string path in paths)
+			{
+				joins.Add(new JoinInfo(new DataEntity.DataSourcePath(path.Split('.')), DBRepository.DSRelationType.Left));
+			}
+			return joins;
+		}
+
 		public override string ToString()
 		{
 			return _name;
 		}
+	}
+
+	/// <summary>
+	/// A join of a data source's query: the path of the reference joined and the kind of join.
+	/// </summary>
+	public class JoinInfo
+	{
+		public JoinInfo(DataEntity.DataSourcePath pDataSourcePath, DBRepository.DSRelationType pJoinType)
+		{
+			DataSourcePath = pDataSourcePath;
+			JoinType = pJoinType;
+		}
+
+		public DataEntity.DataSourcePath DataSourcePath { get; private set; }
+		public DBRepository.DSRelationType JoinType { get; private set; }
 	}
 
 	/// <summary>
@@ -227,6 +315,40 @@ namespace EldaLio.Framework.Templates
 				}
 			}
 			return false;
+		}
+	}
+
+	/// <summary>
+	/// The paths of data entities (data objects and their properties) from the root object of a data source.
+	/// </summary>
+	public static class DataEntity
+	{
+		/// <summary>
+		/// A path from the root object of a data source through its references (each element a data entity's name).
+		/// </summary>
+		public class DataSourcePath
+		{
+			private readonly List<DataSourcePathElement> _pathElements = new List<DataSourcePathElement>();
+
+			public DataSourcePath(string[] pNames)
+			{
+				foreach (string name in pNames)
+				{
+					_pathElements.Add(new DataSourcePathElement(name));
+				}
+			}
+
+			public List<DataSourcePathElement> PathElements { get { return _pathElements; } }
+		}
+
+		public class DataSourcePathElement
+		{
+			public DataSourcePathElement(string pDataEntityName)
+			{
+				DataEntityName = pDataEntityName;
+			}
+
+			public string DataEntityName { get; private set; }
 		}
 	}
 }

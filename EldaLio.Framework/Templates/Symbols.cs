@@ -248,12 +248,12 @@ namespace EldaLio.Framework.Templates
 	}
 
 	/// <summary>
-	/// The typed view of one child of a collection symbol (Parent.Children[Index]).
+	/// The typed view of one child of a collection symbol (Parent.Children[Index]; Index is the child's name).
 	/// </summary>
 	public class SymbolItem : INotifyPropertyChanged
 	{
 		private Symbol _parent;
-		private int _index;
+		private string _index;
 		private BaseTemplate _template;
 
 		public event PropertyChangedEventHandler PropertyChanged;
@@ -264,7 +264,7 @@ namespace EldaLio.Framework.Templates
 			set { _parent = value; }
 		}
 
-		public int Index
+		public string Index
 		{
 			get { return _index; }
 			set { _index = value; }
@@ -308,13 +308,18 @@ namespace EldaLio.Framework.Templates
 			get { return _symbol.Children.Count; }
 		}
 
+		public BaseTemplate Template
+		{
+			get { return _template; }
+		}
+
 		public T this[int pIndex]
 		{
 			get
 			{
 				T item = new T();
 				item.Parent = _symbol;
-				item.Index = pIndex;
+				item.Index = _symbol.Children[pIndex].Name;
 				item.Template = _template;
 				return item;
 			}
@@ -322,7 +327,7 @@ namespace EldaLio.Framework.Templates
 
 		public T Add()
 		{
-			_symbol.Children.Add(new Symbol(_symbol.Children.Count.ToString()));
+			_symbol.Children.Add(new Symbol(Guid.NewGuid().ToString()));
 			return this[_symbol.Children.Count - 1];
 		}
 
@@ -389,7 +394,7 @@ namespace EldaLio.Framework.Templates
 			}
 			SymbolItem item = (SymbolItem)Activator.CreateInstance(_itemType);
 			item.Parent = _symbol;
-			item.Index = pIndex;
+			item.Index = _symbol.Children[pIndex].Name;
 			item.Template = _template;
 			return item;
 		}

@@ -220,6 +220,52 @@ namespace EldaLio.Framework.Templates
 		}
 
 		/// <summary>
+		/// The property templates that can show the property: a lookup (ForeignKeyColumn) for a reference to one
+		/// object, a template made for the property's type (DataPropertyType), else the column templates.
+		/// </summary>
+		public List<TplInfo> GetPossibleTemplatesFor(IDataProperty pProperty, Prj.BaseItem pItem)
+		{
+			if (pProperty == null)
+			{
+				throw new ArgumentNullException("pProperty");
+			}
+			List<TplInfo> result = new List<TplInfo>();
+			DataPropertyObjectReference reference = pProperty as DataPropertyObjectReference;
+			if (reference != null && reference.IsCollection)
+			{
+				return result;
+			}
+			Type propertyType = pProperty.PropertyType == null ? null : Nullable.GetUnderlyingType(pProperty.PropertyType) ?? pProperty.PropertyType;
+			foreach (TplInfo info in Templates)
+			{
+				if (info.TemplateType.IsAbstract || !typeof(IBoundPropertyTemplate).IsAssignableFrom(info.TemplateType))
+				{
+					continue;
+				}
+				bool lookup = (info.DataEntityType & DataEntityType.ForeignKeyColumn) != 0;
+				if (reference != null || lookup)
+				{
+					if (reference != null && lookup)
+					{
+						result.Add(info);
+					}
+				}
+				else if (info.DataPropertyType != null)
+				{
+					if (info.DataPropertyType == propertyType)
+					{
+						result.Add(info);
+					}
+				}
+				else if ((info.DataEntityType & (DataEntityType.Column | DataEntityType.DataColumn | DataEntityType.Property)) != 0)
+				{
+					result.Add(info);
+				}
+			}
+			return result;
+		}
+
+		/// <summary>
 		/// Finds a template by the full name of its class.
 		/// </summary>
 		public TplInfo FindInfo(string pTemplateFullName)

@@ -70,6 +70,7 @@ namespace EldaLio.Framework.Templates
 		ImageType,
 		AutoPostBack,
 		Param,
+		Param1,
 		Position,
 		Edit,
 		View
@@ -147,11 +148,6 @@ namespace EldaLio.Framework.Templates
 		AfterClose
 	}
 
-	public enum GenerationFlags
-	{
-		None
-	}
-
 	/// <summary>
 	/// A template that can be run from the work bench (a page opened in the browser).
 	/// </summary>
@@ -192,6 +188,9 @@ namespace EldaLio.Framework.Templates
 		IControlInfo TopControl { get; }
 		IControlInfo DefaultParentControl { get; }
 		ClassBuilder ClassBuilder { get; }
+
+		/// <summary>The controls the designer put on the page (not made by a template).</summary>
+		ControlInfoCollection CustomControls { get; }
 	}
 
 	/// <summary>
@@ -199,6 +198,7 @@ namespace EldaLio.Framework.Templates
 	/// </summary>
 	public interface IControlTemplate
 	{
+		Guid ID { get; }
 	}
 
 	/// <summary>
@@ -215,9 +215,10 @@ namespace EldaLio.Framework.Templates
 	/// <summary>
 	/// A template bound to a data source of its item.
 	/// </summary>
-	public interface IDataSourceTemplate
+	public interface IDataSourceTemplate : Prj.ITemplate
 	{
 		DataSource DataSource { get; }
+		BaseTemplate ParentTemplate { get; }
 	}
 
 	/// <summary>
@@ -225,6 +226,11 @@ namespace EldaLio.Framework.Templates
 	/// </summary>
 	public interface IDataSourceTemplateCollection : IDataSourceTemplate
 	{
+		/// <summary>True when the rows can be edited in place.</summary>
+		bool AllowsEIP { get; }
+
+		/// <summary>The expression of the URL of the form page for the action on the current row (null when it needs none).</summary>
+		string GetFormURLCall(string pAction);
 	}
 
 	/// <summary>
@@ -232,6 +238,8 @@ namespace EldaLio.Framework.Templates
 	/// </summary>
 	public interface IDataSourceBO
 	{
+		/// <summary>The property of the page that holds the current business object.</summary>
+		string BOPropertyName { get; }
 	}
 
 	/// <summary>
@@ -239,19 +247,31 @@ namespace EldaLio.Framework.Templates
 	/// </summary>
 	public interface IBasePropertyTemplate
 	{
+		string Name { get; }
+		bool IsValid { get; }
+		bool IsIncludedInGeneration { get; }
+		string Title { get; }
+		bool HasTemplateField { get; }
+		System.Web.UI.WebControls.TemplateField TemplateField { get; }
+		TemplateListUnOrdered TemplatesUnOrdered { get; }
+		List<IControlInfo> GetControlsForAction(PropertyAction pPropertyAction);
+		List<IControlInfo> GetControlsForAction(GwAction pAction);
 	}
 
 	/// <summary>
 	/// A property template bound to a property of the business object.
 	/// </summary>
-	public interface IBoundPropertyTemplate : IBasePropertyTemplate
+	public interface IBoundPropertyTemplate : IBasePropertyTemplate, ISortablePropertyTemplate, ISearchableProperty
 	{
+		IDataProperty DataProperty { get; }
+		IEnumerable<IControlInfo> GetValidators(GwAction pAction);
+		bool IsVisible(GwAction pAction);
 	}
 
 	/// <summary>
 	/// A property template that can be shown in a browse (grid).
 	/// </summary>
-	public interface IBrowsePropertyTemplate
+	public interface IBrowsePropertyTemplate : IBasePropertyTemplate
 	{
 	}
 
@@ -260,10 +280,15 @@ namespace EldaLio.Framework.Templates
 	/// </summary>
 	public interface INestedPropertyTemplate
 	{
+		BaseTemplate ParentTemplate { get; }
 	}
 
 	public interface ISortablePropertyTemplate
 	{
+		string Name { get; }
+		bool IsSortable { get; }
+		string GetSortingExpression();
+		string GetSortingDirection();
 	}
 
 	/// <summary>
@@ -271,6 +296,10 @@ namespace EldaLio.Framework.Templates
 	/// </summary>
 	public interface ISearchableProperty
 	{
+		Guid ID { get; }
+		string Name { get; }
+		DBRepository.GwType GwType { get; }
+		bool IsSearchable { get; }
 	}
 
 	/// <summary>
@@ -278,6 +307,13 @@ namespace EldaLio.Framework.Templates
 	/// </summary>
 	public interface IActionTemplate
 	{
+		string ActionKey { get; }
+
+		/// <summary>The case of the action in the page's ActionChanged switch.</summary>
+		CodeBlock GenActionChanged();
+
+		/// <summary>The handling of the action's command in the grid's RowCommand method.</summary>
+		CodeBlock GenRowCommand(Method pRowCommandMethod);
 	}
 
 	/// <summary>
@@ -293,5 +329,8 @@ namespace EldaLio.Framework.Templates
 	public interface IPropertyTemplateContainer
 	{
 		IControlInfo PrimaryControl { get; }
+
+		/// <summary>The property of the primary control that holds the fields (Columns, Fields).</summary>
+		string TemplateContainerProperty { get; }
 	}
 }

@@ -49,7 +49,6 @@ namespace EldaLio.Framework.Prj.Renderers { internal class NamespaceMarker { } }
 namespace EldaLio.Framework.Options { internal class NamespaceMarker { } }
 namespace EldaLio.Framework.Models { internal class NamespaceMarker { } }
 namespace EldaLio.Framework.JSProj { internal class NamespaceMarker { } }
-namespace EldaLio.Framework.Generic.Events { internal class NamespaceMarker { } }
 namespace EldaLio.Framework.Generic.Configuration { internal class NamespaceMarker { } }
 namespace EldaLio.Framework.Extensions { internal class NamespaceMarker { } }
 namespace EldaLio.Framework.Designer { internal class NamespaceMarker { } }
@@ -64,7 +63,6 @@ namespace EldaLio.Framework.DB { internal class NamespaceMarker { } }
 namespace EldaLio.Framework.Coding { internal class NamespaceMarker { } }
 namespace EldaLio.Framework.CodeDom { internal class NamespaceMarker { } }
 namespace EldaLio.Framework.Adapters.In { internal class NamespaceMarker { } }
-namespace EldaLio.DBRepository { internal class NamespaceMarker { } }
 namespace EldaLio.Framework.DBRepository.ColumnGroup { internal class NamespaceMarker { } }
 namespace EldaLio.Framework.Templates.CodeGenerationType { internal class NamespaceMarker { } }
 namespace GM.Controls { internal class NamespaceMarker { } }

@@ -14,6 +14,7 @@ using EldaLio.Framework.Services;
 using EldaLio.Framework.Generic;
 using EldaLio.Framework.Generic.Events;
 using EldaLio.Framework.Templates;
+using ControlEventArgs = System.Windows.Forms.ControlEventArgs;
 
 namespace EldaLio.Templates.AspNet
 {

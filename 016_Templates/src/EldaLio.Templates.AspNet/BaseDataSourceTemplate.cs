@@ -30,6 +30,7 @@ namespace EldaLio.Templates.AspNet
         }
 
         #region public properties
+        public new BasePageTemplate PageTemplate { get { return (BasePageTemplate)base.PageTemplate; } }
 
         /// <summary>
         /// In this project all templates are template containers 

@@ -11,6 +11,7 @@ using System.Collections.ObjectModel;
 namespace EldaLio.Templates.AspNet
 {
 	using Utils = EldaLio.Framework.Utils;
+	using EldaLio.Framework.DBRepository;
 	/// <summary>
 	/// Class which overloads a BaseVersion Provider Template Class.
 	/// </summary>

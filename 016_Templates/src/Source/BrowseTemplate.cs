@@ -13,6 +13,7 @@ using System.Xml.Serialization;
 namespace EldaLio.Templates.AspNet
 {
     using Utils = EldaLio.Framework.Utils;
+    using Parameter = System.Web.UI.WebControls.Parameter;
     [Template("Browse",
         "Browse Template",
         "Browse",

@@ -7,6 +7,7 @@ using EldaLio.Framework.Generic;
 using EldaLio.Framework;
 using EldaLio.Framework.Templates;
 using EldaLio.Framework.Prj;
+using File = System.IO.File;
 
 
 

@@ -16,7 +16,7 @@ using EldaLio.Framework.Symbols ;
 using EldaLio.Framework.Generic ;
 using EldaLio.Utils ;
 using EldaLio.Framework.Templates ;
-using EldaLio.DBRepository ;
+using EldaLio.Framework.DBRepository ;
 using EldaLio.Framework.Prj ;
 using EldaLio.WizardEngine;
 using EldaLio.Web.Util;
@@ -837,7 +837,7 @@ namespace EldaLio.Templates.AspNet
 					{
 						bool _first = true; 
 						
-						IControlCollection _formControls = boundProperty.GetControlsForAction ( GetPropertyAction(pAction) ) ; 
+						List<IControlInfo> _formControls = boundProperty.GetControlsForAction ( GetPropertyAction(pAction) ) ; 
 						foreach (IControlInfo _templateControl in _formControls ) 
 						{
 							if (_first)

@@ -110,7 +110,7 @@ namespace EldaLio.Templates.AspNet
         {
             get
             {
-                return Templates.AspNet.SortType.DataSourceSorts ;
+                return SortType.DataSourceSorts ;
             }
         }
 
@@ -225,7 +225,7 @@ namespace EldaLio.Templates.AspNet
         {
             if (pColumn == null)
                 throw new ArgumentNullException("pColumn");
-            string propertyName = EldaLio.Framework.Utils.Utils.GetPropertyName(pColumn.Name);
+            string propertyName = EldaLio.Framework.Utils.GetPropertyName(pColumn.Name);
             foreach (IDataProperty property in DataSource.RootObject.DataProperties)
             {
                 if (property.PropertyName == propertyName)
@@ -245,7 +245,7 @@ namespace EldaLio.Templates.AspNet
             if (Options.AddNullOption)
             {
                 PrimaryControl.SetPropertyValue("AppendDataBoundItems", true);
-                string nullValue = EldaLio.Framework.Utils.Utils.GetNullValue(Options.DataValueField.Column);
+                string nullValue = EldaLio.Framework.Utils.GetNullValue(Options.DataValueField.Column);
                 ListItem nullItem = new ListItem(Options.AddNullOptionText, nullValue);
                 nullItem.Selected = false;
                 dropDown.Items.Add(nullItem);
@@ -273,7 +273,7 @@ namespace EldaLio.Templates.AspNet
 
                     fetch.Add("if ( string.IsNullOrEmpty ( {0} ) || {1}.Contains({2})) return null;",
                                   PrimaryControl.Name + ".SelectedValue",
-                                  PrimaryControl.Name + ".SelectedValue", EldaLio.Framework.Utils.Utils.Quote(Options.AddNullOptionText));
+                                  PrimaryControl.Name + ".SelectedValue", EldaLio.Framework.Utils.Quote(Options.AddNullOptionText));
                 }
                 else
                 {
@@ -311,7 +311,7 @@ namespace EldaLio.Templates.AspNet
                 fetchCode.Add("{0} {1} = {2}.FetchVirtual({3}.SelectedValue);",
                     BOClassName,
                     BOFieldName,
-                    EldaLio.Framework.Utils.Utils.GetFieldName(FactoryName),
+                    EldaLio.Framework.Utils.GetFieldName(FactoryName),
                     _dropDownInfo.Name);
                 return fetchCode;
             }
@@ -340,12 +340,12 @@ namespace EldaLio.Templates.AspNet
             CodeBlock fetch = new CodeBlock("Fetch", "Fetch inside GetCurrent");
             // We need to call the Data Object Factory FetchByPK method
             string controlValue = _dropDownInfo.Name + ".SelectedValue";
-            string fieldName = EldaLio.Framework.Utils.Utils.GetFieldName(Options.DataValueField.PropertyName);
+            string fieldName = EldaLio.Framework.Utils.GetFieldName(Options.DataValueField.PropertyName);
             
             fetch.Add("{0} {1} = {2};", 
                 Options.DataValueField.PropertyTypeName,
                 fieldName,
-                EldaLio.Framework.Utils.Utils.GetParseExpression(Options.DataValueField.PropertyType, controlValue)
+                EldaLio.Framework.Utils.GetParseExpression(Options.DataValueField.PropertyType, controlValue)
                 );
 
             string keyExt = string.Empty;
@@ -353,7 +353,7 @@ namespace EldaLio.Templates.AspNet
                 keyExt = "Virtual";
             else if (!key.IsPrimary)
                 keyExt = "By" + key.Name;
-            fetch.Add("{0} {1} = {2}.Fetch{3}({4});", BOClassName, BOFieldName, EldaLio.Framework.Utils.Utils.GetFieldName(FactoryName), keyExt, fieldName );
+            fetch.Add("{0} {1} = {2}.Fetch{3}({4});", BOClassName, BOFieldName, EldaLio.Framework.Utils.GetFieldName(FactoryName), keyExt, fieldName );
 
             return fetch;
         }
@@ -432,7 +432,7 @@ namespace EldaLio.Templates.AspNet
             if (pPropertyName == Options.DataValueField.Name)
             {
                 string value = pControlName + ".SelectedValue";
-                return EldaLio.Framework.Utils.Utils.GetParseExpression(pDataType, value);
+                return EldaLio.Framework.Utils.GetParseExpression(pDataType, value);
             }
             if (IsNested)
             {

@@ -9,6 +9,7 @@ using System.Xml.Serialization;
 using EldaLio.Framework.Properties;
 using EldaLio.Framework.Generic;
 using EldaLio.Framework.Templates;
+using File = System.IO.File;
 
 namespace EldaLio.Templates.AspNet
 {

@@ -10,6 +10,7 @@ namespace EldaLio.Templates.AspNet
 	using EldaLio.Framework.DBRepository;
 	using EldaLio.Framework.Generic;
 	using EldaLio.Framework.Templates;
+	using Parameter = EldaLio.Framework.Templates.Parameter;
 
 	[Template(
 		"Image Property",

@@ -128,7 +128,7 @@ namespace EldaLio.Templates.AspNet
                     {
                         if (MsgService.AskQuestionFormatted("Save required", "Project [{0}] is not saved and that's required at this point, would you like to save it now? ", dbProject.Name))
                         {
-                            var workBench = EldaLio.Framework.Utils.Utils.WorkBenchService;
+                            var workBench = EldaLio.Framework.Utils.WorkBenchService;
                             workBench.SaveProject(dbProject);
                         }
                         if (string.IsNullOrEmpty(dbProject.FileLocation)) 
@@ -143,7 +143,7 @@ namespace EldaLio.Templates.AspNet
             if (_uiProject.DbProject != null)
                 cbBoLayers.SelectedItem = _uiProject.DbProject;
             
-            IWorkBenchService workbenchService = EldaLio.Framework.Utils.Utils.WorkBenchService;
+            IWorkBenchService workbenchService = EldaLio.Framework.Utils.WorkBenchService;
             UserControl ui = workbenchService.GetDynamicTemplateUI(_aspApplication.Options, _aspApplication);
             ui.Dock = DockStyle.Fill;
             panel1.Controls.Add(ui);

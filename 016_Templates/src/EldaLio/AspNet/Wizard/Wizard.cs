@@ -8,6 +8,7 @@ using EldaLio.Framework.Symbols;
 using EldaLio.Framework.Templates;
 using static EldaLio.Framework.Utils;
 using EldaLio.Framework.DBRepository;
+using DBRepository = EldaLio.Framework.DBRepository;
 
 namespace EldaLio.Templates.AspNet {
 	using Utils = EldaLio.Framework.Utils;

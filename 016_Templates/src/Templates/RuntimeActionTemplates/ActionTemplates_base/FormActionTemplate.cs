@@ -5,6 +5,7 @@ using EldaLio.Framework;
 using EldaLio.Framework.Generic;
 using EldaLio.Framework.Prj;
 using EldaLio.Framework.Templates;
+using Parameter = EldaLio.Framework.Templates.Parameter;
 
 namespace EldaLio.Templates.AspNet
 {

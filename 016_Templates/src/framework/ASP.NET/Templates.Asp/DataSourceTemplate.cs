@@ -176,6 +176,8 @@ namespace EldaLio.Templates.AspNet
             get { return (DataSourceTemplateSymbols)SymbolsObject; }
         }
 
+        public WebApplication WebApplication { get { return PageTemplate.WebApplication; } }
+
         public DataSourceList OtherDataSources
         {
             get

@@ -1056,7 +1056,7 @@ namespace EldaLio.Templates.AspNet
                                                  pRangeValidator.FullName,
                                                  "RangeValidator", GetDotNetTemplatePosition(PropertyAction.Change).ToString());
 
-        this.ValidatorSetBasicProperties(valInfoRange);
+        ValidatorSetBasicProperties(valInfoRange);
 
         RangeValidator valRange = (RangeValidator)valInfoRange.InnerControl;
         ValidatorMapBasicProps(pRangeValidator, valRange, pControl);

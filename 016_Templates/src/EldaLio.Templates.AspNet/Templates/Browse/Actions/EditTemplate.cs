@@ -98,7 +98,7 @@ namespace EldaLio.Templates.AspNet {
 			// Location Here
 			switch ( this.GetLocationUI_Browse )
 				{
-				case LocationUI.Detail:
+				case BaseActionPropertyTemplateSymbols.LocationUI_BrowseEnum.InLine:
 					if ( pPropertyAction == PropertyAction.Before ) {
 						this.GetActionControl();
 					}

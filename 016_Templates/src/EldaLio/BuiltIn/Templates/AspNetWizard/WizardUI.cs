@@ -177,7 +177,7 @@ namespace EldaLio.Templates.AspNet
 
 			//if the Project Model is valid then build the project
 			if (chkBuild.Checked && Project.IsValid) {				
-				WorkBenchService.Build(Project,true);
+				EldaLio.Framework.Utils.WorkBenchService.Build(Project,true);
 			}
 		}
 

@@ -7,6 +7,7 @@ using static EldaLio.Framework.Utils ;
 using System.Diagnostics;
 using System.IO;
 using System.Text.RegularExpressions;
+using File = System.IO.File;
 
 namespace EldaLio.Templates.AspNet
 {
@@ -74,7 +75,7 @@ namespace EldaLio.Templates.AspNet
         public void Run()
         {
 
-            if (Item.NeedsRegeneration != GenerationFlags.None)
+            if (Item.NeedsRegeneration != GenerationUpdateStatus.UpToDate)
             {
                 Item.Generate();
             }

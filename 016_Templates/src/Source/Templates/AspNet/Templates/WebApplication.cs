@@ -11,6 +11,7 @@ using EldaLio.Framework.Generic;
 using renderman;
 using AppDomainUtils;
 using System.Collections.Generic;
+using File = System.IO.File;
 
 namespace EldaLio.Templates.AspNet
 {
@@ -740,7 +741,7 @@ namespace EldaLio.Templates.AspNet
         {
             List<DirectoryInfo> sPath = base.GetSearchPaths();
             sPath.Add(new DirectoryInfo(ThirdPartyConfig.Current.NUnitPath));
-            sPath.Add(new DirectoryInfo(Templates.Utils.NHibernateUtils.DefaultBinPath()));
+            sPath.Add(new DirectoryInfo(EldaLio.Templates.Utils.NHibernateUtils.DefaultBinPath()));
             //add data access application block to the path.
             sPath.Add(new DirectoryInfo(ThirdPartyConfig.Current.NUnitAspPath));
             return sPath;

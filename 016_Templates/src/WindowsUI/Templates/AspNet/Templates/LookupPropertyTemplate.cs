@@ -221,7 +221,7 @@ namespace EldaLio.Templates.AspNet
             DropDownTemplate.PrimaryControl.ParentControl = DataSourceTemplate.PrimaryControl;
 
             if (pAction == PropertyAction.Edit 
-                && Options.LookupTechnique == LookupTechniqueEnum.ServerSide)
+                && Options.LookupTechnique == LookupPropertyTemplateSymbols.LookupTechniqueEnum.DropDown)
             {
                 if (DropDownTemplate.PrimaryControl.Order == -1) 
                     DropDownTemplate.PrimaryControl.Order = 25;

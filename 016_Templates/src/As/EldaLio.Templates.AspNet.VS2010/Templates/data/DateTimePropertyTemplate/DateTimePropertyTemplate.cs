@@ -8,6 +8,7 @@ using System.Web.UI.WebControls;
 using EldaLio.Web.Controls;
 using System.Web.UI;
 using System.IO;
+using File = System.IO.File;
 
 namespace EldaLio.Templates.AspNet
 {

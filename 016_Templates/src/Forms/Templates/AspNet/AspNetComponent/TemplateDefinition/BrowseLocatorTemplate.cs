@@ -28,6 +28,7 @@ namespace EldaLio.Templates.AspNet
 		}
 
         private ControlInfo _locButtonInfo;
+        public new BasePageTemplate PageTemplate { get { return (BasePageTemplate)base.PageTemplate; } }
         private ControlInfo _locEntryInfo;
         private ControlInfo _locLabelInfo;
 

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using static EldaLio.Framework.Utils;
 using EldaLio.Framework.Templates;
 using System.IO;
+using File = System.IO.File;
 
 namespace EldaLio.Templates.AspNet.Themes{
 	public class EldaLioThemeResultUI : System.Windows.Forms.UserControl

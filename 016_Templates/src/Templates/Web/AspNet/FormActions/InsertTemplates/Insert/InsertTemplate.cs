@@ -174,7 +174,7 @@ namespace EldaLio.Templates.AspNet
 						{
 							foreach (IDataProperty _dp in UIItem.Project.DbProject.GetRelatedProperties(_dpRelation, true) )
 							{
-								_cdPriming.Add("_url += \"&{0}=\" + {1}.{0};" , _dp.Name , _filter.RelatedDataSource.Template.BOPropertyName);
+								_cdPriming.Add("_url += \"&{0}=\" + {1}.{0};" , _dp.Name , ((IDataSourceBO)_filter.RelatedDataSource.Template).BOPropertyName);
 							}
 						}
 						
