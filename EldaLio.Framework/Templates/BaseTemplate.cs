@@ -79,6 +79,8 @@ namespace EldaLio.Framework.Templates
 		private TemplateCollection _templates = new TemplateCollection();
 		[NonSerialized]
 		private ValidationResult _validationResult;
+		[NonSerialized]
+		private bool _validating;
 		private bool _isDirty = true;
 		private bool _isDeleted;
 		[NonSerialized]
@@ -246,7 +248,9 @@ namespace EldaLio.Framework.Templates
 		}
 
 		/// <summary>
-		/// The result of the last validation (validates when there is none).
+		/// The result of the last validation (validates when there is none). While the template validates, it is
+		/// the result of the validation before (valid at the first one): a validation that asks whether its project
+		/// or template is valid does not start itself again.
 		/// </summary>
 		public override bool IsValid
 		{
@@ -254,7 +258,11 @@ namespace EldaLio.Framework.Templates
 			{
 				if (_validationResult == null)
 				{
-					_validationResult = Validate(false, false);
+					if (_validating)
+					{
+						return true;
+					}
+					RunValidation(false);
 				}
 				return _validationResult.IsValid;
 			}
@@ -347,8 +355,20 @@ namespace EldaLio.Framework.Templates
 
 		internal ValidationResult RunValidation()
 		{
-			_validationResult = null;
-			_validationResult = Validate(false, true);
+			return RunValidation(true);
+		}
+
+		private ValidationResult RunValidation(bool pFullValidation)
+		{
+			_validating = true;
+			try
+			{
+				_validationResult = Validate(false, pFullValidation);
+			}
+			finally
+			{
+				_validating = false;
+			}
 			return _validationResult;
 		}
 

@@ -213,7 +213,15 @@ namespace EldaLio.Framework.Templates
 			{
 				pValue = property.Converter.ConvertFromInvariantString((string)pValue);
 			}
-			property.SetValue(InnerControl, pValue);
+			try
+			{
+				property.SetValue(InnerControl, pValue);
+			}
+			catch (NotSupportedException)
+			{
+				// a property the control takes at design time only (Content.ContentPlaceHolderID): kept for the markup
+				InnerControl.SetAttribute(pPropertyName, property.Converter.ConvertToInvariantString(pValue));
+			}
 		}
 
 		/// <summary>

@@ -58,6 +58,15 @@ namespace EldaLio.Templates.AspNet
 			get { return _siteMapControl; }
 		}
 
+		/// <summary>
+		/// Makes the controls at once: the master page places them right after it creates the menu.
+		/// </summary>
+		public override void InitializeTemplates()
+		{
+			base.InitializeTemplates();
+			CreateControls();
+		}
+
 		protected override void CreateControls()
 		{
 			base.CreateControls();
