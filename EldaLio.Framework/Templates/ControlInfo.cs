@@ -525,7 +525,8 @@ namespace EldaLio.Framework.Templates
 
 		private void AddAttributes(StringBuilder pResult, object pObject, object pDefault, string pPrefix)
 		{
-			foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(pObject))
+			// by type: the instances of Mono's menu styles throw NotImplementedException from their own type descriptor
+			foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(pObject.GetType()))
 			{
 				if (IsHidden(property) || GetMode(property) != PersistenceMode.Attribute)
 				{
@@ -568,7 +569,7 @@ namespace EldaLio.Framework.Templates
 		public void AddInnerProperties(CodeBlock pBlock, object pObject)
 		{
 			object defaults = GetDefault(pObject.GetType());
-			foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(pObject))
+			foreach (PropertyDescriptor property in TypeDescriptor.GetProperties(pObject.GetType()))
 			{
 				PersistenceMode mode = GetMode(property);
 				if (mode == PersistenceMode.Attribute || property.Name == "ID")
@@ -728,7 +729,15 @@ namespace EldaLio.Framework.Templates
 			BaseTemplate template = _owner as BaseTemplate;
 			if (template != null && template.Item is UIItem)
 			{
-				((UIItem)template.Item).Controls.Add(pItem);
+				// a control of another template of the page may hold the name already; ASP.NET wants the IDs unique
+				ControlInfoCollection page = ((UIItem)template.Item).Controls;
+				string name = pItem.Name;
+				for (int i = 1; !page.Contains(pItem) && name != null && new List<IControlInfo>(page).Exists(delegate(IControlInfo c) { return c.Name == name; }); i++)
+				{
+					name = pItem.Name + i;
+				}
+				pItem.Name = name;
+				page.Add(pItem);
 			}
 		}
 

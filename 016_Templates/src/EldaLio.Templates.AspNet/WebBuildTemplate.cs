@@ -71,7 +71,7 @@ namespace EldaLio.Templates.AspNet
                 if (!this.IsBuildEnabled)
                     throw new Exception("PreCompilation is not Enabled --> there is no Assembly.");
 
-                return _builder.TargetDir + "\\bin\\App_Code.dll";
+                return _builder.TargetDir + "/bin/App_Code.dll";
             }
         }
         public bool RecentBuildAvailable

@@ -46,7 +46,7 @@ namespace EldaLio.Templates.AspNet
         {
             get
             {
-                return MicrosoftAjaxTemplateConfig.Current.AjaxPath + "\\AjaxControlToolkit.dll";
+                return Path.Combine(MicrosoftAjaxTemplateConfig.Current.AjaxPath, "AjaxControlToolkit.dll");
             }
         }
 

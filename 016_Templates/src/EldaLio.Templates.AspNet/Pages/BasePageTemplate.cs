@@ -992,7 +992,7 @@ namespace EldaLio.Templates.AspNet
 
 			_aspxFile.IsResource = true;
 
-			File _aspxCodeBehind = AddFile("CodeBehind", _aspxFile.FileName , "Code Behind for " + _aspxFile.FileName, "cs", true ) ;
+			File _aspxCodeBehind = AddFile("CodeBehind", _aspxFile.FullFileName , "Code Behind for " + _aspxFile.FileName, "cs", true ) ;
 			CodeBlock _cbForCodeBehind = CodeBlock.AddFile(_aspxCodeBehind) ;
 
 			CodeBlock.AddFile(_aspxFile);

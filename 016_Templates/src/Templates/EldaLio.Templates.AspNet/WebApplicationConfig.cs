@@ -117,7 +117,7 @@ namespace EldaLio.Templates.AspNet
       // use the program directory (EXE) but put the configuration under
       // Configuration
       path = Path.Combine(path, "Configuration");
-      string filename = path + string.Format(@"\{0}.xml", this.Name);
+      string filename = Path.Combine(path, string.Format("{0}.xml", this.Name));
 
       if(!Directory.Exists(path))
       {
@@ -282,7 +282,7 @@ namespace EldaLio.Templates.AspNet
 			get
 			{
         if(string.IsNullOrEmpty(_symbols["ThemeDirectory"].Value))
-          return Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath)+ @"\Distrib\Themes";
+          return Path.Combine(Path.GetDirectoryName(System.Windows.Forms.Application.ExecutablePath), "Distrib", "Themes");
         else
 				  return _symbols["ThemeDirectory"].Value;
 			}

@@ -298,7 +298,7 @@ namespace EldaLio.Templates.AspNet
         {
             if (pBuild == null) throw new ArgumentNullException("pBuild");
 
-            return Project.GenerationDirectory + "bin\\" + pBuild.AssemblyName + ".config";
+            return System.IO.Path.Combine(Project.GenerationDirectory, "bin", pBuild.AssemblyName + ".config");
         }
 
 

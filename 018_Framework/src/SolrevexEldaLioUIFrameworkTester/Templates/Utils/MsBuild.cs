@@ -339,7 +339,7 @@ namespace EldaLio.Templates.Utils
 		{
 			get
 			{
-				return GetOutputPath(false);
+				return NormalizePath(GetOutputPath(false));
 			}
 		}
 

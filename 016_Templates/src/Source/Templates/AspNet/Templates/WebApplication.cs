@@ -145,7 +145,7 @@ namespace EldaLio.Templates.AspNet
             {
                 if (reference.CopyLocal)
                 {
-                    bindir = Project.GenerationDirectory + "bin\\" + Path.GetFileName(reference.LocalPath);
+                    bindir = Path.Combine(Project.GenerationDirectory, "bin", Path.GetFileName(reference.LocalPath));
                     if (!File.Exists(bindir) && File.Exists(reference.LocalPath))
                     {
                         File.Copy(reference.LocalPath, bindir);
@@ -158,11 +158,11 @@ namespace EldaLio.Templates.AspNet
         private void CopyFiles()
         {
             Framework.Utils.CheckDirectory(Project.GenerationDirectory, true);
-            string targetpath = Project.GenerationDirectory + "bin\\";
+            string targetpath = Path.Combine(Project.GenerationDirectory, "bin/");
             Framework.Utils.CheckDirectory(targetpath, true);
             string asmpath = UIProject.DbProject.GetBuildItem().AssemblyPath;
             string sourcepath = Path.GetDirectoryName(asmpath);
-            if (!Directory.Exists(sourcepath))
+            if (!Directory.Exists(sourcepath) || !File.Exists(asmpath))
             {
                 EldaLio.Framework.Utils.MsgService.ShowErrorFormatted("The Directory {0}  could not be found. Make Sure that the DbProject is compiled.", "BO not Build!", sourcepath);
                 return;
@@ -243,14 +243,14 @@ namespace EldaLio.Templates.AspNet
 
             string parentfolder = Directory.GetParent(sourcepath).ToString();
             parentfolder = Directory.GetParent(parentfolder).ToString();
-            string hiberconfig = parentfolder + "\\hibernate.config";
+            string hiberconfig = Path.Combine(parentfolder, "hibernate.config");
             if (System.IO.File.Exists(hiberconfig))
             {
                 System.IO.File.Copy(hiberconfig, Project.GenerationDirectory + "hibernate.config", true);
             }
 
             //because aspx contains Themes
-            if (!Directory.Exists(Project.GenerationDirectory + "App_Themes\\"))
+            if (!Directory.Exists(Project.GenerationDirectory + "App_Themes/"))
                 CopyThemes();
         }
 
@@ -309,7 +309,7 @@ namespace EldaLio.Templates.AspNet
                                     "Directory not found", baseAspx.Options.PageTheme, themedir);
                                 continue;
                             }
-                            string themedestdir = Framework.Utils.DirectoryCheck(Project.GenerationDirectory) + @"App_Themes\";
+                            string themedestdir = Framework.Utils.DirectoryCheck(Project.GenerationDirectory) + "App_Themes/";
                             bool wasCreated = EldaLio.Framework.Utils.CheckDirectory(themedestdir, true);
                             if (!wasCreated)
                             {
@@ -321,8 +321,8 @@ namespace EldaLio.Templates.AspNet
                             Framework.Utils.CopyDirectory(themedir, themedestdir, true, true);
 
                             //For Images that are used in theme stylesheets
-                            string sourceDir = themedir + @"\Images";
-                            string dirDir = Project.GenerationDirectory + @"Images\";
+                            string sourceDir = themedir + "/Images";
+                            string dirDir = Project.GenerationDirectory + "Images/";
                             Framework.Utils.CopyDirectory(sourceDir, dirDir, true, true);
                         }
                     }
@@ -641,7 +641,7 @@ namespace EldaLio.Templates.AspNet
                 string theme = ThemeName;
                 if (!String.IsNullOrEmpty(theme))
                 {
-                    string themeDir = Path.Combine(Project.GenerationDirectory, @"App_Themes\" + theme + @"\");
+                    string themeDir = Path.Combine(Project.GenerationDirectory, "App_Themes/" + theme + "/");
                     if (!Directory.Exists(themeDir)) return null;
 
                     DirectoryInfo di = new DirectoryInfo(themeDir);
