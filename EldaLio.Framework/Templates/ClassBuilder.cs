@@ -188,11 +188,25 @@ namespace EldaLio.Framework.Templates
 			{
 				declaration += " = " + DefaultValue;
 			}
-			else if (CreateInstance || _parameters.Count > 0)
+			else if ((CreateInstance || _parameters.Count > 0) && !IsMadeByConstructors(pIsLocal))
 			{
-				declaration += " = new " + NetType + "(" + string.Join(", ", _parameters.ToArray()) + ")";
+				declaration += Creation;
 			}
 			return declaration + ";";
+		}
+
+		/// <summary>
+		/// A field made with arguments is made by the constructors: its arguments may name the instance (this),
+		/// which an initializer can't.
+		/// </summary>
+		internal bool IsMadeByConstructors(bool pIsLocal)
+		{
+			return !pIsLocal && !IsStatic && string.IsNullOrEmpty(DefaultValue) && _parameters.Count > 0;
+		}
+
+		internal string Creation
+		{
+			get { return " = new " + NetType + "(" + string.Join(", ", _parameters.ToArray()) + ")"; }
 		}
 
 		public string Generate()
@@ -383,6 +397,13 @@ namespace EldaLio.Framework.Templates
 				if (parameter.IsRequired)
 				{
 					pBlock.Add("if ({0} == null) throw new ArgumentNullException(\"{0}\");", parameter.Name);
+				}
+			}
+			foreach (ClassObject field in this is Constructor && !IsStatic ? pClass.Objects : new ClassObjectCollection())
+			{
+				if (field.IsMadeByConstructors(false))
+				{
+					pBlock.Add(field.Name + field.Creation + ";");
 				}
 			}
 			foreach (ClassObject local in _objects)

@@ -548,6 +548,7 @@ namespace EldaLio.Templates.BOLayer
 			cb.NameSpaces.Add( new NameSpace("NHibernate.Cfg"));
 			cb.NameSpaces.Add( new NameSpace("NHibernate", "NHibernate", EldaLio.Templates.Utils.NHibernateUtils.DefaultBinPath() ) );
 			cb.NameSpaces.Add( new NameSpace("System") );
+			cb.NameSpaces.Add( new NameSpace("System.Data", "System.Data") );
 			cb.NameSpaces.Add( new NameSpace("System.Reflection"));
 			cb.NameSpaces.Add( new NameSpace("System.IO"));
 			
@@ -574,7 +575,7 @@ namespace EldaLio.Templates.BOLayer
 				string xmlPath = EldaLio.Framework.Utils.GetFieldName("xmlpath");
 
 				construct.MethodSource.Add ( "string {0} = NHibernateConfigPath();", xmlPath );
-				construct.MethodSource.Add ( "if (!{0}.EndsWith(@\"\\\")) {0} += @\"\\\";", xmlPath);
+				construct.MethodSource.Add ( "if (!{0}.EndsWith(Path.DirectorySeparatorChar.ToString())) {0} += Path.DirectorySeparatorChar;", xmlPath);
 
 				construct.MethodSource.Add ( "{0} += @{1};", xmlPath, NHibernate.ConfigurationFileName );
 

@@ -117,8 +117,6 @@ namespace EldaLio.Templates.Utils
 			
 			this._MsBuildProject = this.MsBuildEngine.CreateNewProject();
 			
-			this._MsBuildProject.AddNewImport(@"$(MSBuildBinPath)\Microsoft.CSharp.targets", null);
-			
 			BuildItemGroup lPropertyGroup = this.AddMainGroup(this._MsBuildProject);
 			
 			this.AddReferences(lPropertyGroup);
@@ -126,6 +124,9 @@ namespace EldaLio.Templates.Utils
 			this.AddResourceGroup(this._MsBuildProject);
 			
 			this.AddOthersGroup(this._MsBuildProject);
+			
+			// after the properties (Mono's engine puts the first group after it): the targets read OutputType
+			this._MsBuildProject.AddNewImport(@"$(MSBuildBinPath)\Microsoft.CSharp.targets", null);
 			
 			tempProjectFile = this.Project.GenerationDirectory + this.Project.Name + ".temp";
 			

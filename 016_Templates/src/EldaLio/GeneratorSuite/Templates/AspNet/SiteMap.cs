@@ -47,7 +47,7 @@ namespace EldaLio.Templates.AspNet
 
         private void GenerateSiteMap()
         {
-            _fSiteMap = AddFile("SiteMap", "web", "SiteMap SiteMap", "sitemap",false);
+            _fSiteMap = AddFile("SiteMap", "Web", "SiteMap SiteMap", "sitemap",false);
 
             CodeBlock cBlock = this.CodeBlock.AddFile(_fSiteMap);
             
