@@ -144,6 +144,7 @@ namespace EldaLio.Framework.Templates
 		private static TemplateFactory _current;
 		private Dictionary<Type, TplInfo> _infos = new Dictionary<Type, TplInfo>();
 		private List<Assembly> _assemblies = new List<Assembly>();
+		private List<TplInfo> _quickStarts = new List<TplInfo>();
 
 		public static TemplateFactory Current
 		{
@@ -167,7 +168,19 @@ namespace EldaLio.Framework.Templates
 		}
 
 		/// <summary>
-		/// Adds the template classes of an assembly.
+		/// The quick starts ([Template] classes that are IQuickStart) of the loaded assemblies.
+		/// </summary>
+		public List<TplInfo> QuickStarts
+		{
+			get
+			{
+				RegisterLoadedAssemblies();
+				return _quickStarts;
+			}
+		}
+
+		/// <summary>
+		/// Adds the template classes (and quick starts) of an assembly.
 		/// </summary>
 		public void RegisterAssembly(Assembly pAssembly)
 		{
@@ -187,12 +200,17 @@ namespace EldaLio.Framework.Templates
 			}
 			foreach (Type type in types)
 			{
-				if (!typeof(BaseTemplate).IsAssignableFrom(type))
+				bool isQuickStart = typeof(IQuickStart).IsAssignableFrom(type);
+				if (!typeof(BaseTemplate).IsAssignableFrom(type) && !isQuickStart)
 				{
 					continue;
 				}
 				TemplateAttribute[] attributes = (TemplateAttribute[])type.GetCustomAttributes(typeof(TemplateAttribute), false);
-				if (attributes.Length > 0)
+				if (attributes.Length > 0 && isQuickStart)
+				{
+					_quickStarts.Add(new TplInfo(type, attributes[0]));
+				}
+				else if (attributes.Length > 0)
 				{
 					_infos[type] = new TplInfo(type, attributes[0]);
 				}

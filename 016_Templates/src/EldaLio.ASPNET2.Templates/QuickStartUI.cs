@@ -226,7 +226,7 @@ namespace EldaLio.Templates.AspNet
                 if (!vPath.EndsWith(@"\")) {
                     vPath = vPath + @"\";
                 }
-                return vPath + ProjectName + @"\";
+                return EldaLio.Framework.Utils.NormalizePath(vPath + ProjectName + @"\");
             }
         }
 
@@ -356,7 +356,7 @@ namespace EldaLio.Templates.AspNet
                 throw new ArgumentNullException("pFolderName");
             }
 
-            return string.Format(@"{0}{1}\{2}\", this.ProjectFolder, WebApplicationConfig.Current.OutputFolderName, pFolderName); 
+            return EldaLio.Framework.Utils.NormalizePath(string.Format(@"{0}{1}\{2}\", this.ProjectFolder, WebApplicationConfig.Current.OutputFolderName, pFolderName)); 
         }
 
 

@@ -429,6 +429,8 @@ namespace EldaLio.Templates.AspNet
                 case WebApplicationSymbols.WebServerTypeEnum.Cassini:
                     if (_cassiniWebServer != null)
                     {
+                        // Mono names the server's process after mono itself: KillCassiniOldServer does not find it
+                        if (!_cassiniWebServer.HasExited) _cassiniWebServer.CloseMainWindow();
                         _cassiniWebServer.Close();
                         _cassiniWebServer.Dispose();
                         _cassiniWebServer = null;
@@ -478,7 +480,7 @@ namespace EldaLio.Templates.AspNet
 
             if (!Directory.Exists(cassiniPath)) throw new Exception("Cassini Path does not exist.");
 
-            cassiniPath = cassiniPath + @"\" + cassiniProcess;
+            cassiniPath = Path.Combine(cassiniPath, cassiniProcess);
             if (!System.IO.File.Exists(cassiniPath)) throw new Exception(string.Format("Cassini EXE =[{0}] does not exist. Path=[{1}]", cassiniProcess, cassiniPath));
             return cassiniPath;
         }
@@ -505,6 +507,7 @@ namespace EldaLio.Templates.AspNet
 
                 if (_cassiniWebServer != null)
                 {
+                    if (!_cassiniWebServer.HasExited) _cassiniWebServer.CloseMainWindow();
                     _cassiniWebServer.WaitForExit(4000);
                 }
 
@@ -573,7 +576,7 @@ namespace EldaLio.Templates.AspNet
             _currentVirtualPath = Options.TestServerVirtualDirectory;
 
             //Wait for the server to respond.
-            while (!_cassiniWebServer.Responding)
+            while (!CassiniResponding())
             {
                 System.Threading.Thread.Sleep(50);
                 _cassiniWebServer.Refresh();
@@ -585,11 +588,28 @@ namespace EldaLio.Templates.AspNet
                 System.Threading.Thread.Sleep(WebApplicationConfig.Current.CassiniStartDelay.Value);
             }
 
-            if (!_cassiniWebServer.Responding)
+            if (!CassiniResponding())
                 return false;
 
 
             return true;
+        }
+
+        /// <summary>
+        /// True when the server's window answers, or (Mono, whose Process.Responding is always false) its port does.
+        /// </summary>
+        private bool CassiniResponding()
+        {
+            if (_cassiniWebServer.HasExited) throw new Exception("The WebServer exited with code " + _cassiniWebServer.ExitCode);
+            if (_cassiniWebServer.Responding) return true;
+            try
+            {
+                using (new System.Net.Sockets.TcpClient("localhost", _currentPort)) return true;
+            }
+            catch (System.Net.Sockets.SocketException)
+            {
+                return false;
+            }
         }
 
         public string GetDefaultGenerationDirectory()
