@@ -130,6 +130,11 @@ namespace EldaLio.Framework.DBRepository
 				if (_validations == null)
 				{
 					_validations = new ValidationCollection(this);
+					////what the schema says: a value the database numbers itself aside, a column that can't be null is required
+					if (!IsNullable.Value && !IsAutoNumber.Value)
+					{
+						_validations.Add(new Validations.RequiredValidation(this));
+					}
 				}
 				return _validations;
 			}

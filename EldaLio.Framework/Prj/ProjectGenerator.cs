@@ -57,29 +57,38 @@ namespace EldaLio.Framework.Prj
 				foreach (BaseTemplate template in templates)
 				{
 					report.Validation.Merge(template.RunValidation());
-					template.ResetGeneration();
 				}
-				foreach (BaseTemplate template in templates)
-				{
-					if (template is ControlTemplate)
-					{
-						((ControlTemplate)template).CreateControls();
-					}
-				}
+				////a template left out (a lookup of a grid without edit in place, a field not shown...) makes nothing
+				templates = templates.FindAll(delegate(BaseTemplate t) { return t.IsIncludedInGeneration; });
 				TemplateCollection ordered = new TemplateCollection();
 				ordered.AddRange(templates);
 				List<BaseTemplate> sequence = ordered.GetOrdered();
-				foreach (BaseTemplate template in sequence)
+				////the fields of a form or a grid write the controls their templates hold when they are written; a
+				////control that another template makes or sets up later (a lookup's drop-down, a mask) is there the
+				////second time, as when a page is generated again: pages go through the steps twice
+				bool hasControls = templates.Exists(delegate(BaseTemplate t) { return t is ControlTemplate; });
+				for (int pass = hasControls ? 0 : 1; pass < 2; pass++)
 				{
-					template.PreGenerate();
-				}
-				foreach (BaseTemplate template in sequence)
-				{
-					template.Generate();
-				}
-				foreach (BaseTemplate template in sequence)
-				{
-					template.PostGenerate();
+					foreach (BaseTemplate template in templates)
+					{
+						template.ResetGeneration();
+						if (template is ControlTemplate)
+						{
+							((ControlTemplate)template).CreateControls();
+						}
+					}
+					foreach (BaseTemplate template in sequence)
+					{
+						template.PreGenerate();
+					}
+					foreach (BaseTemplate template in sequence)
+					{
+						template.Generate();
+					}
+					foreach (BaseTemplate template in sequence)
+					{
+						template.PostGenerate();
+					}
 				}
 				if (pWriteFiles)
 				{

@@ -307,6 +307,11 @@ namespace EldaLio.Framework.Templates
 		/// </summary>
 		public virtual ControlInfo CreateControl(Type pType, string pControlNameSuggestion, string pControlKey)
 		{
+			return CreateOwnControl(pType, pControlNameSuggestion, pControlKey);
+		}
+
+		private ControlInfo CreateOwnControl(Type pType, string pControlNameSuggestion, string pControlKey)
+		{
 			if (pType == null)
 			{
 				throw new ArgumentNullException("pType");
@@ -323,18 +328,23 @@ namespace EldaLio.Framework.Templates
 			return control;
 		}
 
+		/// <summary>
+		/// A control in the place pPositionKey of its parent (a template of a field: ItemTemplate, EditItemTemplate...),
+		/// written by the field and not by the page.
+		/// </summary>
 		public ControlInfo CreateControl(Type pType, string pControlNameSuggestion, string pControlKey, string pPositionKey)
 		{
-			ControlInfo control = CreateControl(pType, pControlNameSuggestion, pControlKey);
+			ControlInfo control = CreateOwnControl(pType, pControlNameSuggestion, pControlKey);
 			control.PositionKey = pPositionKey;
 			return control;
 		}
 
-		public ControlInfo CreateControl(Type pType, string pControlNameSuggestion, string pControlKey, string pPositionKey, bool pExcluded)
+		/// <summary>
+		/// The same; pInsideTemplate (true where it is called) is what the position key says already.
+		/// </summary>
+		public ControlInfo CreateControl(Type pType, string pControlNameSuggestion, string pControlKey, string pPositionKey, bool pInsideTemplate)
 		{
-			ControlInfo control = CreateControl(pType, pControlNameSuggestion, pControlKey, pPositionKey);
-			control.Excluded = pExcluded;
-			return control;
+			return CreateControl(pType, pControlNameSuggestion, pControlKey, pPositionKey);
 		}
 
 		/// <summary>

@@ -673,13 +673,40 @@ namespace EldaLio.Framework.Templates
 		}
 
 		/// <summary>
-		/// The templates in generation order: those generated last at the end.
+		/// The templates in generation order: those generated last at the end, and a template after the templates
+		/// it needs (GetReferenced, required).
 		/// </summary>
 		public List<BaseTemplate> GetOrdered()
 		{
-			List<BaseTemplate> result = FindAll(delegate(BaseTemplate t) { return !t.GenerateLast(); });
-			result.AddRange(FindAll(delegate(BaseTemplate t) { return t.GenerateLast(); }));
+			List<BaseTemplate> result = new List<BaseTemplate>();
+			List<BaseTemplate> visited = new List<BaseTemplate>();
+			foreach (BaseTemplate template in FindAll(delegate(BaseTemplate t) { return !t.GenerateLast(); }))
+			{
+				AddAfterReferenced(template, result, visited, false);
+			}
+			foreach (BaseTemplate template in FindAll(delegate(BaseTemplate t) { return t.GenerateLast(); }))
+			{
+				AddAfterReferenced(template, result, visited, true);
+			}
 			return result;
+		}
+
+		private void AddAfterReferenced(BaseTemplate pTemplate, List<BaseTemplate> pResult, List<BaseTemplate> pVisited, bool pLast)
+		{
+			if (pVisited.Contains(pTemplate))
+			{
+				return;
+			}
+			pVisited.Add(pTemplate);
+			foreach (EntityReferenceInfo reference in pTemplate.GetReferenced())
+			{
+				BaseTemplate needed = reference.Entity as BaseTemplate;
+				if (reference.Info.IsRequired && needed != null && Contains(needed) && needed.GenerateLast() == pLast)
+				{
+					AddAfterReferenced(needed, pResult, pVisited, pLast);
+				}
+			}
+			pResult.Add(pTemplate);
 		}
 	}
 }

@@ -363,7 +363,8 @@ namespace EldaLio.Framework.Templates
 			block.AddUser(TagPosition.AfterOpen.ToString(), "After the open tag of " + Name).Source = item.GetHtmlAfterOpen(this);
 			foreach (IControlInfo child in item.GetChildControls(_id))
 			{
-				if (!child.Excluded)
+				////a control in a template of a field is written by the field
+				if (!child.Excluded && !child.IsInsideTemplate)
 				{
 					block.Add(child.Convert());
 				}
@@ -446,8 +447,10 @@ namespace EldaLio.Framework.Templates
 			IDataBindingsAccessor bindings = pControl as IDataBindingsAccessor;
 			if (bindings != null && bindings.HasDataBindings)
 			{
-				foreach (DataBinding binding in bindings.DataBindings)
+				foreach (object entry in bindings.DataBindings)
 				{
+					////Mono's collection hands out the entries of its table, .NET's the bindings
+					DataBinding binding = entry is DictionaryEntry ? (DataBinding)((DictionaryEntry)entry).Value : (DataBinding)entry;
 					result.AppendFormat(" {0}='<%# {1} %>'", binding.PropertyName, binding.Expression);
 				}
 			}
@@ -504,7 +507,7 @@ namespace EldaLio.Framework.Templates
 		{
 			Type type = pProperty.PropertyType;
 			return type.IsPrimitive || type.IsEnum || type == typeof(string) || (pProperty.Converter.CanConvertTo(typeof(string))
-				&& pProperty.Converter.CanConvertFrom(typeof(string)) && !typeof(ICollection).IsAssignableFrom(type) && type != typeof(object));
+				&& pProperty.Converter.CanConvertFrom(typeof(string)) && (!typeof(ICollection).IsAssignableFrom(type) || type.IsArray) && type != typeof(object));
 		}
 
 		private static bool IsContent(PropertyDescriptor pProperty)

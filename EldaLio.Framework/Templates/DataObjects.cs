@@ -96,7 +96,7 @@ namespace EldaLio.Framework.Templates
 		public bool CanBeWrite { get { return _canBeWrite; } }
 		public BaseTemplate Template { get { return _template; } }
 		public bool IsVirtual { get { return true; } }
-		public Column Column { get { return null; } }
+		public virtual Column Column { get { return null; } }
 		public DataObject DataObject { get { return _dataObject; } }
 
 		DataObject IOwnedDataProperty.DataObject { set { _dataObject = value; } }
@@ -140,6 +140,19 @@ namespace EldaLio.Framework.Templates
 
 		public DataObject ReferencedObject { get { return _referencedObject; } }
 		public bool IsCollection { get { return _isCollection; } }
+
+		/// <summary>
+		/// The foreign key column of a reference to one object (its relation's first), which a lookup edits; null for a collection.
+		/// </summary>
+		public override Column Column
+		{
+			get
+			{
+				Prj.DbProject project = _isCollection || Template == null ? null : Template.Project as Prj.DbProject;
+				List<KeyValuePair<IDataProperty, IDataProperty>> columns = project == null ? null : project.GetRelatedProperties(this);
+				return columns == null || columns.Count == 0 ? null : columns[0].Key.Column;
+			}
+		}
 	}
 
 	/// <summary>

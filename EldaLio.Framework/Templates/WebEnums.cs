@@ -14,22 +14,25 @@ namespace EldaLio.Framework.Templates
 		Header,
 		Footer,
 		Filter,
-		BoundField,
-		ConnectControl,
-		DesignData,
-		InitializeControls,
 		EmptyTemplate,
-		Before,
-		After,
-		Details,
-		Edit,
-		Form,
-		List,
 		Search,
 		Sort,
-		Change,
 		Insert,
-		View
+		////the other names of the item template (read only): the templates make the controls of a field's item
+		////template when it is asked for (the action buttons, the go-back button, the edit-in-place button)
+		Details = ShowReadonly,
+		View = ShowReadonly,
+		InitializeControls = ShowReadonly,
+		ConnectControl = ShowReadonly,
+		DesignData = ShowReadonly,
+		Before = ShowReadonly,
+		Form = ShowReadonly,
+		////and of the edit item template (save, cancel, the OK and cancel of edit in place)
+		Edit = EditAble,
+		Change = EditAble,
+		After = EditAble,
+		List = EditAble,
+		BoundField = EditAble
 	}
 
 	/// <summary>
@@ -72,8 +75,9 @@ namespace EldaLio.Framework.Templates
 		Param,
 		Param1,
 		Position,
-		Edit,
-		View
+		////the other names of the edit item template and of the item template
+		Edit = EditItemTemplate,
+		View = ItemTemplate
 	}
 
 	public static class DotNetFieldTemplateUtil
@@ -90,9 +94,9 @@ namespace EldaLio.Framework.Templates
 				if (_lookupByString == null)
 				{
 					Dictionary<string, DotNetFieldTemplate> lookup = new Dictionary<string, DotNetFieldTemplate>();
-					foreach (DotNetFieldTemplate value in Enum.GetValues(typeof(DotNetFieldTemplate)))
+					foreach (string name in Enum.GetNames(typeof(DotNetFieldTemplate)))
 					{
-						lookup[value.ToString()] = value;
+						lookup[name] = (DotNetFieldTemplate)Enum.Parse(typeof(DotNetFieldTemplate), name);
 					}
 					_lookupByString = lookup;
 				}

@@ -106,12 +106,16 @@ namespace EldaLio.Templates.AspNet
         {
             switch (pAction)
             {
+                case GwAction.View:
                 case GwAction.Details:
                     return PropertyAction.ShowReadonly;
+                case GwAction.Change:
+                case GwAction.Edit:
                 case GwAction.Update:
                     return PropertyAction.EditAble;
                 case GwAction.Insert:
                     return PropertyAction.EditAble;
+                case GwAction.Delete:
                 case GwAction.DeleteConfirm:
                     return PropertyAction.ShowReadonly;
                 case GwAction.SearchItem:

@@ -235,8 +235,12 @@ namespace EldaLio.Templates.AspNet
             switch (templatePosition)
             {
                 case DotNetFieldTemplate.EditItemTemplate:
+                case DotNetFieldTemplate.TemplateField: // save
+                case DotNetFieldTemplate.Button: // cancel
                     return PropertyAction.EditAble;
                 case DotNetFieldTemplate.ItemTemplate:
+                case DotNetFieldTemplate.BoundField_Form: // the actions in a form or a grid's row
+                case DotNetFieldTemplate.ImageType: // go back
                     return PropertyAction.ShowReadonly;
                 case DotNetFieldTemplate.HeaderTemplate:
                     return PropertyAction.Header;
@@ -267,7 +271,7 @@ namespace EldaLio.Templates.AspNet
             if (!IsIncludedInGeneration)
                 return new List<IControlInfo>();
 
-            if (IsBounded && pPropertyAction == PropertyAction.Filter)
+            if (IsBounded && pPropertyAction == PropertyAction.Filter || pPropertyAction == PropertyAction.EmptyTemplate)
                 return new List<IControlInfo>();
 
 

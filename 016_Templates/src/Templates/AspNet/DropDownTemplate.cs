@@ -446,7 +446,7 @@ namespace EldaLio.Templates.AspNet
 
         public override IControlInfo PrimaryControl
         {
-            get { return _dropDownInfo; }
+            get { if (_dropDownInfo == null && Item.IsGenerating && IsIncludedInGeneration) CreateControls(); return _dropDownInfo; } // a form's fields ask before the generation reaches this template
         }
 
         protected override IDataProperty GetDefaultSortingProperty()
