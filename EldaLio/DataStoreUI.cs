@@ -98,7 +98,15 @@ namespace EldaLio
 			_dataStore.InvokeConnectionStateChangeEvent();
 			if (_dataStore.Tables.Count == 0)
 			{
-				ServiceManager.Services.GetService<IActionService>().AddActionItem(ServiceManager.Services.GetService<IActionItemService>().ImportDBSchema(_dataStore));
+				// the import tells the store's watchers (QuickStart goes on from there)
+				try
+				{
+					ServiceManager.Services.GetService<IActionService>().AddActionItem(ServiceManager.Services.GetService<IActionItemService>().ImportDBSchema(_dataStore));
+				}
+				catch (Exception ex)
+				{
+					EldaLio.Framework.Utils.MsgService.ShowException(ex, "The import of the schema, or what followed it, failed.", "Import");
+				}
 			}
 		}
 	}
