@@ -113,7 +113,7 @@ namespace EldaLio.Framework.Templates
 	{
 		public ClassObject this[string pName]
 		{
-			get { return Find(delegate(ClassObject o) { return o.Name == pName; }); }
+			get { return Find(delegate(ClassObject o) { return o.Name == pName || o.Name == Utils.GetFieldName(pName); }); }
 		}
 
 		/// <summary>
