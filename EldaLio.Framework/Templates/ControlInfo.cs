@@ -732,10 +732,12 @@ namespace EldaLio.Framework.Templates
 			BaseTemplate template = _owner as BaseTemplate;
 			if (template != null && template.Item is UIItem)
 			{
-				// a control of another template of the page may hold the name already; ASP.NET wants the IDs unique
+				// a control of another template of the page may hold the name already; ASP.NET wants the IDs unique,
+				// and C# a field named otherwise than the page's class
 				ControlInfoCollection page = ((UIItem)template.Item).Controls;
 				string name = pItem.Name;
-				for (int i = 1; !page.Contains(pItem) && name != null && new List<IControlInfo>(page).Exists(delegate(IControlInfo c) { return c.Name == name; }); i++)
+				string className = Utils.ValidNetID(template.Item.Name);
+				for (int i = 1; !page.Contains(pItem) && name != null && (name == className || new List<IControlInfo>(page).Exists(delegate(IControlInfo c) { return c.Name == name; })); i++)
 				{
 					name = pItem.Name + i;
 				}

@@ -393,6 +393,8 @@ namespace EldaLio.Templates.AspNet
 			this._atAuthentication = codeBlock.AddUser("InsideAuthentication", "Inside Authentication Tag");
 
             codeBlock.Add(" >");
+            if (this.GlobalTemplate.HasLoginItem)
+                codeBlock.Add("<forms loginUrl={0} />", Utils.Quote(((BasePageTemplate)this.GlobalTemplate.LoginItem.ItemTemplate).PageName));
             codeBlock.Add("</authentication>");
 
             return codeBlock;

@@ -1,0 +1,98 @@
+using System;
+using System.IO;
+using System.Xml;
+using EldaLio.Framework.Prj;
+using EldaLio.Framework.Services;
+using EldaLio.Framework.Templates;
+using EldaLio.Templates.AspNet;
+using Xunit;
+
+namespace EldaLio.Templates.Tests
+{
+	/// <summary>
+	/// Builds the web site of a generated BO project with every project extension switched on (see WebSiteBuildTests).
+	/// </summary>
+	public class ExtensionsTests : IDisposable
+	{
+		private readonly BOLayerGenerationTests _bo = new BOLayerGenerationTests();
+		private readonly UIProject _web;
+
+		public ExtensionsTests()
+		{
+			WebApplicationConfig.Current.ThemeDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Distrib", "Themes");
+			MicrosoftAjaxTemplateConfig.Current.AjaxPath = AppDomain.CurrentDomain.BaseDirectory;
+			_bo.WorkBench.Build(_bo.Project, true);
+			_bo.WorkBench.ProjectService.SaveProject(_bo.Project, Path.Combine(_bo.Project.GenerationDirectory, "Shop.gwapp"));
+			_web = (UIProject)_bo.WorkBench.ProjectService.CreateNewProject(TemplateFactory.Current.FindInfo(typeof(WebApplication)).ChainInfo);
+			_web.DbProject = _bo.Project;
+			_web.GenerationDirectory = Path.Combine(_bo.Project.GenerationDirectory, "..", "Web") + Path.DirectorySeparatorChar;
+			_web.CreateItem(typeof(AspxMasterPageTemplate));
+			_web.CreateItem(typeof(AspxPageTemplate)).Name = "Default";
+			foreach (Type extension in new[] { typeof(Navigation), typeof(SecurityTemplate), typeof(ErrorHandlingTemplate), typeof(Log4NetTemplate), typeof(UnitTest), typeof(MicrosoftAjaxTemplate) })
+			{
+				_web.CreateExtensionTemplate(TemplateFactory.Current.FindInfo(extension));
+			}
+			_web.CreateItem(typeof(DotNetNukePageTemplate)).Name = "Module";
+			SecurityItemTemplateSymbols.SecRulesItem rule = ((SecurityItemTemplate)_web.Items["Default"].Templates.FindByType(typeof(SecurityItemTemplate))).Options.SecRules.Add();
+			rule.RuleAccessType = SecurityItemTemplateSymbols.SecRulesItem.RuleAccessTypeEnum.Allow;
+			rule.UseStaticRoles = true;
+			rule.Roles = "Admin";
+		}
+
+		[Fact]
+		public void BuildWritesTheOutputOfEachExtension()
+		{
+			BuildReport report = _bo.WorkBench.Build(_web, true);
+
+			Assert.True(report.Validation.IsValid, report.Validation.ToString());
+			XmlDocument config = new XmlDocument();
+			config.Load(Path.Combine(_web.GenerationDirectory, "Web.config"));
+			// security: login and account pages, both providers registered, pages closed to anonymous users, a page rule
+			Assert.Contains("<asp:Login ID=\"Login1\"", Read("Login.aspx"));
+			Assert.Contains("<asp:CreateUserWizard ", Read("CreateAccount.aspx"));
+			Assert.Contains("class EldaLioMemberShipProvider : System.Web.Security.MembershipProvider", Read("App_Code/EldaLioMemberShipProvider.cs"));
+			Assert.Contains("class EldaLioRoleProvider : System.Web.Security.RoleProvider", Read("App_Code/EldaLioRoleProvider.cs"));
+			Assert.Equal("WebProject.Security.EldaLioMemberShipProvider", Value(config, "system.web/membership/providers/add/@type"));
+			Assert.Equal("WebProject.Security.EldaLioRoleProvider", Value(config, "system.web/roleManager/providers/add/@type"));
+			Assert.Equal("Login.aspx", Value(config, "system.web/authentication/forms/@loginUrl"));
+			Assert.Equal("?", Value(config, "system.web/authorization/deny/@users"));
+			Assert.Contains("if(!( User.IsInRole(\"Admin\") ))", Read("Default.aspx.cs"));
+			// error handling: the page, the provider and its httpModule
+			Assert.Contains("lbError.Text = ReadErrorFile();", Read("ErrorHandler.aspx.cs"));
+			Assert.Contains("return \"Error_\" + _exceptionOcurred.ToString(", Read("App_Code/ErrorHandlingProvider.cs"));
+			Assert.Equal("EldaLio.ErrorHandling.ErrorHandlingProvider,App_Code", Value(config, "system.web/httpModules/add[@name='ErrorHandlingProvider']/@type"));
+			// log4net
+			Assert.Equal("log4net.Config.Log4NetConfigurationSectionHandler,log4net", Value(config, "configSections/section[@name='log4net']/@type"));
+			Assert.Equal("Log.txt", Value(config, "log4net/appender[@name='rollingFile']/param[@name='File']/@value"));
+			Assert.Contains("log4net.Config.XmlConfigurator.Configure();", Read("Global.asax"));
+			// unit tests: a test class for each page, none for the master page and the module
+			foreach (string page in new[] { "Default", "Login", "CreateAccount", "ErrorHandler" })
+			{
+				Assert.Contains("public class " + page + "Test : WebFormTestCase", Read("App_Code/" + page + "Test.cs"));
+			}
+			Assert.Equal(4, Directory.GetFiles(Path.Combine(_web.GenerationDirectory, "App_Code"), "*Test.cs").Length);
+			// DotNetNuke module
+			Assert.StartsWith("<%@ Control Language=\"C#\"", Read("Module.ascx"));
+			Assert.Contains("partial class Module : DotNetNuke.Entities.Modules.PortalModuleBase", Read("Module.ascx.cs"));
+			// Microsoft Ajax
+			Assert.Equal("System.Web.Handlers.ScriptModule, System.Web.Extensions, Version=1.0.61025.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35", Value(config, "system.web/httpModules/add[@name='ScriptModule']/@type"));
+			Assert.Contains("<asp:ScriptManager ID=\"scriptManager\"", Read("Default.aspx"));
+		}
+
+		private static string Value(XmlDocument pConfig, string pPath)
+		{
+			XmlNode node = pConfig.SelectSingleNode("/configuration/" + pPath);
+			return node == null ? null : node.Value;
+		}
+
+		private string Read(string pRelativePath)
+		{
+			return System.IO.File.ReadAllText(Path.Combine(_web.GenerationDirectory, pRelativePath));
+		}
+
+		public void Dispose()
+		{
+			_bo.Dispose();
+		}
+	}
+}
