@@ -27,7 +27,7 @@ namespace EldaLio.Framework.Templates
 		}
 		#endregion
 
-		private static readonly Regex _formatItem = new Regex(@"\{(\d+)\}");
+		private static readonly Regex _formatItem = new Regex(@"\{\{|\}\}|\{(\d+)\}");
 
 		private string _name;
 		private string _description;
@@ -199,6 +199,11 @@ namespace EldaLio.Framework.Templates
 			{
 				pText = _formatItem.Replace(pText ?? string.Empty, delegate(Match pMatch)
 				{
+					if (!pMatch.Groups[1].Success)
+					{
+						// an escaped brace, as string.Format reads it
+						return pMatch.Value.Substring(1);
+					}
 					int index = int.Parse(pMatch.Groups[1].Value);
 					return index < pArgs.Length ? Convert.ToString(pArgs[index]) : pMatch.Value;
 				});
