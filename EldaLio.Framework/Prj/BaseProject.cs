@@ -657,7 +657,8 @@ namespace EldaLio.Framework.Prj
 		public AppDomainUtils.AssemblyInfoCollection GetReferencedAssemblies(bool pIncludeGac)
 		{
 			AppDomainUtils.AssemblyInfoCollection result = new AppDomainUtils.AssemblyInfoCollection();
-			if (!IsValid)
+			// an assembly of the GAC that is not installed here (DotNetNuke's) has none to give
+			if (!IsValid || GetAssembly() == null)
 			{
 				return result;
 			}

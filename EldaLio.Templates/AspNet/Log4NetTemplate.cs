@@ -1,6 +1,7 @@
 using System;
 using EldaLio.Framework.Prj;
 using EldaLio.Framework.Templates;
+using EldaLio.Templates.Utils;
 
 namespace EldaLio.Templates.AspNet
 {
@@ -38,6 +39,16 @@ namespace EldaLio.Templates.AspNet
 		public override string Name
 		{
 			get { return "Log4Net"; }
+		}
+
+		/// <summary>
+		/// log4net comes with NHibernate: its assembly is copied from NHibernate's bin folder to the site's bin,
+		/// where Global.asax finds it.
+		/// </summary>
+		public override void InitializeTemplates()
+		{
+			base.InitializeTemplates();
+			Project.References.AddAssembly("log4net", NHibernateUtils.DefaultBinPath(), true);
 		}
 
 		public override Type ItemExtensionType

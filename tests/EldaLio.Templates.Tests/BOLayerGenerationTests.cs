@@ -32,7 +32,10 @@ namespace EldaLio.Templates.Tests
 			Directory.CreateDirectory(Path.Combine(nhibernate, "bin"));
 			Directory.CreateDirectory(Path.Combine(nhibernate, "src", "NHibernate"));
 			System.IO.File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "nhibernate-mapping.xsd"), Path.Combine(nhibernate, "src", "NHibernate", "nhibernate-mapping-2.2.xsd"));
-			System.IO.File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NHibernate.dll"), Path.Combine(nhibernate, "bin", "NHibernate.dll"));
+			foreach (string assembly in new[] { "NHibernate.dll", "log4net.dll" })
+			{
+				System.IO.File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, assembly), Path.Combine(nhibernate, "bin", assembly));
+			}
 			ThirdPartyConfig.Current.NHibernatePath = nhibernate;
 			ThirdPartyConfig.Current.NUnitPath = Path.Combine(nhibernate, "bin");
 			messages.Failing = true;

@@ -65,6 +65,7 @@ namespace EldaLio.Templates.Tests
 			Assert.Equal("log4net.Config.Log4NetConfigurationSectionHandler,log4net", Value(config, "configSections/section[@name='log4net']/@type"));
 			Assert.Equal("Log.txt", Value(config, "log4net/appender[@name='rollingFile']/param[@name='File']/@value"));
 			Assert.Contains("log4net.Config.XmlConfigurator.Configure();", Read("Global.asax"));
+			Assert.True(System.IO.File.Exists(Path.Combine(_web.GenerationDirectory, "bin", "log4net.dll")));
 			// unit tests: a test class for each page, none for the master page and the module
 			foreach (string page in new[] { "Default", "Login", "CreateAccount", "ErrorHandler" })
 			{
