@@ -197,5 +197,11 @@ namespace EldaLio.WebForms.CassiniServer
 		{
 			Ended.Set();
 		}
+
+		/// <summary>The runtime closes the connection in place of ending the request when the application fails.</summary>
+		public override void CloseConnection()
+		{
+			Ended.Set();
+		}
 	}
 }

@@ -543,7 +543,9 @@ namespace EldaLio.Templates.AspNet
             String prcEmpName = cassiniProcess.Replace(".exe", "");
             foreach (Process p in prcList)
             {
-                if (p.ProcessName.Equals(prcEmpName, System.StringComparison.InvariantCultureIgnoreCase))
+                string prcName;
+                try { prcName = p.ProcessName; } catch (InvalidOperationException) { continue; } // exited since the list was made
+                if (prcName.Equals(prcEmpName, System.StringComparison.InvariantCultureIgnoreCase))
                 {
                     try
                     {
