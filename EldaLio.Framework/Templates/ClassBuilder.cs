@@ -209,9 +209,12 @@ namespace EldaLio.Framework.Templates
 			get { return " = new " + NetType + "(" + string.Join(", ", _parameters.ToArray()) + ")"; }
 		}
 
+		/// <summary>
+		/// The declaration of a variable of a method (the templates write their locals with it).
+		/// </summary>
 		public string Generate()
 		{
-			return Generate(false);
+			return Generate(true);
 		}
 	}
 
@@ -613,7 +616,7 @@ namespace EldaLio.Framework.Templates
 	/// </summary>
 	public class ClassEventHandler
 	{
-		public ClassEventHandler(string pEventName, string pMethodName, string pObjectName, string pEventHandlerClass)
+		public ClassEventHandler(string pObjectName, string pEventName, string pEventHandlerClass, string pMethodName)
 		{
 			EventName = pEventName;
 			MethodName = pMethodName;
@@ -852,7 +855,7 @@ namespace EldaLio.Framework.Templates
 				{
 					cb.Add(attribute.ToString());
 				}
-				cb.Add(field.Generate());
+				cb.Add(field.Generate(false));
 			}
 			foreach (ClassProperty property in _properties)
 			{
@@ -877,6 +880,12 @@ namespace EldaLio.Framework.Templates
 					method.Render(cb, this);
 					cb.LineBreak();
 				}
+			}
+			////the fields made with arguments need a constructor that makes them
+			if (!_methods.Exists(delegate(Method m) { return m is Constructor && !m.IsStatic; }) && _objects.Exists(delegate(ClassObject f) { return f.IsMadeByConstructors(false); }))
+			{
+				new Constructor().Render(cb, this);
+				cb.LineBreak();
 			}
 			foreach (Event classEvent in _events)
 			{
@@ -923,9 +932,19 @@ namespace EldaLio.Framework.Templates
 			{
 				if (!string.IsNullOrEmpty(ns.AssemblyName))
 				{
-					template.Project.References.AddAssembly(ns.AssemblyName, ns.AssemblyPath, ns.ForceCopyLocal);
+					template.Project.References.AddAssembly(ns.AssemblyName, ns.AssemblyPath, ns.ForceCopyLocal || !IsRuntimeAssembly(ns.AssemblyPath));
 				}
 			}
+		}
+
+		/// <summary>
+		/// True for an assembly of the runtime (its folders and its GAC, or none given); the others (the product's
+		/// web controls, a vendor's) are copied beside the generated code.
+		/// </summary>
+		private static bool IsRuntimeAssembly(string pDirectory)
+		{
+			string runtime = System.IO.Path.GetDirectoryName(System.IO.Path.GetDirectoryName(System.Runtime.InteropServices.RuntimeEnvironment.GetRuntimeDirectory().TrimEnd(System.IO.Path.DirectorySeparatorChar)));
+			return string.IsNullOrEmpty(pDirectory) || System.IO.Path.GetFullPath(pDirectory).StartsWith(runtime, StringComparison.OrdinalIgnoreCase);
 		}
 	}
 }

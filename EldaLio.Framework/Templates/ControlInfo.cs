@@ -295,7 +295,7 @@ namespace EldaLio.Framework.Templates
 				}
 				Method method = GetEvent(handled.Key);
 				EventInfo eventInfo = GetEventInfo(handled.Key);
-				GetClassBuilder().EventHandlers.Add(new ClassEventHandler(handled.Key, method.Name, Name, eventInfo.EventHandlerType.FullName));
+				GetClassBuilder().EventHandlers.Add(new ClassEventHandler(Name, handled.Key, eventInfo.EventHandlerType.FullName, method.Name));
 			}
 		}
 

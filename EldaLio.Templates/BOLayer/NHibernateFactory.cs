@@ -9,7 +9,11 @@ namespace EldaLio.Templates.BOLayer
 {
 	/// <summary>
 	/// Generates the factory of a table's class: Fetch by the primary key, FetchBy&lt;Key&gt; by each other unique key,
-	/// GetAll (with criterion, order, paging), Save and Delete, each an NHibernate action in a transaction.
+	/// GetAll (with criterion, order, paging), Save and Delete, each an NHibernate action (the writes in a transaction);
+	/// and what the generated web pages' object data sources call: GetAll and Count with a criteria, a sort expression
+	/// and paging, Insert, Dummy (the object being inserted as the form's data), the basic criteria and the current
+	/// transaction. A factory made with SessionScope.FactoryScope leaves the transaction of its writes to the page,
+	/// which commits it (SessionFactory.CommitTransaction).
 	/// </summary>
 	public class NHibernateFactory
 	{
@@ -55,9 +59,11 @@ namespace EldaLio.Templates.BOLayer
 				}
 			}
 			GenGetAll();
+			GenDataSourceMembers();
 			if (_tpl.IsMutable)
 			{
 				GenWrite("Save", "SaveOrUpdate", "Inserts or updates the object.");
+				GenWrite("Insert", "SaveOrUpdate", "Inserts the object.");
 				GenWrite("Delete", "Delete", "Deletes the object.");
 			}
 			_classBuilder.Generate();
@@ -67,7 +73,15 @@ namespace EldaLio.Templates.BOLayer
 		{
 			ClassObject collection = new ClassObject("collection", _tpl.CollectionClassName);
 			_classBuilder.Objects.Add(collection);
+			ClassObject scope = new ClassObject("sessionScope", "SessionScope");
+			scope.DefaultValue = "SessionScope.PerOperation";
+			_classBuilder.Objects.Add(scope);
 			_classBuilder.Methods.Add(new Constructor());
+			Constructor withScope = new Constructor();
+			withScope.MethodKey = "ConstructorWithScope";
+			withScope.Parameters.Add(new Parameter("SessionScope", "SessionScope"));
+			withScope.MethodSource.Add("{0} = pSessionScope;", scope.Name);
+			_classBuilder.Methods.Add(withScope);
 			Constructor withCollection = new Constructor();
 			withCollection.MethodKey = "ConstructorWithCollection";
 			Parameter parameter = new Parameter("Collection", _tpl.CollectionClassName);
@@ -87,7 +101,7 @@ namespace EldaLio.Templates.BOLayer
 			session.GetterCode = "return SessionFactory.GetSession();";
 			_classBuilder.Properties.Add(session);
 			AddHelper("BeginTransaction", "NewSession", "if (pNewSession) SessionFactory.OpenSession();", "SessionFactory.BeginTransaction();");
-			AddHelper("Commit", "KeepSession", "SessionFactory.CommitTransaction();");
+			AddHelper("Commit", "KeepSession", "if (_sessionScope != SessionScope.FactoryScope) SessionFactory.CommitTransaction();");
 			AddHelper("RollBack", null, "SessionFactory.RollBackTransaction();");
 			AddHelper("CloseSession", "Force", "if (pForce) SessionFactory.CloseSession();");
 		}
@@ -106,9 +120,14 @@ namespace EldaLio.Templates.BOLayer
 			_classBuilder.Methods.Add(method);
 		}
 
+		/// <summary>
+		/// An action; a read runs without a transaction of its own (the objects it reads stay in the session, whose
+		/// lazy references a page reads while it renders).
+		/// </summary>
 		private NHibernateAction NewAction(string pActionName, bool pReturnsObject)
 		{
 			NHibernateAction action = new NHibernateAction(ClassName, pActionName);
+			action.UseTransaction = !pActionName.StartsWith("Fetch") && pActionName != "GetAll";
 			if (pReturnsObject)
 			{
 				action.BOReturn = true;
@@ -185,6 +204,64 @@ namespace EldaLio.Templates.BOLayer
 			method.MethodSource.Add(action.CodeBlock);
 			method.MethodSource.Add("return _list;");
 			_classBuilder.Methods.Add(method);
+		}
+
+		/// <summary>
+		/// The members the object data sources of the web pages call.
+		/// </summary>
+		private void GenDataSourceMembers()
+		{
+			Method criteria = new Method(Accessibility.Public, "GetBasicCriteria", "ICriteria");
+			criteria.Help.Summary = "A criteria on all " + ClassName + " objects, for the filters of a page.";
+			criteria.MethodSource.Add("return Session.CreateCriteria(typeof({0}));", ClassName);
+			_classBuilder.Methods.Add(criteria);
+
+			Method transaction = new Method(Accessibility.Public, "GetCurrentTransaction", "ITransaction");
+			transaction.Help.Summary = "The transaction the writes of this factory run in (begun when there is none).";
+			transaction.MethodSource.Add("return SessionFactory.BeginTransaction();");
+			_classBuilder.Methods.Add(transaction);
+
+			Method all = new Method(Accessibility.Public, "GetAll", _tpl.CollectionClassName);
+			all.MethodKey = "GetAllSorted";
+			all.Help.Summary = "The " + ClassName + " objects of the criteria in the order of the sort expression (a property, then DESC for a descending order).";
+			all.Parameters.Add(new Parameter("SortExpression", "string"));
+			all.Parameters.Add(new Parameter("Criteria", "ICriteria"));
+			all.MethodSource.Add("return GetAll(pSortExpression, pCriteria, 0, 0);");
+			_classBuilder.Methods.Add(all);
+
+			Method paged = new Method(Accessibility.Public, "GetAll", _tpl.CollectionClassName);
+			paged.MethodKey = "GetAllSortedPaged";
+			paged.Help.Summary = "A page of them: from pFirstResult on, at most pMaxResult when above 0.";
+			paged.Parameters.Add(new Parameter("SortExpression", "string"));
+			paged.Parameters.Add(new Parameter("Criteria", "ICriteria"));
+			paged.Parameters.Add(new Parameter("FirstResult", "int"));
+			paged.Parameters.Add(new Parameter("MaxResult", "int"));
+			paged.MethodSource.Add("if (!string.IsNullOrEmpty(pSortExpression))");
+			paged.MethodSource.OpenBracket();
+			paged.MethodSource.Add("string[] _sort = pSortExpression.Trim().Split(' ');");
+			paged.MethodSource.Add("pCriteria.AddOrder(_sort.Length > 1 && _sort[_sort.Length - 1].ToUpper() == \"DESC\" ? Order.Desc(_sort[0]) : Order.Asc(_sort[0]));");
+			paged.MethodSource.CloseBracket();
+			paged.MethodSource.Add("if (pFirstResult > 0) pCriteria.SetFirstResult(pFirstResult);");
+			paged.MethodSource.Add("if (pMaxResult > 0) pCriteria.SetMaxResults(pMaxResult);");
+			paged.MethodSource.Add("{0} _list = new {0}(this);", _tpl.CollectionClassName);
+			paged.MethodSource.Add("foreach ({0} _item in pCriteria.List()) _list.Add(_item);", ClassName);
+			paged.MethodSource.Add("return _list;");
+			_classBuilder.Methods.Add(paged);
+
+			Method count = new Method(Accessibility.Public, "Count", "int");
+			count.Help.Summary = "How many " + ClassName + " objects the criteria has (for the pager).";
+			count.Parameters.Add(new Parameter("Criteria", "ICriteria"));
+			count.MethodSource.Add("return System.Convert.ToInt32(pCriteria.SetProjection(Projections.RowCount()).UniqueResult());");
+			_classBuilder.Methods.Add(count);
+
+			Method dummy = new Method(Accessibility.Public, "Dummy", _tpl.CollectionClassName);
+			dummy.Help.Summary = "The object alone (the new object a form inserts, as its data).";
+			Parameter parameter = new Parameter(_tpl);
+			dummy.Parameters.Add(parameter);
+			dummy.MethodSource.Add("{0} _list = new {0}(this);", _tpl.CollectionClassName);
+			dummy.MethodSource.Add("_list.Add({0});", parameter.Name);
+			dummy.MethodSource.Add("return _list;");
+			_classBuilder.Methods.Add(dummy);
 		}
 
 		private void GenWrite(string pName, string pSessionMethod, string pSummary)

@@ -290,7 +290,7 @@ namespace EldaLio.Templates.BOLayer
 		public bool? ValidateDbLength { get { return GetBool("ValidateDbLength", true); } set { SetValue("ValidateDbLength", value); } }
 
 		[BooleanSymbol("ExtendedDateTime", ClassGroup, Label = "Generate Date and Time Properties for DateTimes")]
-		public bool? ExtendedDateTime { get { return GetBool("ExtendedDateTime", false); } set { SetValue("ExtendedDateTime", value); } }
+		public bool? ExtendedDateTime { get { return GetBool("ExtendedDateTime", true); } set { SetValue("ExtendedDateTime", value); } }
 
 		[BooleanSymbol("AutoNumberedHasSetter", ClassGroup, Label = "Setter for Identity Columns")]
 		public bool? AutoNumberedHasSetter { get { return GetBool("AutoNumberedHasSetter", false); } set { SetValue("AutoNumberedHasSetter", value); } }

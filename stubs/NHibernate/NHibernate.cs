@@ -74,7 +74,10 @@ namespace NHibernate
 		ICriteria SetFirstResult(int pFirstResult);
 		ICriteria SetMaxResults(int pMaxResults);
 		ICriteria SetFetchMode(string pAssociationPath, FetchMode pMode);
+		ICriteria CreateCriteria(string pAssociationPath, string pAlias, SqlCommand.JoinType pJoinType);
+		ICriteria SetProjection(IProjection pProjection);
 		IList List();
+		object UniqueResult();
 	}
 
 	/// <summary>
@@ -275,6 +278,21 @@ namespace NHibernate
 			return this;
 		}
 
+		/// <summary>
+		/// The criteria of the association, joined under the alias (the root's restrictions and orders can name its
+		/// properties through the alias).
+		/// </summary>
+		public ICriteria CreateCriteria(string pAssociationPath, string pAlias, SqlCommand.JoinType pJoinType)
+		{
+			return new CriteriaImpl(_session, _real.CreateCriteria(pAssociationPath, pAlias, (Real.SqlCommand.JoinType)(int)pJoinType));
+		}
+
+		public ICriteria SetProjection(IProjection pProjection)
+		{
+			_real.SetProjection((Real.Criterion.IProjection)((Projection)pProjection).ToReal());
+			return this;
+		}
+
 		public IList List()
 		{
 			IList result = _real.List();
@@ -284,6 +302,28 @@ namespace NHibernate
 			}
 			return result;
 		}
+
+		public object UniqueResult()
+		{
+			object result = _real.UniqueResult();
+			if (result != null && !(result is ValueType) && !(result is string))
+			{
+				_session.OnLoad(result, null);
+			}
+			return result;
+		}
+	}
+}
+
+namespace NHibernate.SqlCommand
+{
+	public enum JoinType
+	{
+		None = -666,
+		InnerJoin = 0,
+		LeftOuterJoin = 1,
+		RightOuterJoin = 2,
+		FullJoin = 4
 	}
 }
 
@@ -546,6 +586,40 @@ namespace NHibernate.Expression
 		public static SimpleExpression Eq(string pPropertyName, object pValue)
 		{
 			return new EqExpression(pPropertyName, pValue);
+		}
+	}
+
+	public interface IProjection
+	{
+	}
+
+	/// <summary>
+	/// What a criteria returns instead of the objects; it makes its NHibernate 5 projection when the criteria is run.
+	/// </summary>
+	internal class Projection : IProjection
+	{
+		private readonly Func<object> _toReal;
+
+		internal Projection(Func<object> pToReal)
+		{
+			_toReal = pToReal;
+		}
+
+		internal object ToReal()
+		{
+			return _toReal();
+		}
+	}
+
+	public sealed class Projections
+	{
+		private Projections()
+		{
+		}
+
+		public static IProjection RowCount()
+		{
+			return new Projection(delegate { return Real.Criterion.Projections.RowCount(); });
 		}
 	}
 

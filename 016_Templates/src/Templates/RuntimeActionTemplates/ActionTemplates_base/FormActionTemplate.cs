@@ -209,7 +209,7 @@ namespace EldaLio.Templates.AspNet
             }
 
             Method lCommandMethod = new Method( DataSourceTemplate, "GetFormURL_" + ActionKey );
-            lCommandMethod.Accessibility = Accessibility.Private;
+            lCommandMethod.Accessibility = Accessibility.Protected; // the data bindings of the page call it
             lCommandMethod.NetType = "string";
 
             DataSource lBO = DataSourceTemplate.DataSource;

@@ -365,8 +365,14 @@ namespace EldaLio.Templates.AspNet
         {
             get
             {
-                return Utils.GetFieldName(DataSource.Table.Name + Name);
+                return Utils.GetFieldName(BOName);
             }
+        }
+
+        // a member can't have the name of the page's class (lesson + Browse in the page LessonBrowse)
+        private string BOName
+        {
+            get { return Utils.GetPropertyName(DataSource.Table.Name + Name) == UIItem.Name ? DataSource.Table.Name + Name + "BO" : DataSource.Table.Name + Name; }
         }
 
         /// <summary>
@@ -1210,7 +1216,7 @@ namespace EldaLio.Templates.AspNet
                 if (IsNested )
                     return Utils.GetPropertyName(this.ParentTemplate.Name + this.PrimaryControl.Name);
                 else
-                    return Utils.GetPropertyName(DataSource.Table.Name + Name);
+                    return Utils.GetPropertyName(BOName);
             }
         }
 
