@@ -21,6 +21,7 @@ namespace EldaLio.Templates.Tests
 		{
 			ServiceManager.Services.AddService<ICodeService>(new CodeService());
 			WebApplicationConfig.Current.ThemeDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Distrib", "Themes");
+			((EldaLio.Templates.BOLayer.TableTemplateTpl)_bo.Project.Items["tutor"].ItemTemplate).Options.UseBLOBs = true; // maps the photo
 			_bo.WorkBench.Build(_bo.Project, true);
 			_bo.WorkBench.ProjectService.SaveProject(_bo.Project, Path.Combine(_bo.Project.GenerationDirectory, "Shop.gwapp"));
 			UIProject web = (UIProject)_bo.WorkBench.ProjectService.CreateNewProject(TemplateFactory.Current.FindInfo(typeof(WebApplication)).ChainInfo);
@@ -50,6 +51,8 @@ namespace EldaLio.Templates.Tests
 			Assert.Matches("case \"Change\":\\s*FormLesson.ChangeMode\\( DetailsViewMode.Edit \\) ;", code);
 			Assert.Contains("Shop.Lesson _lessonFormBO = _lessonFactory.Fetch(_lesson_id);", code);
 			Assert.True(System.IO.File.Exists(Path.Combine(web.GenerationDirectory, "bin", "EldaLio.Web.dll")));
+			// a BLOB (tutor's photo) is shown as an image
+			Assert.Contains("ImageUrl='<%# GetImageTutor_Photo ( Container.DataItem as Shop.Tutor ) %>'", read("TutorForm.aspx"));
 		}
 
 		public void Dispose()
