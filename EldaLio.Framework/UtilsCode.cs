@@ -122,7 +122,8 @@ namespace EldaLio.Framework
 		}
 
 		/// <summary>
-		/// The text that stands for "no value" of the type in a list of values (empty for a type that can be null).
+		/// The text that stands for "no value" of the type in a list of values: empty for a type that can be null, else
+		/// what the generated business objects hold for none (the type's MinValue, as an unsaved key or a missing reference).
 		/// </summary>
 		public static string GetNullValue(Type pType)
 		{
@@ -130,7 +131,8 @@ namespace EldaLio.Framework
 			{
 				return string.Empty;
 			}
-			return Convert.ToString(Activator.CreateInstance(pType), System.Globalization.CultureInfo.InvariantCulture);
+			System.Reflection.FieldInfo minValue = pType.GetField("MinValue", System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
+			return Convert.ToString(minValue != null ? minValue.GetValue(null) : Activator.CreateInstance(pType), System.Globalization.CultureInfo.InvariantCulture);
 		}
 
 		public static string GetNullValue(Column pColumn)

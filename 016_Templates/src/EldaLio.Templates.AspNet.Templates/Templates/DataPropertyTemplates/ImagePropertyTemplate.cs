@@ -92,7 +92,7 @@ namespace EldaLio.Templates.AspNet
 		protected virtual Method GenFromBlob()
 		{
 			Method aMethod = new Method(this.GetImageMethodName,"string");
-			aMethod.Accessibility = Accessibility.Private;
+			aMethod.Accessibility = Accessibility.Protected; // the image's data binding calls it
 			aMethod.Help.Summary = "Given a " + DataSource.RootObject.Name + " Object it returns the best matching image (thumbnail)" ;
 			aMethod.Help.Remarks = "If the BLOB Property is empty it will return a default empty image";
 
