@@ -26,19 +26,12 @@ namespace EldaLio.Framework.Prj
 				throw new Exception("The project " + pProject.Name + " has no generation directory.");
 			}
 			BuildReport report = new BuildReport();
-			List<BaseTemplate> templates = new List<BaseTemplate>();
-			if (pItems == null)
+			bool allItems = pItems == null;
+			if (allItems)
 			{
-				templates.AddRange(pProject.GetAllTemplates(true));
 				pItems = new List<BaseItem>(pProject.Items);
 			}
-			else
-			{
-				foreach (BaseItem item in pItems)
-				{
-					templates.AddRange(item.Templates);
-				}
-			}
+			List<BaseTemplate> templates = GetTemplates(pProject, allItems ? null : pItems);
 			if (pWriteFiles)
 			{
 				Directory.CreateDirectory(pProject.GenerationDirectory);
@@ -69,6 +62,23 @@ namespace EldaLio.Framework.Prj
 				bool hasControls = templates.Exists(delegate(BaseTemplate t) { return t is ControlTemplate; });
 				for (int pass = hasControls ? 0 : 1; pass < 2; pass++)
 				{
+					if (pass == 1 && hasControls)
+					{
+						////with the templates the first pass made (the mask a field gets in PreGenerate), whose controls are
+						////made first: a form's fields take in the controls of the templates below them when they are made
+						List<BaseTemplate> all = GetTemplates(pProject, allItems ? null : pItems).FindAll(delegate(BaseTemplate t) { return t.IsIncludedInGeneration; });
+						foreach (BaseTemplate template in all)
+						{
+							if (!templates.Contains(template) && template is ControlTemplate)
+							{
+								((ControlTemplate)template).CreateControls();
+							}
+						}
+						templates = all;
+						ordered = new TemplateCollection();
+						ordered.AddRange(templates);
+						sequence = ordered.GetOrdered();
+					}
 					foreach (BaseTemplate template in templates)
 					{
 						template.ResetGeneration();
@@ -125,6 +135,20 @@ namespace EldaLio.Framework.Prj
 				}
 			}
 			return report;
+		}
+
+		private static List<BaseTemplate> GetTemplates(BaseProject pProject, List<BaseItem> pItems)
+		{
+			if (pItems == null)
+			{
+				return pProject.GetAllTemplates(true);
+			}
+			List<BaseTemplate> templates = new List<BaseTemplate>();
+			foreach (BaseItem item in pItems)
+			{
+				templates.AddRange(item.Templates);
+			}
+			return templates;
 		}
 	}
 }

@@ -585,7 +585,9 @@ namespace EldaLio.Framework.Templates
 				{
 					pContext.AppendLine(indent, pContext.CommentStart + UserBegin + location + "] " + block._description + pContext.CommentEnd);
 					string userCode;
-					if (pContext.UserCode.TryGetValue(location, out userCode))
+					////what the templates put in a user block is written again (an extension added later shows), the
+					////text of a block they leave empty is the user's
+					if (block.IsEmpty && pContext.UserCode.TryGetValue(location, out userCode))
 					{
 						pContext.Text.Append(userCode);
 					}

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
+using System.Text.RegularExpressions;
 using System.Xml;
+using EldaLio.Framework.DBRepository;
+using EldaLio.Framework.DBRepository.Validations;
 using EldaLio.Framework.Prj;
 using EldaLio.Framework.Services;
 using EldaLio.Framework.Templates;
@@ -19,6 +22,7 @@ namespace EldaLio.Templates.Tests
 
 		public ExtensionsTests()
 		{
+			ServiceManager.Services.AddService<ICodeService>(new CodeService());
 			WebApplicationConfig.Current.ThemeDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Distrib", "Themes");
 			MicrosoftAjaxTemplateConfig.Current.AjaxPath = AppDomain.CurrentDomain.BaseDirectory;
 			_bo.WorkBench.Build(_bo.Project, true);
@@ -26,11 +30,15 @@ namespace EldaLio.Templates.Tests
 			_web = (UIProject)_bo.WorkBench.ProjectService.CreateNewProject(TemplateFactory.Current.FindInfo(typeof(WebApplication)).ChainInfo);
 			_web.DbProject = _bo.Project;
 			_web.GenerationDirectory = Path.Combine(_bo.Project.GenerationDirectory, "..", "Web") + Path.DirectorySeparatorChar;
-			_web.CreateItem(typeof(AspxMasterPageTemplate));
-			_web.CreateItem(typeof(AspxPageTemplate)).Name = "Default";
-			foreach (Type extension in new[] { typeof(Navigation), typeof(SecurityTemplate), typeof(ErrorHandlingTemplate), typeof(Log4NetTemplate), typeof(UnitTest), typeof(MicrosoftAjaxTemplate) })
+			DataObjectList objects = _bo.Project.GetDataObjects();
+			Column held = objects.Find(o => o.Name == "Lesson").DataProperties["Held"].Column;
+			held.Validations.Add(new WebMaskValidation(held, "99/99/9999"));
+			// navigation, unit tests and security are on by default
+			Assert.Equal("", new Wizard(_web) { WizardConfig = new WizardConfig(objects) { AddAjax = true, AddErrorReporting = true } }.GenProject());
+			// the date fields as text boxes with a calendar (the masked edit needs a text box)
+			foreach (string page in new[] { "LessonForm", "LessonBrowse" })
 			{
-				_web.CreateExtensionTemplate(TemplateFactory.Current.FindInfo(extension));
+				((DateTimePropertyTemplate)_web.Items[page].Templates.FindByType(typeof(DateTimePropertyTemplate))).Options.Technique = DateTimePropertyTemplateSymbols.TechniqueEnum.Calendar;
 			}
 			_web.CreateItem(typeof(DotNetNukePageTemplate)).Name = "Module";
 			SecurityItemTemplateSymbols.SecRulesItem rule = ((SecurityItemTemplate)_web.Items["Default"].Templates.FindByType(typeof(SecurityItemTemplate))).Options.SecRules.Add();
@@ -42,6 +50,11 @@ namespace EldaLio.Templates.Tests
 		[Fact]
 		public void BuildWritesTheOutputOfEachExtension()
 		{
+			_bo.WorkBench.Build(_web, true);
+			// the masked edit, which the field gets during the build, is written by the first one
+			Assert.Matches("<ajaxToolkit:MaskedEditExtender ID=\"maskedEditExtender\" [^>]*Mask=\"99/99/9999\" MaskType=\"Date\" [^>]*TargetControlID=\"heldTextBox\"", Read("LessonForm.aspx"));
+			// an extension added to a site built before
+			_web.CreateExtensionTemplate(TemplateFactory.Current.FindInfo(typeof(Log4NetTemplate)));
 			BuildReport report = _bo.WorkBench.Build(_web, true);
 
 			Assert.True(report.Validation.IsValid, report.Validation.ToString());
@@ -67,17 +80,20 @@ namespace EldaLio.Templates.Tests
 			Assert.Contains("log4net.Config.XmlConfigurator.Configure();", Read("Global.asax"));
 			Assert.True(System.IO.File.Exists(Path.Combine(_web.GenerationDirectory, "bin", "log4net.dll")));
 			// unit tests: a test class for each page, none for the master page and the module
-			foreach (string page in new[] { "Default", "Login", "CreateAccount", "ErrorHandler" })
+			string[] pages = { "Default", "Login", "CreateAccount", "ErrorHandler", "LessonForm", "LessonBrowse", "TutorForm", "TutorBrowse" };
+			foreach (string page in pages)
 			{
 				Assert.Contains("public class " + page + "Test : WebFormTestCase", Read("App_Code/" + page + "Test.cs"));
 			}
-			Assert.Equal(4, Directory.GetFiles(Path.Combine(_web.GenerationDirectory, "App_Code"), "*Test.cs").Length);
+			Assert.Equal(pages.Length, Directory.GetFiles(Path.Combine(_web.GenerationDirectory, "App_Code"), "*Test.cs").Length);
 			// DotNetNuke module
 			Assert.StartsWith("<%@ Control Language=\"C#\"", Read("Module.ascx"));
 			Assert.Contains("partial class Module : DotNetNuke.Entities.Modules.PortalModuleBase", Read("Module.ascx.cs"));
 			// Microsoft Ajax
 			Assert.Equal("System.Web.Handlers.ScriptModule, System.Web.Extensions, Version=1.0.61025.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35", Value(config, "system.web/httpModules/add[@name='ScriptModule']/@type"));
-			Assert.Contains("<asp:ScriptManager ID=\"scriptManager\"", Read("Default.aspx"));
+			string browse = Regex.Replace(Read("LessonBrowse.aspx"), "<%--.*?--%>\\s*", "");
+			Assert.Contains("<asp:ScriptManager ID=\"scriptManager\"", browse);
+			Assert.Matches("(?s)<asp:UpdatePanel [^>]*>\\s*<ContentTemplate>\\s*<asp:GridView ID=\"Browse\".*</asp:GridView>\\s*</ContentTemplate>\\s*</asp:UpdatePanel>", browse);
 		}
 
 		private static string Value(XmlDocument pConfig, string pPath)
