@@ -46,6 +46,8 @@ namespace EldaLio.Framework.Prj
 			parameters.ReferencedAssemblies.Add("System.Xml.dll");
 			parameters.ReferencedAssemblies.Add("System.Configuration.dll");
 			parameters.ReferencedAssemblies.Add("System.Web.dll");
+			////the membership and role providers' bases (forwarded there from System.Web)
+			parameters.ReferencedAssemblies.Add("System.Web.ApplicationServices.dll");
 			foreach (string assembly in Directory.GetFiles(bin, "*.dll"))
 			{
 				if (!string.Equals(Path.GetFileName(assembly), "App_Code.dll", StringComparison.OrdinalIgnoreCase))

@@ -739,6 +739,11 @@ namespace EldaLio.Framework.Prj
 			string localPath = string.IsNullOrEmpty(pDirectory)
 				? "GAC" + Path.DirectorySeparatorChar + pAssemblyName + ".dll"
 				: Path.Combine(Utils.NormalizePath(pDirectory), pAssemblyName + ".dll");
+			if (!string.IsNullOrEmpty(pDirectory) && !System.IO.File.Exists(localPath) && Directory.Exists(Path.GetDirectoryName(localPath)))
+			{
+				////the file as the folder names it (nunit.framework.dll for NUnit.Framework): Linux tells the cases apart
+				localPath = Array.Find(Directory.GetFiles(Path.GetDirectoryName(localPath), "*.dll"), delegate(string f) { return string.Equals(Path.GetFileName(f), pAssemblyName + ".dll", StringComparison.OrdinalIgnoreCase); }) ?? localPath;
+			}
 			reference = new ProjectReference(pAssemblyName, localPath, pCopyLocal);
 			Add(reference);
 			return reference;

@@ -32,7 +32,7 @@ namespace EldaLio.Templates.Tests
 			Directory.CreateDirectory(Path.Combine(nhibernate, "bin"));
 			Directory.CreateDirectory(Path.Combine(nhibernate, "src", "NHibernate"));
 			System.IO.File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "nhibernate-mapping.xsd"), Path.Combine(nhibernate, "src", "NHibernate", "nhibernate-mapping-2.2.xsd"));
-			foreach (string assembly in new[] { "NHibernate.dll", "log4net.dll" })
+			foreach (string assembly in new[] { "NHibernate.dll", "log4net.dll", "nunit.framework.dll" })
 			{
 				System.IO.File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, assembly), Path.Combine(nhibernate, "bin", assembly));
 			}

@@ -25,6 +25,7 @@ namespace EldaLio.Templates.Tests
 			ServiceManager.Services.AddService<ICodeService>(new CodeService());
 			WebApplicationConfig.Current.ThemeDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Distrib", "Themes");
 			MicrosoftAjaxTemplateConfig.Current.AjaxPath = AppDomain.CurrentDomain.BaseDirectory;
+			ThirdPartyConfig.Current.NUnitAspPath = AppDomain.CurrentDomain.BaseDirectory;
 			_bo.WorkBench.Build(_bo.Project, true);
 			_bo.WorkBench.ProjectService.SaveProject(_bo.Project, Path.Combine(_bo.Project.GenerationDirectory, "Shop.gwapp"));
 			_web = (UIProject)_bo.WorkBench.ProjectService.CreateNewProject(TemplateFactory.Current.FindInfo(typeof(WebApplication)).ChainInfo);
@@ -34,7 +35,7 @@ namespace EldaLio.Templates.Tests
 			Column held = objects.Find(o => o.Name == "Lesson").DataProperties["Held"].Column;
 			held.Validations.Add(new WebMaskValidation(held, "99/99/9999"));
 			// navigation, unit tests and security are on by default
-			Assert.Equal("", new Wizard(_web) { WizardConfig = new WizardConfig(objects) { AddAjax = true, AddErrorReporting = true } }.GenProject());
+			Assert.Equal("", new Wizard(_web) { WizardConfig = new WizardConfig(objects) { AddAjax = true, AddErrorReporting = true, EnabledPrecompilation = true } }.GenProject());
 			// the date fields as text boxes with a calendar (the masked edit needs a text box)
 			foreach (string page in new[] { "LessonForm", "LessonBrowse" })
 			{
@@ -58,6 +59,8 @@ namespace EldaLio.Templates.Tests
 			BuildReport report = _bo.WorkBench.Build(_web, true);
 
 			Assert.True(report.Validation.IsValid, report.Validation.ToString());
+			// App_Code (the providers, the error module, the test classes) pre-compiled
+			Assert.True(report.Compiled, string.Join(Environment.NewLine, report.BuildResult.ConvertAll(e => e.Message)));
 			XmlDocument config = new XmlDocument();
 			config.Load(Path.Combine(_web.GenerationDirectory, "Web.config"));
 			// security: login and account pages, both providers registered, pages closed to anonymous users, a page rule
