@@ -71,6 +71,7 @@ namespace EldaLio.Templates.Tests
 			Assert.Equal("WebProject.Security.EldaLioMemberShipProvider", Value(config, "system.web/membership/providers/add/@type"));
 			Assert.Equal("WebProject.Security.EldaLioRoleProvider", Value(config, "system.web/roleManager/providers/add/@type"));
 			Assert.Equal("Login.aspx", Value(config, "system.web/authentication/forms/@loginUrl"));
+			Assert.Equal("Default.aspx", Value(config, "system.web/authentication/forms/@defaultUrl"));
 			Assert.Equal("?", Value(config, "system.web/authorization/deny/@users"));
 			Assert.Contains("if(!( User.IsInRole(\"Admin\") ))", Read("Default.aspx.cs"));
 			// error handling: the page, the provider and its httpModule

@@ -393,8 +393,9 @@ namespace EldaLio.Templates.AspNet
 			this._atAuthentication = codeBlock.AddUser("InsideAuthentication", "Inside Authentication Tag");
 
             codeBlock.Add(" >");
+            BasePageTemplate vMainPage = this.Project.MainItem() == null ? null : this.Project.MainItem().ItemTemplate as BasePageTemplate;
             if (this.GlobalTemplate.HasLoginItem)
-                codeBlock.Add("<forms loginUrl={0} />", Utils.Quote(((BasePageTemplate)this.GlobalTemplate.LoginItem.ItemTemplate).PageName));
+                codeBlock.Add("<forms loginUrl={0}{1} />", Utils.Quote(((BasePageTemplate)this.GlobalTemplate.LoginItem.ItemTemplate).PageName), vMainPage == null ? "" : " defaultUrl=" + Utils.Quote(vMainPage.PageName));
             codeBlock.Add("</authentication>");
 
             return codeBlock;
