@@ -32,12 +32,13 @@ namespace EldaLio.Templates.Tests
 			Directory.CreateDirectory(Path.Combine(nhibernate, "bin"));
 			Directory.CreateDirectory(Path.Combine(nhibernate, "src", "NHibernate"));
 			System.IO.File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "nhibernate-mapping.xsd"), Path.Combine(nhibernate, "src", "NHibernate", "nhibernate-mapping-2.2.xsd"));
-			foreach (string assembly in new[] { "NHibernate.dll", "log4net.dll", "nunit.framework.dll" })
+			foreach (string assembly in new[] { "NHibernate.dll", "log4net.dll" })
 			{
 				System.IO.File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, assembly), Path.Combine(nhibernate, "bin", assembly));
 			}
 			ThirdPartyConfig.Current.NHibernatePath = nhibernate;
-			ThirdPartyConfig.Current.NUnitPath = Path.Combine(nhibernate, "bin");
+			// nunit.framework.dll is beside the tests; the generator keeps the first NUnit path it reads (ThirdPartyUtils)
+			ThirdPartyConfig.Current.NUnitPath = AppDomain.CurrentDomain.BaseDirectory;
 			messages.Failing = true;
 
 			DataStore store = ImportSchema("CREATE TABLE tutor (id serial PRIMARY KEY, name varchar(40) NOT NULL, photo bytea);" +
