@@ -10,7 +10,9 @@ namespace EldaLio.Framework.Prj
 {
 	/// <summary>
 	/// Pre-compiles a web site: the classes of its App_Code folder, against the assemblies of its bin folder and
-	/// System.Web, into bin/App_Code.dll; the compiler's errors and warnings are the build result.
+	/// System.Web, into bin/App_Code.dll of the pre-compiled site (TargetDir, PrecompiledWeb/&lt;site folder&gt; beside the
+	/// site, as Visual Studio publishes one), beside the site's assemblies; the compiler's errors and warnings are the
+	/// build result. The site itself keeps compiling its App_Code folder (the same classes in its bin would be twice).
 	/// </summary>
 	public class WebProjectBuilder : IProjectBuilder
 	{
@@ -30,17 +32,24 @@ namespace EldaLio.Framework.Prj
 
 		public string TargetDir
 		{
+			get { return Path.Combine(Path.Combine(Path.GetDirectoryName(SiteDir), "PrecompiledWeb"), Path.GetFileName(SiteDir)); }
+		}
+
+		private string SiteDir
+		{
 			get { return Utils.NormalizePath(_project.GenerationDirectory).TrimEnd(Path.DirectorySeparatorChar); }
 		}
 
 		public bool Compile()
 		{
 			_buildResult.Clear();
-			string appCode = Path.Combine(TargetDir, "App_Code");
-			string bin = Path.Combine(TargetDir, "bin");
+			string appCode = Path.Combine(SiteDir, "App_Code");
+			string bin = Path.Combine(SiteDir, "bin");
+			string targetBin = Path.Combine(TargetDir, "bin");
 			Directory.CreateDirectory(bin);
+			Utils.CopyDirectory(bin, targetBin, false, true);
 			CompilerParameters parameters = new CompilerParameters();
-			parameters.OutputAssembly = Path.Combine(bin, "App_Code.dll");
+			parameters.OutputAssembly = Path.Combine(targetBin, "App_Code.dll");
 			parameters.ReferencedAssemblies.Add("System.dll");
 			parameters.ReferencedAssemblies.Add("System.Data.dll");
 			parameters.ReferencedAssemblies.Add("System.Xml.dll");

@@ -58,11 +58,11 @@ namespace EldaLio.Templates.AspNet
 		}
 
 		/// <summary>
-		/// Runs the tests of the pre-compiled site (bin/App_Code.dll) with the NUnit console.
+		/// Runs the tests of the pre-compiled site (bin/App_Code.dll of the pre-compilation's target) with the NUnit console.
 		/// </summary>
 		public void RunTests()
 		{
-			string assembly = Path.Combine(Path.Combine(Project.GenerationDirectory, "bin"), "App_Code.dll");
+			string assembly = Path.Combine(Path.Combine(new WebProjectBuilder((UIProject)Project).TargetDir, "bin"), "App_Code.dll");
 			if (!System.IO.File.Exists(assembly))
 			{
 				throw new FileNotFoundException("Build the web project with pre-compilation first: the tests are compiled into App_Code.dll.", assembly);

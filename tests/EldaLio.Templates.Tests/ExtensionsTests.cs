@@ -61,6 +61,9 @@ namespace EldaLio.Templates.Tests
 			Assert.True(report.Validation.IsValid, report.Validation.ToString());
 			// App_Code (the providers, the error module, the test classes) pre-compiled
 			Assert.True(report.Compiled, string.Join(Environment.NewLine, report.BuildResult.ConvertAll(e => e.Message)));
+			// into the pre-compiled site beside it: in the site's bin its classes would be there twice (CS0433)
+			Assert.True(System.IO.File.Exists(Path.Combine(_web.GenerationDirectory, "..", "PrecompiledWeb", "Web", "bin", "App_Code.dll")));
+			Assert.False(System.IO.File.Exists(Path.Combine(_web.GenerationDirectory, "bin", "App_Code.dll")));
 			XmlDocument config = new XmlDocument();
 			config.Load(Path.Combine(_web.GenerationDirectory, "Web.config"));
 			// security: login and account pages, both providers registered, pages closed to anonymous users, a page rule

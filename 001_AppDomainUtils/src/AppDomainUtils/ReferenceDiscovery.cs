@@ -108,12 +108,12 @@ namespace AppDomainUtils
                     foreach (FileInfo dependentFile in sourceDirInfo.GetFiles("*.dll", SearchOption.TopDirectoryOnly)) {
                          try {
                               Assembly dependent = Assembly.ReflectionOnlyLoadFrom(dependentFile.FullName);
-                              if (dependent.FullName.Equals(refAsmName.FullName)) {
+                              if (dependent.GetName().Name.Equals(refAsmName.Name)) { // the file of that name (binding redirects)
                                    //we assume no circular references are in the implementation
                                    if (!pReferencedFiles.Contains(dependentFile.FullName)) {
                                         pReferencedFiles.Add(dependentFile.FullName);
+                                        AddReferencedFiles(dependentFile.FullName, pReferencedFiles);
                                    }
-                                   AddReferencedFiles(dependentFile.FullName, pReferencedFiles);
 
                               }
                          } catch { }

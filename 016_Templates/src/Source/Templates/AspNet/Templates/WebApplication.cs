@@ -226,6 +226,7 @@ namespace EldaLio.Templates.AspNet
             if (File.Exists(configpath))
             {
                 EldaLio.Framework.Utils.SmartCopy(configpath, targetpath + Path.GetFileName(asmpath) + ".config");
+                CopyQualifiedAssemblies(configpath, targetpath);
             }
             //end weird
 
@@ -252,6 +253,24 @@ namespace EldaLio.Templates.AspNet
             //because aspx contains Themes
             if (!Directory.Exists(Project.GenerationDirectory + "App_Themes/"))
                 CopyThemes();
+        }
+
+        /// <summary>
+        /// The assemblies that the BO layer's configuration qualifies (the database driver, which Web.config reaches
+        /// through its linkedConfiguration) go to bin with the files they reference beside them: Mono's runtime reads
+        /// neither qualifyAssembly nor linkedConfiguration, and looks in bin.
+        /// </summary>
+        private static void CopyQualifiedAssemblies(string pConfigPath, string pTargetPath)
+        {
+            foreach (XPathNavigator fullName in new XPathDocument(pConfigPath).CreateNavigator().Select("//*[local-name()='qualifyAssembly']/@fullName"))
+            {
+                string driver = new Uri(System.Reflection.Assembly.Load(fullName.Value).CodeBase).LocalPath;
+                Framework.Utils.SmartCopy(driver, pTargetPath + Path.GetFileName(driver));
+                foreach (string reference in ReferenceDiscovery.GetReferencedFiles(driver))
+                {
+                    Framework.Utils.SmartCopy(reference, pTargetPath + Path.GetFileName(reference));
+                }
+            }
         }
 
         protected override void Disposing()
