@@ -43,7 +43,7 @@ namespace EldaLio.Templates.Tests
 			string form = read("LessonForm.aspx");
 			Match lookup = Regex.Match(form, "<asp:DropDownList ID=\"DropDown\" [^>]*DataTextField=\"Name\" DataValueField=\"Id\" DataSourceID=\"(?<source>\\w+)\" [^>]*SelectedValue='<%# Bind\\(\"Tutor_id\"\\) %>'");
 			Assert.True(lookup.Success, form);
-			Assert.Matches("<asp:ObjectDataSource ID=\"" + lookup.Groups["source"].Value + "\" runat=\"server\" SelectMethod=\"GetAll\" TypeName=\"Shop.TutorFactory\"", form);
+			Assert.Matches("<asp:ObjectDataSource ID=\"" + lookup.Groups["source"].Value + "\" runat=\"server\" [^>]*SelectMethod=\"GetAll\" TypeName=\"Shop.TutorFactory\"", form);
 			Assert.Contains("<asp:RequiredFieldValidator ID=\"Tutor_ReqVal\" runat=\"server\" ControlToValidate=\"DropDown\"", form);
 			Assert.Contains("<GMDatePicker:GMDatePicker ID=\"CalendarPopup\" runat=\"server\" InitialValueMode=\"CurrentDate\" DateString='<%# Bind(\"Held_Date\") %>'", form);
 			// its code calls the BO layer: Change puts it in edit mode, the object is fetched by its key

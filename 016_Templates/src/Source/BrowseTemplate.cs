@@ -214,6 +214,12 @@ namespace EldaLio.Templates.AspNet
             _source.OpenBracket();
             _source.Add("{0}.Cancel = true;", _methodUpating.Parameters[1].Name);
             _source.CloseBracket();
+            // the data source saves the BO its Updating handler hands on (the row's keys name read-only properties)
+            _source.Add("else");
+            _source.OpenBracket();
+            _source.Add("{0}.Cancel = true;", _methodUpating.Parameters[1].Name);
+            _source.Add("{0}.Update();", ObjectDataSource.ID);
+            _source.CloseBracket();
 
             return _methodUpating;
         }
@@ -234,6 +240,9 @@ namespace EldaLio.Templates.AspNet
             _methodDeleting.MethodSource.AddComment("Tip  : You can use the e.Cancel to avoid (stop) the Delete action to continue");
             _methodDeleting.MethodSource.AddComment("Tip2 : " + BOFieldName + " contains the object that is going to be deleted.");
             _methodDeleting.MethodSource.AddUser("BeforeDelete", "UI Before Deleting");
+            // the data source deletes the BO its Deleting handler hands on (the row's keys name read-only properties)
+            _methodDeleting.MethodSource.Add("if ( !{0}.Cancel ) {1}.Delete();", _methodDeleting.Parameters[1].Name, ObjectDataSource.ID);
+            _methodDeleting.MethodSource.Add("{0}.Cancel = true;", _methodDeleting.Parameters[1].Name);
 
             return _methodDeleting;
         }

@@ -313,6 +313,7 @@ namespace EldaLio.Templates.AspNet
 			GenActionProperty() ; 
 			PageTemplate.AtPageLoadNotPostBack.AddIfNotNull(GenFieldPriming()); 
 			GenFormUpdating() ; 
+			GenFormDeleting() ;
 			GenFormItemCommand() ; 
 			GenRefresh() ; 
 			GenFormModeChanging() ; 
@@ -563,7 +564,27 @@ namespace EldaLio.Templates.AspNet
             _itemUpdating.MethodSource.Add("return;", _itemUpdating.Parameters[1].Name);
 			_itemUpdating.MethodSource.CloseBracket() ; 
 			_itemUpdating.MethodSource.Add("{1}.Cancel = !{0}.IsValid ;", BOFieldName , _itemUpdating.Parameters[1].Name) ; 
-            
+			// the data source saves the BO its Updating handler hands on (the form's keys name read-only properties), then
+			// the form stays on the saved object, as after the form's own update (ModeChanging)
+			_itemUpdating.MethodSource.Add("if ( {0}.Cancel ) return;", _itemUpdating.Parameters[1].Name);
+			_itemUpdating.MethodSource.Add("{0}.Cancel = true;", _itemUpdating.Parameters[1].Name);
+			_itemUpdating.MethodSource.Add("{0}.Update();", ObjectDataSource.ID);
+			_itemUpdating.MethodSource.Add(@"if ( Page.IsValid ) Action = ""Change_Dummy"";");
+		}
+
+		/// <summary>
+		/// Generates the FormLevel event for Deleting: the data source deletes the BO (see GenFormUpdating).
+		/// </summary>
+		private void GenFormDeleting()
+		{
+			if ( IsReadOnly || !AllowDelete )
+			{
+				PrimaryControl.InnerControl.SetAttribute("OnItemDeleting", null ) ;
+				return;
+			}
+			Method _itemDeleting = CreateMethod ( PrimaryControl, "ItemDeleting", Options.FormType + "DeleteEventArgs", Options.FormType + "DeleteEventHandler") ;
+			_itemDeleting.MethodSource.Add("{0}.Cancel = true;", _itemDeleting.Parameters[1].Name);
+			_itemDeleting.MethodSource.Add("if ( {0} != null ) {1}.Delete();", BOPropertyName, ObjectDataSource.ID);
 		}
 
         /// <summary>

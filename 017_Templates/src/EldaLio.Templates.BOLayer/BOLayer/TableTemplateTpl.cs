@@ -3753,7 +3753,7 @@ namespace EldaLio.Templates.BOLayer
                 case AssemblyReplacementType.UseFieldName:
                     return string.Format(xCondition, FrameworkUtils.GetFieldName(pColumn.Name));
                 case AssemblyReplacementType.UsePropertyName:
-                    return string.Format(xCondition, FrameworkUtils.GetPropertyName(pColumn.Name));
+                    return string.Format(xCondition, GetPropertyName(pColumn).Split('.')[0]); // a foreign key's parent object (not Parent.Key)
                 case AssemblyReplacementType.None:
                     return xCondition;
                 default:

@@ -415,6 +415,7 @@ namespace EldaLio.Templates.AspNet
             ObjectDataSource.UpdateMethod = AllowChange ? "Save" : "";
 
             ObjectDataSource.TypeName = DataSource.RootObject.FullName + "Factory";
+            ObjectDataSource.DataObjectTypeName = DataSource.RootObject.FullName; // the writes take the BO the Updating/Deleting handlers hand on
             ObjectDataSource.SelectParameters.Clear();
         }
 

@@ -814,6 +814,9 @@ namespace EldaLio.Templates.AspNet
       if (IsLookup)
         return true;
 
+      if (DataProperty != null && !DataProperty.CanBeWrite)
+        return true;
+
       if ( ! Options.IsEditable)
         return true;
 

@@ -110,13 +110,13 @@ namespace EldaLio.Templates.AspNet
                 if(Options.ChecksURLParameters)
                     {
                             m.MethodSource.Add("if ( {0} == null ) throw new ArgumentOutOfRangeException(\"Property does not exist : \" + {1} );", _prop, m.Parameters[1].Name);
+                            m.MethodSource.Add("if ( {0}.IsReadOnly ) throw new ArgumentException(\"The Property \" + {1} + \" is read only. You should not change it's value\");", _prop, m.Parameters[1].Name);
                     }
                     else
                     {
                             m.MethodSource.Add("if ( {0} == null ) return;", _prop);
                     }
 
-                m.MethodSource.Add("if ( {0}.IsReadOnly ) throw new ArgumentException(\"The Property \" + {1} + \" is read only. You should not change it's value\");", _prop, m.Parameters[1].Name);
                 m.MethodSource.AddComment("Do not try to bind read only properties.");
                 m.MethodSource.Add("if ({0}.IsReadOnly) return;",_prop);
                 String _value;

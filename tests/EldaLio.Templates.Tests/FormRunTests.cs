@@ -1,0 +1,121 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using EldaLio.Framework.Config;
+using EldaLio.Framework.Prj;
+using EldaLio.Framework.Services;
+using EldaLio.Framework.Templates;
+using EldaLio.Templates.AspNet;
+using EldaLio.Templates.BOLayer;
+using Npgsql;
+using Xunit;
+
+namespace EldaLio.Templates.Tests
+{
+	/// <summary>
+	/// A wizard-generated site served by the Cassini stand-in: a lesson inserted and changed through its form and deleted
+	/// through its browse, as a browser posts them back (with the view state), read back from PostgreSQL.
+	/// </summary>
+	public class FormRunTests : IDisposable
+	{
+		private readonly BOLayerGenerationTests _bo = new BOLayerGenerationTests();
+		private readonly WebClient _browser = new WebClient();
+		private readonly NpgsqlConnection _db = new NpgsqlConnection(new SettingsManager(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "postgres.settings.xml")).GetValue("Database.Postgres.ConnectionString", null));
+		private const string ErrorShown = "ValidationSummary\"[^>]*>\\s*<ul>";
+		private WebApplication _site;
+		private string _url;
+
+		[Fact]
+		public void FormInsertsAndChangesBrowseDeletes()
+		{
+			_db.Open();
+			new NpgsqlCommand("SET search_path TO gw_bolayer; CREATE SEQUENCE hibernate_sequence; INSERT INTO tutor (name) VALUES ('Ann'), ('Bob');", _db).ExecuteNonQuery();
+			ServiceManager.Services.AddService<ICodeService>(new CodeService());
+			WebApplicationConfig.Current.ThemeDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Distrib", "Themes");
+			WebApplicationConfig.Current.CassiniPath = AppDomain.CurrentDomain.BaseDirectory;
+			((BOLayerTpl)_bo.Project.ProjectTemplate).Options.DataStore.Database.Provider.ConnectionString += ";Search Path=gw_bolayer";
+			_bo.WorkBench.Build(_bo.Project, true);
+			_bo.WorkBench.ProjectService.SaveProject(_bo.Project, Path.Combine(_bo.Project.GenerationDirectory, "Shop.gwapp"));
+			UIProject web = (UIProject)_bo.WorkBench.ProjectService.CreateNewProject(TemplateFactory.Current.FindInfo(typeof(WebApplication)).ChainInfo);
+			web.DbProject = _bo.Project;
+			web.GenerationDirectory = Path.Combine(_bo.Project.GenerationDirectory, "..", "Web") + Path.DirectorySeparatorChar;
+			Assert.Equal("", new Wizard(web) { WizardConfig = new WizardConfig(_bo.Project.GetDataObjects()) { AddSecurity = false, AddUnitTest = false } }.GenProject());
+			BuildReport report = _bo.WorkBench.Build(web, true);
+			Assert.True(report.Validation.IsValid, report.Validation.ToString());
+			foreach (string client in new[] { "Npgsql", "System.Memory", "System.Buffers", "System.Runtime.CompilerServices.Unsafe", "System.Threading.Tasks.Extensions", "System.ValueTuple", "System.Numerics.Vectors", "System.Text.Json", "System.Text.Encodings.Web", "Microsoft.Bcl.AsyncInterfaces" })
+			{
+				System.IO.File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, client + ".dll"), Path.Combine(web.GenerationDirectory, "bin", client + ".dll"));
+			}
+			_site = (WebApplication)web.ProjectTemplate;
+			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+			free.Start();
+			_site.Options.TestServerPort = ((IPEndPoint)free.LocalEndpoint).Port.ToString();
+			free.Stop();
+			_site.Options.TestServerVirtualDirectory = "/Shop";
+			_url = "http://localhost:" + _site.Options.TestServerPort + "/Shop/";
+			Assert.True(_site.StartWebserver());
+
+			// a tutor is required: the business object refuses the form without one
+			Assert.Contains("The value of tutor_id is not valid (Required).", Post("LessonForm.aspx?Action=Insert", "CalendarPopup", "2024-06-08", "DropDown", int.MinValue.ToString(), "BtnUpdate", null));
+			Assert.Equal("", Lessons());
+			// insert: the empty form, Bob and a date, OK
+			Assert.DoesNotMatch(ErrorShown, Post("LessonForm.aspx?Action=Insert", "CalendarPopup", "2024-06-08", "DropDown", "2", "BtnUpdate", null));
+			Assert.Equal("2|2024-06-08", Lessons());
+			int id = Convert.ToInt32(new NpgsqlCommand("SELECT lesson_id FROM lesson", _db).ExecuteScalar());
+			// change: Ann and another date
+			Assert.DoesNotMatch(ErrorShown, Post("LessonForm.aspx?Action=Change&lesson_id=" + id, "CalendarPopup", "2024-07-09", "DropDown", "1", "BtnUpdate", null));
+			Assert.Equal("1|2024-07-09", Lessons());
+			// delete: the row's button in the browse
+			Post("LessonBrowse.aspx", "BtnDelete", null);
+			Assert.Equal("", Lessons());
+		}
+
+		/// <summary>
+		/// Gets the page, then posts it back with its hidden fields (view state), the fields given (by the end of
+		/// their names) and a click on the image button given with a null value; returns the answer (a page's error
+		/// is an answer 500, which the client throws).
+		/// </summary>
+		private string Post(string pPage, params string[] pFields)
+		{
+			string page = _browser.DownloadString(_url + pPage);
+			Dictionary<string, string> form = new Dictionary<string, string>();
+			foreach (Match hidden in Regex.Matches(page, "<input type=\"hidden\" name=\"(?<name>[^\"]+)\" id=\"[^\"]*\" value=\"(?<value>[^\"]*)\""))
+			{
+				form[hidden.Groups["name"].Value] = WebUtility.HtmlDecode(hidden.Groups["value"].Value);
+			}
+			for (int i = 0; i < pFields.Length; i += 2)
+			{
+				string name = Regex.Match(page, "name=\"([^\"]*\\$" + pFields[i] + ")\"").Groups[1].Value;
+				if (pFields[i + 1] == null)
+				{
+					form[name + ".x"] = form[name + ".y"] = "1";
+				}
+				else
+				{
+					form[name] = pFields[i + 1];
+				}
+			}
+			_browser.Headers[HttpRequestHeader.ContentType] = "application/x-www-form-urlencoded";
+			return _browser.UploadString(_url + pPage, string.Join("&", form.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value))));
+		}
+
+		private string Lessons()
+		{
+			return (string)new NpgsqlCommand("SELECT coalesce(string_agg(tutor_id || '|' || held, ','), '') FROM lesson", _db).ExecuteScalar();
+		}
+
+		public void Dispose()
+		{
+			if (_site != null)
+			{
+				_site.StopWebServer();
+			}
+			_db.Dispose();
+			_bo.Dispose();
+		}
+	}
+}
