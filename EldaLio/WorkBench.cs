@@ -276,12 +276,19 @@ namespace EldaLio
 
 		/// <summary>
 		/// Runs the project of the tab shown when its template can (a web site: regenerates its main page, starts
-		/// the web server and opens the page in the browser).
+		/// the web server and opens the page in the browser), or else the last such project made (QuickStart's site).
 		/// </summary>
 		private void Run()
 		{
 			BaseProject project = CurrentProject;
 			IRunnable runnable = project == null ? null : project.ProjectTemplate as IRunnable;
+			if (runnable == null)
+			{
+				foreach (BaseProject open in _workBench.ProjectService.Projects)
+				{
+					runnable = open.ProjectTemplate as IRunnable ?? runnable;
+				}
+			}
 			if (runnable != null)
 			{
 				runnable.Run();
