@@ -46,10 +46,6 @@ namespace EldaLio.Templates.Tests
 			Assert.Equal("", new Wizard(web) { WizardConfig = new WizardConfig(_bo.Project.GetDataObjects()) { AddSecurity = false, AddUnitTest = false } }.GenProject());
 			BuildReport report = _bo.WorkBench.Build(web, true);
 			Assert.True(report.Validation.IsValid, report.Validation.ToString());
-			foreach (string client in new[] { "Npgsql", "System.Memory", "System.Buffers", "System.Runtime.CompilerServices.Unsafe", "System.Threading.Tasks.Extensions", "System.ValueTuple", "System.Numerics.Vectors", "System.Text.Json", "System.Text.Encodings.Web", "Microsoft.Bcl.AsyncInterfaces" })
-			{
-				System.IO.File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, client + ".dll"), Path.Combine(web.GenerationDirectory, "bin", client + ".dll"));
-			}
 			_site = (WebApplication)web.ProjectTemplate;
 			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
 			free.Start();
