@@ -283,7 +283,8 @@ namespace EldaLio.Framework.Templates
 		}
 
 		/// <summary>
-		/// Adds the handlers of the events handled to the page's class.
+		/// Adds the handlers of the events handled to the page's class; the tag of a control in a template of
+		/// another control, which the page's code can't name, wires them (On{Event}).
 		/// </summary>
 		public void GenEvents()
 		{
@@ -295,6 +296,11 @@ namespace EldaLio.Framework.Templates
 				}
 				Method method = GetEvent(handled.Key);
 				EventInfo eventInfo = GetEventInfo(handled.Key);
+				if (IsInsideTemplate)
+				{
+					InnerControl.SetAttribute("On" + handled.Key, method.Name);
+					continue;
+				}
 				GetClassBuilder().EventHandlers.Add(new ClassEventHandler(Name, handled.Key, eventInfo.EventHandlerType.FullName, method.Name));
 			}
 		}

@@ -1,8 +1,8 @@
-// Stand-in for GrayMatterSoft's GMDatePicker: a date text box (DateString) that starts blank or with today's date,
-// with an HTML date input for picking. Written from the callers (DateTimePropertyTemplate); not GrayMatterSoft's code.
+// Stand-in for GrayMatterSoft's GMDatePicker: a date text box (DateString, in the culture's short date, as the
+// business objects' _Date properties give it) that starts blank or with today's date; no pop-up calendar. A text box,
+// so a masked edit can target it. Written from the callers (DateTimePropertyTemplate); not GrayMatterSoft's code.
 using System;
 using System.ComponentModel;
-using System.Globalization;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 
@@ -32,7 +32,7 @@ namespace GrayMatterSoft
 		}
 
 		/// <summary>
-		/// The date as text (yyyy-MM-dd), empty for none.
+		/// The date as text, empty for none.
 		/// </summary>
 		[Bindable(true), DefaultValue("")]
 		public string DateString
@@ -46,9 +46,9 @@ namespace GrayMatterSoft
 			get
 			{
 				DateTime date;
-				return DateTime.TryParse(Text, CultureInfo.InvariantCulture, DateTimeStyles.None, out date) ? date : DateTime.MinValue;
+				return DateTime.TryParse(Text, out date) ? date : DateTime.MinValue;
 			}
-			set { Text = value == DateTime.MinValue ? string.Empty : value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture); }
+			set { Text = value == DateTime.MinValue ? string.Empty : value.ToShortDateString(); }
 		}
 
 		protected override void OnPreRender(EventArgs e)
@@ -56,14 +56,8 @@ namespace GrayMatterSoft
 			base.OnPreRender(e);
 			if (Text.Length == 0)
 			{
-				Text = InitialValueMode == InitialValueMode.CurrentDate ? DateTime.Today.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) : InitialText;
+				Text = InitialValueMode == InitialValueMode.CurrentDate ? DateTime.Today.ToShortDateString() : InitialText;
 			}
-		}
-
-		protected override void AddAttributesToRender(HtmlTextWriter writer)
-		{
-			writer.AddAttribute("type", "date");
-			base.AddAttributesToRender(writer);
 		}
 	}
 }

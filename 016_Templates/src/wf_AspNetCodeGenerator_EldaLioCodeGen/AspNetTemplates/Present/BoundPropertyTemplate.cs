@@ -1539,7 +1539,7 @@ namespace EldaLio.Templates.AspNet
 
       foreach (IControlInfo control in this.Controls)
       {
-        if (control.InnerControl.GetType() == pType)
+        if (pType.IsInstanceOfType(control.InnerControl)) // a date picker is a text box too
           return control;
       }
 

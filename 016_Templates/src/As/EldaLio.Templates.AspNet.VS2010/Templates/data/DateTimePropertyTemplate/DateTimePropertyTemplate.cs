@@ -88,7 +88,7 @@ namespace EldaLio.Templates.AspNet
 
         protected virtual void GenerateCalendar()
         {
-            if (Options.Refresh)
+            if (Options.Refresh && DataSourceTemplate is FormTemplate) // a browse has no Refresh() of its own
             {
                 if (_ciCalendar != null)
                 {
