@@ -694,7 +694,8 @@ namespace EldaLio.Framework.Templates
 
 		/// <summary>
 		/// Derives the class from the abstract type and adds an override of each of its abstract properties and
-		/// methods (a second overload of a name is found as Name2, a third as Name3...).
+		/// methods (a second overload of a name is found as Name2, a third as Name3..., in the order of their parameter
+		/// types' names: the order reflection gives differs between runtimes).
 		/// </summary>
 		public void ImplementAbstract(Type pBaseType)
 		{
@@ -717,7 +718,9 @@ namespace EldaLio.Framework.Templates
 				implementation.Accessibility = (getter ?? setter).IsPublic ? Accessibility.Public : Accessibility.Protected;
 				_properties.Add(implementation);
 			}
-			foreach (System.Reflection.MethodInfo method in pBaseType.GetMethods(flags))
+			List<System.Reflection.MethodInfo> methods = new List<System.Reflection.MethodInfo>(pBaseType.GetMethods(flags));
+			methods.Sort((a, b) => string.CompareOrdinal(a.Name + a, b.Name + b)); // GetUser(System.Object, ...) before GetUser(System.String, ...)
+			foreach (System.Reflection.MethodInfo method in methods)
 			{
 				if (!method.IsAbstract || method.IsSpecialName)
 				{

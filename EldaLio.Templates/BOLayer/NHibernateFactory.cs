@@ -9,7 +9,7 @@ namespace EldaLio.Templates.BOLayer
 {
 	/// <summary>
 	/// Generates the factory of a table's class: Fetch by the primary key, FetchBy&lt;Key&gt; by each other unique key,
-	/// GetAll (with criterion, order, paging), Save and Delete, each an NHibernate action (the writes in a transaction);
+	/// GetAll (with criterion, order, paging, and the Filters of the factory), Save and Delete, each an NHibernate action (the writes in a transaction);
 	/// and what the generated web pages' object data sources call: GetAll and Count with a criteria, a sort expression
 	/// and paging, Insert, Dummy (the object being inserted as the form's data), the basic criteria and the current
 	/// transaction. A factory made with SessionScope.FactoryScope leaves the transaction of its writes to the page,
@@ -40,6 +40,7 @@ namespace EldaLio.Templates.BOLayer
 			_classBuilder.NameSpace = _tpl.NameSpace;
 			_classBuilder.Help.Summary = "Reads and writes " + ClassName + " objects through NHibernate.";
 			_classBuilder.NameSpaces.Add(new NameSpace("System", "System"));
+			_classBuilder.NameSpaces.Add(new NameSpace("System.Collections.Generic", "System"));
 			_classBuilder.NameSpaces.Add(new NameSpace("System.ComponentModel", "System"));
 			_classBuilder.NameSpaces.Add(new NameSpace("NHibernate", "NHibernate", EldaLio.Templates.Utils.NHibernateUtils.DefaultBinPath()));
 			_classBuilder.NameSpaces.Add(new NameSpace("NHibernate.Expression"));
@@ -184,6 +185,11 @@ namespace EldaLio.Templates.BOLayer
 			all.MethodSource.Add("return GetAll(null, null, null, 0, 0);");
 			_classBuilder.Methods.Add(all);
 
+			ClassProperty filters = new ClassProperty("Filters", "Filters", "List<ICriterion>", true, false);
+			filters.InitialValue = "new List<ICriterion>()";
+			filters.Help.Summary = "The criteria every GetAll adds (the BO-layer security providers filter the users by name).";
+			_classBuilder.Properties.Add(filters);
+
 			Method method = new Method(Accessibility.Public, "GetAll", _tpl.CollectionClassName);
 			method.MethodKey = "GetAllPaged";
 			method.IsVirtual = true;
@@ -197,6 +203,7 @@ namespace EldaLio.Templates.BOLayer
 			NHibernateAction action = NewAction("GetAll", false);
 			action.AtAction.Add("ICriteria _criteria = Session.CreateCriteria(typeof({0}));", ClassName);
 			action.AtAction.Add("if (pCriterion != null) _criteria.Add(pCriterion);");
+			action.AtAction.Add("foreach (ICriterion _filter in Filters) _criteria.Add(_filter);");
 			action.AtAction.Add("if (pOrder != null) _criteria.AddOrder(pOrder);");
 			action.AtAction.Add("if (pFirstResult > 0) _criteria.SetFirstResult(pFirstResult);");
 			action.AtAction.Add("if (pMaxResults > 0) _criteria.SetMaxResults(pMaxResults);");

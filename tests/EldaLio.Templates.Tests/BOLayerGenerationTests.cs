@@ -41,7 +41,7 @@ namespace EldaLio.Templates.Tests
 			ThirdPartyConfig.Current.NUnitPath = AppDomain.CurrentDomain.BaseDirectory;
 			messages.Failing = true;
 
-			DataStore store = ImportSchema("CREATE TABLE tutor (id serial PRIMARY KEY, name varchar(40) NOT NULL, photo bytea);" +
+			DataStore store = ImportSchema("CREATE TABLE tutor (id serial PRIMARY KEY, name varchar(40) NOT NULL UNIQUE, photo bytea);" +
 				"CREATE TABLE lesson (lesson_id serial PRIMARY KEY, tutor_id int NOT NULL REFERENCES tutor(id), held date);");
 			DbRepository repository = _workBench.ProjectService.CreateNewDbRepository();
 			repository.DataStores.Add(store);

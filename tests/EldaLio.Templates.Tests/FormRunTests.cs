@@ -25,7 +25,7 @@ namespace EldaLio.Templates.Tests
 	public class FormRunTests : IDisposable
 	{
 		private readonly BOLayerGenerationTests _bo = new BOLayerGenerationTests();
-		private readonly WebClient _browser = new WebClient();
+		private readonly Browser _browser = new Browser();
 		private readonly NpgsqlConnection _db = new NpgsqlConnection(new SettingsManager(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "postgres.settings.xml")).GetValue("Database.Postgres.ConnectionString", null));
 		private const string ErrorShown = "ValidationSummary\"[^>]*>\\s*<ul>";
 		private WebApplication _site;
@@ -50,8 +50,17 @@ namespace EldaLio.Templates.Tests
 			DataObjectList objects = _bo.Project.GetDataObjects();
 			Column held = objects.Find(o => o.Name == "Lesson").DataProperties["Held"].Column;
 			held.Validations.Add(new WebMaskValidation(held, "99/99/9999"));
-			Assert.Equal("", new Wizard(web) { WizardConfig = new WizardConfig(objects) { AddSecurity = false, AddUnitTest = false, AddAjax = true } }.GenProject());
+			Assert.Equal("", new Wizard(web) { WizardConfig = new WizardConfig(objects) { AddUnitTest = false, AddAjax = true } }.GenProject());
 			((DateTimePropertyTemplate)web.Items["LessonBrowse"].Templates.FindByType(typeof(DateTimePropertyTemplate))).Options.Technique = DateTimePropertyTemplateSymbols.TechniqueEnum.Calendar;
+			// the users of the BO layer are the tutors, their names the passwords and their only role
+			((SecurityTemplate)web.Templates["Security"]).Options.ImplementationType = SecurityTemplateSymbols.ImplementationTypeEnum.UsingBOLayer;
+			DataObject tutor = web.DataObjects.Find(o => o.Name == "Tutor");
+			SecurityMemberShipProviderTemplateSymbols users = ((SecurityMemberShipProviderTemplate)web.GetItems(typeof(SecurityMemberShipProviderTemplate))[0].ItemTemplate).SecurityOptions;
+			users.UsersObject = tutor;
+			users.PropertyUserID = users.PropertyPassword = tutor.DataProperties["Name"];
+			SecurityRoleProviderTemplateSymbols roles = ((SecurityRoleProviderTemplate)web.GetItems(typeof(SecurityRoleProviderTemplate))[0].ItemTemplate).Options;
+			roles.RolesObject = roles.RolesUsersObject = tutor;
+			roles.PropertyRoleID = roles.PropertyUserID = roles.PropertyUserRoleID = tutor.DataProperties["Name"];
 			BuildReport report = _bo.WorkBench.Build(web, true);
 			Assert.True(report.Validation.IsValid, report.Validation.ToString());
 			_site = (WebApplication)web.ProjectTemplate;
@@ -62,6 +71,12 @@ namespace EldaLio.Templates.Tests
 			_site.Options.TestServerVirtualDirectory = "/Shop";
 			_url = "http://localhost:" + _site.Options.TestServerPort + "/Shop/";
 			Assert.True(_site.StartWebserver());
+			// the pages are private: the login page until a tutor logs in with the password the BO layer holds
+			Assert.Contains("LoginButton", _browser.DownloadString(_url + "Default.aspx"));
+			Post("Login.aspx", "UserName", "Ann", "Password", "Bob", "LoginButton", "Log In");
+			Assert.Contains("LoginButton", _browser.DownloadString(_url + "Default.aspx"));
+			Post("Login.aspx", "UserName", "Ann", "Password", "Ann", "LoginButton", "Log In");
+			Assert.DoesNotContain("LoginButton", _browser.DownloadString(_url + "Default.aspx"));
 
 			// a tutor is required: the business object refuses the form without one
 			Assert.Contains("The value of tutor_id is not valid (Required).", Post("LessonForm.aspx?Action=Insert", "CalendarPopup", "2024-06-08", "DropDown", int.MinValue.ToString(), "BtnUpdate", null));
@@ -110,6 +125,21 @@ namespace EldaLio.Templates.Tests
 		private string Lessons()
 		{
 			return (string)new NpgsqlCommand("SELECT coalesce(string_agg(tutor_id || '|' || held, ','), '') FROM lesson", _db).ExecuteScalar();
+		}
+
+		/// <summary>
+		/// A client that keeps its cookies (the session's, the login's).
+		/// </summary>
+		private class Browser : WebClient
+		{
+			private readonly CookieContainer _cookies = new CookieContainer();
+
+			protected override WebRequest GetWebRequest(Uri pAddress)
+			{
+				HttpWebRequest request = (HttpWebRequest)base.GetWebRequest(pAddress);
+				request.CookieContainer = _cookies;
+				return request;
+			}
 		}
 
 		public void Dispose()
