@@ -192,44 +192,15 @@ namespace IBM.Data.DB2
 		public void Close() { _reader.Close(); }
 	}
 
-	public class DB2DataAdapter : IDataAdapter
+	public class DB2DataAdapter : PostgresDataAdapter
 	{
-		private readonly NpgsqlDataAdapter _adapter;
-
-		public DB2DataAdapter(string pSelectCommandText, DB2Connection pConnection)
+		public DB2DataAdapter(string pSelectCommandText, DB2Connection pConnection) : base(new NpgsqlCommand(pSelectCommandText, pConnection.Connection))
 		{
-			_adapter = new NpgsqlDataAdapter(pSelectCommandText, pConnection.Connection);
 		}
 
-		internal NpgsqlDataAdapter Adapter { get { return _adapter; } }
-
-		public MissingMappingAction MissingMappingAction
+		protected override DbException VendorException(NpgsqlException pException)
 		{
-			get { return _adapter.MissingMappingAction; }
-			set { _adapter.MissingMappingAction = value; }
-		}
-
-		public MissingSchemaAction MissingSchemaAction
-		{
-			get { return _adapter.MissingSchemaAction; }
-			set { _adapter.MissingSchemaAction = value; }
-		}
-
-		public ITableMappingCollection TableMappings { get { return _adapter.TableMappings; } }
-		public DataTable[] FillSchema(DataSet pDataSet, SchemaType pSchemaType) { return _adapter.FillSchema(pDataSet, pSchemaType); }
-		public IDataParameter[] GetFillParameters() { return _adapter.GetFillParameters(); }
-		public int Update(DataSet pDataSet) { return _adapter.Update(pDataSet); }
-
-		public int Fill(DataSet pDataSet)
-		{
-			try
-			{
-				return _adapter.Fill(pDataSet);
-			}
-			catch (NpgsqlException vExc)
-			{
-				throw new DB2Exception(vExc.Message, vExc);
-			}
+			return new DB2Exception(pException.Message, pException);
 		}
 	}
 

@@ -159,44 +159,15 @@ namespace iAnywhere.Data.AsaClient
 		public void Close() { _reader.Close(); }
 	}
 
-	public class AsaDataAdapter : IDataAdapter
+	public class AsaDataAdapter : PostgresDataAdapter
 	{
-		private readonly NpgsqlDataAdapter _adapter;
-
-		public AsaDataAdapter(string pSelectCommandText, AsaConnection pConnection)
+		public AsaDataAdapter(string pSelectCommandText, AsaConnection pConnection) : base(pConnection.CreateNpgsqlCommand(pSelectCommandText))
 		{
-			_adapter = new NpgsqlDataAdapter(pConnection.CreateNpgsqlCommand(pSelectCommandText));
 		}
 
-		internal NpgsqlDataAdapter Adapter { get { return _adapter; } }
-
-		public MissingMappingAction MissingMappingAction
+		protected override DbException VendorException(NpgsqlException pException)
 		{
-			get { return _adapter.MissingMappingAction; }
-			set { _adapter.MissingMappingAction = value; }
-		}
-
-		public MissingSchemaAction MissingSchemaAction
-		{
-			get { return _adapter.MissingSchemaAction; }
-			set { _adapter.MissingSchemaAction = value; }
-		}
-
-		public ITableMappingCollection TableMappings { get { return _adapter.TableMappings; } }
-		public DataTable[] FillSchema(DataSet pDataSet, SchemaType pSchemaType) { return _adapter.FillSchema(pDataSet, pSchemaType); }
-		public IDataParameter[] GetFillParameters() { return _adapter.GetFillParameters(); }
-		public int Update(DataSet pDataSet) { return _adapter.Update(pDataSet); }
-
-		public int Fill(DataSet pDataSet)
-		{
-			try
-			{
-				return _adapter.Fill(pDataSet);
-			}
-			catch (NpgsqlException vExc)
-			{
-				throw new AsaException(vExc.Message, vExc);
-			}
+			return new AsaException(pException.Message, pException);
 		}
 	}
 
