@@ -228,17 +228,6 @@ namespace EldaLio.DBProviders.Tests
 			Assert.Equal(GwType.Numeric, new OracleProvider().GetGwType("NUMBER"));
 		}
 
-		private class SilentServices : IProcessService, IProgressBarService
-		{
-			public void ShowWaitCursor() { }
-			public void HideWaitCursor() { }
-			public void StartProcess(string pName, int pSteps) { }
-			public void Step() { }
-			public void Step(string pText) { }
-			public void Increment(int pSteps, string pText) { }
-			public void StopProcess() { }
-		}
-
 		/// <summary>Keeps the errors shown; a question fails the test.</summary>
 		private class ErrorsMsgService : IMsgService
 		{

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.Data.Odbc;
 using System.IO;
@@ -21,12 +20,12 @@ namespace EldaLio.DBProviders.Tests
 	/// <summary>MySqlProvider (ODBC) against the local MariaDB, FireBirdProvider against the local Firebird 3 (see .ci/setup).</summary>
 	public class MySqlFireBirdProviderTests
 	{
-		private readonly List<string> _questions = new List<string>();
+		private readonly AnsweringMsgService _msgService = new AnsweringMsgService { Answer = true };
 
 		public MySqlFireBirdProviderTests()
 		{
-			ServiceManager.Services.AddService<IMsgService>(new YesMsgService(_questions));
-			ServiceManager.Services.AddService<IProgressBarService>(new SilentProgressBarService());
+			ServiceManager.Services.AddService<IMsgService>(_msgService);
+			ServiceManager.Services.AddService<IProgressBarService>(new SilentServices());
 		}
 
 		private static string ConnectionString(string pProvider)
@@ -107,7 +106,7 @@ namespace EldaLio.DBProviders.Tests
 			Assert.True(vId.IsAutoNumber.Value);
 			Assert.Equal(AutoNumberType.Identity, vId.AutoNumberType.Value);
 			Assert.Equal("Name", vStore.Tables.FindByDbName("customer").Columns.GetColumnByDbName("name").Label.Value);
-			Assert.Contains("point", Assert.Single(_questions));
+			Assert.Contains("point", Assert.Single(_msgService.Questions));
 			Assert.True(vStore.Tables.FindByDbName("customer").Columns.GetColumnByDbName("location").IsExcluded.Value);
 			Assert.Equal(ConnectionState.Closed, vProvider.Connection.State);
 			Assert.Equal(new object[] { "Ann", "Bob" }, vProvider.SampleColumn(vStore.Tables.FindByDbName("customer").Columns.GetColumnByDbName("name"), 5).OrderBy(v => v));
@@ -138,42 +137,6 @@ namespace EldaLio.DBProviders.Tests
 			Assert.Equal(Direction.Descending, vIndex.Columns[1].Direction);
 			Assert.Equal(ConnectionState.Closed, vProvider.Connection.State);
 			Assert.Equal(2, vProvider.SampleColumn(vStore.Tables.FindByDbName("CUSTOMER").Columns.GetColumnByDbName("NAME"), 2).Length);
-		}
-
-		/// <summary>Answers yes to every question and keeps them; any error or warning fails the test.</summary>
-		private class YesMsgService : IMsgService
-		{
-			private readonly List<string> _questions;
-
-			public YesMsgService(List<string> pQuestions)
-			{
-				_questions = pQuestions;
-			}
-
-			public bool AskQuestion(string pMessage, string pCaption)
-			{
-				_questions.Add(pMessage);
-				return true;
-			}
-
-			public bool? AskCancelableQuestion(string pMessage, string pCaption)
-			{
-				return AskQuestion(pMessage, pCaption);
-			}
-
-			public void ShowError(string pMessage, string pCaption) { throw new Exception(pMessage); }
-			public void ShowError(Exception pException, string pMessage, string pCaption) { throw new Exception(pMessage, pException); }
-			public void ShowException(Exception pException, string pMessage, string pCaption) { throw new Exception(pMessage, pException); }
-			public void ShowWarning(string pMessage, string pCaption) { throw new Exception(pMessage); }
-		}
-
-		private class SilentProgressBarService : IProgressBarService
-		{
-			public void StartProcess(string pName, int pSteps) { }
-			public void Step() { }
-			public void Step(string pText) { }
-			public void Increment(int pSteps, string pText) { }
-			public void StopProcess() { }
 		}
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
@@ -23,7 +22,7 @@ namespace EldaLio.DBProviders.Tests
 			string vFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "postgres.settings.xml");
 			_connectionString = new SettingsManager(vFile).GetValue("Database.Postgres.ConnectionString", null);
 			ServiceManager.Services.AddService<IMsgService>(_msgService);
-			ServiceManager.Services.AddService<IProgressBarService>(new SilentProgressBarService());
+			ServiceManager.Services.AddService<IProgressBarService>(new SilentServices());
 		}
 
 		private void CreateSchema(string pSchema, string pDdl)
@@ -137,39 +136,6 @@ namespace EldaLio.DBProviders.Tests
 			vProvider.GetDataAdapter("SELECT * FROM gw_sample.item ORDER BY id", true).Fill(vData);
 			Assert.Equal(4, vData.Tables[0].Rows.Count);
 			Assert.Equal("green", vData.Tables[0].Rows[3]["color"]);
-		}
-
-		/// <summary>Answers every question with Answer and keeps the questions asked.</summary>
-		private class AnsweringMsgService : IMsgService
-		{
-			public bool Answer;
-			public readonly List<string> Questions = new List<string>();
-
-			public bool AskQuestion(string pMessage, string pCaption)
-			{
-				Questions.Add(pMessage);
-				return Answer;
-			}
-
-			public bool? AskCancelableQuestion(string pMessage, string pCaption)
-			{
-				Questions.Add(pMessage);
-				return Answer;
-			}
-
-			public void ShowError(string pMessage, string pCaption) { throw new Exception(pMessage); }
-			public void ShowError(Exception pException, string pMessage, string pCaption) { throw new Exception(pMessage, pException); }
-			public void ShowException(Exception pException, string pMessage, string pCaption) { throw new Exception(pMessage, pException); }
-			public void ShowWarning(string pMessage, string pCaption) { throw new Exception(pMessage); }
-		}
-
-		private class SilentProgressBarService : IProgressBarService
-		{
-			public void StartProcess(string pName, int pSteps) { }
-			public void Step() { }
-			public void Step(string pText) { }
-			public void Increment(int pSteps, string pText) { }
-			public void StopProcess() { }
 		}
 	}
 }

@@ -30,7 +30,7 @@ namespace EldaLio.DBProviders.Tests
 		public StandInProviderTests()
 		{
 			if (ServiceManager.Services.GetService<IProgressBarService>() == null)
-				ServiceManager.Services.AddService<IProgressBarService>(new SilentProgressBarService());
+				ServiceManager.Services.AddService<IProgressBarService>(new SilentServices());
 		}
 
 		/// <summary>Makes the schema pSchema with DDL in the local PostgreSQL and imports it through pProvider.</summary>
@@ -123,15 +123,6 @@ namespace EldaLio.DBProviders.Tests
 			Relation vRelation = AssertSchema(vProvider, vStore, "VARCHAR");
 			Assert.Equal(IntegrityAction.Cascade, vRelation.OnDelete);
 			Assert.Equal(IntegrityAction.NoAction, vRelation.OnUpdate);
-		}
-
-		private class SilentProgressBarService : IProgressBarService
-		{
-			public void StartProcess(string pName, int pSteps) { }
-			public void Step() { }
-			public void Step(string pText) { }
-			public void Increment(int pSteps, string pText) { }
-			public void StopProcess() { }
 		}
 	}
 }
