@@ -267,7 +267,8 @@ namespace EldaLio
 					{
 						return;
 					}
-					project.GenerationDirectory = dialog.SelectedPath;
+					// the templates append their file names to the generation directory
+					project.GenerationDirectory = dialog.SelectedPath + System.IO.Path.DirectorySeparatorChar;
 				}
 			}
 			BuildReport report = _workBench.Build(project, true);

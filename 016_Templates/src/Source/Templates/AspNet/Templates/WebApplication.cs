@@ -448,7 +448,6 @@ namespace EldaLio.Templates.AspNet
                 case WebApplicationSymbols.WebServerTypeEnum.Cassini:
                     if (_cassiniWebServer != null)
                     {
-                        // Mono names the server's process after mono itself: KillCassiniOldServer does not find it
                         if (!_cassiniWebServer.HasExited) _cassiniWebServer.CloseMainWindow();
                         _cassiniWebServer.Close();
                         _cassiniWebServer.Dispose();
@@ -564,18 +563,36 @@ namespace EldaLio.Templates.AspNet
             {
                 string prcName;
                 try { prcName = p.ProcessName; } catch (InvalidOperationException) { continue; } // exited since the list was made
-                if (prcName.Equals(prcEmpName, System.StringComparison.InvariantCultureIgnoreCase))
+                if (prcName.Equals(prcEmpName, System.StringComparison.InvariantCultureIgnoreCase) || IsCassiniUnderMono(p))
                 {
                     try
                     {
                         if (!p.CloseMainWindow()) throw new Exception("Cassini could not close it's UI, check for a modal dialog");
+                        p.WaitForExit(4000);
                         p.Close();
                     }
                     catch (Exception)
                     {
                         p.Kill();
+                        p.WaitForExit(4000);
                     }
                 }
+            }
+        }
+
+        /// <summary>
+        /// True when the process is the server run by Mono, which names the process after itself: its command line
+        /// names the server.
+        /// </summary>
+        private static bool IsCassiniUnderMono(Process pProcess)
+        {
+            try
+            {
+                return File.ReadAllText("/proc/" + pProcess.Id + "/cmdline").Contains(cassiniProcess);
+            }
+            catch (IOException)
+            {
+                return false;
             }
         }
         
