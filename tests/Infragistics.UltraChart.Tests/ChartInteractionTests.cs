@@ -52,11 +52,20 @@ namespace Infragistics.UltraChart.Tests
 		public void Column3DChartProjectsTheColumnsByValue()
 		{
 			ChartHost host = new ChartHost();
-			Bitmap bitmap = host.Draw(ChartType.Column3DChart, Table(10, 40), 400, 300);
+			Bitmap bitmap = host.Draw(ChartType.Column3DChart, Table(10, 40, 5, 30), 400, 300);
 			Point hit;
 			int[] area = HitArea(host, bitmap, out hit);
 			Assert.True(area[1] > 2 * area[0], area[0] + " " + area[1]);
 			Assert.NotEqual(Color.White.ToArgb(), bitmap.GetPixel(hit.X, hit.Y).ToArgb());
+
+			// the row labels, the value axis numbered from 0 to the largest value, the series labels;
+			// the row and series axes again on the far side
+			ArrayList labels = new ArrayList();
+			foreach (Primitive p in host.Core.SceneGraph)
+				if (p is Text)
+					labels.Add(((Text)p).GetTextString());
+			Assert.Equal(new string[] { "r0", "r1", "0", "4", "8", "12", "16", "20", "24", "28", "32", "36", "40", "Small", "Large", "r0", "r1", "Small", "Large" },
+				(string[])labels.ToArray(typeof(string)));
 		}
 
 		[Fact]
@@ -97,30 +106,71 @@ namespace Infragistics.UltraChart.Tests
 			Assert.True(loaded.Y.Visible);
 		}
 
-		private static int Ink(string text)
+		/// <summary>
+		/// Draws the label and counts its dark pixels; gives the box of the ink and the widths of the gaps
+		/// between words (blank columns at least 7 px wide: a space of the 20pt font is 8 px, letters stand closer).
+		/// </summary>
+		private static int Ink(string text, out Rectangle extent, out ArrayList gaps)
 		{
 			ChartHost host = new ChartHost();
 			SceneGraph scene = new SceneGraph();
 			LabelStyle style = new LabelStyle();
 			style.Font = new Font(FontFamily.GenericSansSerif, 20f);
 			scene.Add(new Text(new Point(10, 10), text, style));
-			host.Render.RenderChart(scene, 300, 80);
+			host.Render.RenderChart(scene, 500, 120);
 			Bitmap bitmap = host.Render.GetImage();
-			int ink = 0;
+			int ink = 0, left = -1, right = -1, top = bitmap.Height, bottom = -1;
+			gaps = new ArrayList();
 			for (int x = 0; x < bitmap.Width; x++)
+			{
+				bool inked = false;
 				for (int y = 0; y < bitmap.Height; y++)
 					if (bitmap.GetPixel(x, y).GetBrightness() < 0.5f)
+					{
 						ink++;
+						inked = true;
+						top = Math.Min(top, y);
+						bottom = Math.Max(bottom, y);
+					}
+				if (inked)
+				{
+					if (right >= 0 && x - right - 1 >= 7)
+						gaps.Add(x - right - 1);
+					if (left < 0)
+						left = x;
+					right = x;
+				}
+			}
+			extent = Rectangle.FromLTRB(left, top, right + 1, bottom + 1);
 			return ink;
 		}
 
 		[Fact]
 		public void RichTextLabelDrawsItsBoldRunBold()
 		{
-			int plain = Ink("WWW MMM");
-			int bold = Ink("WWW <b>MMM</b>");
+			Rectangle plainExtent, richExtent;
+			ArrayList plainGaps, richGaps;
+			int plain = Ink("WWW MMM", out plainExtent, out plainGaps);
+			int bold = Ink("WWW <b>MMM</b>", out richExtent, out richGaps);
 			Assert.True(plain > 0);
 			Assert.True(bold > plain * 1.1, plain + " " + bold);
+
+			// a run is as wide as its text with its trailing space: the rich label keeps the spaces
+			// before its tags as wide as the plain text's, and stays on one line
+			Ink("plain bold it", out plainExtent, out plainGaps);
+			Ink("plain <b>bold</b> <i>it</i>", out richExtent, out richGaps);
+			Assert.Equal(2, plainGaps.Count);
+			Assert.Equal(2, richGaps.Count);
+			for (int i = 0; i < 2; i++)
+				Assert.InRange((int)richGaps[i], (int)plainGaps[i] - 2, (int)plainGaps[i] + 2);
+			Assert.InRange(richExtent.Height, plainExtent.Height - 2, plainExtent.Height + 2);
+
+			// a label wider than 200 px is not broken inside a word: one line, as without tags
+			Ink("some bold and underlined words", out plainExtent, out plainGaps);
+			Ink("some <b>bold</b> and <u>underlined</u> words", out richExtent, out richGaps);
+			Assert.True(richExtent.Width > 250, richExtent.ToString());
+			Assert.InRange(richExtent.Height, plainExtent.Height - 2, plainExtent.Height + 2);
+			Assert.Equal(4, richGaps.Count);
 		}
 
 		[Fact]

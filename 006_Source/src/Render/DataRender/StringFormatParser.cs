@@ -168,7 +168,8 @@ namespace Infragistics.UltraChart.Render
 			int layoutSaveY = layoutRectangle.Top;
 
 			growingHeight = 0;		
-			int maxWidth = 200;
+			// wraps, as plain text does, only within a layout width and with WrapText
+			int maxWidth = style.WrapText && layoutRectangle.Width > 0 ? layoutRectangle.Width : int.MaxValue;
 			float lineWidth = 0;
 		
 			ArrayList breakPoints = new ArrayList();
@@ -239,7 +240,7 @@ namespace Infragistics.UltraChart.Render
 				for( i = startDrawAt; i < endDrawAt; i++ )
 				{
 					d = (DrawInstruction)draws[i];
-					SizeF sf = g.MeasureString( d.S, d.F );
+					SizeF sf = d.GetSize( g );
 					totalWidth += sf.Width;
 
 					growingHeight += d.Dy;
@@ -256,7 +257,7 @@ namespace Infragistics.UltraChart.Render
 				}
 				totalHeight += maxY - minY;
 			}
-			totalWidth = maxWidth;
+			totalWidth = Math.Min( totalWidth, maxWidth );
 
 
 
@@ -352,7 +353,7 @@ namespace Infragistics.UltraChart.Render
                     if(d.S!=null&&d.S.Length>0)
                     {
                         g.DrawString( d.S, d.F, d.B, drawBaseX, drawBaseY );
-                        SizeF sf = g.MeasureString( d.S, d.F );
+                        SizeF sf = d.GetSize( g );
                     
                         drawBaseX += ( (int)sf.Width );
                         
@@ -784,7 +785,8 @@ namespace Infragistics.UltraChart.Render
 		/// <returns></returns>
 		public SizeF GetSize( Graphics g )
 		{
-			return g.MeasureString( S, F );
+			// with the trailing space, which separates this run from the next
+			return g.MeasureString( S, F, int.MaxValue, new StringFormat( StringFormatFlags.MeasureTrailingSpaces ) );
 		}
 
 		/// <summary>

@@ -439,7 +439,7 @@ namespace Infragistics.UltraChart.Core.Layers
 									}
 								}
 							}
-							else
+							else if(this.IsToBeStacked())
 							{
 								AX[ix].stackIt = true;
 								AX[ix].stackStyle = this.stackStyle;

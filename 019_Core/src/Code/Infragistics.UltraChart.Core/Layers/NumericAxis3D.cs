@@ -188,6 +188,7 @@ namespace Infragistics.UltraChart.Core.Layers
 			: base(component, core, axisNumber)
 		{
 			axisType = (LinearAxisType.NumericData);
+			addStyle(AxisStyle.MathStyleLinear);
 			if (this.axisNumber == AxisNumber.X_Axis)
 			{ 
 				labelStyle = DefaultConstants.D_AxisXLabelStyle;

@@ -546,7 +546,8 @@ namespace Infragistics.UltraChart.Core.Layers
 		static public int majorTickWidth = 5;
 		static public int minorTickWidth = 2;
 
-        private static ChartAppearanceTypes[] mapping = new ChartAppearanceTypes[]{ChartAppearanceTypes.AxisX, ChartAppearanceTypes.AxisY, ChartAppearanceTypes.AxisZ, ChartAppearanceTypes.AxisX2, ChartAppearanceTypes.AxisY2, ChartAppearanceTypes.AxisZ2};
+        // the 3D grid numbers its axes crosswise to the appearances (ThreeDGridLayer.ResetAxisLabelFormat): X_Axis takes Y's, Y_Axis X's
+        private static ChartAppearanceTypes[] mapping = new ChartAppearanceTypes[]{ChartAppearanceTypes.AxisY, ChartAppearanceTypes.AxisX, ChartAppearanceTypes.AxisZ, ChartAppearanceTypes.AxisY2, ChartAppearanceTypes.AxisX2, ChartAppearanceTypes.AxisZ2};
 
 		
 
