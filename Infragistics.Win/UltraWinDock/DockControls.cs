@@ -532,7 +532,7 @@ namespace Infragistics.Win.UltraWinDock
 
 			if ( manager.DragManager.IsDragging )
 			{
-				manager.DragManager.EndDrag( this.PointToScreen( e.Location ), false );
+				manager.DragManager.EndDrag( false );
 				return;
 			}
 

@@ -95,16 +95,16 @@ namespace Infragistics.Win.UltraWinDock
 		}
 
 		/// <summary>
-		/// Ends the drag; unless cancelled, the pane is docked to the target edge or floated at the drop point.
+		/// Ends the drag; unless cancelled, the pane is docked or floated where the drag window shows it (the point of
+		/// the mouse up is not taken: Mono gives it the y -1 when the pointer is left of the window).
 		/// </summary>
-		internal void EndDrag( Point screenPoint, bool cancel )
+		internal void EndDrag( bool cancel )
 		{
 			DockableControlPane pane = this.pane;
 
 			if ( pane == null )
 				return;
 
-			this.DragMove( screenPoint );
 			this.pane = null;
 			this.dragWindow.Dispose();
 			this.dragWindow = null;

@@ -171,6 +171,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			foreach ( UltraToolbar toolbar in this.toolbarsManager.Toolbars )
 				this.lstToolbars.Items.Add( toolbar, toolbar.Visible );
 
+			// Mono paints an item added to a shown list before it stores its check: the last one would stay unticked
+			this.lstToolbars.Invalidate();
+
 			object category = this.lstCategories.SelectedItem;
 			DesignerUtilities.LoadCategoriesIntoControl( this.toolbarsManager, this.lstCategories, true, true );
 			this.lstCategories.SelectedIndex = Math.Max( 0, category == null ? 0 : this.lstCategories.FindStringExact( category.ToString() ) );

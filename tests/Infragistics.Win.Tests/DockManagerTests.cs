@@ -203,6 +203,22 @@ namespace Infragistics.Win.Tests
 		}
 
 		[Fact]
+		public void DraggingAFloatingPaneMovesItsWindowWhereTheDragWindowShowedIt()
+		{
+			list.Float();
+			DockableWindow window = list.Container;
+			window.FindForm().Location = form.PointToScreen( new Point( 400, 100 ) );
+			Mouse( window, "OnMouseDown", 20, 5 );
+			Point inForm = window.PointToClient( form.PointToScreen( new Point( 300, 200 ) ) );
+			Mouse( window, "OnMouseMove", inForm.X, inForm.Y );
+
+			// Mono gives a mouse up left of the window the y -1
+			Mouse( window, "OnMouseUp", inForm.X, -1 );
+			Assert.Equal( DockedState.Floating, list.DockedState );
+			Assert.Equal( form.PointToScreen( new Point( 280, 190 ) ), window.FindForm().Location );
+		}
+
+		[Fact]
 		public void TheCaptionIsDrawnInTheStyleAndAlignmentSet()
 		{
 			DockableWindow window = list.Container;

@@ -810,7 +810,7 @@ namespace netron.GraphLib
 
 					#region Paint ScrollBar
 					rt_ScrollV = new RectangleF(((ClassShape)parent).Rectangle.X + ((ClassShape)parent).Rectangle.Width - 6 - i_ScrollBar ,Temp.Top, i_ScrollBar,i_Expanded_Height);
-					if(i_ScrollBar != 0 && i_Index_Stop < cl_ListItems.Count - 1)
+					if(i_ScrollBar != 0 && i_Index_Stop - i_Index_Start < cl_ListItems.Count - 1)
 					{//Request for Vertical scrollbar
 						rt_ScrollV_Drag = rt_ScrollV;
 						rt_ScrollV_Up = rt_ScrollV;
