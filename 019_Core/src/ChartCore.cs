@@ -252,6 +252,10 @@ namespace Infragistics.UltraChart.Core
 				AxisAppearance axisX = (AxisAppearance) component.GetChartAppearance(ChartAppearanceTypes.XAxis);
 				AxisAppearance axisY = (AxisAppearance) component.GetChartAppearance(ChartAppearanceTypes.YAxis);
 				AxisAppearance axisYAxis = (AxisAppearance) component.GetChartAppearance(ChartAppearanceTypes.Y2Axis);
+				AxisAppearance axisZ = (AxisAppearance) component.GetChartAppearance(ChartAppearanceTypes.ZAxis);
+				// the 3D bars number their values on Z (below); the other 3D charts label their series on it
+				if (previousChartType == Styles.ChartType.Bar3DChart || previousChartType == Styles.ChartType.StackBar3DChart)
+					axisZ.Labels.ItemFormatString = "<ITEM_LABEL>";
 				for (int i=0; i< multipleLayers.Length; i++) multipleLayers[i]= null;
 				for (int i=0; i< multipleData.Length; i++) multipleData[i]= null;
 
@@ -356,9 +360,10 @@ namespace Infragistics.UltraChart.Core
 						doesChartPrefersGridLayer = true;
 						if (previousChartType != Styles.ChartType.Bar3DChart)
 						{
-							axisY.Labels.ItemFormatString = "<DATA_VALUE:00.00>";
+							axisY.Labels.ItemFormatString = "<ITEM_LABEL>";
 							axisX.Labels.ItemFormatString = "<ITEM_LABEL>";
 							axisYAxis.Labels.ItemFormatString = "<ITEM_LABEL>";
+							axisZ.Labels.ItemFormatString = "<DATA_VALUE:0.##>";
 						}
 						break;
 
@@ -448,9 +453,10 @@ namespace Infragistics.UltraChart.Core
 						doesChartPrefersGridLayer = true;
 						if (previousChartType != Styles.ChartType.StackBar3DChart)
 						{
-							axisY.Labels.ItemFormatString = "<DATA_VALUE:00.00>";
+							axisY.Labels.ItemFormatString = "<ITEM_LABEL>";
 							axisX.Labels.ItemFormatString = "<ITEM_LABEL>";
 							axisYAxis.Labels.ItemFormatString = "<ITEM_LABEL>";
+							axisZ.Labels.ItemFormatString = "<DATA_VALUE:0.##>";
 						}
 						break;
 

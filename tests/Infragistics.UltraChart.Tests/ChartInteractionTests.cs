@@ -66,6 +66,15 @@ namespace Infragistics.UltraChart.Tests
 					labels.Add(((Text)p).GetTextString());
 			Assert.Equal(new string[] { "r0", "r1", "0", "4", "8", "12", "16", "20", "24", "28", "32", "36", "40", "Small", "Large", "r0", "r1", "Small", "Large" },
 				(string[])labels.ToArray(typeof(string)));
+
+			// 3D bars number their value axis (the grid's Z) up to the largest value, not the stacked sum
+			host.Draw(ChartType.Bar3DChart, Table(10, 40, 5, 30), 400, 300);
+			labels.Clear();
+			foreach (Primitive p in host.Core.SceneGraph)
+				if (p is Text)
+					labels.Add(((Text)p).GetTextString());
+			Assert.Equal(new string[] { "r0", "r1", "Small", "Large", "0", "4", "8", "12", "16", "20", "24", "28", "32", "36", "40", "r0", "r1", "Small", "Large" },
+				(string[])labels.ToArray(typeof(string)));
 		}
 
 		[Fact]

@@ -387,6 +387,8 @@ namespace Infragistics.UltraChart.Core.Layers
 								}
 							}
 
+							if(!this.IsToBeStacked())
+								break;
 							AX[ix].stackIt = true;
 							AX[ix].stackStyle = this.stackStyle;
 
