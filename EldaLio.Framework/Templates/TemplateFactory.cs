@@ -313,6 +313,12 @@ namespace EldaLio.Framework.Templates
 				throw new ArgumentNullException("pParent");
 			}
 			BaseTemplate template = Instantiate(pInfo, pParent);
+			// a template names the page's methods and controls after itself (DropDown_GetFilters): a second one of a kind in a page is numbered, as its controls are
+			string name = template.Name;
+			for (int i = 1; pParent.Item is UIItem && pParent.Item.Templates[name] != null; i++)
+			{
+				template.Name = name = pInfo.DisplayName + i;
+			}
 			pParent.Templates.Add(template);
 			Initialize(template, pInfo);
 			return template;

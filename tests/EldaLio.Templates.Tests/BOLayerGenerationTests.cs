@@ -42,7 +42,8 @@ namespace EldaLio.Templates.Tests
 			messages.Failing = true;
 
 			DataStore store = ImportSchema("CREATE TABLE tutor (id serial PRIMARY KEY, name varchar(40) NOT NULL UNIQUE, photo bytea);" +
-				"CREATE TABLE lesson (lesson_id serial PRIMARY KEY, tutor_id int NOT NULL REFERENCES tutor(id), held date);");
+				"CREATE TABLE venue (id serial PRIMARY KEY, name varchar(40) NOT NULL UNIQUE);" +
+				"CREATE TABLE lesson (lesson_id serial PRIMARY KEY, tutor_id int NOT NULL REFERENCES tutor(id), held date, venue_id int REFERENCES venue(id));");
 			DbRepository repository = _workBench.ProjectService.CreateNewDbRepository();
 			repository.DataStores.Add(store);
 

@@ -27,11 +27,11 @@ namespace EldaLio.Templates.Tests
 
 			DataObjectList objects = _bo.Project.GetDataObjects();
 
-			Assert.Equal(new[] { "Lesson", "Tutor" }, objects.ConvertAll(o => o.Name));
+			Assert.Equal(new[] { "Lesson", "Tutor", "Venue" }, objects.ConvertAll(o => o.Name));
 			DataObject lesson = objects[0];
 			DataObject tutor = objects[1];
 			Assert.Equal("Shop.Lesson", lesson.FullName);
-			Assert.Equal(new[] { "Lesson_id", "Tutor_id", "Held_Date", "Held_Time", "Held", "Tutor" }, lesson.DataProperties.ConvertAll(p => p.Name));
+			Assert.Equal(new[] { "Lesson_id", "Tutor_id", "Held_Date", "Held_Time", "Held", "Venue_id", "Tutor", "Venue" }, lesson.DataProperties.ConvertAll(p => p.Name));
 			IDataProperty id = lesson.DataProperties["Lesson_id"];
 			Assert.True(id.Column.IsPrimaryKey);
 			Assert.Equal(typeof(int), id.PropertyType);

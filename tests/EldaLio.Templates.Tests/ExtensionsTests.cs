@@ -87,7 +87,7 @@ namespace EldaLio.Templates.Tests
 			Assert.Contains("log4net.Config.XmlConfigurator.Configure();", Read("Global.asax"));
 			Assert.True(System.IO.File.Exists(Path.Combine(_web.GenerationDirectory, "bin", "log4net.dll")));
 			// unit tests: a test class for each page, none for the master page and the module
-			string[] pages = { "Default", "Login", "CreateAccount", "ErrorHandler", "LessonForm", "LessonBrowse", "TutorForm", "TutorBrowse" };
+			string[] pages = { "Default", "Login", "CreateAccount", "ErrorHandler", "LessonForm", "LessonBrowse", "TutorForm", "TutorBrowse", "VenueForm", "VenueBrowse" };
 			foreach (string page in pages)
 			{
 				Assert.Contains("public class " + page + "Test : WebFormTestCase", Read("App_Code/" + page + "Test.cs"));

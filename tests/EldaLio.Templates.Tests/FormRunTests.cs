@@ -35,7 +35,7 @@ namespace EldaLio.Templates.Tests
 		public void FormInsertsAndChangesBrowseDeletes()
 		{
 			_db.Open();
-			new NpgsqlCommand("SET search_path TO gw_bolayer; CREATE SEQUENCE hibernate_sequence; INSERT INTO tutor (name) VALUES ('Ann'), ('Bob');", _db).ExecuteNonQuery();
+			new NpgsqlCommand("SET search_path TO gw_bolayer; CREATE SEQUENCE hibernate_sequence; INSERT INTO tutor (name) VALUES ('Ann'), ('Bob'); INSERT INTO venue (name) VALUES ('Hall');", _db).ExecuteNonQuery();
 			ServiceManager.Services.AddService<ICodeService>(new CodeService());
 			WebApplicationConfig.Current.ThemeDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Distrib", "Themes");
 			WebApplicationConfig.Current.CassiniPath = AppDomain.CurrentDomain.BaseDirectory;
@@ -81,13 +81,13 @@ namespace EldaLio.Templates.Tests
 			// a tutor is required: the business object refuses the form without one
 			Assert.Contains("The value of tutor_id is not valid (Required).", Post("LessonForm.aspx?Action=Insert", "CalendarPopup", "2024-06-08", "DropDown", int.MinValue.ToString(), "BtnUpdate", null));
 			Assert.Equal("", Lessons());
-			// insert: the empty form, Bob and a date, OK
-			Assert.DoesNotMatch(ErrorShown, Post("LessonForm.aspx?Action=Insert", "CalendarPopup", "2024-06-08", "DropDown", "2", "BtnUpdate", null));
-			Assert.Equal("2|2024-06-08", Lessons());
+			// insert: the empty form, Bob, a date and the hall (the second drop-down of the form), OK
+			Assert.DoesNotMatch(ErrorShown, Post("LessonForm.aspx?Action=Insert", "CalendarPopup", "2024-06-08", "DropDown", "2", "DropDown1", "1", "BtnUpdate", null));
+			Assert.Equal("2|2024-06-08|1", Lessons());
 			int id = Convert.ToInt32(new NpgsqlCommand("SELECT lesson_id FROM lesson", _db).ExecuteScalar());
 			// change: Ann and another date
 			Assert.DoesNotMatch(ErrorShown, Post("LessonForm.aspx?Action=Change&lesson_id=" + id, "CalendarPopup", "2024-07-09", "DropDown", "1", "BtnUpdate", null));
-			Assert.Equal("1|2024-07-09", Lessons());
+			Assert.Equal("1|2024-07-09|1", Lessons());
 			// delete: the row's button in the browse
 			Post("LessonBrowse.aspx", "BtnDelete", null);
 			Assert.Equal("", Lessons());
@@ -124,7 +124,7 @@ namespace EldaLio.Templates.Tests
 
 		private string Lessons()
 		{
-			return (string)new NpgsqlCommand("SELECT coalesce(string_agg(tutor_id || '|' || held, ','), '') FROM lesson", _db).ExecuteScalar();
+			return (string)new NpgsqlCommand("SELECT coalesce(string_agg(tutor_id || '|' || held || '|' || venue_id, ','), '') FROM lesson", _db).ExecuteScalar();
 		}
 
 		/// <summary>

@@ -10,7 +10,7 @@ using Xunit;
 namespace EldaLio.Templates.Tests
 {
 	/// <summary>
-	/// The ASP.NET wizard on a built BO project of two tables (lesson refers to tutor), then the web project's build.
+	/// The ASP.NET wizard on a built BO project of three tables (lesson refers to tutor and venue), then the web project's build.
 	/// </summary>
 	public class WizardTests : IDisposable
 	{
