@@ -78,23 +78,35 @@ namespace EldaLio
 		/// </summary>
 		public void Connect()
 		{
+			// a provider keeps the connection it made first: a new one takes the string as it is now
+			_provider = (DBProvider)Activator.CreateInstance(_provider.GetType());
 			_provider.ConnectionString = _connectionString.Text;
+			string catalog = null;
+			string version = null;
 			try
 			{
 				_provider.Connection.Open();
+				if (_provider is EldaLio.Database.MySql.MySqlProvider)
+				{
+					// the MySql provider reads the catalog too, and 4.x (GetSchema) or 5.x (INFORMATION_SCHEMA) by the server's version
+					catalog = _provider.Connection.Database;
+					version = ((System.Data.Common.DbConnection)_provider.Connection).ServerVersion.StartsWith("4.") ? "4.x" : "5.x";
+				}
+				_provider.CloseConnection();
 			}
 			catch (Exception ex)
 			{
 				EldaLio.Framework.Utils.MsgService.ShowError(ex, "The connection to the database could not be opened.", "Connection Error");
 				return;
 			}
-			finally
-			{
-				_provider.CloseConnection();
-			}
 			SettingsManager.Current[SettingsKey] = _connectionString.Text;
 			_dataStore.Database = new EldaLio.Framework.Database.Database(_provider);
 			_dataStore.DBExtendedOptions.ExtendedProperties.Table["Schema"] = _schema.Text;
+			if (catalog != null)
+			{
+				_dataStore.DBExtendedOptions.ExtendedProperties.Table["Database"] = catalog;
+				_dataStore.Database.DbVersion = version;
+			}
 			_dataStore.InvokeConnectionStateChangeEvent();
 			if (_dataStore.Tables.Count == 0)
 			{

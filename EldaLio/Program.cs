@@ -4,6 +4,9 @@ using EldaLio.Framework.Config;
 using EldaLio.Framework.Services;
 using EldaLio.Framework.Templates;
 
+// QuickStartTests connect the store through the data store designer
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("EldaLio.Templates.Tests")]
+
 namespace EldaLio
 {
 	/// <summary>

@@ -228,6 +228,7 @@ namespace EldaLio.Framework.DBRepository
 				WriteValue(pWriter, "DbName", key.DbName);
 				WriteValue(pWriter, "IsUnique", key.IsUnique);
 				WriteValue(pWriter, "KeyType", key.KeyType);
+				WriteValue(pWriter, "IsPrimary", key.IsPrimary);
 				WriteValue(pWriter, "IsIndex", key.IsIndex);
 				foreach (KeyColumn keyColumn in key.Columns)
 				{
@@ -354,6 +355,8 @@ namespace EldaLio.Framework.DBRepository
 					Key key = new Key(null, bool.Parse(keyElement.GetAttribute("IsUnique")), ReadEnum<KeyType>(keyElement, "KeyType"), bool.Parse(keyElement.GetAttribute("IsIndex")));
 					ReadEntity(keyElement, key);
 					key.DbName = Read(keyElement, "DbName");
+					// a provider may mark a key primary after making it (MySql's, from SHOW CREATE TABLE)
+					key.IsPrimary = bool.Parse(keyElement.GetAttribute("IsPrimary"));
 					foreach (XmlElement keyColumnElement in keyElement.SelectNodes("KeyColumn"))
 					{
 						KeyColumn keyColumn = key.Columns.Add(columns[new Guid(keyColumnElement.GetAttribute("Column"))]);

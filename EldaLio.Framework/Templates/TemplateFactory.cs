@@ -189,6 +189,12 @@ namespace EldaLio.Framework.Templates
 				return;
 			}
 			_assemblies.Add(pAssembly);
+			// templates derive from the framework: an assembly without it holds none, and its types may need assemblies
+			// that are not here (the database driver the web project copies, MySql.Data, without Google.Protobuf)
+			if (pAssembly != typeof(BaseTemplate).Assembly && !Array.Exists(pAssembly.GetReferencedAssemblies(), delegate(AssemblyName n) { return n.Name == typeof(BaseTemplate).Assembly.GetName().Name; }))
+			{
+				return;
+			}
 			Type[] types;
 			try
 			{

@@ -345,8 +345,9 @@ namespace NHibernate.Cfg
 		private static object Create()
 		{
 			// the generated classes raise PropertyChanged through events that are not virtual, which NHibernate 5's
-			// check of the lazy (proxied) classes refuses
-			return new Real.Cfg.Configuration().SetProperty(Real.Cfg.Environment.UseProxyValidator, "false");
+			// check of the lazy (proxied) classes refuses; NHibernate 1.2 read no reserved words from the database (MySql.Data's
+			// list makes NHibernate 5 throw)
+			return new Real.Cfg.Configuration().SetProperty(Real.Cfg.Environment.UseProxyValidator, "false").SetProperty(Real.Cfg.Environment.Hbm2ddlKeyWords, "none");
 		}
 
 		/// <summary>
@@ -406,6 +407,11 @@ namespace NHibernate.Cfg
 			if (pNewName == "isolation")
 			{
 				pNewName = "connection.isolation";
+			}
+			if (pValue == "NHibernate.Driver.FirebirdDriver")
+			{
+				// NHibernate 1.2's driver of Firebird's old client; NHibernate 5's is for FirebirdClient
+				return "NHibernate.Driver.FirebirdClientDriver";
 			}
 			return pValue;
 		}

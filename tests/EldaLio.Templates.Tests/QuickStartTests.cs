@@ -1,4 +1,6 @@
 using System;
+using System.Data;
+using System.Data.Odbc;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -7,67 +9,88 @@ using System.Reflection;
 using System.Windows.Forms;
 using EldaLio.Database.Postgres;
 using EldaLio.Framework.Config;
+using EldaLio.Framework.DBProvider;
 using EldaLio.Framework.DBRepository;
 using EldaLio.Framework.Generic.Events;
 using EldaLio.Framework.Templates;
 using EldaLio.Framework.Services;
 using EldaLio.Templates.AspNet;
+using FirebirdSql.Data.FirebirdClient;
 using Npgsql;
 using Xunit;
 
 namespace EldaLio.Templates.Tests
 {
 	/// <summary>
-	/// QuickStart as the user runs it: a name, a folder and Go!; the data store it shows is connected to the
-	/// PostgreSQL schema of BOLayerGenerationTests as the data store designer does, and the import goes on to the
-	/// BO-layer project (built and saved) and the web project (wizard over all data objects, built and saved).
-	/// Needs the database driver (Npgsql) in the GAC, where the BO layer's App.config looks for it (.ci/setup).
-	/// The site then runs as Project > Run starts it (the Cassini stand-in) and shows the database's rows.
+	/// QuickStart as the user runs it: a name, a folder and Go!; the data store it shows is connected in its designer
+	/// (DataStoreUI: the provider, the connection string kept in the settings, the schema, Connect), and the import goes
+	/// on to the BO-layer project (built and saved) and the web project (wizard over all data objects, built and saved),
+	/// for each database family: the same two tables in PostgreSQL, Firebird and MariaDB (quickstart.settings.xml), and
+	/// in a PostgreSQL schema that the SQL Anywhere, Sybase ASE and DB2 stand-ins serve. Needs the database drivers in
+	/// the GAC, where the BO layer's App.config looks for them (.ci/setup). The site then runs as Project > Run starts it
+	/// (the Cassini stand-in) and shows the database's rows; the stand-ins' sites would need the vendors' servers.
 	/// </summary>
 	public class QuickStartTests : IDisposable
 	{
+		private const string Tables = "CREATE TABLE tutor (id {0} PRIMARY KEY, name varchar(40) NOT NULL UNIQUE, photo {1});" +
+			"CREATE TABLE lesson (lesson_id {0} PRIMARY KEY, tutor_id int NOT NULL REFERENCES tutor(id), held date);" +
+			"INSERT INTO tutor (name) VALUES ('Ada Lovelace')";
 		private readonly BOLayerGenerationTests _bo = new BOLayerGenerationTests();
 		private readonly string _directory = Path.Combine(Path.GetTempPath(), "eldalio-qs-" + Guid.NewGuid().ToString("N"));
 		private WebApplication _web;
 
-		[Fact]
-		public void GoImportsTheSchemaAndWritesTheBOLayerAndTheWebProjectWhichRuns()
+		[Theory]
+		[InlineData("PostgresProvider", "gw_bolayer")]
+		[InlineData("FireBirdProvider", "")]
+		[InlineData("MySqlProvider", "eldalio_templates")]
+		[InlineData("ASAProvider", "gw_quickstart")]
+		[InlineData("SybaseProvider", "gw_quickstart")]
+		[InlineData("DB2Provider", "gw_quickstart")]
+		public void GoImportsTheSchemaAndWritesTheBOLayerAndTheWebProjectWhichRuns(string pProvider, string pSchema)
 		{
 			ServiceManager.Services.AddService<IActionService>(new ActionService());
+			ServiceManager.Services.AddService<IActionItemService>(new ActionItemService());
 			ServiceManager.Services.AddService<IEventService>(new EventFilterService());
 			ServiceManager.Services.AddService<ICodeService>(new CodeService());
 			WebApplicationConfig.Current.ThemeDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Distrib", "Themes");
-			// the tables are in the schema imported, where the site's connection looks for them
-			string connection = new SettingsManager(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "postgres.settings.xml")).GetValue("Database.Postgres.ConnectionString", null) + ";Search Path=gw_bolayer";
 			ThirdPartyConfig.Current.NUnitAspPath = AppDomain.CurrentDomain.BaseDirectory;
+			Directory.CreateDirectory(_directory);
+			string settings = Path.Combine(_directory, "settings.xml");
+			System.IO.File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "quickstart.settings.xml"), settings);
+			SettingsManager.Current = new SettingsManager(settings);
+			string name = ((DBProvider)Activator.CreateInstance(typeof(PostgresProvider).Assembly.GetTypes().Single(t => t.Name == pProvider))).Name;
+			bool runs = CreateTables(pProvider, SettingsManager.Current.GetValue("Database." + name + ".ConnectionString", null));
 			((WorkBenchService)_bo.WorkBench).DesignerRequested += delegate(object sender, EventArgs e)
 			{
-				DataStore store = (DataStore)sender;
-				store.Database = new EldaLio.Framework.Database.Database(new PostgresProvider { ConnectionString = connection });
-				store.DBExtendedOptions.ExtendedProperties.Table["Schema"] = "gw_bolayer";
-				store.InvokeConnectionStateChangeEvent();
-				ServiceManager.Services.GetService<IActionService>().AddActionItem(new ActionItemService().ImportDBSchema(store));
+				DataStoreUI designer = new DataStoreUI((DataStore)sender);
+				ComboBox providers = Field<ComboBox>(designer, "_providers");
+				providers.SelectedItem = providers.Items.Cast<Type>().Single(t => t.Name == pProvider);
+				Field<TextBox>(designer, "_schema").Text = pSchema;
+				designer.Connect();
 			};
-			Directory.CreateDirectory(_directory);
 			QuickStartUI quickStart = new QuickStartUI();
 			quickStart.ProjectBaseFolder = _directory;
-			((TextBox)typeof(QuickStartUI).GetField("tbProjectName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(quickStart)).Text = "School";
+			Field<TextBox>(quickStart, "tbProjectName").Text = "School";
 
 			typeof(QuickStartUI).GetMethod("BtnGo_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(quickStart, new object[] { null, EventArgs.Empty });
 
 			string folder = Path.Combine(_directory, "School");
-			foreach (string file in new[] { "School.gwdb", "SchoolBoLayer.gwapp", "SchoolWeb.gwapp", "Output/BoLayer/BO/Tutor.cs",
-				"Output/BoLayer/XML/Lesson.hbm.xml", "Output/BoLayer/bin/Debug/BOLayer.dll", "Output/Web/Web.config",
-				"Output/Web/TutorBrowse.aspx", "Output/Web/LessonForm.aspx.cs", "Output/Web/bin/BOLayer.dll" })
+			// Firebird keeps the names in capitals
+			string tutor = pProvider == "FireBirdProvider" ? "TUTOR" : "Tutor";
+			string lesson = pProvider == "FireBirdProvider" ? "LESSON" : "Lesson";
+			foreach (string file in new[] { "School.gwdb", "SchoolBoLayer.gwapp", "SchoolWeb.gwapp", "Output/BoLayer/BO/" + tutor + ".cs",
+				"Output/BoLayer/XML/" + lesson + ".hbm.xml", "Output/BoLayer/bin/Debug/BOLayer.dll", "Output/Web/Web.config",
+				"Output/Web/" + tutor + "Browse.aspx", "Output/Web/" + lesson + "Form.aspx.cs", "Output/Web/bin/BOLayer.dll" })
 			{
 				Assert.True(System.IO.File.Exists(Path.Combine(folder, file)), file);
 			}
-			Assert.Contains("gw_bolayer", System.IO.File.ReadAllText(Path.Combine(folder, "School.gwdb")));
-
-			using (NpgsqlConnection db = new NpgsqlConnection(connection))
+			// the repository saved keeps the primary keys (MySql's are marked primary after they are made)
+			Assert.NotNull(DbRepository.Load(Path.Combine(folder, "School.gwdb")).DataStores[0].Tables.Single(t => t.DbName == tutor.ToLower() || t.DbName == tutor).PrimaryKey);
+			// the foreign key was imported: the tutor's lessons
+			Assert.Contains("<one-to-many class=\"" + lesson + "\" />", System.IO.File.ReadAllText(Path.Combine(folder, "Output/BoLayer/XML/" + tutor + ".hbm.xml")));
+			if (!runs)
 			{
-				db.Open();
-				new NpgsqlCommand("INSERT INTO tutor (name) VALUES ('Ada Lovelace')", db).ExecuteNonQuery();
+				return;
 			}
 			_web = (WebApplication)_bo.WorkBench.ProjectService.Projects.OfType<UIProject>().Single().ProjectTemplate;
 			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
@@ -77,13 +100,56 @@ namespace EldaLio.Templates.Tests
 			WebApplicationConfig.Current.CassiniPath = AppDomain.CurrentDomain.BaseDirectory;
 			Assert.True(_web.StartWebserver());
 			string html = null;
-			foreach (string page in new[] { "Default", "TutorForm", "LessonForm", "LessonBrowse", "TutorBrowse" })
+			foreach (string page in new[] { "Default", tutor + "Form", lesson + "Form", lesson + "Browse", tutor + "Browse" })
 			{
 				// an error page would throw (500)
 				html = new WebClient().DownloadString("http://localhost:" + _web.Options.TestServerPort + "/" + page + ".aspx");
 				Assert.Contains("</html>", html);
 			}
 			Assert.Contains("Ada Lovelace", html);
+		}
+
+		/// <summary>
+		/// Makes the two tables and a tutor in the database of the provider; true where the site can run on it.
+		/// </summary>
+		private static bool CreateTables(string pProvider, string pConnection)
+		{
+			switch (pProvider)
+			{
+				case "PostgresProvider":
+					Execute(new NpgsqlConnection(pConnection), "INSERT INTO tutor (name) VALUES ('Ada Lovelace')");
+					return true;
+				case "FireBirdProvider":
+					FbConnection.CreateDatabase(pConnection, overwrite: true);
+					Execute(new FbConnection(pConnection), string.Format(Tables, "int GENERATED BY DEFAULT AS IDENTITY", "blob").Split(';'));
+					return true;
+				case "MySqlProvider":
+					Execute(new OdbcConnection(pConnection), ("DROP TABLE IF EXISTS lesson, tutor;" + string.Format(Tables, "int AUTO_INCREMENT", "blob")).Split(';'));
+					return true;
+				default:
+					Execute(new NpgsqlConnection(new SettingsManager(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "quickstart.settings.xml")).GetValue("Database.StandIns.ConnectionString", null)),
+						"DROP SCHEMA IF EXISTS gw_quickstart CASCADE; CREATE SCHEMA gw_quickstart; SET search_path TO gw_quickstart; " + string.Format(Tables, "serial", "bytea"));
+					return false;
+			}
+		}
+
+		private static void Execute(IDbConnection pConnection, params string[] pStatements)
+		{
+			using (pConnection)
+			{
+				pConnection.Open();
+				foreach (string statement in pStatements)
+				{
+					IDbCommand command = pConnection.CreateCommand();
+					command.CommandText = statement;
+					command.ExecuteNonQuery();
+				}
+			}
+		}
+
+		private static T Field<T>(object pObject, string pName)
+		{
+			return (T)pObject.GetType().GetField(pName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(pObject);
 		}
 
 		public void Dispose()

@@ -338,7 +338,7 @@ namespace EldaLio.Database.FireBird
                         }
                         ppf.Step();
                         bool isUnique = sUnique == "1";
-                        currKeyObj = new Key(indxName, isUnique, 
+                        currKeyObj = new Key(EldaLio.Framework.Generic.Entity.TransformName(indxName), isUnique, 
                             KeyType.Other, true);
                         currKey = indxName;
                     }

@@ -264,7 +264,7 @@ namespace EldaLio.Templates.BOLayer
 			
 			switch ( db.Name )
 			{
-				case "ASA" :
+				case "Asa" :
 					this.ASASettings ( db );
 					break;
 				case "Sybase" :
@@ -282,7 +282,7 @@ namespace EldaLio.Templates.BOLayer
 				case "Microsoft SQL Server" :
 					this.MsSQLSettings ( db );
 					break;
-				case "FireBird" :
+				case "Firebird" :
 					this.FireBirdSettings ( db );
 					break;
 				case "MySql" :
@@ -482,7 +482,7 @@ namespace EldaLio.Templates.BOLayer
 				bool bRemove = false;
 				foreach ( string sOption in pOptionToRemove )
 				{
-					if ( sElement.StartsWith(sOption) )
+					if ( sElement.StartsWith(sOption, StringComparison.OrdinalIgnoreCase) )
 					{
 						bRemove = true;
 						break;

@@ -43,7 +43,7 @@ namespace EldaLio.Templates.BOLayer
             _providersInfo = new List<ProviderAssemblyInfo>();
             _providersInfo.Add(new ProviderAssemblyInfo("Oracle", "Oracle.DataAccess"));
             _providersInfo.Add(new ProviderAssemblyInfo("MySQL", "MySql.Data"));
-            _providersInfo.Add(new ProviderAssemblyInfo("Firebird", "FirebirdSql.Data.Firebird"));
+            _providersInfo.Add(new ProviderAssemblyInfo("Firebird", "FirebirdSql.Data.FirebirdClient"));
             _providersInfo.Add(new ProviderAssemblyInfo("ASA", "iAnywhere.Data.AsaClient"));
             _providersInfo.Add(new ProviderAssemblyInfo("Sybase", "Sybase.Data.AseClient"));
             _providersInfo.Add(new ProviderAssemblyInfo("Postgres", "Npgsql"));
