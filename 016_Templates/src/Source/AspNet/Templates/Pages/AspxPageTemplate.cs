@@ -103,7 +103,9 @@ namespace EldaLio.Templates.AspNet
                 }
                 else
                 {
-                    Process.Start(GetDefaultURL());
+                    // Mono's shell execute hands no URL on to the desktop ("Cannot find the specified file"): xdg-open does
+                    if (Environment.OSVersion.Platform == PlatformID.Unix) Process.Start("xdg-open", GetDefaultURL());
+                    else Process.Start(GetDefaultURL());
                 }
             }
             else
