@@ -112,6 +112,7 @@ namespace EldaLio.WebForms.CassiniServer
 	/// </summary>
 	internal class ListenerWorkerRequest : SimpleWorkerRequest
 	{
+		private readonly string _page;
 		private readonly string _verb;
 		private readonly string[] _headers;
 		private readonly byte[] _body;
@@ -124,10 +125,33 @@ namespace EldaLio.WebForms.CassiniServer
 		public ListenerWorkerRequest(string pVerb, string pPage, string pQuery, string[] pHeaders, byte[] pBody, Stream pOutput)
 			: base(pPage, pQuery, TextWriter.Null)
 		{
+			_page = pPage;
 			_verb = pVerb;
 			_headers = pHeaders;
 			_body = pBody;
 			_output = pOutput;
+		}
+
+		// the page is the path below the application: SimpleWorkerRequest would take what follows its first '/' for
+		// path info (a theme's style sheet and images in App_Themes/<theme>/ were not found)
+		public override string GetUriPath()
+		{
+			return HttpRuntime.AppDomainAppVirtualPath.TrimEnd('/') + "/" + _page;
+		}
+
+		public override string GetFilePath()
+		{
+			return GetUriPath();
+		}
+
+		public override string GetPathInfo()
+		{
+			return string.Empty;
+		}
+
+		public override string GetFilePathTranslated()
+		{
+			return Path.Combine(HttpRuntime.AppDomainAppPath, _page);
 		}
 
 		public override string GetHttpVerbName()
