@@ -4,7 +4,6 @@ using System.Data.Odbc;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Windows.Forms;
 using EldaLio.Database.Postgres;
@@ -93,10 +92,7 @@ namespace EldaLio.Templates.Tests
 				return;
 			}
 			_web = (WebApplication)_bo.WorkBench.ProjectService.Projects.OfType<UIProject>().Single().ProjectTemplate;
-			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-			free.Start();
-			_web.Options.TestServerPort = ((IPEndPoint)free.LocalEndpoint).Port.ToString();
-			free.Stop();
+			_web.Options.TestServerPort = RunSiteTests.FreePort();
 			WebApplicationConfig.Current.CassiniPath = AppDomain.CurrentDomain.BaseDirectory;
 			Assert.True(_web.StartWebserver());
 			string html = null;
@@ -127,7 +123,7 @@ namespace EldaLio.Templates.Tests
 					Execute(new OdbcConnection(pConnection), ("DROP TABLE IF EXISTS lesson, tutor;" + string.Format(Tables, "int AUTO_INCREMENT", "blob")).Split(';'));
 					return true;
 				default:
-					Execute(new NpgsqlConnection(new SettingsManager(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "quickstart.settings.xml")).GetValue("Database.StandIns.ConnectionString", null)),
+					Execute(new NpgsqlConnection(SettingsManager.Current.GetValue("Database.StandIns.ConnectionString", null)),
 						"DROP SCHEMA IF EXISTS gw_quickstart CASCADE; CREATE SCHEMA gw_quickstart; SET search_path TO gw_quickstart; " + string.Format(Tables, "serial", "bytea"));
 					return false;
 			}

@@ -57,7 +57,8 @@ namespace EldaLio.Templates.Tests
 			return web;
 		}
 
-		private static string FreePort()
+		/// <summary>A port of localhost that nothing listens on.</summary>
+		internal static string FreePort()
 		{
 			TcpListener free = new TcpListener(IPAddress.Loopback, 0);
 			free.Start();
