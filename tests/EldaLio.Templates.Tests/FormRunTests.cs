@@ -19,7 +19,8 @@ namespace EldaLio.Templates.Tests
 {
 	/// <summary>
 	/// A wizard-generated site served by the Cassini stand-in: a lesson inserted and changed through its form and deleted
-	/// through its browse, as a browser posts them back (with the view state), read back from PostgreSQL.
+	/// through its browse, as a browser posts them back (with the view state), read back from PostgreSQL. The lesson's key
+	/// is typed: the form of a change hides it (and its validators) besides its drop-downs.
 	/// </summary>
 	public class FormRunTests : IDisposable
 	{
@@ -34,12 +35,13 @@ namespace EldaLio.Templates.Tests
 		public void FormInsertsAndChangesBrowseDeletes()
 		{
 			_db.Open();
-			new NpgsqlCommand("SET search_path TO gw_bolayer; CREATE SEQUENCE hibernate_sequence; INSERT INTO tutor (name) VALUES ('Ann'), ('Bob'); INSERT INTO venue (name) VALUES ('Hall');", _db).ExecuteNonQuery();
+			new NpgsqlCommand("SET search_path TO gw_bolayer; CREATE SEQUENCE hibernate_sequence; INSERT INTO tutor (name) VALUES ('Ann'), ('Bob'); INSERT INTO venue (name) VALUES ('Hall'); ALTER TABLE lesson ALTER lesson_id DROP DEFAULT;", _db).ExecuteNonQuery();
 			ServiceManager.Services.AddService<ICodeService>(new CodeService());
 			WebApplicationConfig.Current.ThemeDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Distrib", "Themes");
 			WebApplicationConfig.Current.CassiniPath = AppDomain.CurrentDomain.BaseDirectory;
 			MicrosoftAjaxTemplateConfig.Current.AjaxPath = AppDomain.CurrentDomain.BaseDirectory;
 			((BOLayerTpl)_bo.Project.ProjectTemplate).Options.DataStore.Database.Provider.ConnectionString += ";Search Path=gw_bolayer";
+			((TableTemplateTpl)_bo.Project.Items["lesson"].ItemTemplate).Table.Columns["lesson_id"].IsAutoNumber.LocalValue = false;
 			_bo.WorkBench.Build(_bo.Project, true);
 			_bo.WorkBench.ProjectService.SaveProject(_bo.Project, Path.Combine(_bo.Project.GenerationDirectory, "Shop.gwapp"));
 			UIProject web = (UIProject)_bo.WorkBench.ProjectService.CreateNewProject(TemplateFactory.Current.FindInfo(typeof(WebApplication)).ChainInfo);
@@ -77,13 +79,15 @@ namespace EldaLio.Templates.Tests
 			// a tutor is required: the business object refuses the form without one
 			Assert.Contains("The value of tutor_id is not valid (Required).", Post("LessonForm.aspx?Action=Insert", "CalendarPopup", "2024-06-08", "DropDown", int.MinValue.ToString(), "BtnUpdate", null));
 			Assert.Equal("", Lessons());
-			// insert: the empty form, Bob, a date and the hall (the second drop-down of the form), OK
-			Assert.DoesNotMatch(ErrorShown, Post("LessonForm.aspx?Action=Insert", "CalendarPopup", "2024-06-08", "DropDown", "2", "DropDown1", "1", "BtnUpdate", null));
-			Assert.Equal("2|2024-06-08|1", Lessons());
-			int id = Convert.ToInt32(new NpgsqlCommand("SELECT lesson_id FROM lesson", _db).ExecuteScalar());
+			// insert: the empty form, the key, Bob, a date and the hall (the second drop-down of the form), OK
+			Assert.DoesNotMatch(ErrorShown, Post("LessonForm.aspx?Action=Insert", "lesson_idTextBox", "7", "CalendarPopup", "2024-06-08", "DropDown", "2", "DropDown1", "1", "BtnUpdate", null));
+			Assert.Equal("7|2|2024-06-08|1", Lessons());
 			// change: Ann and another date
-			Assert.DoesNotMatch(ErrorShown, Post("LessonForm.aspx?Action=Change&lesson_id=" + id, "CalendarPopup", "2024-07-09", "DropDown", "1", "BtnUpdate", null));
-			Assert.Equal("1|2024-07-09|1", Lessons());
+			Assert.DoesNotMatch(ErrorShown, Post("LessonForm.aspx?Action=Change&lesson_id=7", "CalendarPopup", "2024-07-09", "DropDown", "1", "BtnUpdate", null));
+			Assert.Equal("7|1|2024-07-09|1", Lessons());
+			// the images of the form's Cancel and the browse's row edit, whose names differ only in case (a 404 throws)
+			_browser.DownloadData(_url + "App_Themes/EldaLioTheme/Cancel.gif");
+			_browser.DownloadData(_url + "App_Themes/EldaLioTheme/cancel.gif");
 			// delete: the row's button in the browse
 			Post("LessonBrowse.aspx", "BtnDelete", null);
 			Assert.Equal("", Lessons());
@@ -120,7 +124,7 @@ namespace EldaLio.Templates.Tests
 
 		private string Lessons()
 		{
-			return (string)new NpgsqlCommand("SELECT coalesce(string_agg(tutor_id || '|' || held || '|' || venue_id, ','), '') FROM lesson", _db).ExecuteScalar();
+			return (string)new NpgsqlCommand("SELECT coalesce(string_agg(lesson_id || '|' || tutor_id || '|' || held || '|' || venue_id, ','), '') FROM lesson", _db).ExecuteScalar();
 		}
 
 		/// <summary>

@@ -505,6 +505,9 @@ namespace EldaLio.Templates.AspNet
 			Method _method = new Method("Page_Load", "void") ;
 			_method.Accessibility = Accessibility.Protected ;
 			_method.Parameters.AddRange( Parameter.GetStdEventArg() ) ;
+			// the events are attached first: setting the Action below binds the form and its drop-downs' data sources
+			_method.MethodSource.AddItem("EventHandlers", "Generate Event Handlers").AddComment("Generate Event Handlers");
+			_method.MethodSource.LineBreak();
 
 			_method.MethodSource.Add( "if (!IsPostBack ) " ) ;
 			_method.MethodSource.OpenBracket() ;
@@ -524,8 +527,6 @@ namespace EldaLio.Templates.AspNet
 			if( ClassBuilder.EventHandlers.Count < 1 ) 
 				return;
 
-			Page_Load.MethodSource.LineBreak();
-			Page_Load.MethodSource.AddComment("Generate Event Handlers");
 			foreach(ClassEventHandler _eh in ClassBuilder.EventHandlers)
 			{
 				GenEventHandler(_eh.EventName, _eh.MethodName, _eh.ObjectName, _eh.EventHandlerClass);
@@ -915,7 +916,7 @@ namespace EldaLio.Templates.AspNet
 				_code.CloseBracket() ; 
 	
 			
-			this.Page_Load.MethodSource.Add(_code,false);
+			this.Page_Load.MethodSource["EventHandlers"].Add(_code,false);
 		}
 		public virtual void GenEventHandler(string pEventName,string pMethodName,string pObjectName,string pEventHandlerClass)
 		{

@@ -1138,12 +1138,14 @@ namespace EldaLio.Templates.AspNet
         {
             if (pKey == null) throw new ArgumentNullException("pKey");
             if (pKey.IsPrimary == false) throw new ArgumentException("For using DataKeyNames you must use a Primary Key!");
-            if (pKey.IsForeign(false, false, null) == false) return pKey.ColumnNames;
+            // in lower case: the data key is read from the BO whatever the case, and a field bound under a data key's own
+            // name is left out of the values posted (the typed key of an insert would not reach the BO: Firebird's ID)
+            if (pKey.IsForeign(false, false, null) == false) return Array.ConvertAll(pKey.ColumnNames, n => n.ToLowerInvariant());
 
             List<string> lista = new List<string>();
             foreach (KeyColumn kc in pKey.Columns.GetSorted() )
             {
-                string columnName = kc.Column.Name;
+                string columnName = kc.Column.Name.ToLowerInvariant();
                 if ( lista.Contains(columnName) == false ) lista.Add(columnName);
             }
             return lista.ToArray();
