@@ -35,7 +35,7 @@ namespace EldaLio.Templates.Tests
 		public void FormInsertsAndChangesBrowseDeletes()
 		{
 			_db.Open();
-			new NpgsqlCommand("SET search_path TO gw_bolayer; CREATE SEQUENCE hibernate_sequence; INSERT INTO tutor (name) VALUES ('Ann'), ('Bob'); INSERT INTO venue (name) VALUES ('Hall'); ALTER TABLE lesson ALTER lesson_id DROP DEFAULT;", _db).ExecuteNonQuery();
+			new NpgsqlCommand("SET search_path TO gw_bolayer; INSERT INTO tutor (name) VALUES ('Ann'), ('Bob'); INSERT INTO venue (name) VALUES ('Hall'); ALTER TABLE lesson ALTER lesson_id DROP DEFAULT;", _db).ExecuteNonQuery();
 			ServiceManager.Services.AddService<ICodeService>(new CodeService());
 			WebApplicationConfig.Current.ThemeDirectory = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Distrib", "Themes");
 			WebApplicationConfig.Current.CassiniPath = AppDomain.CurrentDomain.BaseDirectory;
