@@ -51,7 +51,7 @@ namespace AppDomainUtils
       {
          if (dllFile.Directory.FullName.IndexOf("GAC_64") <= -1 && dllFile.Directory.FullName.IndexOf("NativeImage", StringComparison.InvariantCultureIgnoreCase) <= -1)
          {
-            AssemblyInfo agacInfo = browser.ReadAssemblyInfoInternal(dllFile);
+            AssemblyInfo agacInfo = ReadAssemblyInfoInternal(dllFile);
             if (agacInfo != null && !gacAssemblies.Contains(agacInfo))
             {
                gacAssemblies.Add(agacInfo);
