@@ -95,7 +95,9 @@ namespace AppDomainUtils
                 }
 			}
 			LoadProxy();
-			AssemblyInfo tInfo = assemblyLoadingProxy.GetAssemblyInfo(pAssemblyPath);
+			AssemblyInfo tInfo = System.Runtime.Remoting.RemotingServices.IsTransparentProxy(assemblyLoadingProxy)
+				? GetAssemblyInfoInDomain(tempDomain, pAssemblyPath)
+				: assemblyLoadingProxy.GetAssemblyInfo(pAssemblyPath);
 			if (tInfo == null)
 			{
 				throw new Exception("could not reflect assembly with path " + pAssemblyPath);
@@ -168,6 +170,19 @@ namespace AppDomainUtils
 				}
 			}
 			return System.Reflection.Assembly.Load(pFullyAssemblyName);
+		}
+
+		private static AssemblyInfo GetAssemblyInfoInDomain(AppDomain pDomain, string pAssemblyPath)
+		{
+			pDomain.SetData("IntelligentAssemblyLoading.Path", pAssemblyPath);
+			pDomain.DoCallBack(new CrossAppDomainDelegate(GetAssemblyInfoCallback));
+			return (AssemblyInfo)pDomain.GetData("IntelligentAssemblyLoading.Info");
+		}
+
+		private static void GetAssemblyInfoCallback()
+		{
+			AppDomain tDomain = System.AppDomain.CurrentDomain;
+			tDomain.SetData("IntelligentAssemblyLoading.Info", Current.GetAssemblyInfo((string)tDomain.GetData("IntelligentAssemblyLoading.Path")));
 		}
 
 		private AssemblyInfo GetAssemblyInfo(string pAssemblyPath)
