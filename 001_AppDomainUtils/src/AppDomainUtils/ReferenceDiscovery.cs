@@ -71,7 +71,7 @@ namespace AppDomainUtils
 
                AssemblyInfoCollection aAssemblyInfoCollection = new AssemblyInfoCollection();
                try {
-                    Assembly source = Assembly.Load(pPath);
+                    Assembly source = File.Exists(pPath) ? Assembly.LoadFrom(pPath) : Assembly.Load(pPath);
                     foreach (AssemblyName refAsmName in source.GetReferencedAssemblies()) {
                          Assembly aAssembly = Assembly.Load(refAsmName);
                          AssemblyInfo dependent = new AssemblyInfo(aAssembly);
