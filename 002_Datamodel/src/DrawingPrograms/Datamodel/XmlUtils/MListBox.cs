@@ -425,7 +425,7 @@ namespace netron.GraphLib
 						if(ip_Index_Start < 0)
 							ip_Index_Start = value;
 						if((ip_Index_Start + (i_Item_Show - 1)) >= cl_ListItems.Count)
-							ip_Index_Start = cl_ListItems.Count - i_Item_Show;
+							ip_Index_Start = Math.Max(0, cl_ListItems.Count - i_Item_Show);
 						i_Index_Stop = ip_Index_Start + (i_Item_Show - 1);
 					}
 				}
@@ -590,6 +590,8 @@ namespace netron.GraphLib
 
 				//Compose string to the portion which is being shown
 				sb_Builder = new System.Text.StringBuilder();
+				if(i_Index_Stop >= cl_ListItems.Count)
+					i_Index_Stop = cl_ListItems.Count - 1;
 				for(int i = i_Index_Start ; i <= i_Index_Stop;i++)
 				{
 					sb_Builder.Append(cl_ListItems[i].ToString());
