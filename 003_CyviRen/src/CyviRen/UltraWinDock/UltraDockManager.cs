@@ -93,6 +93,7 @@ namespace Infragistics.Win.UltraWinDock
 							{
 								nextPane.Activate( );
 								setFocus = false;
+								break;
 							}
 						}
 
