@@ -90,7 +90,7 @@ namespace Infragistics.UltraChart.Data
 		/// <returns>String value at the specified row and column</returns>
 		public override string GetStringValue(int row, int column)
 		{
-			return GetObjectValue(row, column).ToString();
+			return Convert.ToString(GetObjectValue(row, column));
 		}
 
 		/// <summary>
@@ -122,9 +122,9 @@ namespace Infragistics.UltraChart.Data
 		/// <returns>true if the column has only numeric values, false otherwise.</returns>
 		public override bool IsColumnNumeric( int column )
 		{
-			return ( ( GetObjectValue( 0, column ).GetType() == typeof(System.Double)  )
-				||   ( GetObjectValue( 0, column ).GetType() == typeof(System.Single) )
-				||   ( GetObjectValue( 0, column ).GetType() == typeof(System.Int32)  ) );
+			return ( ( GetObjectValue( 0, column ) is System.Double )
+				||   ( GetObjectValue( 0, column ) is System.Single )
+				||   ( GetObjectValue( 0, column ) is System.Int32  ) );
 		}
 		#endregion // IsColumnNumeric
 
@@ -136,7 +136,7 @@ namespace Infragistics.UltraChart.Data
 		/// <returns>true if the column has only datetime values, false otherwise.</returns>
 		public override bool IsColumnDateTime( int column )
 		{
-			return (GetObjectValue( 0, column ).GetType() == typeof( System.DateTime ));
+			return (GetObjectValue( 0, column ) is System.DateTime);
 		}
 		#endregion // IsColumnDateTime
 
@@ -148,7 +148,7 @@ namespace Infragistics.UltraChart.Data
 		/// <returns>true if the column has only string values, false otherwise.</returns>
 		public override bool IsColumnString( int column )
 		{
-			return (GetObjectValue( 0, column ).GetType() == typeof( System.String ));
+			return (GetObjectValue( 0, column ) is System.String);
 		}
 		#endregion // IsColumnString
 
@@ -161,7 +161,9 @@ namespace Infragistics.UltraChart.Data
 		/// <returns>true if the cell is has a numeric value, false otherwise</returns>
 		public override bool IsColumnNumeric( int row, int column)
 		{
-			return	( GetObjectValue( row, column ).GetType() == typeof( System.Double ) );
+			return	( ( GetObjectValue( row, column ) is System.Double )
+				||   ( GetObjectValue( row, column ) is System.Single )
+				||   ( GetObjectValue( row, column ) is System.Int32  ) );
 		}
 		#endregion // IsColumnNumeric
 	}
