@@ -23,7 +23,7 @@ namespace Infragistics.UltraChart.Data
 
 		private NTV[][] internalNTV;
 		private int totalRows = 0;
-		private int totalColumns = 1024;
+		private int totalColumns = 0;
 
 		#endregion // Private Variables
 
@@ -69,7 +69,7 @@ namespace Infragistics.UltraChart.Data
 						//keep the minimum of the property counts so that only
 						//columns present in every row are reported.
 
-						if (internalNTV[objectUnderObservationIndex].Length>0 &&
+						if (objectUnderObservationIndex == 0 ||
 							internalNTV[objectUnderObservationIndex].Length<totalColumns)
 						{
 							totalColumns = internalNTV[objectUnderObservationIndex].Length;
@@ -144,7 +144,7 @@ namespace Infragistics.UltraChart.Data
 		public override string GetStringValue(int row, int column)
 		{
 			object objectValue = internalNTV[row][column].Value;
-			return objectValue.ToString();
+			return Convert.ToString(objectValue);
 		}
 
 		/// <summary>
@@ -199,11 +199,11 @@ namespace Infragistics.UltraChart.Data
 		/// <returns>true if the column has only numeric values, false otherwise.</returns>
 		public override bool IsColumnNumeric( int column )
 		{
-			return ( ( GetObjectValue( 0, column ).GetType() == typeof(System.Double)  )
-				||   ( GetObjectValue( 0, column ).GetType() == typeof(System.Single) )
-				||   ( GetObjectValue( 0, column ).GetType() == typeof(System.Int32)  ) 
-				||   ( GetObjectValue( 0, column ).GetType() == typeof(System.Decimal)  ) 
-				||   ( GetObjectValue( 0, column ).GetType() == typeof(System.Int64) ) );
+			return ( ( GetObjectValue( 0, column ) is System.Double )
+				||   ( GetObjectValue( 0, column ) is System.Single )
+				||   ( GetObjectValue( 0, column ) is System.Int32 ) 
+				||   ( GetObjectValue( 0, column ) is System.Decimal ) 
+				||   ( GetObjectValue( 0, column ) is System.Int64 ) );
 		}
 		#endregion // IsColumnNumeric
 
@@ -215,7 +215,7 @@ namespace Infragistics.UltraChart.Data
 		/// <returns>true if the column has only datetime values, false otherwise.</returns>
 		public override bool IsColumnDateTime( int column )
 		{
-			return (GetObjectValue( 0, column ).GetType() == typeof( System.DateTime ));
+			return (GetObjectValue( 0, column ) is System.DateTime);
 		}
 		#endregion // IsColumnDateTime
 
@@ -227,7 +227,7 @@ namespace Infragistics.UltraChart.Data
 		/// <returns>true if the column has only string values, false otherwise.</returns>
 		public override bool IsColumnString( int column )
 		{
-			return (GetObjectValue( 0, column ).GetType() == typeof( System.String ));
+			return (GetObjectValue( 0, column ) is System.String);
 		}
 		#endregion // IsColumnString
 
@@ -241,10 +241,11 @@ namespace Infragistics.UltraChart.Data
 		/// <returns>true if the cell is has a numeric value, false otherwise</returns>
 		public override bool IsColumnNumeric( int row, int column)
 		{
-			return	( GetObjectValue( row, column ).GetType() == typeof( System.Double ) 
-				||    GetObjectValue( row, column ).GetType() == typeof( System.Single) 
-				||	  GetObjectValue( row, column ).GetType() == typeof( System.Int32) 
-				||	  GetObjectValue( row, column ).GetType() == typeof( System.Decimal ) );
+			return	( GetObjectValue( row, column ) is System.Double 
+				||    GetObjectValue( row, column ) is System.Single 
+				||	  GetObjectValue( row, column ) is System.Int32 
+				||	  GetObjectValue( row, column ) is System.Decimal 
+				||	  GetObjectValue( row, column ) is System.Int64 );
 		}
 		#endregion // IsColumnNumeric
 	}
