@@ -110,7 +110,7 @@ namespace Infragistics.UltraChart.Data
 		public override string GetStringValue(int row, int column)
 		{
 			if ( IsColumnString( column ) )
-				return ((string)(tableConnectedTo.Rows[row][column]));
+				return Convert.ToString(tableConnectedTo.Rows[row][column]);
 			return GetValue( row, column ).ToString();
 		}
 
