@@ -39,7 +39,8 @@ namespace Infragistics.UltraChart.Data
         {
             IEnumerator coll = collection.GetEnumerator();
             coll.Reset();
-            coll.MoveNext();
+            if (!coll.MoveNext())
+                return;
             Array obj = coll.Current as Array;
            
             if (obj != null)
@@ -70,7 +71,9 @@ namespace Infragistics.UltraChart.Data
                     if (type == typeof(string))
                     {
                         tableConnectedTo.Columns.Add(string.Empty, typeof(string));
+                        continue;
                     }
+                    tableConnectedTo.Columns.Add(string.Empty, type);
 
                 }
             } else
@@ -102,7 +105,10 @@ namespace Infragistics.UltraChart.Data
                 } 
                 else
                 {
-                    row.ItemArray = (object[])enumerat.Current;
+                    Array values = (Array)enumerat.Current;
+                    object[] items = new object[values.Length];
+                    values.CopyTo(items, 0);
+                    row.ItemArray = items;
                 }
                 tableConnectedTo.Rows.Add(row);
             }
@@ -150,7 +156,7 @@ namespace Infragistics.UltraChart.Data
         {
             if (this.IsColumnString(column))
             {
-                return (string)tableConnectedTo.Rows[row][column];
+                return Convert.ToString(tableConnectedTo.Rows[row][column]);
             }
                 // Return some reasonable number of digits
             else
@@ -163,7 +169,7 @@ namespace Infragistics.UltraChart.Data
             if (useRowLabel && rowLabelsColumn >= 0 
                 && rowLabelsColumn < tableConnectedTo.Columns.Count )
             {
-                objRowLabel = tableConnectedTo.Rows[row][rowLabelsColumn];
+                objRowLabel = row < GetRowCount() ? tableConnectedTo.Rows[row][rowLabelsColumn] : null;
                 if (row >= GetRowCount() || rowLabelsColumn >= GetColumnCount())
                 {
                     objRowLabel = DataConstString.DemoRowLabel + row;
