@@ -73,7 +73,7 @@ namespace Infragistics.UltraChart.Data
 		{
 			if (IsColumnString(column))
 			{
-				return (string)this.dataViewConnectedTo[row][column];
+				return Convert.ToString(this.dataViewConnectedTo[row][column]);
 			}
 			// Return some reasonable number of digits
 
@@ -86,7 +86,7 @@ namespace Infragistics.UltraChart.Data
 
 			if (this.useRowLabel && this.rowLabelsColumn >= 0 && this.rowLabelsColumn < this.dataViewConnectedTo.Table.Columns.Count)
 			{
-				objRowLabel = this.dataViewConnectedTo[row][this.rowLabelsColumn];
+				objRowLabel = row < GetRowCount() ? this.dataViewConnectedTo[row][this.rowLabelsColumn] : null;
 				if (row >= GetRowCount() || this.rowLabelsColumn >= GetColumnCount())
 				{
 					objRowLabel = DataConstString.DemoRowLabel+row;
