@@ -66,6 +66,12 @@ namespace Infragistics.UltraChart.Data
 			foreach( string str in readString.Split(new char[]{' ',',','\t'}) ) 
 			{
 				string[] strTokens = str.Split(new char[]{'.'});
+				if ( strTokens.Length < 2 )
+				{
+					if ( str.Length > 0 )
+						tableConnectedTo.Columns.Add( str, typeof(System.String) );
+					continue;
+				}
 				if ( strTokens[1].Equals("int"))
 				{
 					tableConnectedTo.Columns.Add( strTokens[0],typeof(System.Int32) );
@@ -194,7 +200,7 @@ namespace Infragistics.UltraChart.Data
 		{
 			if ( IsColumnString( column ) )
 			{
-				return ((string)(tableConnectedTo.Rows[row][column]));
+				return Convert.ToString(tableConnectedTo.Rows[row][column]);
 			}
 			return GetValue( row, column ).ToString();
 		}
