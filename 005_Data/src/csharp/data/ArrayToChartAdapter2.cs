@@ -42,8 +42,8 @@ namespace Infragistics.UltraChart.Data
         public override object GetObjectValue(int row, int column) 
         {
             if (arrayConnectedTo != null &&
-                GetColumnCount() >= column &&
-                GetRowCount() >= row) 
+                GetColumnCount() > column &&
+                GetRowCount() > row) 
             {
                 return ((Array)arrayConnectedTo[row]).GetValue(column);
             }
@@ -51,6 +51,9 @@ namespace Infragistics.UltraChart.Data
         }
         public override string GetStringValue(int row, int column) 
         {
+            object value = GetObjectValue(row,column);
+            if (value is String)
+                return (String)value;
             return GetValue(row,column).ToString();
         }
 
