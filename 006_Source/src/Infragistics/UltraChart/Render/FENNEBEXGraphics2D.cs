@@ -238,7 +238,7 @@ namespace Infragistics.UltraChart.Render {
 				drawPath.AddArc ( w.Center.X - w.RadiusInner, w.Center.Y - w.RadiusInner, 2 * w.RadiusInner, 2 * w.RadiusInner, sA + angle, -angle );
 				drawPath.CloseFigure ( );
 
-				if ( w.drawColor != Color.Transparent )
+				if ( w.drawColor != Color.Transparent && w.PE != null )
 				{
 					linePen = GetLinePen ( w.drawColor, w.PE.StrokeWidth, w.lineStyle );
 
@@ -269,7 +269,7 @@ namespace Infragistics.UltraChart.Render {
 			}
 			else
 			{
-				if ( w.drawColor != Color.Transparent )
+				if ( w.drawColor != Color.Transparent && w.PE != null )
 				{
 					if ( w.angleSweep >= 360 )
 					{
@@ -423,6 +423,9 @@ namespace Infragistics.UltraChart.Render {
 		public void DrawWithBounds ( Text t )
 		{
 			Point loc = t.bounds.Location;
+
+			if ( t.labelStyle == null )
+				t.labelStyle = new LabelStyle ( );
 
 			bool flip		= t.labelStyle.Flip;
 			int angle		= t.labelStyle.RotationAngle;
@@ -1011,12 +1014,12 @@ namespace Infragistics.UltraChart.Render {
 				l.lineStyle.EndStyle == LineCapStyle.SquareAnchor ||
 				l.lineStyle.EndStyle == LineCapStyle.Triangle )
 			{
-				if ( l.p1.Y == l.p2.Y )
+				if ( l.PE != null && l.p1.Y == l.p2.Y )
 				{
 					l.p2.X -= l.PE.StrokeWidth;
 				}
 
-				if ( l.p1.X == l.p2.X )
+				if ( l.PE != null && l.p1.X == l.p2.X )
 				{
 					l.p2.Y += l.PE.StrokeWidth;
 				}
@@ -1039,7 +1042,7 @@ namespace Infragistics.UltraChart.Render {
 
 			if ( l.drawColor != Color.Transparent )
 			{
-				linePen = GetLinePen ( l.drawColor, l.PE.StrokeWidth, l.lineStyle );
+				linePen = GetLinePen ( l.drawColor, l.PE != null ? l.PE.StrokeWidth : 1, l.lineStyle );
 
 				try
 				{
@@ -1055,7 +1058,7 @@ namespace Infragistics.UltraChart.Render {
 
 			if ( l.fillColor != Color.Transparent )
 			{
-				int sw = l.PE.StrokeWidth - 1;
+				int sw = ( l.PE != null ? l.PE.StrokeWidth : 1 ) - 1;
 				if ( sw > 0 )
 				{
 					linePen = GetLinePen ( l.fillColor, sw, l.lineStyle );
