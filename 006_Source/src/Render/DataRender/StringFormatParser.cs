@@ -3,6 +3,7 @@ using System.Collections;
 using System.Drawing;
 using System.Web;
 using System.Text.RegularExpressions;
+using System.Globalization;
 
 namespace Infragistics.UltraChart.Render
 {
@@ -196,6 +197,12 @@ namespace Infragistics.UltraChart.Render
 					if( d.CanBreakAt( outOf, StringTrimming.Word ) )
 					{
 						dbreak = d.PleaseBreakAt( outOf, StringTrimming.Word, g );
+						// a first word wider than the whole line is cut by characters
+						if( dbreak != null && d.S.Length == 0 && lineWidth == sf.Width )
+						{
+							d.S = dbreak.S;
+							dbreak = d.PleaseBreakAt( outOf, StringTrimming.Character, g );
+						}
 					}
 					else if( d.CanBreakAt( outOf, StringTrimming.Character ) )
 					{
@@ -210,8 +217,7 @@ namespace Infragistics.UltraChart.Render
 						
 						breakPoints.Add( i + 1 );
 						
-						// start over, for this one.
-						i--;
+						// the remainder is measured next, on the new line.
 					}
 					lineWidth = 0;
 				}
@@ -387,10 +393,18 @@ namespace Infragistics.UltraChart.Render
 				col = Regex.Match( match, "color=\"?(\\w+)\"?" ).Groups[1].Value;
 			}
 
-			c = Color.FromName( col );
 			if( col.IndexOf("0x") == 0 )
 			{
 				col = col.Substring( 2 );
+				int rgb;
+				if( int.TryParse( col, NumberStyles.HexNumber, CultureInfo.InvariantCulture, out rgb ) )
+				{
+					c = Color.FromArgb( 255, Color.FromArgb( rgb ) );
+				}
+			}
+			else
+			{
+				c = Color.FromName( col );
 			}
 
 
