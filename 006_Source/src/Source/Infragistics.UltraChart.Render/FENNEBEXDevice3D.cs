@@ -211,14 +211,11 @@ namespace Infragistics.UltraChart.Render
                         z = (float)(program[j + 3]);
                         j += 3;
                         if (x < xmin) xmin = x;
-                        else
-                            if (x > xmax) xmax = x;
+                        if (x > xmax) xmax = x;
                         if (y < ymin) ymin = y;
-                        else
-                            if (y > ymax) ymax = y;
+                        if (y > ymax) ymax = y;
                         if (z < zmin) zmin = z;
-                        else
-                            if (z > zmax) zmax = z;
+                        if (z > zmax) zmax = z;
                     }
                 }
 			}
@@ -339,7 +336,6 @@ namespace Infragistics.UltraChart.Render
 						pc += 2;
 						this.zdepth[Loop] = (float )this.program[pc];
 						pc++;
-						this.program[pc] = this.internalTransformation.transform((float )this.program[pc]);
 						break;
 					case InstructionSet.DeviceLabel:
 						pc++;
@@ -414,6 +410,7 @@ namespace Infragistics.UltraChart.Render
 						this.zdepth[Loop] = z;
 					break;
 					case InstructionSet.DrawOFF:
+						this.zdepth[Loop] = GetOFFZ(pc);
 						pc += 3;
 					break;
 				}
@@ -602,7 +599,7 @@ namespace Infragistics.UltraChart.Render
 						count = (int )this.program[pc];
 						Polyline3D pline = (Polyline3D )this.dictionary[count];
                         p = FENNEBEXGraphics2D.GetLinePen(pline.drawColor, pline.PE.StrokeWidth, pline.lineStyle);
-						g.DrawPolygon(p,polygon);
+						g.DrawLines(p,polygon);
 					break;
 					case InstructionSet.DrawPointSet:
 						count = (int )this.program[pc = pc + 1];
