@@ -267,7 +267,7 @@ namespace EldaLio.DBProviders
                                 Table vTempTable = (Table)pDataStore.Tables[vTableName];
 
                                 if (vTempTable == null)
-                                    throw new Exception("Table [" + vTableName + "] not found");
+                                    continue;
 
                                 if (vTempTable.Keys[vConstraintName] != null)
                                     continue;
@@ -348,6 +348,8 @@ namespace EldaLio.DBProviders
 
                     AsaDataReader vReader = vCmd.ExecuteReader();
 
+                    try
+                    {
                     string vKeyName = "";
 
                     Key vKey = null;
@@ -357,6 +359,8 @@ namespace EldaLio.DBProviders
                         string vColumnName = vReader.GetString(2);
 
                         Column vKeyColumn = pTable.Columns.GetColumnByDbName(vColumnName, true);
+                        if (vKeyColumn == null)
+                            continue;
 
                         if (vKeyName == "")
                         {
@@ -372,8 +376,12 @@ namespace EldaLio.DBProviders
                     {
                         pTable.Keys.Add(vKey);
                     }
-
-                    CloseConnection();
+                    }
+                    finally
+                    {
+                        vReader.Close();
+                        CloseConnection();
+                    }
                 }
    
         public override void AddRelations(string pSchema, Table pTable)
