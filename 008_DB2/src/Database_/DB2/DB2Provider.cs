@@ -268,7 +268,7 @@ namespace EldaLio.Database.DB2
 
 
 				if (row["NUM_PREC_RADIX"].ToString() == "")
-					col.DataLength.LocalValue = (int)row["COLUMN_SIZE"];
+					col.DataLength.LocalValue = row["COLUMN_SIZE"] as int?;
 				else
 					col.Scale.LocalValue = row["DECIMAL_DIGITS"] as short?;
 				col.Label.LocalValue = pTable.DataStore.Database.MakeColumnPromptLabel(col.DbName);
