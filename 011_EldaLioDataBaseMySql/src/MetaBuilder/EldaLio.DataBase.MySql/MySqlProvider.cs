@@ -354,7 +354,7 @@ namespace EldaLio.Database.MySql
                 {
                     if (!String.IsNullOrEmpty(oDR["CHARACTER_MAXIMUM_LENGTH"].ToString()))
                     {
-                        oColumn.DataLength.LocalValue = int.Parse(oDR["CHARACTER_MAXIMUM_LENGTH"].ToString());
+                        oColumn.DataLength.LocalValue = (int)Math.Min(long.Parse(oDR["CHARACTER_MAXIMUM_LENGTH"].ToString()), int.MaxValue);
                     }
                     else
                     {
@@ -688,7 +688,10 @@ namespace EldaLio.Database.MySql
 
 
                         string oParentColumnName = oParentKeys[index].Trim();
-                        Column oParentColumn = pTable.DataStore.Tables.FindByDbName(mrParentTableValue).Columns.GetColumnByDbName(oParentColumnName, true);
+                        Table oParentTable = pTable.DataStore.Tables.FindByDbName(mrParentTableValue);
+                        if (oParentTable == null)
+                            break;
+                        Column oParentColumn = oParentTable.Columns.GetColumnByDbName(oParentColumnName, true);
                         if (oParentColumn == null)
                         {
                             throw new Exception("parentColumn ["+oParentColumnName+"] not found");
