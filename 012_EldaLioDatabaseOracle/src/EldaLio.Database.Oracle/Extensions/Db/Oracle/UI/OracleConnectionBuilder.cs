@@ -155,7 +155,7 @@ namespace EldaLio.Database.Oracle
                         string servername;
                         if(pos2 > -1)
                         {
-                            servername = strline.Substring(0, pos2).Trim();
+                            servername = strline.Substring(0, Math.Min(pos, pos2)).Trim();
                         }
                         else
                         {
@@ -214,6 +214,7 @@ namespace EldaLio.Database.Oracle
             }
             var oracleKey = GetOracleRegistryKey();
             if(oracleKey == null) return null;
+            if(IsOracleXE && GetOracleHomeName(oracleKey) == cbOraHomes.SelectedItem.ToString()) return oracleKey;
             foreach(string subKeyName in oracleKey.GetSubKeyNames())
             {
                 var curKey = oracleKey.OpenSubKey(subKeyName);
