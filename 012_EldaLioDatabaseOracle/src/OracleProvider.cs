@@ -473,7 +473,7 @@ namespace EldaLio.DBProviders
                                 vRelation.OnDelete = IntegrityAction.RestrictReject;
                             if (vDeleteRule == "SET NULL")
                                 vRelation.OnDelete = IntegrityAction.SetNull;
-                            vPrevName = vRelation.Name;
+                            vPrevName = vReader.GetString(1);
                         }
                         if (vRefColumn != null && vColumn != null)
                             vRelation.AddAssociation(vRefColumn, vColumn);
