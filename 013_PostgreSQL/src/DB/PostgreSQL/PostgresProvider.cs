@@ -459,6 +459,7 @@ namespace EldaLio.Database.Postgres
             Relation newRelation = new Relation();
             while (rows.Read())
             {
+                NpgsqlDataReader fkRows = null;
                 try
                 {
                     if (currentRel == "") currentRel = rows.GetString(3);
@@ -480,7 +481,6 @@ namespace EldaLio.Database.Postgres
                     fkCommand.Parameters.AddWithValue("@constraintName", currentRel);
                     fkCommand.Parameters.AddWithValue("@schemaName", pSchema);
     
-                    NpgsqlDataReader fkRows;
                     try
                     {
                         fkRows = fkCommand.ExecuteReader();
@@ -531,6 +531,7 @@ namespace EldaLio.Database.Postgres
                 }
                 catch
                 {
+                    if (fkRows != null) fkRows.Close();
                     break;
                 }
             }
