@@ -233,7 +233,7 @@ namespace EldaLio.DBProviders
 
             var vDv = new DataView(vColumnSet);
             vDv.Sort = "ORDINAL_POSITION";
-            foreach (DataRow vRow in vDv.Table.Rows)
+            foreach (DataRow vRow in vDv.ToTable().Rows)
             {
                 string vColumnName = vRow["COLUMN_NAME"].ToString();
                 var vColumn = new Column(Entity.TransformName(vColumnName));
@@ -339,7 +339,7 @@ namespace EldaLio.DBProviders
             int keycnt = 0;
             Key vKey = null;
 
-            foreach (DataRow vRow in deft.Table.Rows)
+            foreach (DataRow vRow in deft.ToTable().Rows)
             {
                 if (!(vRow["PRIMARY_KEY"].ToString().ToLower() == "true"))
                 {
@@ -429,6 +429,10 @@ namespace EldaLio.DBProviders
             {
                 vcolName = vRow["COLUMN_NAME"].ToString();
                 Column vColumn = pTable.Columns.GetColumnByDbName(vcolName);
+                if (vColumn == null)
+                {
+                    continue;
+                }
 
                 if (vKey == null)
                 {
@@ -500,7 +504,7 @@ namespace EldaLio.DBProviders
             string vOldForeignName = "";
             Relation vRelation = null;
 
-            foreach (DataRow vRow in vDv.Table.Rows)
+            foreach (DataRow vRow in vDv.ToTable().Rows)
             {
                 Column vPrimaryColumn, vForeignColumn;
                 try
@@ -575,15 +579,15 @@ namespace EldaLio.DBProviders
             int vUserStart = 0;
             int vUserEnd = 0;
             int vUserStartequal = 0;
-            vUserStart = ConnectionString.ToUpper().IndexOf("USER", 0);
+            vUserStart = FindKeyStart(ConnectionString, "USER");
             if (vUserStart == -1)
             {
-                vUserStart = ConnectionString.ToUpper().IndexOf("UID", 0);
+                vUserStart = FindKeyStart(ConnectionString, "UID");
             }
 
             if (vUserStart == -1)
             {
-                vUserStart = ConnectionString.ToUpper().IndexOf("USR", 0);
+                vUserStart = FindKeyStart(ConnectionString, "USR");
             }
 
             if (vUserStart != -1)
@@ -607,6 +611,29 @@ namespace EldaLio.DBProviders
             }
 
             return ConnectionString.Substring(vUserStartequal + 1, vUserEnd - vUserStartequal - 1).ToUpper();
+        }
+
+        private static int FindKeyStart(string pConnectstring, string pKey)
+        {
+            string vUpper = pConnectstring.ToUpper();
+            int vIndex = vUpper.IndexOf(pKey, 0);
+            while (vIndex != -1)
+            {
+                int vPrev = vIndex - 1;
+                while (vPrev >= 0 && char.IsWhiteSpace(vUpper[vPrev]))
+                {
+                    vPrev--;
+                }
+
+                if (vPrev < 0 || vUpper[vPrev] == ';')
+                {
+                    return vIndex;
+                }
+
+                vIndex = vUpper.IndexOf(pKey, vIndex + 1);
+            }
+
+            return -1;
         }
 
         public string GetCatalog(string pConnectstring)
