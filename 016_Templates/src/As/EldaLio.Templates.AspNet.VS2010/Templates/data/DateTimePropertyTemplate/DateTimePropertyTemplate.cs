@@ -190,7 +190,7 @@ namespace EldaLio.Templates.AspNet
 
         protected override string EvalExpression(Control pControl, bool pTwoWayBinding, bool pIgnoreFormatMask)
         {
-            string sResult = base.EvalExpression(pControl, pTwoWayBinding, false);
+            string sResult = base.EvalExpression(pControl, pTwoWayBinding, pIgnoreFormatMask);
             if (!(pControl is System.Web.UI.WebControls.Calendar))
             {
                 if (Options.ShowDatePart)
