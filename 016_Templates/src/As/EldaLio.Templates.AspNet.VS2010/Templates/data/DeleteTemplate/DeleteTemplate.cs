@@ -84,7 +84,7 @@ namespace EldaLio.Templates.AspNet
             if (!Options.ShowDeleteConfirmationMsg)
                 return null;
 
-            return string.Format("return confirm('{0}');",Options.DeleteConfirmationMessage );
+            return string.Format("return confirm('{0}');",System.Web.HttpUtility.JavaScriptStringEncode(Options.DeleteConfirmationMessage) );
         }
 
         public override CodeBlock GenActionChanged()
