@@ -212,9 +212,9 @@ namespace EldaLio.Templates.AspNet
                     throw new Exception("parentSymbol IsActive not enabled, no setting allowed");
                 else
                 {
-                    if (_symbols["LastOrderNo"].Value != value.Value.ToString())
+                    if (_symbols["LastOrderNo"].Value != value.ToString())
                     {
-                        _symbols["LastOrderNo"].Value = value.Value.ToString();
+                        _symbols["LastOrderNo"].Value = value.ToString();
                         OnPropertyChanged("LastOrderNo");
                     }
                 }
