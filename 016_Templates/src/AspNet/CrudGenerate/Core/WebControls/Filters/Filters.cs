@@ -201,14 +201,28 @@ namespace EldaLio.Templates.AspNet
                     }
                 case EldaLio.Templates.AspNet.SearchType.Differentthan:
                     {
+                        bool createNew = this.CreateNewFilterInstance;
+                        this.CreateNewFilterInstance = false;
                         CodeBlock filter = this.GetBasicFilter("EqExpression");
+                        this.CreateNewFilterInstance = createNew;
+                        if (createNew)
+                        {
+                            result.Add("ICriterion {0};", this.FilterName);
+                        }
                         filter.Add("{0} = new NotExpression( {0} );", this.FilterName);
                         result.Add(filter);
                         break;
                     }
                 case EldaLio.Templates.AspNet.SearchType.Doesnotcontain:
                     {
+                        bool createNew = this.CreateNewFilterInstance;
+                        this.CreateNewFilterInstance = false;
                         CodeBlock filter = this.GetFilterLike("MatchMode.Anywhere");
+                        this.CreateNewFilterInstance = createNew;
+                        if (createNew)
+                        {
+                            result.Add("ICriterion {0};", this.FilterName);
+                        }
                         filter.Add("{0} = new NotExpression( {0} );", this.FilterName);
                         result.Add(filter);
                         break;
