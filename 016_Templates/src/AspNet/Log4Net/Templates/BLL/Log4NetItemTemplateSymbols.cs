@@ -35,9 +35,9 @@ namespace EldaLio.Templates.AspNet
             }
             set
             {
-                if (_symbols["Log4NetIsActive"].Value != value.Value.ToString() )
+                if (_symbols["Log4NetIsActive"].Value != (value.HasValue ? value.Value.ToString() : string.Empty) )
                 {
-                    _symbols["Log4NetIsActive"].Value = value.Value.ToString();
+                    _symbols["Log4NetIsActive"].Value = value.HasValue ? value.Value.ToString() : string.Empty;
                     OnPropertyChanged("Log4NetIsActive");
                 }                
             }
