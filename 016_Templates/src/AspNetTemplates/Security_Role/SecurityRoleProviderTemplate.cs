@@ -116,6 +116,7 @@ namespace EldaLio.Templates.AspNet {
             
             lB.Add("List<string> _users = new List<string>();");
             lB.AddIfNotNull(lBOH.GenFactoryInstance());
+            lB.AddIfNotNull(lBOH.GenAddFilter(Options.PropertyUserRoleID, Utils.GetParseExpression(Options.PropertyUserRoleID.PropertyType, lM.Parameters[0].Name)));
             CodeBlock lForEach = lBOH.GenGetAllForEach();
             lB.AddIfNotNull(lForEach);
             lForEach["ForEach"]["ForEachItem"].Add(" _users.Add({0}.{1}.ToString());", lBOH.BOInstance, Options.PropertyUserID.Name);
