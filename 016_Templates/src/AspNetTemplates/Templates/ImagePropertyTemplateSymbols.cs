@@ -230,9 +230,9 @@ namespace EldaLio.Templates.AspNet
                 throw new ArgumentException("The value is greater than the maximum allowed value = " + 99999);
             if (value.HasValue && value.Value < 16)
                 throw new ArgumentException("The value is less than the maximum allowed size = " + 16);
-            if (_symbols["Width"].Value != value.Value.ToString())
+            if (_symbols["Width"].Value != (value.HasValue ? value.Value.ToString() : null))
             {
-               _symbols["Width"].Value = value.Value.ToString();
+               _symbols["Width"].Value = value.HasValue ? value.Value.ToString() : null;
                OnPropertyChanged("Width");
             }
          }
@@ -262,9 +262,9 @@ namespace EldaLio.Templates.AspNet
                 throw new ArgumentException("The value is greater than the maximum allowed value = " + 99999);
             if (value.HasValue && value.Value < 16)
                 throw new ArgumentException("The value is less than the maximum allowed size = " + 16);
-            if (_symbols["Height"].Value != value.Value.ToString())
+            if (_symbols["Height"].Value != (value.HasValue ? value.Value.ToString() : null))
             {
-               _symbols["Height"].Value = value.Value.ToString();
+               _symbols["Height"].Value = value.HasValue ? value.Value.ToString() : null;
                OnPropertyChanged("Height");
             }
          }
