@@ -284,9 +284,9 @@ namespace EldaLio.Templates.AspNet
 				if (!UseFormToDelete)
 					throw new Exception("parentSymbol UseFormToDelete not enabled, no setting allowed");
 
-				if (_symbols["FormItem"].Value != value.ID.ToString())
+				if (_symbols["FormItem"].Value != (value == null ? null : value.ID.ToString()))
 				{
-					_symbols["FormItem"].Value = value.ID.ToString();
+					_symbols["FormItem"].Value = (value == null ? null : value.ID.ToString());
 					OnPropertyChanged("FormItem");
 				}
 			}
