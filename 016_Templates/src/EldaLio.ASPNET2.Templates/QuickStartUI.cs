@@ -89,6 +89,9 @@ namespace EldaLio.Templates.AspNet
         }
 
         private void CleanReferences() {
+            if (_dataStore != null) {
+                _dataStore.ConnectionStateEvent -= new DataStoreConnectionStateChangeEventHandler(_dataStore_ConnectionStateEvent);
+            }
             _dataStore = null;
             _dbRepository = null;
 
