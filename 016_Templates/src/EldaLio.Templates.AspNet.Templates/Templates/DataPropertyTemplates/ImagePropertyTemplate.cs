@@ -68,7 +68,7 @@ namespace EldaLio.Templates.AspNet
 			_tempFile.Name += "TempFile";
 			_tempFile.HasSetter  = false;
 			_tempFile.HasPrivateField = false;
-			_tempFile.GetterCode = string.Format("return HttpContext.Current.ApplicationInstance.Request.MapPath(@\"Images\\Temp_{0}\"); ",DataSourceTemplate.BOPropertyName);
+			_tempFile.GetterCode = string.Format("return HttpContext.Current.ApplicationInstance.Request.MapPath(@\"Images\\Temp_{0}_\" + HttpContext.Current.Session.SessionID); ",DataSourceTemplate.BOPropertyName);
 			this.cBuilder.Properties.Add(_tempFile);
 
 			CodeBlock block  = PageTemplate.AtPageLoadPostBack ;
