@@ -806,7 +806,7 @@ namespace EldaLio.Templates.AspNet
 			{
 				_aspxRootCodeBlock.Add(" MasterPageFile={0} " , Utils.Quote(@"~/MasterPage.master") ) ;
 			}
-			if( (!IsMasterPage) && (! string.IsNullOrEmpty(Options.PageTheme)) && IsUserControl == false ) 
+			if( (!IsMasterPage) && IsUserControl == false ) 
 			{
 				if ( ! string.IsNullOrEmpty(Options.Title) )
 				{
