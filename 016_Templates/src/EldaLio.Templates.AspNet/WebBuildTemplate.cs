@@ -81,7 +81,7 @@ namespace EldaLio.Templates.AspNet
         public bool BuildSilent()
         {
             List<BuildEventArgs> errors = Build();
-            if (errors.Count > 0)
+            if (errors != null && errors.Count > 0)
                 return false;
             return true;
         }
