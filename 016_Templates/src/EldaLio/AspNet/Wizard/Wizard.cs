@@ -353,6 +353,10 @@ namespace EldaLio.Templates.AspNet {
 			}
 
 			BaseTable lTable = this.GetTable(pDataObject);
+			if (lTable == null) {
+				_errorLog = _errorLog + "Warning: Form not generated for Entity " + pDataObject.Name + " because it has no table." + Environment.NewLine;
+				return null;
+			}
 			if (lTable.PrimaryKey == null) {
 				string lMessage = "Warning: Form not generated for Entity " + lTable.Name + " because it does not have a Primary Key.";
 				_errorLog = _errorLog + lMessage + Environment.NewLine;
@@ -499,7 +503,7 @@ namespace EldaLio.Templates.AspNet {
 
 			// try to get lookups using column descriptions in the db first
 			foreach (IDataProperty lRefProperty in lRefObject.SimpleProperties) {
-				if (!lRefProperty.IsVirtual && lRefProperty.Column.IsDescription.Value) {
+				if (!lRefProperty.IsVirtual && lRefProperty.Column != null && lRefProperty.Column.IsDescription.Value) {
 					lLookups.Add(lRefProperty);
 				}
 			}
