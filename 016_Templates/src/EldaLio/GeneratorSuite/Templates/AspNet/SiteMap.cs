@@ -60,7 +60,7 @@ namespace EldaLio.Templates.AspNet
 
             if (this._navigationitems.Count <= 1) { cBlock.Add("</siteMap>");  return; }
 
-            String[] myArrayGroupsPrevious = new string[10];
+            String[] myArrayGroupsPrevious = new string[0];
             string oldFullGroupname = @"$$$//";
             int intCounter = 0;
 
@@ -89,7 +89,7 @@ namespace EldaLio.Templates.AspNet
                         {
                             Trace.WriteLine("groupitem: " + WriteItems(groupvalue.GroupItems) + " Previous" + WriteItems(myArrayGroupsPrevious));
 
-                            if (groupvalue.GroupItems[j] != myArrayGroupsPrevious[j] && !string.IsNullOrEmpty(groupvalue.GroupItems[j]) && !string.IsNullOrEmpty(myArrayGroupsPrevious[j]))
+                            if (PathDiffers(groupvalue.GroupItems, myArrayGroupsPrevious, j) && !string.IsNullOrEmpty(groupvalue.GroupItems[j]) && !string.IsNullOrEmpty(myArrayGroupsPrevious[j]))
                             {
                                 cBlock.Add("</siteMapNode>");
                             }
@@ -100,7 +100,7 @@ namespace EldaLio.Templates.AspNet
                 for (int i = 0; i <= (groupvalue.GroupItems.Length - 1); i++)
                 {
                     //If this is a group that is not in the lower parent level
-                    if (((i > (myArrayGroupsPrevious.Length - 1)) || (groupvalue.GroupItems[i] != myArrayGroupsPrevious[i])))
+                    if (((i > (myArrayGroupsPrevious.Length - 1)) || PathDiffers(groupvalue.GroupItems, myArrayGroupsPrevious, i)))
                     {
                         //Check whether the folder group is defined, in cases when say two folders
                         //are defined in the Group structure one and 3 then the "2" folders in the
@@ -361,6 +361,15 @@ namespace EldaLio.Templates.AspNet
                 str += pItems[i];
             }
             return str;
+        }
+
+        private static bool PathDiffers(String[] pCurrent, String[] pPrevious, int pUpTo)
+        {
+            for (int k = 0; k <= pUpTo; k++)
+            {
+                if (pCurrent[k] != pPrevious[k]) return true;
+            }
+            return false;
         }
 
     private void GetNavigationItems()
