@@ -203,9 +203,9 @@ namespace EldaLio.Templates.AspNet
                         for(int i=0; i < roles.Length; i++)
                         {
                             if (i > 0)
-                                result += " && ";
+                                result += " || ";
 
-                            result += string.Format("!User.IsInRole({0})", Utils.Quote(roles[i]));
+                            result += string.Format("User.IsInRole({0})", Utils.Quote(roles[i]));
                         }
                         break;
                     case SecurityItemTemplateSymbols.SecRulesItem.RuleAccessTypeEnum.Allow:
