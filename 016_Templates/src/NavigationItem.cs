@@ -84,6 +84,9 @@ namespace EldaLio.Templates.AspNet
 		{
 			if (base.EntityStatus != EntityStatus.Undefined)
 				return;
+
+			if (SiteMap == null)
+				return;
 				
 			SiteMap.Item.NeedsRegeneration = GenerationUpdateStatus.Required;
 		}
@@ -108,7 +111,7 @@ namespace EldaLio.Templates.AspNet
 			if (!Item.IsValid)
 				return;
 
-			if (!Navigation.Options.IsActive)
+			if (Navigation == null || !Navigation.Options.IsActive)
 				return;
 
 			if (ParentTemplate is BasePageTemplate)
