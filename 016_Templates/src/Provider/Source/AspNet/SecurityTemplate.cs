@@ -49,8 +49,9 @@ namespace EldaLio.Templates.AspNet
         {
             get
             {
-                SecurityMemberShipProviderTemplate s = MemberShipProvider.ItemTemplate as SecurityMemberShipProviderTemplate;
-                return s.SecurityOptions.SupportDynamicRoles;
+                BaseItem provider = MemberShipProvider;
+                SecurityMemberShipProviderTemplate s = provider == null ? null : provider.ItemTemplate as SecurityMemberShipProviderTemplate;
+                return s != null && s.SecurityOptions.SupportDynamicRoles;
             }
         }
 
