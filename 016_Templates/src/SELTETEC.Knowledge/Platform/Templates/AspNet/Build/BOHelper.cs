@@ -37,7 +37,7 @@ namespace EldaLio.Templates.AspNet
         public CodeBlock GenFetch(string pFetchParameters)
         {
             CodeBlock cb = new CodeBlock("FactoryInstance", "Generates Fetch on Current BO");
-            cb.Add("{0} = {1}.Fetch({2});", FactoryClassName, FactoryInstance, pFetchParameters);
+            cb.Add("{0} = {1}.Fetch({2});", BOInstance, FactoryInstance, pFetchParameters);
             return cb;
         }
 
