@@ -349,6 +349,7 @@ namespace EldaLio.Templates.AspNet
 			CodeBlock _Src = _Method.MethodSource;
 
 			_Src.Add( "{0} _user = GetBOUser({1});" , SecurityOptions.UsersObject.Name , _Method.Parameters[0].Name);
+			_Src.Add( "if (_user == null) return null;");
 			_Src.AddUser( "BeforeReturn" , "Before returning the Fetched User"  );
 			_Src.Add( "return this.ConvertUser(_user);");
 
@@ -476,8 +477,8 @@ namespace EldaLio.Templates.AspNet
 			string _paramEMail = _CreateUser.Parameters[2].Name;
 			string _paramCreationStatus = _CreateUser.Parameters[7].Name;
 
-			_Src.Add("if (string.IsNullOrEmpty({0})) {1} = MembershipCreateStatus.InvalidUserName;" , _paramUserName , _paramCreationStatus );
-			_Src.Add("if (string.IsNullOrEmpty({0})) {1} = MembershipCreateStatus.InvalidPassword;" , _paramPassword , _paramCreationStatus );
+			_Src.Add("if (string.IsNullOrEmpty({0})) {{ {1} = MembershipCreateStatus.InvalidUserName; return null; }}" , _paramUserName , _paramCreationStatus );
+			_Src.Add("if (string.IsNullOrEmpty({0})) {{ {1} = MembershipCreateStatus.InvalidPassword; return null; }}" , _paramPassword , _paramCreationStatus );
 			_Src.LineBreak();
 
 			BOHelper _BO = new BOHelper( this.SecurityOptions.UsersObject);
