@@ -60,7 +60,7 @@ namespace EldaLio.Templates.AspNet.Themes
             if (IsNullOrEmpty(sb, name, "name")) isValid = false;
             if (IsNullOrEmpty(sb, description, "description")) isValid = false;
             
-            for (int i = 0; i < _eldaLioThemeImages.Length; i++)
+            for (int i = 0; _eldaLioThemeImages != null && i < _eldaLioThemeImages.Length; i++)
             {
                 if (IsNullOrEmpty(sb, _eldaLioThemeImages[i].FileName, "filename of example image " + i)) isValid = false;
                 if (IsNullOrEmpty(sb, _eldaLioThemeImages[i].Caption, "caption of example image " + i)) isValid = false;
