@@ -128,10 +128,11 @@ namespace EldaLio.Templates.AspNet {
 			CodeBlock _handlerSource = _handlerMethod.MethodSource;
 			
 			_handlerSource.Add( "HttpContext ctx = HttpContext.Current;");
+			_handlerSource.Add( _exObject.Name + " = DateTime.Now;");
 			_handlerSource.Add( "Exception _exception = ctx.Server.GetLastError();");
 			_handlerSource.Add( "string _uRL = ctx.Request.Url.ToString();");
 			_handlerSource.Add( "string _source= _exception.Source;");
-			_handlerSource.Add( "string _message=_exception.InnerException.Message;");
+			_handlerSource.Add( "string _message=(_exception.InnerException != null) ? _exception.InnerException.Message : _exception.Message;");
 			
 			_handlerSource.Add( "string _stacktrace=_exception.StackTrace;");
 			_handlerSource.Add( "string _referer = String.Empty;");
@@ -159,7 +160,7 @@ namespace EldaLio.Templates.AspNet {
 			if ( Options.EmailException.Value ) {
 				_handlerSource.AddIfNotNull( HandleEmail());
 			}
-			if ( ErrorHandlingPage != null)  {
+			if ( ErrorHandlingPage != null && Options.RedirectToErrorPage.Value && Options.LogTotextFile.Value)  {
 				
 				_handlerSource.Add((new CodeBlock("BeforeRedirect","Before redirect",100,1,true)));
 				_handlerSource.Add ( "ctx.Response.Redirect({0}{1});",
@@ -204,7 +205,7 @@ namespace EldaLio.Templates.AspNet {
 				_handlerSource.Add( "_boLogitem." + Options.PropertyExceptionMessage.PropertyName + "=_message;");
 			}
 				
-			if( Options.PropertyForm != null) {
+			if( Options.PropertyForm != null && Options.IncludeViewState) {
 					_handlerSource.Add( "_boLogitem." + Options.PropertyForm.PropertyName + "=_form;");
 			}
 			if( Options.PropertyLogDateTime != null) {
