@@ -209,6 +209,7 @@ namespace EldaLio.Templates.AspNet
 
             CodeBlock _source = _methodUpating.MethodSource;
             _methodUpating.MethodSource.Add("{0}.SelectedIndex = {1}.RowIndex ;", PrimaryControl.Name, _methodUpating.Parameters[1].Name);
+            _source.Add("{0} = {1}({2},{3}.RowIndex);", BOFieldName, GetCurrentBoName, Utils.Quote("Change"), _methodUpating.Parameters[1].Name);
             _source.Add("{0}_Refresh({1}.NewValues);", Name, _methodUpating.Parameters[1].Name);
             _source.Add("if(!{0}.IsValid )",BOFieldName);
             _source.OpenBracket();
