@@ -211,9 +211,10 @@ namespace EldaLio.Templates.AspNet
   			
 			set
 			{
-								if(_symbols["FormItem"].Value != value.ID.ToString()) 
+								string id = value == null ? null : value.ID.ToString();
+								if(_symbols["FormItem"].Value != id) 
 				{
-					_symbols["FormItem"].Value = value.ID.ToString();
+					_symbols["FormItem"].Value = id;
 					OnPropertyChanged("FormItem");
 				}
 			}
