@@ -340,9 +340,9 @@ namespace EldaLio.Templates.AspNet
         if(value < 0 && value.HasValue)
 			    throw new System.ArgumentException("The value is less than the maximum allowed size = " + 0);
 		
-        if(_symbols["CassiniStartDelay"].Value!= value.Value.ToString() )
+        if(_symbols["CassiniStartDelay"].Value!= value.ToString() )
         {
-          _symbols["CassiniStartDelay"].Value = value.Value.ToString();
+          _symbols["CassiniStartDelay"].Value = value.ToString();
           OnPropertyChanged("CassiniStartDelay");
         }
 			}
