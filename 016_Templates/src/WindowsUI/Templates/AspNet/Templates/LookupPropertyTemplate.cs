@@ -252,7 +252,8 @@ namespace EldaLio.Templates.AspNet
             {
                 CheckDropDownTemplate();
 
-                AutoCalculatedOptions();
+                if (_dropDownTpl != null)
+                    AutoCalculatedOptions();
             }
 
             base.PreGenerate();
