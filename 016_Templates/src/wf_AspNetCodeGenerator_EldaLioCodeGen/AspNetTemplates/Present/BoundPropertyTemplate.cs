@@ -913,7 +913,7 @@ namespace EldaLio.Templates.AspNet
           }
           else if (validation is WebMaskValidation)
           {
-            return;
+            continue;
           }
           else
           {
