@@ -170,7 +170,7 @@ namespace EldaLio.Templates.BOLayer
 
 		public virtual void GenGetAll()
 		{
-			if (  Options.TestGetAll.Value == false )
+			if (  Options.TestGetAll.Value == false && Options.TestDataSet.Value == false && Options.TestFetch.Value == false && Options.TestSave.Value == false && Options.TestFetchParents == false && Options.TestFetchChilds == false )
 				return;
 
 			Method method = new Method( Accessibility.Internal, "GetAll", TableTemplate.CollectionClassName );
@@ -197,7 +197,7 @@ namespace EldaLio.Templates.BOLayer
 
 		public virtual void GenFetch()
 		{
-			if ( Options.TestFetch.Value == false && Options.TestSave.Value == false && Options.TestFetchParents == false )
+			if ( Options.TestFetch.Value == false && Options.TestSave.Value == false && Options.TestFetchParents == false && Options.TestFetchChilds == false )
 				return;
 
 			if ( TableTemplate.Table.PrimaryKey == null )
@@ -291,7 +291,7 @@ namespace EldaLio.Templates.BOLayer
 			l_cb.Add( "{0}.Save({1});" , TableTemplate.FactoryInstance , POCOInstance );
 
 			l_cb.Add( GetFetch() );
-			l_cb.Add( "Assert.AreNotSame({0},{1});" , TestValue , POCOColumnName );
+			l_cb.Add( "Assert.AreEqual({0},{1});" , TestValue , POCOColumnName );
 			l_cb.Add( "{0} = {1};" , POCOColumnName , SaveVariable );
 			l_cb.Add( "{0}.Save({1});" , TableTemplate.FactoryInstance , POCOInstance );
 
@@ -392,6 +392,9 @@ namespace EldaLio.Templates.BOLayer
 				return;
 
 			if ( TableTemplate.MappedChildRels.Count <= 0 )
+				return;
+
+			if ( TableTemplate.Table.PrimaryKey == null )
 				return;
 
 			Method method = new Method( Accessibility.Public, "ChildAccessTest", "void" );
