@@ -109,6 +109,8 @@ namespace EldaLio.Templates.BOLayer
                 TableRelation lTableRelation = lRelation.GetTableRelation(_tpl.Table);
 
                 BaseItem lRelatedBaseItem = _tpl.BoLayerTpl.FindItem(lTableRelation.RelatedTable, false);
+                if (lRelatedBaseItem == null)
+                    continue;
                 string lRelatedClassName = Utils.GetClassName(lRelatedBaseItem.Name);
 
                 if (_tpl.IsOneToOne(lTableRelation))
