@@ -143,7 +143,7 @@ namespace EldaLio.Templates.BOLayer
                 }
             }
             _codeBlock.AddUser ("Action" , "Before Specific " + _codeBlock.Description);
-            if (UseTransaction)
+            if (UseTransaction && CatchExceptions)
             {
                 _codeBlock.Add("Commit(false);");
             }
