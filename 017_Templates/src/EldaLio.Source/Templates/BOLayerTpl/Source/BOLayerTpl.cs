@@ -565,7 +565,7 @@ namespace EldaLio.Templates.BOLayer
 
         if (parentDataObject == null)
         {
-          throw new Exception("Parent could not be found");
+          continue;
         }
 
         foreach (ActiproSoftware.SyntaxEditor.Addons.DotNet.Ast.TypeMemberDeclaration memberDecl in classDecl.Members)
@@ -775,7 +775,7 @@ namespace EldaLio.Templates.BOLayer
           throw new Exception("DataObject not found : " + pProperty.ReturnType.Name);
         }
 
-        DataPropertyObjectReference f = new DataPropertyObjectReference(((BaseDataObject)pParentDataObject).Template, ((ActiproSoftware.SyntaxEditor.AstNodeBase)pProperty).DisplayText, fRef, false, ((ActiproSoftware.SyntaxEditor.AstNodeBase)pProperty).DisplayText, assemblyName, canBeRead, canBeWrite);
+        DataPropertyObjectReference f = new DataPropertyObjectReference(((BaseDataObject)pParentDataObject).Template, ((ActiproSoftware.SyntaxEditor.AstNodeBase)pProperty).DisplayText, fRef, false, fRef.ObjectTypeName, assemblyName, canBeRead, canBeWrite);
 
         Guid id = GetRelationIDFromAttribute(((ActiproSoftware.SyntaxEditor.Addons.DotNet.Ast.LiteralExpression)arg.Expression).LiteralValue);
 
