@@ -3423,6 +3423,10 @@ namespace EldaLio.Templates.BOLayer
 
                 
                 int xIndex = Options.ParentRelations.IndexOf(xTableRel.Relation);
+                if (xIndex < 0)
+                {
+                    continue;
+                }
                 TableTemplateTplSymbols.ParentRelationsItem xParentRelItem = (TableTemplateTplSymbols.ParentRelationsItem)Options.ParentRelations.GetSymbolItemFor(xIndex);
 
                 if (!xParentRelItem.IsMapped)
