@@ -764,7 +764,7 @@ namespace EldaLio.Templates.BOLayer
 			DbRepository currentDbRepo = cbSelectedDbRepository.SelectedItem as DbRepository;
 			if (currentDbRepo==null || currentDbRepo.FileLocation==null || currentDbRepo.FileLocation==string.Empty) 
 			{
-				if (MsgService.AskQuestion("Selected Database Repository is not yet saved. The BO Layer Template requires that the Database Repository has been saved. Do you want to save it now?","Save Database Repository?"))
+				if (currentDbRepo!=null && MsgService.AskQuestion("Selected Database Repository is not yet saved. The BO Layer Template requires that the Database Repository has been saved. Do you want to save it now?","Save Database Repository?"))
 				{
 					ServiceManager.Services.GetService<IWorkBenchService>().SaveDbRepository(currentDbRepo);
 					if (currentDbRepo.FileLocation!=null && currentDbRepo.FileLocation!=string.Empty) 
