@@ -269,8 +269,11 @@ namespace Infragistics.UltraChart.Core.Layers
 
 			int totalSteps = (int)Math.Floor(System.Math.Sqrt(((endColor.R - startColor.R) * (endColor.R - startColor.R)) + 
 				((endColor.G - startColor.G) * (endColor.G - startColor.G)) + ((endColor.B - startColor.B) * (endColor.B - startColor.B))));
+			if (totalSteps == 0) {
+				return startColor;
+			}
 
-			double colorWeight = (val - data.GetDataMin()) / (data.GetDataMax() - data.GetDataMin());
+			double colorWeight = (data.GetDataMax() == data.GetDataMin()) ? 0.0 : (val - data.GetDataMin()) / (data.GetDataMax() - data.GetDataMin());
 
 			int step = (int)(totalSteps * colorWeight);
 
