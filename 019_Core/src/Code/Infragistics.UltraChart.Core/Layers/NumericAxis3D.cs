@@ -106,7 +106,7 @@ namespace Infragistics.UltraChart.Core.Layers
 		private void CorrectScrollScale()
 		{
 			m_Scale  = (double)WindowRange / (double)TotalRange;
-			m_Scroll = ( m_WindowMinimum - dataMin ) / ( ( 1 - m_Scale ) * (double)TotalRange );
+			m_Scroll = ((1 - m_Scale) * (double)TotalRange == 0) ? 0 : ( m_WindowMinimum - dataMin ) / ( ( 1 - m_Scale ) * (double)TotalRange );
 		}
 
 		protected override void CorrectWindowMinMax()
@@ -173,8 +173,8 @@ namespace Infragistics.UltraChart.Core.Layers
 		private double logmapInverse(double d_i)
 		{ 			
 			double result = 1.0;
-			result = d_i == 0 ? 1.0 : Math.Log( Math.Abs( d_i ), (double)LogBase );
-			return MapMinimum + MapRange * ( ( result - Exponent_min ) / Exponent_Range );
+			result = Exponent_min + Exponent_Range * ( ( d_i - MapMinimum ) / MapRange );
+			return Math.Pow( (double)LogBase, result );
 		}
 
 		public override bool ItemVisible( Object d_i )
@@ -275,7 +275,7 @@ namespace Infragistics.UltraChart.Core.Layers
 					
 					if ((drawingStyle & AxisStyle.MajorLabelVisible) > 0) { 
 
-						if ((labelArray != null) && (labelArray.Length > (int)d_j)) {
+						if ((labelArray != null) && ((int)d_j >= 0) && (labelArray.Length > (int)d_j)) {
 							this.ChartCore.Environment[DefaultConstants.ENV_ITEM_LABEL] = labelArray[(int)d_j];
 						} else {
 							this.ChartCore.Environment[DefaultConstants.ENV_DATA_VALUE] = d_j;
@@ -293,15 +293,15 @@ namespace Infragistics.UltraChart.Core.Layers
 			if ( ( ( drawingStyle & AxisStyle.OrientationHorizontal ) > 0 ) &&
 				 ( ( drawingStyle & AxisStyle.AxisLineVisible    ) > 0 ) )
 			{ 
-				while (d_j < (dataMax + mi_tickLength))
+				while (d_j < (d_jright + mi_tickLength))
 				{ 
 					//holding the x y positions
 					Vector3D p_i = AxisDataPointLinear3D( this.startPoint, this.endPoint, 
-						dataMin, dataMax, (float)d_j);
+						d_jleft, d_jright, (float)d_j);
 
 					if ((drawingStyle & AxisStyle.MajorLabelVisible) > 0) { 
 
-						if ((labelArray != null) && (labelArray.Length > (int)d_j)) {
+						if ((labelArray != null) && ((int)d_j >= 0) && (labelArray.Length > (int)d_j)) {
 							this.ChartCore.Environment[DefaultConstants.ENV_ITEM_LABEL] = labelArray[(int)d_j];
 						} else {
 							this.ChartCore.Environment[DefaultConstants.ENV_DATA_VALUE] = d_j;
@@ -328,10 +328,10 @@ namespace Infragistics.UltraChart.Core.Layers
 				incr = (this.dataMax - this.dataMin) * 0.1;
 				d_start = this.dataMin;
 			}
-			for (double d_i = d_start; d_i < this.dataMax + incr / 2.0; d_i += incr)
+			for (double d_i = d_start; d_i < d_jright + incr / 2.0; d_i += incr)
 			{
 				Vector3D g_i = AxisDataPointLinear3D( this.startPoint, this.endPoint, 
-					dataMin, dataMax, d_i);
+					d_jleft, d_jright, d_i);
 
 				Color clr = Color.FromArgb( majorGridLineColor.A, 
 					majorGridLineColor.R, 
@@ -416,7 +416,7 @@ namespace Infragistics.UltraChart.Core.Layers
 					
 					if ((drawingStyle & AxisStyle.MajorLabelVisible) > 0) { 
 
-						if ((labelArray != null) && (labelArray.Length > (int)d_j)) {
+						if ((labelArray != null) && ((int)d_j >= 0) && (labelArray.Length > (int)d_j)) {
 							this.ChartCore.Environment[DefaultConstants.ENV_ITEM_LABEL] = labelArray[(int)d_j];
 						} else {
 							this.ChartCore.Environment[DefaultConstants.ENV_DATA_VALUE] = d_j;
@@ -442,7 +442,7 @@ namespace Infragistics.UltraChart.Core.Layers
 
 					if ((drawingStyle & AxisStyle.MajorLabelVisible) > 0) { 
 
-						if ((labelArray != null) && (labelArray.Length > (int)d_j)) {
+						if ((labelArray != null) && ((int)d_j >= 0) && (labelArray.Length > (int)d_j)) {
 							this.ChartCore.Environment[DefaultConstants.ENV_ITEM_LABEL] = labelArray[(int)d_j];
 						} else {
 							this.ChartCore.Environment[DefaultConstants.ENV_DATA_VALUE] = d_j;
