@@ -217,7 +217,7 @@ namespace Infragistics.UltraChart.Core.Layers
 				{
 					dataMin = 0;
 					axisY.Minimum = dataMin;
-					if (this.stackStyle == StackStyle.LineGraph)
+					if (this.stackStyle == StackStyle.LineGraph && getStackedValueForColumnSeries(data, i) != 0)
 					{
 						fMultFactor = dataMax / getStackedValueForColumnSeries(data, i);
 					}
@@ -226,7 +226,7 @@ namespace Infragistics.UltraChart.Core.Layers
 				{
 					dataMax = 0;
 					axisY.Maximum = dataMax;
-					if (this.stackStyle == StackStyle.LineGraph)
+					if (this.stackStyle == StackStyle.LineGraph && getStackedValueForColumnSeries(data, i) != 0)
 					{
 						fMultFactor = getStackedMinNegativeSeries(data) / getStackedValueForColumnSeries(data, i);
 					}
@@ -255,7 +255,7 @@ namespace Infragistics.UltraChart.Core.Layers
 					if ( oldval < 0 )
 					{
 						bottompos = height;
-						height = (int)axisY.Map( oldval );
+						height = (int)axisY.Map( oldval * fMultFactor );
 					}
 					else
 					{
@@ -428,6 +428,8 @@ namespace Infragistics.UltraChart.Core.Layers
 							switch ( this.nullHandler )
 							{
 								case NullHandling.DontPlot:
+									if ( j != columncount - 1 )
+										rowpos = rowpos + wspace;
 									continue;
 
 								case NullHandling.Zero:
