@@ -28,8 +28,8 @@ namespace Infragistics.UltraChart.Core.Layers
 		public override void FillSceneGraph(SceneGraph scene)
 		{
 			base.FillSceneGraph(scene);
-			Infragistics.UltraChart.Core.Primitives.Line hLine = new Infragistics.UltraChart.Core.Primitives.Line( new Point( innerBounds.X, hairy), new Point (innerBounds.Width, hairy) );
-			Infragistics.UltraChart.Core.Primitives.Line vLine = new Infragistics.UltraChart.Core.Primitives.Line( new Point( hairx, innerBounds.Y ), new Point( hairx, innerBounds.Height ) 	);
+			Infragistics.UltraChart.Core.Primitives.Line hLine = new Infragistics.UltraChart.Core.Primitives.Line( new Point( innerBounds.X, hairy), new Point (innerBounds.Right, hairy) );
+			Infragistics.UltraChart.Core.Primitives.Line vLine = new Infragistics.UltraChart.Core.Primitives.Line( new Point( hairx, innerBounds.Y ), new Point( hairx, innerBounds.Bottom ) 	);
 			hLine.Path = vLine.Path = Path;
 			scene.Add(hLine);
 			scene.Add(vLine);
