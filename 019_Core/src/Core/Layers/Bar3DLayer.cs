@@ -290,13 +290,13 @@ namespace Infragistics.UltraChart.Core.Layers
 					Vector3D p1 = new Vector3D(value <= 0 ? zero : (float)System.Math.Round((double)x_axis.Map((double)value)), p2y, p2z);
 					Vector3D p2 = new Vector3D(value > 0 ? zero : (float)System.Math.Round((double)x_axis.Map((double)value)), p1y, p1z);
 					
-					p1.x = ( p1.x < s3dBound.x ? s3dBound.x : p1.x);
-					p1.z = ( p1.z < s3dBound.z ? s3dBound.z : p1.z);
-					p1.y = ( p1.y < s3dBound.y ? s3dBound.y : p1.y);
+					p1.x = ( p1.x > b3dBound.x ? b3dBound.x : p1.x);
+					p1.z = ( p1.z > b3dBound.z ? b3dBound.z : p1.z);
+					p1.y = ( p1.y > b3dBound.y ? b3dBound.y : p1.y);
 
-					p2.x = ( p2.x > b3dBound.x ? b3dBound.x : p2.x);
-					p2.z = ( p2.z > b3dBound.z ? b3dBound.z : p2.z);
-					p2.y = ( p2.y > b3dBound.y ? b3dBound.y : p2.y);
+					p2.x = ( p2.x < s3dBound.x ? s3dBound.x : p2.x);
+					p2.z = ( p2.z < s3dBound.z ? s3dBound.z : p2.z);
+					p2.y = ( p2.y < s3dBound.y ? s3dBound.y : p2.y);
 
 					Box3D rect = new Box3D(p2, p1, this.colorModel.getFillColor(row, column, value), this.colorModel.getOutlineColor(row, column, value));
 					rect.Column = column;
