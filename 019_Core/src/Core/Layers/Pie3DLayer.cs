@@ -321,7 +321,7 @@ namespace Infragistics.UltraChart.Core.Layers
 
 				if(useMinMaxBound)
 				{
-					if(lowerBound <= value && upperBound >= value)
+					if(lowerBound <= othersCumulativeTotal && upperBound >= othersCumulativeTotal)
                         scene.Add(wedge);
 				}
 				else
@@ -345,7 +345,7 @@ namespace Infragistics.UltraChart.Core.Layers
 						text = SR.GetString("SR_19");
 					if(useMinMaxBound)
 					{
-						if(lowerBound <= value && upperBound >= value)
+						if(lowerBound <= othersCumulativeTotal && upperBound >= othersCumulativeTotal)
 						{
 							AddTextLabelsToScene(scene, text, pie, epiCenter, breakDistance, startAngle+delTheta);
 						}
