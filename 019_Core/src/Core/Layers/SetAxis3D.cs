@@ -104,7 +104,7 @@ namespace Infragistics.UltraChart.Core.Layers
 		private void CorrectScrollScale()
 		{	// Calculate Scale and Scroll values for the scroll window
 			m_Scale = (double) WindowRange/ (double) TotalRange;
-			m_Scroll = (m_WindowMinimum - dataMin) / ((1-m_Scale) * (double) TotalRange);
+			m_Scroll = ((1-m_Scale) * (double) TotalRange == 0) ? 0 : (m_WindowMinimum - dataMin) / ((1-m_Scale) * (double) TotalRange);
 		}
 
 		protected override void CorrectWindowMinMax()
@@ -198,12 +198,9 @@ namespace Infragistics.UltraChart.Core.Layers
 		/// <returns></returns>
 		private double logmapInverse(double d_i)
 		{
-			// Logarithmic axis can handle values below zero.
-			double tmpData = (d_i==0) ? 1 : Math.Log(
-						Math.Abs(d_i),
-						LogBase
-						);		//OPTIMIZED
-			return MapMinimum + MapRange * ((tmpData - Exponent_min) / Exponent_Range);  
+			// Convert the position back to an exponent, then raise the log base to it.
+			double tmpData = Exponent_min + Exponent_Range * ((d_i - MapMinimum) / MapRange);
+			return Math.Pow(LogBase, tmpData);  
 		}
 		
 		/// <summary>
