@@ -182,7 +182,11 @@ namespace Infragistics.UltraChart.Core.Layers
 				long total_span = 0;
 
 				if (a.TickmarkStyle == AxisTickStyle.PixelsPerTick)
-					total_span = (long)Math.Round(a.TickmarkInterval);
+				{
+					double pixels = Math.Abs(this.Map(this.WindowMaximum) - this.Map(this.WindowMinimum));
+					if (pixels > 0)
+						total_span = (long)Math.Round((double)ts.Ticks * a.TickmarkInterval / pixels);
+				}
 				else 
 					total_span = (long)Math.Round((double)ts.Ticks * a.TickmarkPercentage/100.0);
 					
