@@ -57,7 +57,7 @@ namespace Infragistics.UltraChart.Core
 		{
 			get
 			{
-				return 1 ;
+				return this.mRangeMax - this.mRangeMin ;
 			}
 		}
 		#endregion Range Type
@@ -305,8 +305,8 @@ namespace Infragistics.UltraChart.Core
 		
 		private object logmapInverse(double d_i)
 		{
-			double d_iExponent = d_i == 0 ? 1 : Math.Log( Math.Abs(d_i) , this.LogBase );
-			return InverseNumericOf(MapMinimum + MapRange * ((d_iExponent - Exponent_min)/Exponent_Range));
+			double d_iExponent = Exponent_min + Exponent_Range * ((d_i - MapMinimum) / MapRange);
+			return InverseNumericOf(Math.Pow(this.LogBase, d_iExponent));
 		}
 
 		private double linear(object d_i)
@@ -324,7 +324,7 @@ namespace Infragistics.UltraChart.Core
 		protected void CorrectScrollScale()
 		{
 			this.m_Scale = this.NumericOf( this.WindowRange ) / NumericOf( this.InternalRange );
-			this.m_Scroll = ( NumericOf( this.m_WindowMinimum ) - NumericOf( this.m_Minimum ) ) / ( NumericOf( this.InternalRange ) * ( 1 - this.m_Scale ));
+			this.m_Scroll = this.m_Scale == 1 ? 0 : ( NumericOf( this.m_WindowMinimum ) - NumericOf( this.m_Minimum ) ) / ( NumericOf( this.InternalRange ) * ( 1 - this.m_Scale ));
 		}
 
 		protected void CorrectWindowMinMax()
