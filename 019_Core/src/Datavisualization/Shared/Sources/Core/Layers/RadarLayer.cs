@@ -242,7 +242,7 @@ namespace Infragistics.UltraChart.Core.Layers
             int numberConcentricGridLines = 5;
             if(axisApp.TickmarkStyle == AxisTickStyle.Smart)
             {
-                numberConcentricGridLines = (int) Math.Ceiling( modulusSum / Math.Max(axisApp.TickmarkInterval, 1) );
+                numberConcentricGridLines = Math.Max(1, (int) Math.Ceiling( modulusSum / Math.Max(axisApp.TickmarkInterval, 1) ));
             }
 
 			int modulusDivider = radius/numberConcentricGridLines;
@@ -367,7 +367,7 @@ namespace Infragistics.UltraChart.Core.Layers
                     poly.Caps = PCaps.Outline | PCaps.Interior | PCaps.Middle;
 					poly.Chart = this.ChartCore.ChartType;
 					poly.Layer = this;
-					poly.Column = line.Row = i;
+					poly.Column = poly.Row = i;
 					poly.splineTension = radarApp.SplineTension;
 					scene.Add(poly);
 				}
