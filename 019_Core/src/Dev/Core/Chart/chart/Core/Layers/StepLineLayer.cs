@@ -173,7 +173,7 @@ namespace Infragistics.UltraChart.Core.Layers
 
 					// Create a new point object.
 
-					if (dy != d_I && i > 0)
+					if (dy != d_I && points.Count > 0)
 					{
 						DataPoint dp = new DataPoint((int)X.Map(d), (int)Y.Map(d_I));
 						dp.Caps = (PCaps.Centers | PCaps.Lines);
