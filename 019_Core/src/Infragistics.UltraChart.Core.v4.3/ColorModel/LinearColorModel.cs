@@ -113,10 +113,10 @@ namespace Infragistics.UltraChart.Core.ColorModel
 				if(colorDistance < 1)
 					colorDistance = 1;
 
-				int increment = colorDistance / Math.Max(seriesTotal - 1, 1);
-				int r = colorStart.R + (trueIndex * increment) * (colorEnd.R - colorStart.R)/ colorDistance;
-				int g = colorStart.G + (trueIndex * increment) * (colorEnd.G - colorStart.G) / colorDistance;
-				int b = colorStart.B + (trueIndex * increment) * (colorEnd.B - colorStart.B) / colorDistance;
+				int steps = Math.Max(seriesTotal - 1, 1);
+				int r = colorStart.R + trueIndex * (colorEnd.R - colorStart.R) / steps;
+				int g = colorStart.G + trueIndex * (colorEnd.G - colorStart.G) / steps;
+				int b = colorStart.B + trueIndex * (colorEnd.B - colorStart.B) / steps;
 
 				//correct any out of range values
 				if(r < 0) r = 0;
