@@ -93,7 +93,7 @@ namespace Infragistics.UltraChart.Core.Layers {
 				}
 				else
 				{					
-					val = (float)data.GetValue( row, 1 )/2;
+					val = columns > 1 ? (float)data.GetValue( row, 1 )/2 : 0f;
 				}
 
 				Color fillColor = colorModel.getFillColor( row, 0, 0 );
