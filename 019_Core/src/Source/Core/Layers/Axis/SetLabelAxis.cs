@@ -145,7 +145,7 @@ namespace Infragistics.UltraChart.Core.Layers
 		private void CorrectScrollScale()
 		{
 			m_Scale = (double)WindowRange / (double)TotalRange;
-			m_Scroll = (m_WindowMinimum - dataMin) / ((1 - m_Scale) * (double)TotalRange);
+			m_Scroll = (m_Scale == 1) ? 0 : (m_WindowMinimum - dataMin) / ((1 - m_Scale) * (double)TotalRange);
 		}
 
 		protected override void CorrectWindowMinMax()
@@ -191,8 +191,8 @@ namespace Infragistics.UltraChart.Core.Layers
 
 		private double logmapInverse(double d_i)
 		{
-			double expo = (d_i == 0) ? 1 : Math.Log(Math.Abs(d_i), LogBase);
-			return MapMinimum + MapRange * ((expo - Exponent_min) / Exponent_Range);
+			double expo = Exponent_min + Exponent_Range * (d_i - MapMinimum) / MapRange;
+			return Math.Pow(LogBase, expo);
 		}
 
 		public override bool ItemVisible(object d_i)
@@ -352,6 +352,14 @@ namespace Infragistics.UltraChart.Core.Layers
 
 			MajorLabelStyle = axisAppearance.Labels.LabelStyle;
 			int labelSpacing = 0;
+			if((drawingStyle & AxisStyle.OrientationHorizontal) > 0)
+			{
+				labelSpacing = this.endPoint.X - this.startPoint.X;
+			}
+			if((drawingStyle & AxisStyle.OrientationVertical) > 0)
+			{
+				labelSpacing = this.endPoint.Y - this.startPoint.Y;
+			}
 			int index = 0;
 			// all labels are linearly spaced based on map mapmin and map max
 			// first see how many labels are on the axis
@@ -609,13 +617,13 @@ namespace Infragistics.UltraChart.Core.Layers
 									{
 										IAdvanceAxis stripAxis = this.axisNumber == AxisNumber.X_Axis2 ? m_X2Grid : m_XGrid;
 										int stripStart = (int)System.Math.Round(stripAxis.Map((double)col));
-										int stripEnd = (int)System.Math.Round(stripAxis.Map((double)(col + stripMinor)));
+										int stripEnd = (int)System.Math.Round(stripAxis.Map((double)(col + stripLineCounter)));
 										cstrip = new Box(new Point(stripStart,span_1),stripEnd - stripStart,span);
 									}
 									else if((drawingStyle & AxisStyle.OrientationVertical) != 0)
 									{
 										int stripStart = (int)System.Math.Round(m_Y.Map((double)col));
-										int stripEnd = (int)System.Math.Round(m_Y.Map((double)(col + stripMinor)));
+										int stripEnd = (int)System.Math.Round(m_Y.Map((double)(col + stripLineCounter)));
 										cstrip = new Box(new Point(span_1,stripEnd),span,stripStart - stripEnd);
 									}
 									if(cstrip != null)
@@ -1143,13 +1151,13 @@ namespace Infragistics.UltraChart.Core.Layers
 							if((drawingStyle & AxisStyle.OrientationHorizontal) > 0)
 							{
 								IAdvanceAxis gridAxis = this.axisNumber == AxisNumber.X_Axis2 ? m_X2Grid : m_XGrid;
-								x = (int)System.Math.Round(gridAxis.Map(index))+5;
+								x = position.X+5;
 								l1 = new Line(new Point(x ,this.span_1),
 									new Point(x,this.span_2));
 							}
 							if((drawingStyle & AxisStyle.OrientationVertical) > 0)
 							{
-								y = (int)System.Math.Round(m_Y.Map(index))+5;
+								y = position.Y+5;
 								l1 = new Line(new Point(this.span_1,y),
 									new Point(this.span_2,y));
 
