@@ -185,12 +185,15 @@ namespace Infragistics.UltraChart.Core.Layers
 			this.sortedBubbles.Add(bubble);
 			RadiusKey rk = new RadiusKey(radius, sortedBubbles.Count-1, direction);
 						
-			while(nextChartText.Row == bubble.Row)
+			BubbleChartAppearance bca = this.GetBubbleAppearance();
+			for (int i=0; i<bca.ChartText.Count; i++)
 			{
-				rk.Adornments.Enqueue(nextChartText);
-				rk.Adornments.Enqueue(textDrawPoint);
-
-				nextChartText = this.GetNextChartText(this.labelQueue);
+				//if the ChartTextAppearance matches the Row we are on
+				if (bca.ChartText[i].Match(bubble.Row, bubble.Column) && bca.ChartText[i].Visible)
+				{
+					rk.Adornments.Enqueue(bca.ChartText[i]);
+					rk.Adornments.Enqueue(textDrawPoint);
+				}
 			}
 
 			sortedKeys.Add(rk);
