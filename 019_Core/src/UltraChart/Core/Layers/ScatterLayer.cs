@@ -259,6 +259,8 @@ namespace Infragistics.UltraChart.Core.Layers
 						// Use the groupby column instead of column headers as the groupby value.
 						//
 						aValue = rawData.GetStringValue( r, scA.GroupByColumn ).ToString();
+						if ( ((string)aValue).Length == 0 )
+							aValue = "_empty";
 					}
 
 					if ( scA.UseGroupByColumn == false || ((string)aValue).Equals ( (string)rValue ) )
@@ -384,7 +386,6 @@ namespace Infragistics.UltraChart.Core.Layers
 
 					scene.Add ( polyTrendLine );
 				}
-			}
 
 			// Scatter labels
 			for ( int i = 0; i < points.points.Length; i++ )
@@ -392,6 +393,7 @@ namespace Infragistics.UltraChart.Core.Layers
 				foreach( ChartTextAppearance cb in scA.ChartText )
 					if ( (points.points[i] != null && cb.Match( points.points[i].Row, -2 )) && cb.Visible )
 						putText( (DataPoint)points.points[i], scene, cb);		
+			}
 			}
 		}
 
@@ -510,6 +512,8 @@ namespace Infragistics.UltraChart.Core.Layers
 						// Use the groupby column instead of column headers as the groupby value.
 						//
 						aValue = rawData.GetStringValue( r, scA.GroupByColumn ).ToString();
+						if ( ((string)aValue).Length == 0 )
+							aValue = "_empty";
 					}
 
 					if ( scA.UseGroupByColumn == false || ((string)aValue).Equals ( (string)rValue ) )
@@ -561,6 +565,8 @@ namespace Infragistics.UltraChart.Core.Layers
 					SizeF	mySize = Platform.GetStringSizePixels ( currChar.ToString(), scA.CharacterFont );
 					for ( int b = 0; b < dataPts.Length; b++ )
 					{
+						if ( dataPts[b] == null )
+							continue;
 						dataPts[b].point.X -= (int)mySize.Width / 2;
 						dataPts[b].point.Y -= (int)mySize.Height / 2;
 					}
