@@ -129,7 +129,11 @@ namespace Infragistics.UltraChart.Core.Util
 					{
 						if ((o is float) || (o is double))
 						{
-							o = int.Parse(o.ToString().Split('.')[0]);
+							double truncated = Math.Truncate(Convert.ToDouble(o));
+							if (truncated >= int.MinValue && truncated <= int.MaxValue)
+								o = (int)truncated;
+							else
+								o = (long)truncated;
 						}
 					}					
 
@@ -152,6 +156,11 @@ namespace Infragistics.UltraChart.Core.Util
 								retString = retString.Replace(fullkey, ((int)o).ToString(format));
 								numReplacements++;
 							} 
+							else if (o is long)
+							{
+								retString = retString.Replace(fullkey, ((long)o).ToString(format));
+								numReplacements++;
+							}
 							else if (o is System.Single)
 							{
 								retString = retString.Replace(fullkey, ((float)o).ToString(format));									
