@@ -30,13 +30,14 @@ namespace Infragistics.UltraChart.Core.Util
 			SizeF stringSize = GetStringSizePixels(str, style.Font);
 
 			// Calculate new height & width if orientation is translated
-			PointF[] p = new PointF[3]
+			PointF[] p = new PointF[4]
 						  {
 							  new PointF(0,0),
 							  new PointF(stringSize.Width, 0),
-							  new PointF(0, stringSize.Height)
+							  new PointF(0, stringSize.Height),
+							  new PointF(stringSize.Width, stringSize.Height)
 						  };
-			Matrix m = new Matrix(new RectangleF(0, 0, stringSize.Width, stringSize.Height), p);
+			Matrix m = new Matrix();
 
 			PointF center=new PointF(stringSize.Width/2.0f,stringSize.Height/2.0f);
 
