@@ -206,9 +206,9 @@ namespace Infragistics.UltraChart.Core.Primitives
 					    {
 						// Now time to read the vertices.
 						string[] s = input.Split(' ');
-						vert[3 * i] = float.Parse(s[0].Trim());
-						vert[3 * i + 1] = float.Parse(s[1].Trim());
-						vert[3 * i + 2] = float.Parse(s[2].Trim());
+						vert[3 * i] = float.Parse(s[0].Trim(), System.Globalization.CultureInfo.InvariantCulture);
+						vert[3 * i + 1] = float.Parse(s[1].Trim(), System.Globalization.CultureInfo.InvariantCulture);
+						vert[3 * i + 2] = float.Parse(s[2].Trim(), System.Globalization.CultureInfo.InvariantCulture);
 						i++;
 						if(i > nverts - 1) 
 						{
@@ -236,7 +236,7 @@ namespace Infragistics.UltraChart.Core.Primitives
 
 						if(f.Length > count + 1)
 						{
-							result = float.Parse(f[count+1].Trim());
+							result = float.Parse(f[count+1].Trim(), System.Globalization.CultureInfo.InvariantCulture);
 							if(result <= 1)
 								result *= 255;
 							r = (byte)result;
@@ -248,7 +248,7 @@ namespace Infragistics.UltraChart.Core.Primitives
                          
 						if(f.Length > count + 2)
 						{
-							result = float.Parse(f[count+2].Trim());
+							result = float.Parse(f[count+2].Trim(), System.Globalization.CultureInfo.InvariantCulture);
 							if(result <= 1)
 								result *= 255;
 							g = (byte)result;
@@ -260,7 +260,7 @@ namespace Infragistics.UltraChart.Core.Primitives
 
 						if(f.Length > count + 3)
 						{
-							result = float.Parse(f[count+3].Trim());
+							result = float.Parse(f[count+3].Trim(), System.Globalization.CultureInfo.InvariantCulture);
 							if(result <= 1)
 								result *= 255;
 							b = (byte)result;
@@ -272,7 +272,7 @@ namespace Infragistics.UltraChart.Core.Primitives
                          
 						if(f.Length > count + 4)
 						{
-							result = float.Parse(f[count+4].Trim());
+							result = float.Parse(f[count+4].Trim(), System.Globalization.CultureInfo.InvariantCulture);
 							if(result <= 1)
 								result *= 255;
 							a = (byte)result;
@@ -282,7 +282,7 @@ namespace Infragistics.UltraChart.Core.Primitives
 						    a = 255;
 						}
 
-						face[j] = new Face(temp, System.Drawing.Color.FromArgb(a, b, r, g), this.edgeColor);
+						face[j] = new Face(temp, System.Drawing.Color.FromArgb(a, r, g, b), this.edgeColor);
 						j++;
                          
 						if(j > nfaces - 1) 
