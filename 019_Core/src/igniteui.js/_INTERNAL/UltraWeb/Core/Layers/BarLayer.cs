@@ -215,6 +215,8 @@ namespace Infragistics.UltraChart.Core.Layers
 							switch( nullHandler )
 							{
 								case NullHandling.DontPlot :
+									if ( j != numCols - 1 )
+										index += barSpacing;
 									continue;
 								case NullHandling.Zero :
 									dataValue = 0;
@@ -403,14 +405,14 @@ namespace Infragistics.UltraChart.Core.Layers
 				{
 					dataMin = 0;
 					xAxis.Minimum = dataMin;
-					if ( this.stackStyle == StackStyle.Proportional )
+					if ( this.stackStyle == StackStyle.Proportional && ColumnLayer.getStackedValueForColumnSeries( this.data, i ) != 0 )
 						ratio = dataMax / ColumnLayer.getStackedValueForColumnSeries( this.data, i );
 				}
 				else
 				{
 					dataMax = 0;
 					xAxis.Maximum = dataMax;
-					if ( this.stackStyle == StackStyle.Proportional )
+					if ( this.stackStyle == StackStyle.Proportional && ColumnLayer.getStackedValueForColumnSeries( this.data, i ) != 0 )
 						ratio = ColumnLayer.getStackedMinNegativeSeries( this.data ) / ColumnLayer.getStackedValueForColumnSeries( this.data, i );
 					
 				}
