@@ -3219,7 +3219,7 @@ namespace Infragistics.Win.UltraWinChart
         protected override void OnMouseLeave(EventArgs e)
 		{
 			if ( !this.AcceptsFocus )
-				this.AttachFocusEvents( this.TopLevelControl, true );
+				this.AttachFocusEvents( this.TopLevelControl, false );
 			
 			if( tooltip != null )
 				tooltip.Hide();
@@ -3253,7 +3253,7 @@ namespace Infragistics.Win.UltraWinChart
 			DFAState &= ~SignalItemClicked;
 			DFAState &= ~SignalItemReleased;
 			DFAState &= ~SignalDoubleClick;
-			base.OnMouseLeave(e);
+			base.OnLostFocus(e);
 		}
 
 		/// <summary>
