@@ -1319,7 +1319,10 @@ namespace Infragistics.Win.UltraWinToolbars.Design
 
 		private void ProcessPendingListViewChecks(System.Windows.Forms.ListView list, ArrayList argList, ToolsCollectionBase tools)
 		{
-			foreach(ItemCheckEventArgs checkArg in argList)
+			ItemCheckEventArgs[] pendingArgs = (ItemCheckEventArgs[])argList.ToArray(typeof(ItemCheckEventArgs));
+			argList.Clear();
+
+			foreach(ItemCheckEventArgs checkArg in pendingArgs)
 			{
 				ListViewItem item = list.Items[checkArg.Index];
 
@@ -1332,7 +1335,6 @@ namespace Infragistics.Win.UltraWinToolbars.Design
 					this.UncheckToolHelper(tools);
 				}
 			}
-			argList.Clear();
 		}
 
 		private void ShowControl(WizardStep step)
