@@ -671,7 +671,7 @@ namespace Infragistics.Win.UltraWinToolbars.Design
 			IGListBox listBox = lstMenuTools;
 			int insertionIndex = listBox.CurrentInsertionIndex;
 			if ( insertionIndex < 0 )
-				insertionIndex = menu.Tools.Count;
+				insertionIndex = listBox.Items.Count;
 
 			// Save the insertion index after it's been validated. Could be negative if -1 was
 			// passed in.
