@@ -136,7 +136,7 @@ namespace EldaLio.Templates.AspNet
                     result.AddError(this, "ASP.NET 2.0 AJAX Extensions DLL not found. Did you installed the AJAX extensions?");
                 }
 
-                if (Project.References["AjaxControlToolkit"] == null)
+                if (Options.AddMicrosoftAjaxToolkitControls == true && Project.References["AjaxControlToolkit"] == null)
                 {
                     result.AddError(this, "ASP.NET 2.0 AJAX Tookit Extensions DLL not found (" + ControlToolkitAssemblyName + ")!");
                 }
