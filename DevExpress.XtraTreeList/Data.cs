@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.ComponentModel;
+using System.Data;
 using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
 
@@ -44,7 +45,10 @@ namespace DevExpress.XtraTreeList.Data {
 		public void SetValue(int id, TreeListColumn column, object value, bool endEdit) {
 			PropertyDescriptor property = GetProperty(column.FieldName);
 			if(property == null) throw new InvalidOperationException("The column '" + column.Caption + "' is bound to no field.");
-			property.SetValue(list[id], ConvertValue(value, property.PropertyType));
+			object converted = ConvertValue(value, property.PropertyType);
+			if(converted == DBNull.Value && !typeof(DataRowView).IsAssignableFrom(property.ComponentType)
+				&& (!property.PropertyType.IsValueType || Nullable.GetUnderlyingType(property.PropertyType) != null)) converted = null;
+			property.SetValue(list[id], converted);
 			if(endEdit) EndEdit(id);
 		}
 		static object ConvertValue(object value, Type type) {
