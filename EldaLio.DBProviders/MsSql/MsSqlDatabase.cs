@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Data.Common;
 using System.Text;
 using EldaLio.Framework.DBRepository;
 
@@ -33,13 +34,18 @@ namespace EldaLio.DBProviders
 			bool pTrusted, string pTimeout)
 		{
 			StringBuilder vResult = new StringBuilder();
-			vResult.Append("Data Source=" + pServer + ";Initial Catalog=" + pDatabase + ";");
+			DbConnectionStringBuilder.AppendKeyValuePair(vResult, "Data Source", pServer);
+			DbConnectionStringBuilder.AppendKeyValuePair(vResult, "Initial Catalog", pDatabase);
 			if (pTrusted)
-				vResult.Append("Integrated Security=SSPI;");
+				DbConnectionStringBuilder.AppendKeyValuePair(vResult, "Integrated Security", "SSPI");
 			else
-				vResult.Append("User ID=" + pUsername + ";Password=" + pPassword + ";");
+			{
+				DbConnectionStringBuilder.AppendKeyValuePair(vResult, "User ID", pUsername);
+				DbConnectionStringBuilder.AppendKeyValuePair(vResult, "Password", pPassword);
+			}
 			if (!string.IsNullOrEmpty(pTimeout))
-				vResult.Append("Connect Timeout=" + pTimeout + ";");
+				DbConnectionStringBuilder.AppendKeyValuePair(vResult, "Connect Timeout", pTimeout);
+			vResult.Append(";");
 			return vResult.ToString();
 		}
 
