@@ -301,7 +301,7 @@ namespace EldaLio.Framework.DBRepository
 				if (provider != null)
 				{
 					Type providerType = Type.GetType(provider);
-					if (providerType != null)
+					if (providerType != null && typeof(DBProvider.DBProvider).IsAssignableFrom(providerType))
 					{
 						db.Provider = (DBProvider.DBProvider)Activator.CreateInstance(providerType);
 						db.Provider.ConnectionString = Read(database, "ConnectionString");
