@@ -379,12 +379,12 @@ namespace EldaLio.Framework.DBRepository
 	{
 		public Table ParentTable
 		{
-			get { return Associations.Count == 0 ? null : Associations[0].PrimaryColumn.Table as Table; }
+			get { return Associations.Count == 0 || Associations[0].PrimaryColumn == null ? null : Associations[0].PrimaryColumn.Table as Table; }
 		}
 
 		public Table ChildTable
 		{
-			get { return Associations.Count == 0 ? null : Associations[0].ForeignColumn.Table as Table; }
+			get { return Associations.Count == 0 || Associations[0].ForeignColumn == null ? null : Associations[0].ForeignColumn.Table as Table; }
 		}
 
 		public bool IsSelfReferencing
