@@ -346,11 +346,13 @@ namespace EldaLio.Framework.Services
 				project.ProjectTemplate = template;
 				project.Templates.Add(template);
 				TemplateFactory.Current.Initialize(template, template.TplInfo);
+				ReadChildren(projectTemplate, template);
 				foreach (XmlElement element in root.SelectNodes("Extension"))
 				{
 					BaseTemplate extension = ReadTemplate(element, project);
 					project.Templates.Add(extension);
 					TemplateFactory.Current.Initialize(extension, extension.TplInfo);
+					ReadChildren(element, extension);
 				}
 				foreach (XmlElement element in root.SelectNodes("Item"))
 				{
