@@ -510,6 +510,7 @@ namespace EldaLio.Framework.Templates
 		protected FileTemplate(BaseItem pItem) : base(pItem) { }
 	}
 
+	[Serializable]
 	public abstract class BaseItemTemplate : FileTemplate
 	{
 		protected BaseItemTemplate() { }
