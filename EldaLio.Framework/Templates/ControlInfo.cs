@@ -409,7 +409,7 @@ namespace EldaLio.Framework.Templates
 		/// </summary>
 		public static void SetAttribute(this Control pControl, string pName, string pValue)
 		{
-			IAttributeAccessor accessor = pControl as IAttributeAccessor;
+			IAttributeAccessor accessor = pControl is System.Web.UI.WebControls.WebControl || pControl is System.Web.UI.HtmlControls.HtmlControl ? pControl as IAttributeAccessor : null;
 			if (accessor != null)
 			{
 				accessor.SetAttribute(pName, pValue);
@@ -685,7 +685,8 @@ namespace EldaLio.Framework.Templates
 			}
 			else
 			{
-				this[index] = pNewControl;
+				RemoveAt(index);
+				Insert(index, pNewControl);
 			}
 		}
 
