@@ -51,6 +51,8 @@ namespace Infragistics.Win.UltraWinChart
 		public static void UnPersist(object component, XmlTextReader xmlW)
 		{
 			XmlDocument doc = new XmlDocument();
+			doc.XmlResolver = null;
+			xmlW.XmlResolver = null;
 			doc.Load(xmlW);
 			ReadProperties(component, doc.DocumentElement);
 		}
