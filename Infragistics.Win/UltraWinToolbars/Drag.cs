@@ -138,7 +138,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			for ( object owner = tools.Owner; owner is ToolBase; owner = ( (ToolBase)owner ).Owner )
 			{
-				if ( ( (ToolBase)owner ).IsSameLogicalTool( tool ) )
+				if ( ( (ToolBase)owner ).IsSameLogicalTool( tool ) || ToolsCollectionBase.ContainsMenu( tool, (ToolBase)owner ) )
 					return false;
 			}
 

@@ -446,7 +446,10 @@ namespace Infragistics.Win.UltraWinToolbars
 				manager.Toolbars.Add( toolbar );
 
 				foreach ( ToolBase tool in this.Tools )
-					toolbar.Tools.AddTool( tool.Key ).InstanceProps.IsFirstInGroup = tool.IsFirstInGroupResolved;
+				{
+					if ( tool.IsVisibleOnToolbars )
+						toolbar.Tools.AddTool( tool.Key ).InstanceProps.IsFirstInGroup = tool.IsFirstInGroupResolved;
+				}
 
 				return toolbar;
 			}
@@ -757,7 +760,7 @@ namespace Infragistics.Win.UltraWinToolbars
 
 			for ( object owner = this.Owner; owner is ToolBase; owner = ( (ToolBase)owner ).Owner )
 			{
-				if ( ( (ToolBase)owner ).IsSameLogicalTool( tool ) )
+				if ( ( (ToolBase)owner ).IsSameLogicalTool( tool ) || ContainsMenu( tool, (ToolBase)owner ) )
 					throw new ArgumentException( SR.GetString( "ToolNotAllowedHere", tool.Key ) );
 			}
 
@@ -767,6 +770,22 @@ namespace Infragistics.Win.UltraWinToolbars
 			instance.SetParentCollection( this );
 			this.OnChanged();
 			return index;
+		}
+
+		internal static bool ContainsMenu( ToolBase tool, ToolBase menu )
+		{
+			PopupMenuTool popup = tool as PopupMenuTool;
+
+			if ( popup == null )
+				return false;
+
+			foreach ( ToolBase child in popup.Tools )
+			{
+				if ( child.IsSameLogicalTool( menu ) || ContainsMenu( child, menu ) )
+					return true;
+			}
+
+			return false;
 		}
 
 		/// <summary>Moves a tool of the collection to another index.</summary>
@@ -794,7 +813,9 @@ namespace Infragistics.Win.UltraWinToolbars
 			if ( tool == null || !this.list.Contains( tool ) )
 				return;
 
-			if ( tool.IsRootTool )
+			bool isRootTool = tool.IsRootTool;
+
+			if ( isRootTool )
 			{
 				foreach ( ToolBase instance in tool.SharedProps.ToolInstances )
 				{
@@ -809,7 +830,7 @@ namespace Infragistics.Win.UltraWinToolbars
 			this.list.Remove( tool );
 			tool.SetParentCollection( null );
 
-			if ( dispose || !tool.IsRootTool )
+			if ( dispose || !isRootTool )
 				tool.Dispose();
 
 			this.OnChanged();
