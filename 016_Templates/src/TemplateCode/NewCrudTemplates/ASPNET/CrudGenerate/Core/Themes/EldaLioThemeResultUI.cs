@@ -71,7 +71,7 @@ namespace EldaLio.Templates.AspNet.Themes{
             };
             this.tbDescription.Text = theme.Description;
             
-            if (theme.EldaLioThemeImages.Length > 0)
+            if (theme.EldaLioThemeImages != null && theme.EldaLioThemeImages.Length > 0)
             {
                 EldaLioThemeImage themeImage = theme.EldaLioThemeImages[0];
 
@@ -82,7 +82,7 @@ namespace EldaLio.Templates.AspNet.Themes{
                     this.toolTip1.SetToolTip(this.imgPreview, themeImage.Caption);
                 }
             }
-            this.linkMoreImages.Visible = (theme.EldaLioThemeImages.Length > 1);
+            this.linkMoreImages.Visible = (theme.EldaLioThemeImages != null && theme.EldaLioThemeImages.Length > 1);
             this.linkMoreImages.LinkClicked += delegate
             {
                 MessageBox.Show("TODO");
