@@ -201,9 +201,9 @@ namespace EldaLio.Templates.AspNet
 			}
 			set
 			{
-				if (_symbols["FormItem"].Value != value.ID.ToString())
+				if (_symbols["FormItem"].Value != (value == null ? null : value.ID.ToString()))
 				{
-					this._symbols["FormItem"].Value = value.ID.ToString();
+					this._symbols["FormItem"].Value = (value == null ? null : value.ID.ToString());
 					this.OnPropertyChanged("FormItem");
 				}
 			}
