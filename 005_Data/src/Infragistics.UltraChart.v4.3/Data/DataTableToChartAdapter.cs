@@ -94,7 +94,7 @@ namespace Infragistics.UltraChart.Data
 
 			if (this.useRowLabel && this.rowLabelsColumn >= 0 && this.rowLabelsColumn < this.tableConnectedTo.Columns.Count)
 			{
-				objRowLabel = this.tableConnectedTo.Rows[row][this.rowLabelsColumn];
+				objRowLabel = row < GetRowCount() ? this.tableConnectedTo.Rows[row][this.rowLabelsColumn] : null;
 				if (row >= GetRowCount() || this.rowLabelsColumn >= GetColumnCount())
 				{
 					objRowLabel = DataConstString.DemoRowLabel+row;
