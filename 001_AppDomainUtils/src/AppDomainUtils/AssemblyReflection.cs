@@ -44,7 +44,7 @@ namespace AppDomainUtils
                return assemblyInfo;
           }
 
-          private AssemblyInfo GetInfo(string pAssemblyPath)
+          public AssemblyInfo GetInfo(string pAssemblyPath)
           {
                if (string.IsNullOrEmpty(pAssemblyPath)) throw new ArgumentNullException("pAssemblyPath");
               

@@ -33,7 +33,7 @@ namespace AppDomainUtils
           }
 
 
-          private string GetAssemblyNameForTypeInternal(string fullTypeName, string assemblyPath) {
+          public string GetAssemblyNameForTypeInternal(string fullTypeName, string assemblyPath) {
                if (fullTypeName == null) throw new ArgumentNullException("fullTypeName");
                if (assemblyPath == null) throw new ArgumentNullException("assemblyPath");
                if (!File.Exists(assemblyPath)) throw new ArgumentOutOfRangeException("assemblyPath", "file does not exists: " + assemblyPath);

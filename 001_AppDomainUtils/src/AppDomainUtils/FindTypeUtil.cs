@@ -49,7 +49,7 @@ namespace AppDomainUtils
                return null;
           }
 
-        private bool FindTypeInternal(string pAssemblyPath, string pFullTypeName)
+        public bool FindTypeInternal(string pAssemblyPath, string pFullTypeName)
         {
             if (string.IsNullOrEmpty(pFullTypeName)) throw new ArgumentNullException("pFullTypeName");
             if (string.IsNullOrEmpty(pAssemblyPath)) throw new ArgumentNullException("pAssemblyPath");

@@ -60,7 +60,7 @@ namespace AppDomainUtils
 
         /// <exception cref="ArgumentNullException">thrown if assemblyPath equals null</exception>
         /// <exception cref="ArgumentOutOfRangeException">thrown if file does not exists</exception>
-		private List<TypeData> InternalGetControls(string pAssemblyPath)
+		public List<TypeData> InternalGetControls(string pAssemblyPath)
 		{
 			if (pAssemblyPath == null)
 			{
