@@ -37,9 +37,9 @@ namespace EldaLio.Templates.AspNet
 			}
 			set
 			{
-				if (_symbols["ErrorHandlingIsActive"].Value != value.Value.ToString())
+				if (_symbols["ErrorHandlingIsActive"].Value != (value.HasValue ? value.Value.ToString() : string.Empty))
 				{
-					_symbols["ErrorHandlingIsActive"].Value = value.Value.ToString();
+					_symbols["ErrorHandlingIsActive"].Value = value.HasValue ? value.Value.ToString() : string.Empty;
 					OnPropertyChanged("ErrorHandlingIsActive");
 				}
 			}

@@ -80,9 +80,9 @@ namespace EldaLio.Templates.AspNet
             }
             set
             {
-                if (this._symbols["Log4NetIsActive"].Value != value.Value.ToString())
+                if (this._symbols["Log4NetIsActive"].Value != (value.HasValue ? value.Value.ToString() : string.Empty))
                 {
-                    this._symbols["Log4NetIsActive"].Value = value.Value.ToString();
+                    this._symbols["Log4NetIsActive"].Value = value.HasValue ? value.Value.ToString() : string.Empty;
                     this.OnPropertyChanged("Log4NetIsActive");
                 }
             }
