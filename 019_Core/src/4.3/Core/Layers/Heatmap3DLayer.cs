@@ -163,8 +163,11 @@ namespace Infragistics.UltraChart.Core.Layers {
 			int deltaG = (int) endColor.G - startColor.G;
 			int deltaB = (int) endColor.B - startColor.B;
 			int diffColor = (int) Math.Floor(Math.Sqrt(deltaR * deltaR + deltaG * deltaG + deltaB * deltaB));
+			if (diffColor == 0) {
+				return Color.FromArgb((int) colorModel.GetAlpha( ), startColor);
+			}
 			
-			double ratio = (val - data.GetDataMin()) / (data.GetDataMax() - data.GetDataMin());
+			double ratio = (data.GetDataMax() == data.GetDataMin()) ? 0.0 : (val - data.GetDataMin()) / (data.GetDataMax() - data.GetDataMin());
 			int step = (int) (diffColor*ratio);
 			
 			int red	  = Math.Min(Math.Max(startColor.R + step * deltaR / diffColor, 0), 255);
