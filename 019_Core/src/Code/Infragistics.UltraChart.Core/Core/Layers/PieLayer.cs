@@ -282,7 +282,7 @@ namespace Infragistics.UltraChart.Core.Layers
 				b1.Path = Path;				
 				if(useMinMax )
 				{
-					if(minValue<=dval && maxValue>=dval)
+					if(minValue<=othersCumulativeTotal && maxValue>=othersCumulativeTotal)
 					{
 						scene.Add(b1);
 					}
@@ -323,7 +323,7 @@ namespace Infragistics.UltraChart.Core.Layers
             					
 					if (useMinMax  )
 					{
-						if(minValue<=dval && maxValue>=dval)
+						if(minValue<=othersCumulativeTotal && maxValue>=othersCumulativeTotal)
 						{
 							this.AddTextLabelsToScene(scene,labelStr,pieApp,b1center,radiustotal,theta+dtheta/2);
 						}
