@@ -81,7 +81,7 @@ namespace Infragistics.UltraChart.Core.Layers {
 				if (setNull != System.DBNull.Value || (setNull == System.DBNull.Value && this.nullHandler == NullHandling.Zero)) {
 					currentValue = (float) data.GetValue(row, 0);
 				} else {
-					currentValue = ((float) data.GetValue(row, 1))/2;
+					currentValue = colCount > 1 ? ((float) data.GetValue(row, 1))/2 : 0f;
 				}
 
 
