@@ -132,12 +132,12 @@ namespace Infragistics.UltraChart.Core.Layers
 					if (minValueStacked > 0)
 					{
 						maxValueStacked = 0;
-						percentageAdjustment = minValueStacked / ColumnLayer.getStackedValueForColumnSeries(data, row);
+						percentageAdjustment = ColumnLayer.getStackedValueForColumnSeries(data, row) == 0 ? 1 : minValueStacked / ColumnLayer.getStackedValueForColumnSeries(data, row);
 					}
 					else
 					{
 						minValueStacked = 0;
-						percentageAdjustment =  ColumnLayer.getStackedMinNegativeSeries(data) / ColumnLayer.getStackedValueForColumnSeries(data, row);
+						percentageAdjustment = ColumnLayer.getStackedValueForColumnSeries(data, row) == 0 ? 1 : ColumnLayer.getStackedMinNegativeSeries(data) / ColumnLayer.getStackedValueForColumnSeries(data, row);
 					}
 				}
 
