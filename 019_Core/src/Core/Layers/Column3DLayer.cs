@@ -138,12 +138,12 @@ namespace Infragistics.UltraChart.Core.Layers
 					if (maxValueStacked > 0)
 					{
 						minValueStacked = 0;
-						percentageAdjustment = maxValueStacked/ColumnLayer.getStackedValueForColumnSeries(data, row);
+						percentageAdjustment = ColumnLayer.getStackedValueForColumnSeries(data, row) == 0 ? 1 : maxValueStacked/ColumnLayer.getStackedValueForColumnSeries(data, row);
 					}
 					else
 					{
 						maxValueStacked = 0;
-						percentageAdjustment = ColumnLayer.getStackedMinNegativeSeries(data) / ColumnLayer.getStackedValueForColumnSeries(data, row);
+						percentageAdjustment = ColumnLayer.getStackedValueForColumnSeries(data, row) == 0 ? 1 : ColumnLayer.getStackedMinNegativeSeries(data) / ColumnLayer.getStackedValueForColumnSeries(data, row);
 					}
 				}
 				
