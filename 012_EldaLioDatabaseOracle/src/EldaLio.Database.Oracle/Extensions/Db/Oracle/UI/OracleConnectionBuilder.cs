@@ -93,10 +93,17 @@ namespace EldaLio.Database.Oracle
                 return;
             }
             String constr = "persist security info=True;";
-            constr += "data source=" + cbServer.Text + ";";
-            constr += " user id=" + tbUsername.Text + ";";
-            constr += " password=" + tbPassword.Text + ";";
+            constr += ConnectionStringPair("data source", cbServer.Text) + ";";
+            constr += " " + ConnectionStringPair("user id", tbUsername.Text) + ";";
+            constr += " " + ConnectionStringPair("password", tbPassword.Text) + ";";
             _currentProvider.ConnectionString = tbConString.Text = constr;
+        }
+
+        private static string ConnectionStringPair(string pKey, string pValue)
+        {
+            System.Text.StringBuilder vResult = new System.Text.StringBuilder();
+            System.Data.Common.DbConnectionStringBuilder.AppendKeyValuePair(vResult, pKey, pValue);
+            return vResult.ToString();
         }
 
         private void GetOracleServers()
