@@ -410,10 +410,11 @@ namespace EldaLio.Database.FireBird
 				}
 				string columnName = indxrow["COLUMN_NAME"].ToString();
 				Column col = pTable.Columns.GetColumnByDbName(columnName,true);
+				if(col == null) continue;
 				col.IsNullable.LocalValue = false;
 				key.Columns.Add(col);
             }
-			if(key != null)
+			if(key != null && key.Columns.Count > 0)
 			{
 				pTable.Keys.Add(key);
 			}

@@ -418,11 +418,13 @@ namespace EldaLio.Database.DB2
 				var	columnName	= row["COLUMN_NAME"].ToString();
 
 				var indexedColumn = pTable.Columns.GetColumnByDbName(columnName, true);
+				if (indexedColumn == null)
+					continue;
 				// Set column to not nullable
 				indexedColumn.IsNullable.LocalValue = false;
 				index.Columns.Add(indexedColumn);
 			}
-			if (index != null)
+			if (index != null && index.Columns.Count > 0)
 				pTable.Keys.Add(index);
 		}
 

@@ -399,7 +399,7 @@ namespace EldaLio.Database.Postgres
                 string keyName = rows.GetString(1);
                 if (keyName != currentKey)
                 {//its a new key!! (composite primary key, essentially)
-                    if (currentKey != "")
+                    if (currentKey != "" && newKey.Columns.Count > 0)
                         pTable.Keys.Add(newKey);
                     if (rows.GetString(4) == "UNIQUE")
                         newKey = new Key(Entity.TransformName(keyName), true, KeyType.Secondary, false);
@@ -409,12 +409,13 @@ namespace EldaLio.Database.Postgres
                 }
                 string colName = rows.GetString(2);
                 Column col = pTable.Columns.GetColumnByDbName(colName, true);
+                if (col == null) continue;
                 col.IsNullable.LocalValue = false;
                 newKey.Columns.Add(col);
                 newKey.Columns[newKey.Columns.Count - 1].OrderNro = rows.GetInt32(3);
             }
             rows.Close();
-            if (newKey != null) pTable.Keys.Add(newKey);
+            if (newKey != null && newKey.Columns.Count > 0) pTable.Keys.Add(newKey);
         }
 
          public override void AddRelations(string pSchema, Table pTable)
