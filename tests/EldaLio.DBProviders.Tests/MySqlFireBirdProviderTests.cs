@@ -91,7 +91,7 @@ namespace EldaLio.DBProviders.Tests
 		{
 			string vConnectionString = ConnectionString("MySql");
 			Execute(new OdbcConnection(vConnectionString), "DROP VIEW IF EXISTS customer_orders", "DROP TABLE IF EXISTS orders, customer",
-				"CREATE TABLE customer (id int AUTO_INCREMENT PRIMARY KEY, name varchar(40) NOT NULL, email varchar(80), balance decimal(10,2), location point) ENGINE=InnoDB",
+				"CREATE TABLE customer (id int AUTO_INCREMENT PRIMARY KEY, name varchar(40) NOT NULL, email varchar(80), balance decimal(10,2), location point, notes longtext) ENGINE=InnoDB",
 				"CREATE UNIQUE INDEX ux_customer_email ON customer (email)",
 				"CREATE TABLE orders (order_id int AUTO_INCREMENT PRIMARY KEY, customer_id int NOT NULL, placed date, INDEX ix_orders_placed (customer_id, placed)," +
 				" CONSTRAINT fk_orders_customer FOREIGN KEY (customer_id) REFERENCES customer (id) ON DELETE CASCADE) ENGINE=InnoDB",
@@ -108,6 +108,8 @@ namespace EldaLio.DBProviders.Tests
 			Assert.Equal("Name", vStore.Tables.FindByDbName("customer").Columns.GetColumnByDbName("name").Label.Value);
 			Assert.Contains("point", Assert.Single(_msgService.Questions));
 			Assert.True(vStore.Tables.FindByDbName("customer").Columns.GetColumnByDbName("location").IsExcluded.Value);
+			// a longtext's length is beyond an int
+			Assert.Equal(int.MaxValue, vStore.Tables.FindByDbName("customer").Columns.GetColumnByDbName("notes").DataLength.Value);
 			Assert.Equal(ConnectionState.Closed, vProvider.Connection.State);
 			Assert.Equal(new object[] { "Ann", "Bob" }, vProvider.SampleColumn(vStore.Tables.FindByDbName("customer").Columns.GetColumnByDbName("name"), 5).OrderBy(v => v));
 		}

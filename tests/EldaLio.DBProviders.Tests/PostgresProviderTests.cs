@@ -98,6 +98,22 @@ namespace EldaLio.DBProviders.Tests
 			Assert.Equal(ConnectionState.Closed, vProvider.Connection.State);
 		}
 
+		[Fact]
+		public void ImportDataStoreGoesOnPastRelationsToTablesOutsideTheSchema()
+		{
+			CreateSchema("gw_remote", "CREATE TABLE remote_parent (id int PRIMARY KEY);");
+			CreateSchema("gw_cross",
+				"CREATE TABLE a_ref (id int PRIMARY KEY, parent_id int REFERENCES gw_remote.remote_parent(id));" +
+				"CREATE TABLE customer (id serial PRIMARY KEY, name varchar(40));" +
+				"CREATE TABLE orders (order_id serial PRIMARY KEY, customer_id int REFERENCES customer(id));" +
+				"CREATE TABLE z_ref (id int PRIMARY KEY, parent_id int REFERENCES gw_remote.remote_parent(id));");
+
+			DataStore vStore = Import(new PostgresProvider { ConnectionString = _connectionString }, "gw_cross");
+
+			Relation vRelation = Assert.Single(vStore.Relations);
+			Assert.Same(vStore.Tables.FindByDbName("orders"), vRelation.ChildTable);
+		}
+
 		[Theory]
 		[InlineData(true)]
 		[InlineData(false)]

@@ -46,6 +46,10 @@ namespace EldaLio.Templates.Tests
 			rule.RuleAccessType = SecurityItemTemplateSymbols.SecRulesItem.RuleAccessTypeEnum.Allow;
 			rule.UseStaticRoles = true;
 			rule.Roles = "Admin";
+			rule = ((SecurityItemTemplate)_web.Items["TutorBrowse"].Templates.FindByType(typeof(SecurityItemTemplate))).Options.SecRules.Add();
+			rule.RuleAccessType = SecurityItemTemplateSymbols.SecRulesItem.RuleAccessTypeEnum.Deny;
+			rule.UseStaticRoles = true;
+			rule.Roles = "Guest,Trainee";
 		}
 
 		[Fact]
@@ -77,6 +81,7 @@ namespace EldaLio.Templates.Tests
 			Assert.Equal("Default.aspx", Value(config, "system.web/authentication/forms/@defaultUrl"));
 			Assert.Equal("?", Value(config, "system.web/authorization/deny/@users"));
 			Assert.Contains("if(!( User.IsInRole(\"Admin\") ))", Read("Default.aspx.cs"));
+			Assert.Contains("if(User.IsInRole(\"Guest\") || User.IsInRole(\"Trainee\"))", Read("TutorBrowse.aspx.cs"));
 			// error handling: the page, the provider and its httpModule
 			Assert.Contains("lbError.Text = ReadErrorFile();", Read("ErrorHandler.aspx.cs"));
 			Assert.Contains("return \"Error_\" + _exceptionOcurred.ToString(", Read("App_Code/ErrorHandlingProvider.cs"));

@@ -26,5 +26,14 @@ namespace Infragistics.UltraChart.Tests
 			Assert.Equal(30.0, data.GetDataMax());
 			Assert.Equal(0.0, data.GetDataMin()); // zero-aligned
 		}
+
+		[Fact]
+		public void IntListScalesToItsLargestValue()
+		{
+			IChartData data = ChartDataAdapter.CreateAdapter(new System.Collections.ArrayList { 3, 7, 5 }, null, null, null);
+
+			Assert.Equal(3, data.GetRowCount());
+			Assert.Equal(7.0, data.GetDataMax());
+		}
 	}
 }

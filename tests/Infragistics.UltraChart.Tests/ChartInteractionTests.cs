@@ -183,6 +183,19 @@ namespace Infragistics.UltraChart.Tests
 		}
 
 		[Fact]
+		public void RichTextLabelWrapsAWordWiderThanItsLine()
+		{
+			ChartHost host = new ChartHost();
+			SceneGraph scene = new SceneGraph();
+			LabelStyle style = new LabelStyle();
+			style.Font = new Font(FontFamily.GenericSansSerif, 20f);
+			style.WrapText = true;
+			scene.Add(new Text(new Rectangle(10, 10, 120, 100), "Averyveryverylongword <b>x</b>", style));
+			// the word is cut by characters: the wrap ends
+			Assert.True(System.Threading.Tasks.Task.Run(() => host.Render.RenderChart(scene, 500, 120)).Wait(10000));
+		}
+
+		[Fact]
 		public void InvalidDataIsReportedAndDrawnAsItsMessage()
 		{
 			ChartHost host = new ChartHost();
