@@ -1,6 +1,6 @@
-// The rest of TreeList: the fields and members that the two partial halves in 004_DevExpressXtraTreeList use and do
-// not hold (data binding and the node tree, focus, expanding, sorting, scrolling, layout, events, the
-// customization form). Written from those callers.
+// The rest of TreeList: the fields and members that the two partial halves (TreeList.Properties.cs,
+// TreeList.AppearanceAndEditing.cs) use and do not hold (data binding and the node tree, focus, expanding, sorting,
+// scrolling, layout, events, the customization form). Written from those callers.
 using System;
 using System.Collections;
 using System.ComponentModel;

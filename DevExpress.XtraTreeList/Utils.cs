@@ -1,6 +1,6 @@
 // The DevExpress.Utils base that the TreeList files are written against: appearances, the old view styles kept for
 // loading old layouts, option objects, serialization attributes and the marker interfaces the control declares.
-// Written from the callers in 004_DevExpressXtraTreeList; only the members they (and this assembly) use.
+// Written from the callers in this assembly; only the members they (and this assembly) use.
 using System;
 using System.Collections;
 using System.ComponentModel;
