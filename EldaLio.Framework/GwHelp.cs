@@ -22,5 +22,5 @@ namespace EldaLio.Framework
 	}
 }
 
-// The namespace that the Sybase connection builder (014) imports; nothing it uses is in it.
+// The namespace that the Sybase connection builder imports; nothing it uses is in it.
 namespace EldaLio.Framework.GenericProperties { internal class NamespaceMarker { } }

@@ -2,7 +2,7 @@
 // here (Mono's old IBM.Data.DB2 1.0 needs DB2's CLI library and has no GetSchema). It hands every call on to the
 // local PostgreSQL through Npgsql (connection string: Server=host:port, Database, UID, PWD), a schema standing for a
 // DB2 schema. GetSchema's collections Tables, Columns, Indexes, PrimaryKeys and ForeignKeys are computed from
-// PostgreSQL's catalog, types named in DB2's words. Only the classes and members that the DB2 provider (008) calls.
+// PostgreSQL's catalog, types named in DB2's words. Only the classes and members that the DB2 provider calls.
 using System;
 using System.Data;
 using System.Data.Common;

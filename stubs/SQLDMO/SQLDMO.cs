@@ -1,5 +1,5 @@
 // Stand-in for SQL-DMO (SQLDMO, the COM object model of SQL Server's client tools), which no registry serves.
-// It holds only what the SQL Server connection builder (010) calls: the servers that answer on this machine,
+// It holds only what the SQL Server connection builder calls: the servers that answer on this machine,
 // and a server's major version and databases. It asks the SQL Server Browser of this machine (SSRP, UDP 1434)
 // for its instances, and reads the rest through SqlClient; what it can't reach it reports by an exception.
 using System;

@@ -1,7 +1,7 @@
 // Stand-in for Sybase.Data.AseClient, the ADO.NET client of Sybase Adaptive Server Enterprise (ASE), which has neither
 // a package nor a server here. It hands every call on to the local PostgreSQL through Npgsql (connection string:
 // Data Source, Port, Database, UID, PWD). The server is the PostgreSQL database named after the user, an ASE database
-// one of its schemas (the search path). What the Sybase provider (014) reads is computed from PostgreSQL's
+// one of its schemas (the search path). What the Sybase provider reads is computed from PostgreSQL's
 // catalog: the sysobjects table, and the procedures sp_columns, sp_helpindex and sp_helpconstraint ("exec sp_x 'table'");
 // TOP n is given as LIMIT n. Only the classes and members that the provider and its connection dialog call.
 using System;

@@ -1,6 +1,6 @@
 // Stand-in for iAnywhere.Data.AsaClient, the ADO.NET client of SQL Anywhere (ASA), which has neither a package nor a
 // server here. It hands every call on to the local PostgreSQL through Npgsql (connection string: Host=host:port,
-// DBN, UID, PWD). ASA's catalog tables that the ASA provider (007) reads (systable, sysuserperm, sysusers, sysgroup,
+// DBN, UID, PWD). ASA's catalog tables that the ASA provider reads (systable, sysuserperm, sysusers, sysgroup,
 // syscolumn, sysdomain, sysindex, sysixcol, sysforeignkey, sysfkcol, sysconstraint) are computed from PostgreSQL's
 // catalog, a schema standing for an ASA user (owner); queries are given ASA's "sys." prefix, quoted aliases, key join
 // of systable and sysuserperm, and TOP n. Only the classes and members that the provider calls.
