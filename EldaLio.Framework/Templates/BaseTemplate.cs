@@ -497,12 +497,9 @@ namespace EldaLio.Framework.Templates
 	}
 
 	/// <summary>
-	/// The template of a project item.
-	/// </summary>
-	[Serializable]
-	/// <summary>
 	/// A template that writes files of its own.
 	/// </summary>
+	[Serializable]
 	public abstract class FileTemplate : BaseTemplate
 	{
 		protected FileTemplate() { }
@@ -510,6 +507,9 @@ namespace EldaLio.Framework.Templates
 		protected FileTemplate(BaseItem pItem) : base(pItem) { }
 	}
 
+	/// <summary>
+	/// The template of a project item.
+	/// </summary>
 	[Serializable]
 	public abstract class BaseItemTemplate : FileTemplate
 	{
