@@ -1150,7 +1150,6 @@ namespace Infragistics.UltraChart.Core.Layers
 							Line l1 = null;
 							if((drawingStyle & AxisStyle.OrientationHorizontal) > 0)
 							{
-								IAdvanceAxis gridAxis = this.axisNumber == AxisNumber.X_Axis2 ? m_X2Grid : m_XGrid;
 								x = position.X+5;
 								l1 = new Line(new Point(x ,this.span_1),
 									new Point(x,this.span_2));
