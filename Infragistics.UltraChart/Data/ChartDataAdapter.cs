@@ -81,7 +81,7 @@ namespace Infragistics.UltraChart.Data
                 // The child information is at first[0] node, so add all of its child(siblings) rows.
                 // dsList[0] points to the first index, so inorder to populate the child row need to use
                 // row[0] in this case or first row.
-                IList childRow = dsList.Count > 0 ? (IList)(IBindingList) pdBand.GetValue(dsList[0]) : new ArrayList();
+                IList childRow = dsList.Count > 0 ? (IBindingList) pdBand.GetValue(dsList[0]) : new ArrayList();
 
                 // foreach dataasource, for each row add all the column values to the datatable
                 // create rows for the datatable for each of the rows
