@@ -387,13 +387,13 @@ namespace Infragistics.UltraChart.Core.Layers
 					scene.Add ( polyTrendLine );
 				}
 
-			// Scatter labels
-			for ( int i = 0; i < points.points.Length; i++ )
-			{
-				foreach( ChartTextAppearance cb in scA.ChartText )
-					if ( (points.points[i] != null && cb.Match( points.points[i].Row, -2 )) && cb.Visible )
-						putText( (DataPoint)points.points[i], scene, cb);		
-			}
+				// Scatter labels
+				for ( int i = 0; i < points.points.Length; i++ )
+				{
+					foreach( ChartTextAppearance cb in scA.ChartText )
+						if ( (points.points[i] != null && cb.Match( points.points[i].Row, -2 )) && cb.Visible )
+							putText( (DataPoint)points.points[i], scene, cb);		
+				}
 			}
 		}
 
