@@ -129,15 +129,16 @@ namespace Infragistics.UltraChart.Core.Layers
 				double percentageAdjustment = 1;
 				if (this.stackStyle == StackStyle.FullStacked)
 				{
+					float rowTotal = ColumnLayer.getStackedValueForColumnSeries(data, row);
 					if (minValueStacked > 0)
 					{
 						maxValueStacked = 0;
-						percentageAdjustment = ColumnLayer.getStackedValueForColumnSeries(data, row) == 0 ? 1 : minValueStacked / ColumnLayer.getStackedValueForColumnSeries(data, row);
+						percentageAdjustment = rowTotal == 0 ? 1 : minValueStacked / rowTotal;
 					}
 					else
 					{
 						minValueStacked = 0;
-						percentageAdjustment = ColumnLayer.getStackedValueForColumnSeries(data, row) == 0 ? 1 : ColumnLayer.getStackedMinNegativeSeries(data) / ColumnLayer.getStackedValueForColumnSeries(data, row);
+						percentageAdjustment = rowTotal == 0 ? 1 : ColumnLayer.getStackedMinNegativeSeries(data) / rowTotal;
 					}
 				}
 

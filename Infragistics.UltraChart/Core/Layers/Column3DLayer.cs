@@ -135,15 +135,16 @@ namespace Infragistics.UltraChart.Core.Layers
 				double percentageAdjustment = 1;
 				if (this.stackStyle == StackStyle.FullStacked)
 				{
+					float rowTotal = ColumnLayer.getStackedValueForColumnSeries(data, row);
 					if (maxValueStacked > 0)
 					{
 						minValueStacked = 0;
-						percentageAdjustment = ColumnLayer.getStackedValueForColumnSeries(data, row) == 0 ? 1 : maxValueStacked/ColumnLayer.getStackedValueForColumnSeries(data, row);
+						percentageAdjustment = rowTotal == 0 ? 1 : maxValueStacked/rowTotal;
 					}
 					else
 					{
 						maxValueStacked = 0;
-						percentageAdjustment = ColumnLayer.getStackedValueForColumnSeries(data, row) == 0 ? 1 : ColumnLayer.getStackedMinNegativeSeries(data) / ColumnLayer.getStackedValueForColumnSeries(data, row);
+						percentageAdjustment = rowTotal == 0 ? 1 : ColumnLayer.getStackedMinNegativeSeries(data) / rowTotal;
 					}
 				}
 				
