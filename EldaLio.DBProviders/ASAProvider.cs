@@ -390,7 +390,8 @@ namespace EldaLio.DBProviders
                 throw new ArgumentNullException("pTable");
 
             string vSql =
-"select c.constraint_name 'constraint', fc.column_id, ft.table_name 'FT', pt.table_name 'PT', pc.column_name 'PK', fc.column_name 'FK' " +
+"select c.constraint_name 'constraint', fc.column_id, ft.table_name 'FT', pt.table_name 'PT', pc.column_name 'PK', fc.column_name 'FK', " +
+"case tr.referential_action when 'C' then 'CASCADE' when 'R' then 'RESTRICT' when 'N' then 'SET NULL' else '' end 'DeleteRule' " +
 "from sys.sysforeignkey as fk " +
 "join sys.systable ft on ft.table_id=fk.foreign_table_id " +
 "join sys.systable pt on pt.table_id=fk.primary_table_id " +
@@ -398,6 +399,7 @@ namespace EldaLio.DBProviders
 "join sys.syscolumn pc on fkc.primary_column_id=pc.column_id and pc.table_id=pt.table_id " +
 "join sys.syscolumn fc on fkc.foreign_column_id=fc.column_id and fc.table_id=ft.table_id " +
 "join sys.sysconstraint c on c.constraint_id=fk.foreign_key_id " +
+"left outer join sys.systrigger tr on tr.foreign_table_id=fk.foreign_table_id and tr.foreign_key_id=fk.foreign_key_id and tr.event='D' " +
 "where ft.table_name='" + EscapeLiteral(pTable.DbName) +"' ";
                     
                     if (HasDbOwner)
@@ -434,7 +436,7 @@ namespace EldaLio.DBProviders
                 BaseTable pTable2 = pTable.DataStore.Tables.FindByDbName(vReader.GetString(3));
                 Column vThisColumn = pTable.Columns.GetColumnByDbName(vReader.GetString(5), true);
                 Column vOther_Column = pTable2.Columns.GetColumnByDbName(vReader.GetString(4), true);
-                string vDeleteRule = "";
+                string vDeleteRule = vReader.GetString(6);
 
                 if (vPrevConstraintName != vReader.GetString(0))
                 {

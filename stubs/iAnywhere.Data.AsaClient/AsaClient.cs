@@ -1,7 +1,7 @@
 // Stand-in for iAnywhere.Data.AsaClient, the ADO.NET client of SQL Anywhere (ASA), which has neither a package nor a
 // server here. It hands every call on to the local PostgreSQL through Npgsql (connection string: Host=host:port,
 // DBN, UID, PWD). ASA's catalog tables that the ASA provider reads (systable, sysuserperm, sysusers, sysgroup,
-// syscolumn, sysdomain, sysindex, sysixcol, sysforeignkey, sysfkcol, sysconstraint) are computed from PostgreSQL's
+// syscolumn, sysdomain, sysindex, sysixcol, sysforeignkey, sysfkcol, sysconstraint, systrigger) are computed from PostgreSQL's
 // catalog, a schema standing for an ASA user (owner); queries are given ASA's "sys." prefix, quoted aliases, key join
 // of systable and sysuserperm, and TOP n. Only the classes and members that the provider calls.
 using System;
@@ -51,7 +51,10 @@ namespace iAnywhere.Data.AsaClient
 			{ "sysfkcol", "SELECT c.conrelid::int AS foreign_table_id, c.oid::int AS foreign_key_id, k.fk::int AS foreign_column_id, " +
 				"k.pk::int AS primary_column_id FROM pg_constraint c, unnest(c.conkey, c.confkey) k(fk, pk) WHERE c.contype = 'f'" },
 			{ "sysconstraint", "SELECT c.oid::int AS constraint_id, c.conrelid::int AS table_id, c.conname::text AS constraint_name " +
-				"FROM pg_constraint c" }
+				"FROM pg_constraint c" },
+			// the referential actions of the foreign keys: their delete rules (event D)
+			{ "systrigger", "SELECT c.conrelid::int AS foreign_table_id, c.oid::int AS foreign_key_id, 'D'::text AS event, " +
+				"upper(c.confdeltype::text) AS referential_action FROM pg_constraint c WHERE c.contype = 'f' AND c.confdeltype <> 'a'" }
 		};
 
 		private readonly NpgsqlConnection _connection;

@@ -92,7 +92,8 @@ namespace EldaLio.DBProviders.Tests
 
 			DataStore vStore = Import(vProvider, "gw_asa");
 
-			AssertSchema(vProvider, vStore, "varchar");
+			Relation vRelation = AssertSchema(vProvider, vStore, "varchar");
+			Assert.Equal(IntegrityAction.Cascade, vRelation.OnDelete);
 			Column vId = vStore.Tables.FindByDbName("client").Columns.GetColumnByDbName("id");
 			Assert.Equal("integer", vId.DbType.Value);
 			Assert.True(vId.IsAutoNumber.Value);
