@@ -162,6 +162,18 @@ namespace Infragistics.UltraChart.Data
         
         public override bool IsColumnNumeric(int column) 
         {
+            if (swapRowsAndColumns) 
+            {
+                // a swapped column is a row of the raw data: numeric when each included column is
+                for (int i = 0; i < columns.Count; i++) 
+                {
+                    if (!connectTo.IsColumnNumeric((int)columns[i])) 
+                    {
+                        return false;
+                    }
+                }
+                return columns.Count > 0;
+            }
             return connectTo.IsColumnNumeric((int)columns[column]);
         }
         public override bool IsColumnNumeric(int row, int column) 

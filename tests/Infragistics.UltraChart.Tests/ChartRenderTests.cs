@@ -125,6 +125,15 @@ namespace Infragistics.UltraChart.Tests
 				Point inside = new Point(b.Center.X + (int)(r * Math.Cos(mid)), b.Center.Y + (int)(r * Math.Sin(mid)));
 				Assert.Equal(b.fillColor.ToArgb(), bitmap.GetPixel(inside.X, inside.Y).ToArgb());
 			}
+
+			// rows and columns swapped: the pie of the fourth row, its slices the row's values
+			ChartHost swapped = new ChartHost();
+			swapped.Data.SwapRowsAndColumns = true;
+			((PieChartAppearance)swapped.GetChartAppearance(ChartAppearanceTypes.PieChart)).ColumnIndex = 3;
+			swapped.Draw(ChartType.PieChart, Table(10, 1, 1, 20, 2, 2, 30, 3, 3, 10, 30, 4), 400, 300);
+			ArrayList slices = Items(swapped, typeof(Wedge));
+			Assert.Equal(3, slices.Count);
+			Near((int)(3 * ((Wedge)slices[0]).angleSweep), (int)((Wedge)slices[1]).angleSweep, 1);
 		}
 
 		[Fact]
