@@ -670,7 +670,7 @@ namespace Infragistics.UltraChart.Render {
 
 		public void Draw ( Polyline polyline )
 		{
-			if ( polyline.PE.StrokeWidth < 1 )
+			if ( polyline.PE != null && polyline.PE.StrokeWidth < 1 )
 				return;
 
 			if ( polyline.PE != null )
@@ -688,8 +688,8 @@ namespace Infragistics.UltraChart.Render {
 				}
 			}
 
-			linePen = GetLinePen ( polyline.drawColor, polyline.PE.StrokeWidth, polyline.lineStyle );
-			fillPen = GetLinePen ( polyline.fillColor, polyline.PE.StrokeWidth - 1, polyline.lineStyle );
+			linePen = GetLinePen ( polyline.drawColor, polyline.PE != null ? polyline.PE.StrokeWidth : 1, polyline.lineStyle );
+			fillPen = GetLinePen ( polyline.fillColor, ( polyline.PE != null ? polyline.PE.StrokeWidth : 1 ) - 1, polyline.lineStyle );
 
 			if ( polyline.lineStyle.MidPointAnchors == true )
 			{

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Data;
 using System.Drawing;
+using Infragistics.UltraChart.Core;
 using Infragistics.UltraChart.Core.Primitives;
 using Infragistics.UltraChart.Resources.Appearance;
 using Infragistics.UltraChart.Shared.Styles;
@@ -106,6 +107,16 @@ namespace Infragistics.UltraChart.Tests
 				Assert.True(high.point.Y < low.point.Y, type.ToString());
 				Assert.True(Painted(bitmap, high.point), type.ToString());
 			}
+
+			// a line without a paint element is drawn one pixel wide
+			ChartHost plain = new ChartHost();
+			SceneGraph scene = new SceneGraph();
+			Polyline line = new Polyline(new DataPoint[] { new DataPoint(10, 50), new DataPoint(190, 50) });
+			line.PE = null;
+			line.drawColor = Color.Red;
+			scene.Add(line);
+			plain.Render.RenderChart(scene, 200, 100);
+			Assert.True(Painted(plain.Render.GetImage(), new Point(100, 50)));
 		}
 
 		[Fact]
