@@ -92,6 +92,22 @@ namespace Infragistics.UltraChart.Tests
 			Near(first.rect.Top, second.rect.Bottom, 1);
 			Assert.Equal(first.rect.Left, second.rect.Left);
 			Assert.True(Painted(bitmap, Center(second.rect)));
+
+			// a custom value range holds for every stack: 10 to 50, so the first stack's middle box (10 to 40)
+			// is three times as long as the second's bottom one (10 to 20), the columns' along Y, the bars' along X
+			ChartGridAppearance grid = (ChartGridAppearance)host.GetChartAppearance(ChartAppearanceTypes.Grid);
+			foreach (ChartType type in new ChartType[] { ChartType.StackColumnChart, ChartType.StackBarChart })
+			{
+				bool columns = type == ChartType.StackColumnChart;
+				AxisAppearance values = columns ? grid.Y : grid.X;
+				values.RangeType = AxisRangeType.Custom;
+				values.RangeMin = 10;
+				values.RangeMax = 50;
+				host.Draw(type, Table(10, 30, 5, 20, 5, 5), 400, 300);
+				boxes = Items(host, typeof(Box));
+				Rectangle middle = ((Box)boxes[1]).rect, bottom = ((Box)boxes[3]).rect;
+				Near(3 * (columns ? bottom.Height : bottom.Width), columns ? middle.Height : middle.Width, 3);
+			}
 		}
 
 		[Fact]

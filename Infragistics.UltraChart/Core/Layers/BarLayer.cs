@@ -404,14 +404,14 @@ namespace Infragistics.UltraChart.Core.Layers
 				if ( dataMax > 0 )
 				{
 					dataMin = 0;
-					xAxis.Minimum = dataMin;
+					if ( xAxis.RangeType != AxisRangeType.Custom ) xAxis.Minimum = dataMin;
 					if ( this.stackStyle == StackStyle.Proportional && ColumnLayer.getStackedValueForColumnSeries( this.data, i ) != 0 )
 						ratio = dataMax / ColumnLayer.getStackedValueForColumnSeries( this.data, i );
 				}
 				else
 				{
 					dataMax = 0;
-					xAxis.Maximum = dataMax;
+					if ( xAxis.RangeType != AxisRangeType.Custom ) xAxis.Maximum = dataMax;
 					if ( this.stackStyle == StackStyle.Proportional && ColumnLayer.getStackedValueForColumnSeries( this.data, i ) != 0 )
 						ratio = ColumnLayer.getStackedMinNegativeSeries( this.data ) / ColumnLayer.getStackedValueForColumnSeries( this.data, i );
 					

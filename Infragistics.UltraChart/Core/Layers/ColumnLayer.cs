@@ -216,7 +216,7 @@ namespace Infragistics.UltraChart.Core.Layers
 				if (dataMax > 0)
 				{
 					dataMin = 0;
-					axisY.Minimum = dataMin;
+					if ( axisY.RangeType != AxisRangeType.Custom ) axisY.Minimum = dataMin;
 					if (this.stackStyle == StackStyle.LineGraph && getStackedValueForColumnSeries(data, i) != 0)
 					{
 						fMultFactor = dataMax / getStackedValueForColumnSeries(data, i);
@@ -225,7 +225,7 @@ namespace Infragistics.UltraChart.Core.Layers
 				else
 				{
 					dataMax = 0;
-					axisY.Maximum = dataMax;
+					if ( axisY.RangeType != AxisRangeType.Custom ) axisY.Maximum = dataMax;
 					if (this.stackStyle == StackStyle.LineGraph && getStackedValueForColumnSeries(data, i) != 0)
 					{
 						fMultFactor = getStackedMinNegativeSeries(data) / getStackedValueForColumnSeries(data, i);
