@@ -176,7 +176,7 @@ namespace Infragistics.UltraChart.Data
 
                 if( dt.Count > 0 )
                 {
-                    if( !dt[0].GetType().IsValueType )
+                    if( dt[0] == null || !dt[0].GetType().IsValueType )
                     {
                         return new IListToChartAdapter2( dt );
                     }

@@ -35,5 +35,14 @@ namespace Infragistics.UltraChart.Tests
 			Assert.Equal(3, data.GetRowCount());
 			Assert.Equal(7.0, data.GetDataMax());
 		}
+
+		[Fact]
+		public void ObjectListWhoseFirstItemIsNullBindsTheOtherObjects()
+		{
+			IChartData data = ChartDataAdapter.CreateAdapter(new System.Collections.ArrayList { null, new { Sales = 12.5 }, new { Sales = 30.0 } }, null, null, null);
+
+			Assert.Equal(2, data.GetRowCount());
+			Assert.Equal(30.0, data.GetDataMax());
+		}
 	}
 }
