@@ -288,7 +288,7 @@ namespace Infragistics.UltraChart.Core.Layers
 				//if yAxis and SetLabelAxisType is SetDataAssociated, the Z offsets to proper position.
 				if(this.axisNumber== AxisNumber.Y_Axis && axisType==SetLabelAxisType.SetDataAssociated)
 				{
-					if((this.Core.ChartType) != ChartType.Bar || (this.Core.ChartType) != ChartType.ChartOfAccounts)
+					if((this.Core.ChartType) != ChartType.Bar && (this.Core.ChartType) != ChartType.ChartOfAccounts)
 					{
 						ptl.z = ptl.z + ((float)this.barLength / 2);
 					}
