@@ -472,15 +472,17 @@ namespace EldaLio.Database.Postgres
                     }
                     int ordinal = rows.GetInt32(9);
                     string fkQuery = "select c.table_name , c.column_name, " +
-                        "( select b.ordinal_position from information_schema.key_column_usage b where " +
-                        "c.constraint_name = b.constraint_name AND c.constraint_schema = b.constraint_schema AND "
-                        +"c.column_name = b.column_name )" 
+                        "( select k.n::int from pg_constraint p, unnest(p.confkey) with ordinality k(attnum, n), pg_attribute r where " +
+                        "p.conname = c.constraint_name AND p.connamespace = c.constraint_schema::regnamespace AND "
+                        +"p.conrelid = (select t.oid from pg_class t where t.relname = @tableName AND t.relnamespace = p.connamespace) AND "
+                        +"r.attrelid = p.confrelid AND r.attnum = k.attnum AND r.attname = c.column_name )" 
                         + " as ordinal_position from information_schema.constraint_column_usage c WHERE " 
                         +"CONSTRAINT_NAME = @constraintName AND c.constraint_schema = @schemaName";
 
                     NpgsqlCommand fkCommand = new NpgsqlCommand(fkQuery, _connection);
                     fkCommand.Parameters.AddWithValue("@constraintName", currentRel);
                     fkCommand.Parameters.AddWithValue("@schemaName", pSchema);
+                    fkCommand.Parameters.AddWithValue("@tableName", pTable.DbName);
     
                     try
                     {
@@ -490,7 +492,7 @@ namespace EldaLio.Database.Postgres
                     {
                         continue;
                     }
-                    //Default to pg code but check for our gw that will have the the always increasing ordinal column
+                    //The ordinal column is the referenced column's place in the key, the place of the foreign key's column it pairs with
                     while (fkRows.Read())
                     {
                         if (fkRows.IsDBNull(2))

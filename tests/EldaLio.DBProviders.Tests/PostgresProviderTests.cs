@@ -114,6 +114,18 @@ namespace EldaLio.DBProviders.Tests
 			Assert.Same(vStore.Tables.FindByDbName("orders"), vRelation.ChildTable);
 		}
 
+		[Fact]
+		public void ImportDataStorePairsTheColumnsOfACompositeForeignKeyByTheirPlace()
+		{
+			CreateSchema("gw_composite", "CREATE TABLE shelf (room int, slot int, PRIMARY KEY (room, slot));" +
+				"CREATE TABLE book (id int PRIMARY KEY, shelf_room int, shelf_slot int, FOREIGN KEY (shelf_room, shelf_slot) REFERENCES shelf (room, slot));");
+
+			DataStore vStore = Import(new PostgresProvider { ConnectionString = _connectionString }, "gw_composite");
+
+			Relation vRelation = Assert.Single(vStore.Relations);
+			Assert.Equal(new[] { "room shelf_room", "slot shelf_slot" }, vRelation.Associations.Select(a => a.PrimaryColumn.DbName + " " + a.ForeignColumn.DbName));
+		}
+
 		[Theory]
 		[InlineData(true)]
 		[InlineData(false)]
