@@ -650,11 +650,13 @@ namespace EldaLio.Templates.BOLayer
 
 			ClassObject objSession =  new ClassObject("session", "ISession", false, Accessibility.Private);
 			objSession.IsStatic = true;
+			objSession.Attributes.Add( new ClassAttribute("ThreadStatic") );
 			objSession.Help.Summary = "Local Session for non asp.net projects";
 			pCB.Objects.Add( objSession );
 			
 			ClassObject objTransaction =  new ClassObject("transaction", "ITransaction", false, Accessibility.Private);
 			objTransaction.IsStatic = true;
+			objTransaction.Attributes.Add( new ClassAttribute("ThreadStatic") );
 			objTransaction.Help.Summary = "Shared ITransaction between Factories.";
 			pCB.Objects.Add( objTransaction );
 

@@ -113,6 +113,8 @@ namespace EldaLio.Templates.Tests
 			Assert.Contains("public void GetAllTest()", Read("Tests/LessonTest.cs"));
 			Assert.Contains("NHibernate.Dialect.PostgreSQLDialect", Read("hibernate.config"));
 			Assert.Contains("class SessionFactory", Read("SessionFactory.cs"));
+			// each request's thread has its own session and transaction
+			Assert.Matches(@"\[ThreadStatic\]\s+private static ISession _session;\s+(///.*\s+)*\[ThreadStatic\]\s+private static ITransaction _transaction;", Read("SessionFactory.cs"));
 			Assert.Contains("class EldaLioAttribute", Read("NHibernateUtils.cs"));
 			Assert.Contains("partialName=\"Npgsql\"", Read("App.config"));
 			Assert.Contains("XML/Lesson.hbm.xml", Read("Shop.csproj").Replace('\\', '/'));
