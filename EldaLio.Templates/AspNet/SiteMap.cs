@@ -67,6 +67,14 @@ namespace EldaLio.Templates.AspNet
             //Default: Create the first siteMapNode
             GenGroupSiteMapNode(cBlock, _options.RootItemLabel);
 
+            //Items with no group are top node items, right below the first siteMapNode
+            List<NavigationItem> topItems = this._navigationitems.FindAll(delegate(NavigationItem pItem) { return pItem.Options.IsIncluded && string.IsNullOrEmpty(pItem.Options.Group); });
+            topItems.Sort(new NavigationOrderComparer());
+            foreach (NavigationItem item in topItems)
+            {
+                cBlock.Add(GenSiteMapNode(item, true));
+            }
+
             //iterate through group value structure
             foreach (GroupStructure groupvalue in GetGroups())
             {

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using System.Xml;
 using EldaLio.Framework.Prj;
@@ -39,6 +40,16 @@ namespace EldaLio.Templates.Tests
 		[Fact]
 		public void BuildWritesConfigPagesNavigationThemeAndTheBOAssembly()
 		{
+			// a page whose menu item has no group is a top node item
+			foreach (NavigationItem item in ((Navigation)_web.Templates["Navigation"]).ItemInstances)
+			{
+				if (item.ParentTemplate.Item.Name == "About")
+				{
+					item.Options.GroupIsAutoCalculated = false;
+					item.Options.Group = "";
+				}
+			}
+
 			BuildReport report = _bo.WorkBench.Build(_web, true);
 
 			Assert.True(report.Validation.IsValid, report.Validation.ToString());
@@ -46,6 +57,7 @@ namespace EldaLio.Templates.Tests
 			XmlDocument siteMap = new XmlDocument();
 			siteMap.Load(Path.Combine(_web.GenerationDirectory, "Web.sitemap"));
 			Assert.Equal(2, siteMap.SelectNodes("//*[@url]").Count);
+			Assert.Equal("About.aspx", ((XmlElement)Assert.Single(siteMap.SelectNodes("/*/*/*[@url]").Cast<XmlNode>())).GetAttribute("url"));
 			Assert.Contains("Application_EndRequest", Read("Global.asax"));
 			Assert.Contains("class NavigationManager", Read("App_Code/NavigationManager.cs"));
 			Assert.Contains("class WebUtils", Read("App_Code/WebUtils.cs"));
