@@ -613,9 +613,11 @@ namespace EldaLio.Templates.AspNet
             _currentPort = int.Parse(strPort);
             _currentVirtualPath = Options.TestServerVirtualDirectory;
 
-            //Wait for the server to respond.
+            //Wait for the server to respond, a minute at most.
+            DateTime giveUp = DateTime.Now.AddMinutes(1);
             while (!CassiniResponding())
             {
+                if (DateTime.Now > giveUp) throw new Exception("The WebServer did not answer on port " + strPort + " within a minute.");
                 System.Threading.Thread.Sleep(50);
                 _cassiniWebServer.Refresh();
             }
