@@ -670,7 +670,10 @@ namespace Infragistics.UltraChart.Render {
 
 		public void Draw ( Polyline polyline )
 		{
-			if ( polyline.PE != null && polyline.PE.StrokeWidth < 1 )
+			// a polyline without a paint element is drawn one pixel wide
+			int strokeWidth = polyline.PE != null ? polyline.PE.StrokeWidth : 1;
+
+			if ( strokeWidth < 1 )
 				return;
 
 			if ( polyline.PE != null )
@@ -688,8 +691,8 @@ namespace Infragistics.UltraChart.Render {
 				}
 			}
 
-			linePen = GetLinePen ( polyline.drawColor, polyline.PE != null ? polyline.PE.StrokeWidth : 1, polyline.lineStyle );
-			fillPen = GetLinePen ( polyline.fillColor, ( polyline.PE != null ? polyline.PE.StrokeWidth : 1 ) - 1, polyline.lineStyle );
+			linePen = GetLinePen ( polyline.drawColor, strokeWidth, polyline.lineStyle );
+			fillPen = GetLinePen ( polyline.fillColor, strokeWidth - 1, polyline.lineStyle );
 
 			if ( polyline.lineStyle.MidPointAnchors == true )
 			{
